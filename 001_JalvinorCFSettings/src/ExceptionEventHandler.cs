@@ -1,0 +1,4 @@
+namespace Jalvinor.CF.Settings
+   {
+   public delegate void ExceptionEventHandler (object sender, ExceptionEventArgs e);
+   }

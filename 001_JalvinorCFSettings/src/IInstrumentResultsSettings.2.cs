@@ -1,0 +1,8 @@
+namespace Jalvinor.CF.Settings
+   {
+	public interface IInstrumentResultsSettings: IInstrumentLocationSettings
+	   {
+      SettingOperator OperatorSetting {get;}
+      SettingOperator OperatorSetting2 {get;}
+		}
+	}

@@ -1,0 +1,4 @@
+namespace Jalvinor.CF.Settings
+   {
+   public enum StringTypes {String, Filename};
+   }

@@ -1,0 +1,4 @@
+namespace Jalvinor.CF.Settings
+   {
+	public enum WrapModes {NoWrap, WrapNoBeep, WrapWithBeep};
+   }

@@ -1,0 +1,17 @@
+using System;
+
+namespace Jalvinor.CF.OPM.Logic
+{
+	/// <summary>
+	/// Reading already exists in the xml file
+	/// </summary>
+    public class ReadingExistsException : Exception
+    {
+		/// <summary>
+		/// Constructor:
+		/// </summary>
+        public ReadingExistsException()
+            : base()
+        {}
+    }
+}
