@@ -97,6 +97,11 @@ namespace Jalvinor.CF {
 			}
 		}
 
+		/// <summary>True when the distance holds a measured (positive) value</summary>
+		public bool IsValid {
+			get { return mnDistance > 0; }
+		}
+
 		/// <summary>Get/Set 1/2 Distance</summary>
 		public int RawMillimetersDiv2 {
 			get { return mnDistanceDiv2; }
@@ -216,6 +221,42 @@ namespace Jalvinor.CF {
             }
             return ToString(format, bIncludeUnit);
         }
+
+        /// <summary>
+        /// Same as ToString(bThousandsSep, bIncludeUnit), with the number formatted by the provider
+        /// </summary>
+        public string ToString(bool bThousandsSep, bool bIncludeUnit, IFormatProvider provider)
+        {
+            string format = (bThousandsSep) ? "#,##0" : "0";
+
+            switch (DistanceUnits)
+            {
+                case DistanceUnitTypes.Kilofeet:
+                    format += ".000";
+                    break;
+                case DistanceUnitTypes.Kilometers:
+                case DistanceUnitTypes.Miles:
+                    format += ".0000";
+                    break;
+                case DistanceUnitTypes.Meters:
+                    format += ".0";
+                    break;
+                default:
+                    break;
+            }
+            string value = InCurrentUnits.ToString(format, provider);
+            return bIncludeUnit ? String.Format("{0} {1}", value, DistanceUnitsAbbrev) : value;
+        }
+
+        /// <summary>
+        /// Display units the application uses by default
+        /// </summary>
+        public static DistanceUnitTypes GlobalDistanceUnits
+        {
+            get { return meGlobalDistanceUnits; }
+            set { meGlobalDistanceUnits = value; }
+        }
+        private static DistanceUnitTypes meGlobalDistanceUnits = DistanceUnitTypes.Feet;
 
 		/// <summary>
 		/// User format of current units in current display units ("{0:format}", {1}) value, units

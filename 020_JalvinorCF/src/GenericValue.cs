@@ -267,7 +267,7 @@ namespace Jalvinor.CF
         /// initMinVal is the starting candidate, so pass a value at least as large as any element,
         /// or the first element itself.
         /// </summary>
-        static public BASE_TYPE FindMin(BASE_TYPE[] values, BASE_TYPE initMinVal, int startIdx, int endIdx, out int minIdx)
+        static public BASE_TYPE FindMin(BASE_TYPE[] values, BASE_TYPE initMinVal, int startIdx, int endIdx, ref int minIdx)
         {
             return FindExtreme(values, initMinVal, startIdx, endIdx, out minIdx, true);
         }

@@ -172,6 +172,14 @@ namespace Jalvinor.CF
 		/// <summary>
 		/// Returns the maximum of the given array from the starting index to the ending index
 		/// </summary>
+		/// <summary>
+		/// Largest of data[start] up to but excluding data[end], or initMax when none is larger
+		/// </summary>
+		public static int FindMax(int[] data, int initMax, int start, int end)
+		{
+			return GenericValue<int, GenericInt>.FindMax(data, initMax, start, end);
+		}
+
 		public static int Maximum(int[] data, int nStartIndex, int nEndIndex)
 		{
 			int nRet = int.MinValue;
@@ -288,8 +296,8 @@ namespace Jalvinor.CF
 		///		Returns the Slope and Y-Intercept for the Least-Squares (Linear regression) 
 		///		data set for the input data range
 		/// </summary>
-		public static int LeastSquaresFit(int[] data, int nIndex1, int nIndex2, out float fSlope, 
-			out float fYIntercept)
+		public static int LeastSquaresFit(int[] data, int nIndex1, int nIndex2, ref float fSlope, 
+			ref float fYIntercept)
 		{
 			int nRet = 0;
 			int startI,endI;
@@ -517,6 +525,13 @@ namespace Jalvinor.CF
 			// E.g. 1500 with units "W" and bounds 1 and 1000 becomes 1.5 and "K", printed as "1.5
 			// KW".
 			return value.ToString(format) + " " + units + baseUnits;
+		}
+		/// <summary>
+		/// Scales the value into 1 to 1000 and gives the matching prefix (K, M, m, µ, ...)
+		/// </summary>
+		public static void AutoRangeValue(ref double value, out string unitsPrefix)
+		{
+			AutoRangeValue(ref value, out unitsPrefix, 1.0, 1000.0);
 		}
 		public static void AutoRangeValue(ref double value, out string unitsPrefix, double minValue, double maxValue)
 		{

@@ -1,0 +1,187 @@
+/*
+ * Collection of IsDirtyObjects. It is dirty when it was itself changed (add, insert, remove,
+ * clear) or when any item is dirty; clearing the flag clears every item. Item Dirty, Changed and
+ * PropertyChanged events are passed on.
+ */
+using System;
+using System.Collections;
+
+namespace Jalvinor.CF
+{
+	/// <summary>
+	/// Collection that keeps track of whether it or any of its items has changed
+	/// </summary>
+	public class IsDirtyObjectCollectionBase : CollectionBase
+	{
+		private bool mbIsDirty;
+		private int mnSuspendCount;
+		private bool mbChangedWhileSuspended;
+
+		public event EventHandler Dirty;
+		public event EventHandler Changed;
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		public IsDirtyObjectCollectionBase()
+			: base()
+		{
+		}
+
+		/// <summary>Get: this collection or any item is dirty. Set false: clears the items too</summary>
+		public virtual bool IsDirty
+		{
+			get
+			{
+				if (mbIsDirty)
+					return true;
+				foreach (IsDirtyObject o in List)
+				{
+					if (o != null && o.IsDirty)
+						return true;
+				}
+				return false;
+			}
+			set
+			{
+				if (!value)
+				{
+					foreach (IsDirtyObject o in List)
+					{
+						if (o != null)
+							o.IsDirty = false;
+					}
+				}
+				bool bChanged = (value != mbIsDirty);
+				mbIsDirty = value;
+				if (value || bChanged)
+					OnDirty(this, EventArgs.Empty);
+				if (value)
+					OnChanged(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>Type of the items held</summary>
+		public virtual Type GetElementType()
+		{
+			return typeof(IsDirtyObject);
+		}
+
+		public int Add(IsDirtyObject value)
+		{
+			return List.Add(value);
+		}
+
+		public void Insert(int index, object value)
+		{
+			List.Insert(index, value);
+		}
+
+		public void Remove(object value)
+		{
+			List.Remove(value);
+		}
+
+		protected virtual void OnDirty(object sender, EventArgs e)
+		{
+			if (Dirty != null)
+				Dirty(sender, e);
+		}
+
+		protected virtual void OnChanged(object sender, EventArgs e)
+		{
+			if (mnSuspendCount > 0)
+			{
+				mbChangedWhileSuspended = true;
+				return;
+			}
+			if (Changed != null)
+				Changed(sender, e);
+		}
+
+		protected void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (PropertyChanged != null)
+				PropertyChanged(sender, e);
+		}
+
+		public virtual void SuspendChangedEvent()
+		{
+			mnSuspendCount++;
+		}
+
+		public virtual void ResumeChangeEvent()
+		{
+			if (mnSuspendCount > 0)
+				mnSuspendCount--;
+			if (mnSuspendCount == 0 && mbChangedWhileSuspended)
+			{
+				mbChangedWhileSuspended = false;
+				OnChanged(this, EventArgs.Empty);
+			}
+		}
+
+		private void Hook(object value)
+		{
+			IsDirtyObject o = value as IsDirtyObject;
+			if (o != null)
+			{
+				o.Dirty += new EventHandler(Item_Dirty);
+				o.Changed += new EventHandler(Item_Changed);
+			}
+		}
+
+		private void Unhook(object value)
+		{
+			IsDirtyObject o = value as IsDirtyObject;
+			if (o != null)
+			{
+				o.Dirty -= new EventHandler(Item_Dirty);
+				o.Changed -= new EventHandler(Item_Changed);
+			}
+		}
+
+		private void Item_Dirty(object sender, EventArgs e)
+		{
+			OnDirty(sender, e);
+		}
+
+		private void Item_Changed(object sender, EventArgs e)
+		{
+			OnChanged(sender, e);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			base.OnInsertComplete(index, value);
+			Hook(value);
+			IsDirty = true;
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete(index, value);
+			Unhook(value);
+			IsDirty = true;
+		}
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			base.OnSetComplete(index, oldValue, newValue);
+			Unhook(oldValue);
+			Hook(newValue);
+			IsDirty = true;
+		}
+
+		protected override void OnClear()
+		{
+			foreach (object o in List)
+				Unhook(o);
+			base.OnClear();
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete();
+			IsDirty = true;
+		}
+	}
+}

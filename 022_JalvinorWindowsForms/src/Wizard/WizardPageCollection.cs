@@ -1,0 +1,62 @@
+/*
+ * The pages of a WizardForm in their order. Adding a page puts it, hidden and filling, into the
+ * form's page panel and ties it to the form; removing it takes it out again.
+ */
+using System.Collections.ObjectModel;
+using System.Windows.Forms;
+
+namespace Jalvinor.Windows.Forms.Wizard
+{
+	public class WizardPageCollection : Collection<WizardPage>
+	{
+		private readonly WizardForm moWizard;
+
+		internal WizardPageCollection(WizardForm wizard)
+		{
+			moWizard = wizard;
+		}
+
+		protected override void InsertItem(int index, WizardPage page)
+		{
+			base.InsertItem(index, page);
+			Attach(page);
+		}
+
+		protected override void SetItem(int index, WizardPage page)
+		{
+			Detach(this[index]);
+			base.SetItem(index, page);
+			Attach(page);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			Detach(this[index]);
+			base.RemoveItem(index);
+		}
+
+		protected override void ClearItems()
+		{
+			foreach (WizardPage page in this)
+			{
+				Detach(page);
+			}
+			base.ClearItems();
+		}
+
+		private void Attach(WizardPage page)
+		{
+			page.Wizard = moWizard;
+			page.Visible = false;
+			page.Dock = DockStyle.Fill;
+			moWizard.PagePanel.Controls.Add(page);
+		}
+
+		private void Detach(WizardPage page)
+		{
+			moWizard.PageRemoved(page);
+			moWizard.PagePanel.Controls.Remove(page);
+			page.Wizard = null;
+		}
+	}
+}
