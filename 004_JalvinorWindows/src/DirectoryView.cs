@@ -172,7 +172,7 @@ namespace Jalvinor.Windows
             Suspended = true;
             foreach (FileView f in this)
             {
-                f.Icon.Dispose();
+                f.Icon?.Dispose();
             }
             Clear();
             DirectoryInfo di = new DirectoryInfo(dir);
@@ -371,7 +371,7 @@ namespace Jalvinor.Windows
                 { // if that hasn't changed, lets move along.
                     if (fsw != null)
                     {
-                        fsw.EnableRaisingEvents = value;
+                        fsw.EnableRaisingEvents = !value;
                         _suspend = value;
                     }
                 }
@@ -399,7 +399,7 @@ namespace Jalvinor.Windows
         {
             foreach (FileView f in this)
             {
-                f.Icon.Dispose();
+                f.Icon?.Dispose();
             }
         }
     }

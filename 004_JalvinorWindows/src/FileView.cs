@@ -226,7 +226,7 @@ namespace Jalvinor.Windows
         /// <summary>
         /// Icon Bitmap
         /// </summary>
-        public Bitmap DisplayIcon { get { return _icon.ToBitmap(); } }
+        public Bitmap DisplayIcon { get { return _icon?.ToBitmap(); } }
 
         /// <summary>
         /// Refreshes from disk by building a new FileInfo for the stored path and running SetState

@@ -38,7 +38,8 @@ namespace Jalvinor.Windows
             // SHGFI_ICON with SHGFI_SMALLICON puts a small icon handle in hIcon, and
             // SHGFI_TYPENAME fills szTypeName. If the call fails, the fields keep their defaults,
             // which FileView recognizes by a zero hIcon.
-            SHGetFileInfo(path, 0, ref fi, (uint)System.Runtime.InteropServices.Marshal.SizeOf(fi), SHGFI_ICON | SHGFI_TYPENAME | SHGFI_SMALLICON);
+            try { SHGetFileInfo(path, 0, ref fi, (uint)System.Runtime.InteropServices.Marshal.SizeOf(fi), SHGFI_ICON | SHGFI_TYPENAME | SHGFI_SMALLICON); }
+            catch (DllNotFoundException) { } // no shell32 (Mono on Linux): no icon or type name
             return fi;
         }
 

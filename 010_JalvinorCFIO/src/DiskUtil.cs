@@ -224,6 +224,12 @@ namespace Jalvinor.CF.IO
                 }
                 FindClose(findHandle);
             }
+            catch (DllNotFoundException)
+            {
+                // Desktop (no coredll): the managed listing gives the same files.
+                if (Directory.Exists(path))
+                    files.AddRange(Directory.GetFiles(path, filter));
+            }
             catch
             {
             }
@@ -270,6 +276,12 @@ namespace Jalvinor.CF.IO
                     } while (FindNextFile(findHandle, out findData));
                 }
                 FindClose(findHandle);
+            }
+            catch (DllNotFoundException)
+            {
+                // Desktop (no coredll): the managed listing gives the same folders.
+                if (Directory.Exists(path))
+                    dirs.AddRange(Directory.GetDirectories(path));
             }
             catch
             {

@@ -33,9 +33,10 @@ namespace Jalvinor.CF
 			{
 				if (mbIsDirty)
 					return true;
-				foreach (IsDirtyObject o in List)
+				foreach (object o in List)
 				{
-					if (o != null && o.IsDirty)
+					IsDirtyObject item = o as IsDirtyObject;
+					if (item != null && item.IsDirty)
 						return true;
 				}
 				return false;
@@ -44,10 +45,11 @@ namespace Jalvinor.CF
 			{
 				if (!value)
 				{
-					foreach (IsDirtyObject o in List)
+					foreach (object o in List)
 					{
-						if (o != null)
-							o.IsDirty = false;
+						IsDirtyObject item = o as IsDirtyObject;
+						if (item != null)
+							item.IsDirty = false;
 					}
 				}
 				bool bChanged = (value != mbIsDirty);

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Jalvinor.Windows;
+using Jalvinor.Windows.MRUFiles;
+using Xunit;
+
+namespace Jalvinor.Tests.P004
+{
+	public class WindowsTests
+	{
+		// Set up as the trace viewer's designer does: inline after a separator, kept in an XML file.
+		static MRUToolStripItem NewMru(ToolStripItem anchor, string name)
+		{
+			var mru = new MRUToolStripItem();
+			mru.BeginInit();
+			mru.MaxFiles = 10;
+			mru.MruItem = anchor;
+			mru.MRUStyle = MRUStyle.FilePathOnly;
+			mru.StorageName = name;
+			mru.StorageStyle = StorageStyle.XMLFile;
+			mru.EndInit();
+			return mru;
+		}
+
+		[Fact]
+		public void RecentFilesComeBackInTheMenuAfterRestart()
+		{
+			string name = "p004_" + Path.GetRandomFileName().Replace(".", "");
+			string stored = Path.Combine(Application.UserAppDataPath, name + "_mru.xml");
+			try
+			{
+				var menu = new ToolStripMenuItem("File");
+				var sep = new ToolStripSeparator();
+				menu.DropDownItems.Add(sep);
+				var mru = NewMru(sep, name);
+				mru.AddRecentlyUsedFile("/data/a.sor");
+				mru.AddRecentlyUsedFile("/data/b.sor");
+				mru.AddRecentlyUsedFile("/data/a.sor");
+				mru.Dispose();                                   // saved here
+				Assert.True(File.Exists(stored));
+
+				menu = new ToolStripMenuItem("File");
+				sep = new ToolStripSeparator();
+				menu.DropDownItems.Add(sep);
+				mru = NewMru(sep, name);
+				Assert.Equal(new[] { "/data/a.sor", "/data/b.sor" }, mru.MRUList.Cast<string>());
+				Assert.Equal(3, menu.DropDownItems.Count);
+				string clicked = null;
+				mru.MRUItemClicked += (s, e) => clicked = e.File;
+				menu.DropDownItems[2].PerformClick();
+				Assert.Equal("/data/b.sor", clicked);
+			}
+			finally { File.Delete(stored); }
+		}
+
+		[Fact]
+		public void WeblinkMenuLoadsLinksFromXml()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p004_" + Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string xml = Path.Combine(dir, "links.xml");
+				File.WriteAllText(xml, "<?xml version=\"1.0\" standalone=\"yes\"?><Weblinks>" +
+					"<Weblink><Title>Home</Title><URI>http://example.invalid/</URI></Weblink>" +
+					"<Weblink><Title>Guide</Title><URI>guide.pdf</URI></Weblink></Weblinks>");
+				File.WriteAllText(Path.Combine(dir, "guide.pdf"), "x");
+				Assert.Equal(new[] { "Home", "Guide" }, Weblink.LoadFromXML(xml, dir, true).Select(w => w.ToString()));
+				// Local manuals keep only files that exist beside the program.
+				var local = Weblink.LoadFromXML(xml, dir, false).ToList();
+				Assert.Equal("Guide", Assert.Single(local).ToString());
+
+				var menu = new ToolStripMenuItem("Help");
+				var anchor = new ToolStripSeparator();
+				menu.DropDownItems.Add(anchor);
+				menu.DropDownItems.Add(new ToolStripMenuItem("About"));
+				var links = new WeblinkToolstripMenuItem();
+				links.BeginInit();
+				links.WeblinkItem = anchor;
+				links.Weblinks.AddRange(Weblink.LoadFromXML(xml, dir, true));
+				links.EndInit();
+				Assert.Equal(new[] { "", "Home", "Guide", "About" }, menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+				object chosen = null;
+				links.MenuItemClicked += (s, e) => chosen = s;
+				menu.DropDownItems[2].PerformClick();
+				Assert.Equal("Guide", ((Weblink)chosen).ToString());
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+
+		[Fact]
+		public void DirectoryViewListsFilteredFilesAndFollowsChanges()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p004_" + Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(dir, "Site.job"));
+			File.WriteAllText(Path.Combine(dir, "a.sor"), "x");
+			File.WriteAllText(Path.Combine(dir, "b.txt"), "x");
+			try
+			{
+				var view = new DirectoryView(dir, new[] { ".sor" });
+				Assert.Equal(new[] { "Site", "a.sor" }, view.Select(f => f.Name));
+				Assert.True(view[0].IsDirectory);
+				Assert.True(view.Activate(view[1]));              // a file: the caller opens it
+				Assert.False(view.Activate(view[0]));             // a folder: the view goes into it
+				Assert.Empty(view);
+				view.Back();
+				Assert.Equal(2, view.Count);
+				// The watcher stays on after a fill, so a new file joins the list.
+				File.WriteAllText(Path.Combine(dir, "c.sor"), "x");
+				for (int i = 0; i < 50 && view.Find("c.sor") == null; i++) Thread.Sleep(100);
+				Assert.NotNull(view.Find("c.sor"));
+				view.Dispose();
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+	}
+}
