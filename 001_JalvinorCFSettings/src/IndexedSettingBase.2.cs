@@ -442,16 +442,15 @@ namespace Jalvinor.CF.Settings
             // 1,235; each is followed by a space and the abbreviation.
             switch (aDist.DistanceUnits)
             {
-                case DistanceUnitTypes.ft:
-                case DistanceUnitTypes.nm:
-                case DistanceUnitTypes.mi:
+                case DistanceUnitTypes.Feet:
+                case DistanceUnitTypes.Miles:
                     if (val < 100.0)
                         strFormat = "0.0";
                     break;
                 // Kilometre values of 1000 or more are divided by 1000 and given a k prefix,
                 // showing one decimal while the divided value is below 10000, so 2500 becomes 2.5
                 // followed by a space, k and the abbreviation.
-                case DistanceUnitTypes.km:
+                case DistanceUnitTypes.Kilometers:
                     if (val >= 1000.0)
                     {
                         units = " k";
@@ -463,7 +462,7 @@ namespace Jalvinor.CF.Settings
                 // Metre values of 1000 or more are divided by 1000 with the k prefix but keep the
                 // whole-number #,### pattern, so 1400 displays as 1; a value below 1000, such as
                 // 850, stays 850.
-                case DistanceUnitTypes.m:
+                case DistanceUnitTypes.Meters:
                     if (val >= 1000)
                     {
                         units = " k";
@@ -522,6 +521,19 @@ namespace Jalvinor.CF.Settings
             // Runs after the chain has set the index to 0, so a non-matching initVal leaves the
             // first entry selected.
             this.RawValue = initVal;
+        }
+
+        /// <summary> older shape: both labels, the one without dots first.</summary>
+        public IndexedSettingBase(LIST_TYPE[] newValues, string labelNoDots, string label)
+            : this(newValues, label)
+        {
+            LabelNoDots = labelNoDots;
+        }
+        /// <summary> older shape: initial value and both labels.</summary>
+        public IndexedSettingBase(LIST_TYPE[] newValues, LIST_TYPE initVal, string labelNoDots, string label)
+            : this(newValues, initVal, label)
+        {
+            LabelNoDots = labelNoDots;
         }
 
         /// <summary>

@@ -38,7 +38,8 @@ namespace Jalvinor.CF.Settings
         /// <summary>
         /// Numbered 0 to 19 in order, so None is 19 and an uninitialised value reads as Drive.
         /// </summary>
-        Drive = 0, Card, Folder, Job, Route, Cable, Fiber, Trace, TraceAZ, TraceZA, TraceBackup, TraceM, TraceAZM, TraceZAM, OPM, AT, Image, ImageAZ, ImageZA, None
+        Drive = 0, Card, Folder, Job, Route, Cable, Fiber, Trace, TraceAZ, TraceZA, TraceBackup, TraceM, TraceAZM, TraceZAM, OPM, AT, Image, ImageAZ, ImageZA, None,
+        Unknown, File, Wavelength, TracePdfZtoA, JPEG, TIFF, PDF, upXml
     }
     #endregion // ResultsItemType Declaration
 
@@ -64,7 +65,8 @@ namespace Jalvinor.CF.Settings
         /// <summary>
         /// Location ends use Filename; SettingMessage uses String.
         /// </summary>
-        Filename
+        Filename,
+        IncreaseOdds
     }
     #endregion // StringTypes Declaration
 
@@ -73,6 +75,7 @@ namespace Jalvinor.CF.Settings
     {
         AToZ = 0,
         ZToA,
+        Bidirectional,
     }
     #endregion // TestDirections Declaration
 
@@ -106,7 +109,13 @@ namespace Jalvinor.CF.Settings
         OS,
         InstrumentInterface,
         InstrumentFirmware,
-        InstrumentOther
+        InstrumentOther,
+        CPLD,
+        FPGA,
+        Config,
+        DISPLAY,
+        DATA_FORMAT,
+        DataVersion
     }
     #endregion // VersionTypes Declaration
 

@@ -14,7 +14,6 @@ using System.Resources;
 using System.Collections;
 using System.Collections.Generic;
 
-using Jalvinor.CF.Logging;
 
 namespace Jalvinor.CF.Settings
 {

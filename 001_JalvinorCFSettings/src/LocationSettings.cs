@@ -73,7 +73,7 @@ namespace Jalvinor.CF.Settings
             }
             return drive;
         }
-        public static string GetResultsPathFromFile(string filename, out string drive, out string folder, out string job, out string route, out string loc1, out string loc2, out string cable)
+        public static string GetResultsPathFromFile(string filename, ref string drive, ref string folder, ref string job, ref string route, ref string loc1, ref string loc2, ref string cable)
         {
             drive = string.Empty;
             folder = string.Empty;
@@ -85,7 +85,7 @@ namespace Jalvinor.CF.Settings
             GetDriveAndFolder(filename, out drive, out folder, out job);
             if (job.Length > 0)
             {
-                route = GetRouteFromPath(filename, out loc1, out loc2);
+                route = GetRouteFromPath(filename, ref loc1, ref loc2);
                 if (route.Length > 0)
                 {
                     cable = GetCableFromPath(filename);
@@ -95,7 +95,7 @@ namespace Jalvinor.CF.Settings
         }
         public static string GetItemFromFilename(string filename, string itemName, string defaultName)
         {
-            string[] parts = filename.Split("\\".ToCharArray());
+            string[] parts = filename.Split(new char[] { '\\', Path.DirectorySeparatorChar });
             foreach (string sPart in parts)
             {
                 if (sPart.ToLower().EndsWith(itemName))
@@ -114,7 +114,7 @@ namespace Jalvinor.CF.Settings
             return GetItemFromFilename(filename, DelimiterCable, "");
 
         }
-        public static string GetRouteFromPath(string filename, out string loc1, out string loc2)
+        public static string GetRouteFromPath(string filename, ref string loc1, ref string loc2)
         {
             string route = GetItemFromFilename(filename, DelimiterRoute, "");
             return GetLocationFromRoute(route, out loc1, out loc2, false, true);
@@ -154,13 +154,21 @@ namespace Jalvinor.CF.Settings
             string route = string.Format("{0}{1}{2}", sLoc1, delimiter, sLoc2);
             return route;
         }
-        public static DirectionSetting GetRouteCableDirectionFromFile(string filename, string pathRoute, out string loc1, out string loc2, out string route, out string cable)
+        public static string GetLocationFromRoute(string route, ref string loc1, ref string loc2)
+        {
+            return GetLocationFromRoute(route, out loc1, out loc2, false, true);
+        }
+        public static string GetRouteFromLocation(string loc1, string loc2)
+        {
+            return GetRouteFromLocation(loc1, loc2, false, true);
+        }
+        public static TestDirections GetRouteCableDirectionFromFile(string filename, string pathRoute, ref string loc1, ref string loc2, ref string route, ref string cable)
         {
             loc1 = string.Empty;
             loc2 = string.Empty;
             route = string.Empty;
             cable = string.Empty;
-            DirectionSetting direction = DirectionSetting.AtoZ;
+            TestDirections direction = TestDirections.AToZ;
 
             string sFileName = Path.GetFileNameWithoutExtension(filename);
             string[] parts = sFileName.Split(DelimiterLocationName.ToCharArray());
@@ -183,7 +191,7 @@ namespace Jalvinor.CF.Settings
             string loc2Path = string.Empty;
             if (pathRoute.Length <= 0)                  //get the path route from the folder route
             {
-                pathRoute = GetRouteFromPath(sFolder, out loc2Path, out loc2Path);
+                pathRoute = GetRouteFromPath(sFolder, ref loc1Path, ref loc2Path);
             }
             else                                        //get the drive of the path
             {
@@ -194,12 +202,12 @@ namespace Jalvinor.CF.Settings
                     loc2Path = parts[1];
                 }
             }
-            direction = (loc1 == loc1Path && loc2 == loc2Path) ? DirectionSetting.AtoZ : DirectionSetting.ZtoA;
-            if (direction == DirectionSetting.ZtoA && loc2 != loc1Path && loc1 != loc2Path)    //if loc1 is not at the B end (A != B)
+            direction = (loc1 == loc1Path && loc2 == loc2Path) ? TestDirections.AToZ : TestDirections.ZToA;
+            if (direction == TestDirections.ZToA && loc2 != loc1Path && loc1 != loc2Path)    //if loc1 is not at the B end (A != B)
             {
-                direction = DirectionSetting.AtoZ;                                              //  and loc2 is not at the A end (B == A)
+                direction = TestDirections.AToZ;                                              //  and loc2 is not at the A end (B == A)
             }
-            bool isAtoZ = direction == DirectionSetting.AtoZ;        //define direction based upon order of locations from the settings
+            bool isAtoZ = direction == TestDirections.AToZ;        //define direction based upon order of locations from the settings
             route = GetRouteFromLocation(loc1, loc2, true, isAtoZ);
 
             return direction;
@@ -219,7 +227,7 @@ namespace Jalvinor.CF.Settings
             const int minTypeLength = 1;
             const int minWaveLength = 2;
 
-            int fibLen = minNumPlaces + minWaveLength;
+            int fibLen = minTypeLength + minWaveLength;
             int fibPos = numParts - 2;
             int fibType = numParts - 1;
 
@@ -244,7 +252,7 @@ namespace Jalvinor.CF.Settings
         {
             return CreateFilenameBase(loc.Loc1, loc.Loc2, loc.CableID, loc.Direction);
         }
-        public static string GetFilenameBase(IInstrumentLocation loc, DirectionSetting direction)
+        public static string GetFilenameBase(IInstrumentLocation loc, TestDirections direction)
         {
             return CreateFilenameBase(loc.Loc1, loc.Loc2, loc.CableID, direction);
         }
@@ -252,7 +260,7 @@ namespace Jalvinor.CF.Settings
         {
             return CreateFilenameBase(loc.LocationEndOneSetting.Value, loc.LocationEndTwoSetting.Value, loc.CableIDSetting.RawValue, loc.DirectionSettings.RawValue);
         }
-        public static string GetFilenameBase(IInstrumentLocationSettings loc, DirectionSetting direction)
+        public static string GetFilenameBase(IInstrumentLocationSettings loc, TestDirections direction)
         {
             return CreateFilenameBase(loc.LocationEndOneSetting.Value, loc.LocationEndTwoSetting.Value, loc.CableIDSetting.RawValue, direction);
         }
@@ -278,7 +286,7 @@ namespace Jalvinor.CF.Settings
                 CheckResultsPath(loc, locSettings, true);
             }
         }
-        public static int ParseFilename(string filename, string pathRoute, out string loc1, out string loc2, out string route, out string cable, out string fiberNumber, out string fiberType, out string wavelength, out string extension, out DirectionSetting direction)
+        public static int ParseFilename(string filename, string pathRoute, out string loc1, out string loc2, out string route, out string cable, out string fiberNumber, out string fiberType, out string wavelength, out string extension, out TestDirections direction)
         {
             loc1 = string.Empty;
             loc2 = string.Empty;
@@ -288,7 +296,7 @@ namespace Jalvinor.CF.Settings
             fiberType = string.Empty;
             wavelength = string.Empty;
             extension = Path.GetExtension(filename);
-            direction = DirectionSetting.AtoZ;
+            direction = TestDirections.AToZ;
 
             string sFileName = Path.GetFileNameWithoutExtension(filename);
             string[] parts = sFileName.Split(DelimiterFiberInfo.ToCharArray());
@@ -300,7 +308,7 @@ namespace Jalvinor.CF.Settings
             if (hasFiberNumber) GetFiberInfoFromFile(sFileName, out fiberNumber, out fiberType, out wavelength);
 
             sFileName = parts[0];                   //remove the fiber number
-            direction = GetRouteCableDirectionFromFile(filename, pathRoute, out loc1, out loc2, out route, out cable);
+            direction = GetRouteCableDirectionFromFile(filename, pathRoute, ref loc1, ref loc2, ref route, ref cable);
             return 1;
         }
         public static ResultsItemType ParseFile(string filename, IInstrumentLocation locData, ResultsItemType resItemType)
@@ -313,7 +321,7 @@ namespace Jalvinor.CF.Settings
             string sLoc2 = string.Empty;
             string sCable = string.Empty;
 
-            GetResultsPathFromFile(filename, out sDrive, out sFolder, out sJob, out sRoute, out sLoc1, out sLoc2, out sCable);
+            GetResultsPathFromFile(filename, ref sDrive, ref sFolder, ref sJob, ref sRoute, ref sLoc1, ref sLoc2, ref sCable);
 
             locData.Drive = sDrive;
             locData.Folder = sFolder;
@@ -439,11 +447,11 @@ namespace Jalvinor.CF.Settings
             path = Path.Combine(path, cableID + DelimiterCable);
             return path;
         }
-        public static string CreateFilenameBase(string loc1, string loc2, string cableID, DirectionSetting direction)
+        public static string CreateFilenameBase(string loc1, string loc2, string cableID, TestDirections direction)
         {
             string locA = loc1;
             string locB = loc2;
-            if (direction == DirectionSetting.ZtoA)
+            if (direction == TestDirections.ZToA)
             {
                 locA = loc2;
                 locB = loc1;
@@ -469,15 +477,62 @@ namespace Jalvinor.CF.Settings
             filename = Path.Combine(path, filename);
             return filename;
         }
+        public static string CreateFilename(IInstrumentLocation loc, ResultsItemType resType)
+        {
+            return CreateFilename(loc, resType, "", "");
+        }
+        public static string CreateFilename(IInstrumentLocation loc, ResultsItemType resType, string fiberType, string wavelengthPrefix)
+        {
+            return CreateFilename(GetResultsPath(loc), loc.FilenameBase, resType, loc.FiberNumber, fiberType, wavelengthPrefix);
+        }
         #endregion
         #region Locations
+        static string msAppDir = AppDomain.CurrentDomain.BaseDirectory;
+        public static string AppDir
+        {
+            get { return msAppDir; }
+            set { msAppDir = value; }
+        }
+        public static string RulesDir
+        {
+            get { return Path.Combine(AppDir, "Rules"); }
+        }
+        public static string GetResultKeyExtension(ResultsItemType resType)
+        {
+            if (resType == ResultsItemType.Job) return DelimiterJob;
+            if (resType == ResultsItemType.Route) return DelimiterRoute;
+            if (resType == ResultsItemType.Cable) return DelimiterCable;
+            return string.Empty;
+        }
+        public static bool IsSpecialDirectory(ResultsItemType resType)
+        {
+            return (resType == ResultsItemType.Folder || IsDirectoryJob(resType));
+        }
+        public static bool IsFolder(ResultsItemType resType)
+        {
+            return (resType == ResultsItemType.Folder);
+        }
+        public static bool IsFiber(ResultsItemType resType)
+        {
+            return (resType == ResultsItemType.Fiber);
+        }
+        public static bool IsFileOPM(ResultsItemType resType)
+        {
+            return (resType == ResultsItemType.OPM);
+        }
+        public static bool IsImage(ResultsItemType resType)
+        {
+            return (resType == ResultsItemType.Image ||
+                    resType == ResultsItemType.ImageAZ ||
+                    resType == ResultsItemType.ImageZA);
+        }
         public static bool IsDrive(ResultsItemType resType)
         {
-            return (resType == ResultsItemType.Root || resType == ResultsItemType.Card);
+            return (resType == ResultsItemType.Drive || resType == ResultsItemType.Card);
         }
         public static bool IsDirectory(ResultsItemType resType)
         {
-            return (resType == ResultsItemType.Root ||
+            return (resType == ResultsItemType.Drive ||
                     resType == ResultsItemType.Card ||
                     resType == ResultsItemType.Folder ||
                     resType == ResultsItemType.Job ||
@@ -547,8 +602,8 @@ namespace Jalvinor.CF.Settings
         #region custom method settings
 
         //direction of measurement
-        static IndexedSettingBase<StringEnum, DirectionSetting, int> mSettingDirection;
-        public IndexedSettingBase<StringEnum, DirectionSetting, int> DirectionSettings { get { return mSettingDirection; } }
+        static IndexedSettingBase<StringEnum, TestDirections, int> mSettingDirection;
+        public IndexedSettingBase<StringEnum, TestDirections, int> DirectionSettings { get { return mSettingDirection; } }
 
         //Location info
         //--------------------------
@@ -573,6 +628,8 @@ namespace Jalvinor.CF.Settings
 
         SettingValuesBase<int, int, GenericInt> mSettingFiberNumber;
         public SettingValuesBase<int, int, GenericInt> FiberNumberSetting { get { return mSettingFiberNumber; } }
+        SettingValuesBase<int, int, GenericInt> mSettingFiberNumberRX;
+        public SettingValuesBase<int, int, GenericInt> FiberNumberSettingRX { get { return mSettingFiberNumberRX; } }
         bool mbFiberNumberSpecified = false;
         public bool FiberNumberSpecified
         {
@@ -588,7 +645,7 @@ namespace Jalvinor.CF.Settings
             get
             {
                 if (InstrType == "OPM")
-                    return GetFilenameBase((IInstrumentLocationSettings)this, DirectionSetting.AtoZ);
+                    return GetFilenameBase((IInstrumentLocationSettings)this, TestDirections.AToZ);
                 else
                     return GetFilenameBase((IInstrumentLocationSettings)this);
             }
@@ -638,9 +695,9 @@ namespace Jalvinor.CF.Settings
         }
         public bool IsAtoZ
         {
-            get { return (DirectionSettings.RawValue == DirectionSetting.AtoZ); }
+            get { return (DirectionSettings.RawValue == TestDirections.AToZ); }
         }
-        public DirectionSetting Direction
+        public TestDirections Direction
         {
             get { return DirectionSettings.RawValue; }
             set { DirectionSettings.RawValue = value; }
@@ -805,7 +862,7 @@ namespace Jalvinor.CF.Settings
         public void LoadState()
         {
             string sIParams = GetSettingsFilename();
-            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.ini, sIParams);
+            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.INI, sIParams);
 
             this.LoadState(appSet, true);
         }
@@ -845,7 +902,7 @@ namespace Jalvinor.CF.Settings
         public void SaveState()
         {
             string sIParams = GetSettingsFilename();
-            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.ini, sIParams);
+            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.INI, sIParams);
             this.SaveState(appSet, true);
         }
         public void SaveState(CFAppSettings appSet, bool saveAll)
@@ -890,13 +947,13 @@ namespace Jalvinor.CF.Settings
         }
         public string GetSettingsFilename()
         {
-            return GetSettingsFilename(CFAppSettings.FileTypes.ini);
+            return GetSettingsFilename(CFAppSettings.FileTypes.INI);
         }
         public string GetSettingsFilename(CFAppSettings.FileTypes fType)
         {
             AssemblyName asm = Assembly.GetExecutingAssembly().GetName();
-            string filename = Path.Combine(Path.GetDirectoryName(asm.CodeBase), asm.Name + "_otdr.");
-            if (fType == CFAppSettings.FileTypes.ini) filename += "ini";
+            string filename = Path.Combine(Path.GetDirectoryName(new Uri(asm.CodeBase).LocalPath), asm.Name + "_otdr.");
+            if (fType == CFAppSettings.FileTypes.INI) filename += "ini";
             else filename += "xml";
             return filename;
         }
@@ -916,6 +973,7 @@ namespace Jalvinor.CF.Settings
             mSettingLocationEndTwo = CheckSetting(mSettingLocationEndTwo);
             mSettingCableID = CheckSetting(mSettingCableID);
             mSettingFiberNumber = Helper.CreateSettingFiberNumber(1);
+            mSettingFiberNumberRX = Helper.CreateSettingFiberNumber(1);
 
             mSettingLocationEndOne.SettingChanged += new EventHandler(Route_SettingChanged);
             mSettingLocationEndTwo.SettingChanged += new EventHandler(Route_SettingChanged);
@@ -923,9 +981,9 @@ namespace Jalvinor.CF.Settings
             string label = string.Format(Localizer.GetString("strLocatedAt"), "OTDR");
             if (mSettingDirection == null)
             {
-                DirectionSetting[] sDirectionVals = new DirectionSetting[2];
-                sDirectionVals[1] = DirectionSetting.ZtoA;
-                mSettingDirection = new IndexedSettingBase<StringEnum, DirectionSetting, int>(sDirectionVals, label, label);
+                TestDirections[] sDirectionVals = new TestDirections[2];
+                sDirectionVals[1] = TestDirections.ZToA;
+                mSettingDirection = new IndexedSettingBase<StringEnum, TestDirections, int>(sDirectionVals, label, label);
                 mSettingDirection.SettingChanged += new EventHandler(mSettingDirection_SettingChanged);
             }
             if (mbRecreateSettings) mSettingDirection.SelectedIndex = 0;

@@ -132,6 +132,23 @@ namespace Jalvinor.CF.Settings
             }
         }
 
+        private string msLabelNoDots;
+
+        /// <summary>
+        /// The label without the trailing dots (older settings screens set both).
+        /// </summary>
+        public virtual string LabelNoDots
+        {
+            get
+            {
+                return msLabelNoDots;
+            }
+            set
+            {
+                msLabelNoDots = value;
+            }
+        }
+
         /// <summary>
         /// Starts with Cancel false, so with no handler attached the change is allowed; a handler
         /// that sets Cancel to true makes this return false.

@@ -95,10 +95,10 @@ namespace Jalvinor.CF.Settings
         }
 
         /// <summary>
-        /// The out value equals the input when it lies between 1 and 999 and is FiberNumberDefVal
+        /// The ref value becomes the input when it lies between 1 and 999 and is FiberNumberDefVal
         /// otherwise, so callers can use it directly. For example, 1000 returns false with 1.
         /// </summary>
-        public static bool VerifyFiberNumber(int fiberNumberToVerify, out int defaultFibernumber)
+        public static bool VerifyFiberNumber(int fiberNumberToVerify, ref int defaultFibernumber)
         {
             defaultFibernumber = fiberNumberToVerify;
             if (fiberNumberToVerify < FiberNumberMinVal || fiberNumberToVerify > FiberNumberMaxVal)

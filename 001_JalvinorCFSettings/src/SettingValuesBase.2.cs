@@ -444,8 +444,8 @@ namespace Jalvinor.CF.Settings
   
       /// <summary>
       /// Gives the step in current display units that Inc2 and Dec2 use. A value set through
-      /// SetSpecialAdjValue overrides the per-unit table: 1 for inches and 64ths, 0.001 for tenths
-      /// and meters, 0.0002 for 128ths, and 0.1 for millimetres and any other unit.
+      /// SetSpecialAdjValue overrides the per-unit table: 0.001 for meters, and 0.1 for millimetres
+      /// and any other unit.
       /// </summary>
       protected float AdjVal()
       {  
@@ -461,15 +461,9 @@ namespace Jalvinor.CF.Settings
           //if increment is too large dragging control becomes too sensitive
           switch (RawValue.DistanceUnits)
           {
-              case DistanceUnitTypes.e_INCHES:
-              case DistanceUnitTypes.e_INCHES_64:
-                  return ((float)1);
-              case DistanceUnitTypes.e_INCHES_TENTHS:
-              case DistanceUnitTypes.e_METERS:
+              case DistanceUnitTypes.Meters:
                   return ((float).001);
-              case DistanceUnitTypes.e_INCHES_128:
-                  return ((float).0002);
-              case DistanceUnitTypes.e_MILLIMETERS:
+              case DistanceUnitTypes.Millimeters:
               default:
                   return ((float).1);
           }
@@ -506,8 +500,8 @@ namespace Jalvinor.CF.Settings
             Distance temp = new Distance(RawValue.RawMillimeters);
             //make sure the new Distance is set to be displayed in the correct units before incrementing
             temp.DistanceUnits = RawValue.DistanceUnits;
-            // The step is applied in display units; in inches AdjVal is 1, so the temporary value
-            // grows by one inch, converted to millimetres by Distance.
+            // The step is applied in display units; in meters AdjVal is 0.001, so the temporary value
+            // grows by one millimetre, converted to millimetres by Distance.
             temp.InCurrentUnits += AdjVal();
             return CheckRangeMM(temp);
         }
@@ -558,8 +552,8 @@ namespace Jalvinor.CF.Settings
         }
 
          /// <summary>
-         /// Gives the decimal places for editing: four for tenths, 128ths and meters, and one for
-         /// inches, 64ths, millimetres and any other unit.
+         /// Gives the decimal places for editing: four for meters, and one for millimetres and any
+         /// other unit.
          /// </summary>
          public virtual int EditDecimalPlaces
         {
@@ -568,16 +562,10 @@ namespace Jalvinor.CF.Settings
                 int placesNeeded = 0;
                 switch (DistanceUnits)
                 {
-                    case DistanceUnitTypes.e_INCHES:
-                    case DistanceUnitTypes.e_INCHES_64:
-                        placesNeeded = 1;
-                        break;
-                    case DistanceUnitTypes.e_INCHES_TENTHS:
-                    case DistanceUnitTypes.e_INCHES_128:
-                    case DistanceUnitTypes.e_METERS:
+                    case DistanceUnitTypes.Meters:
                         placesNeeded = 4;
                         break;
-                    case DistanceUnitTypes.e_MILLIMETERS:
+                    case DistanceUnitTypes.Millimeters:
                     default:
                         placesNeeded = 1;
                         break;

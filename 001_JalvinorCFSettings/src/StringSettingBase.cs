@@ -345,6 +345,10 @@ namespace Jalvinor.CF.Settings
         /// Clears and sets value to Values 
         /// </summary>
         /// <param name="Values">Values to set list to</param>
+        public virtual void SetValues(string[] Values)
+        {
+            SetValues(Values, SettingState.StaticListItem);
+        }
         public virtual void SetValues(string[] Values, SettingState state)
         {
             List.Clear();

@@ -17,7 +17,7 @@ namespace Jalvinor.CF.DigitalProtocol
     /// This class represents a communication connection.
     /// </summary>
 	//#####################################################################################
-	public abstract class Connection_Base
+	public abstract partial class Connection_Base
 	{
   		public const byte DEV_ADDR_AUTOTEST_SET = 16;
 
@@ -75,7 +75,7 @@ namespace Jalvinor.CF.DigitalProtocol
         }
 
 
-        public abstract void SetDefault();
+        public virtual void SetDefault() { }
 
         #region PUBLIC Methods
 

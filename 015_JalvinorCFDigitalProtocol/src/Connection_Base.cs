@@ -10,58 +10,9 @@ namespace Jalvinor.CF.DigitalProtocol
 	/// <summary>
 	/// The holder of the Connection Data.
 	/// </summary>
-	public abstract class Connection_Base
+	public abstract partial class Connection_Base
 	{
 		private Con_Digital mDigCon = null;
-		private byte m_main_operating_mode;
-
-		protected string m_path_to_files;
-
-
-		/// <summary>
-		/// Default Constructor
-		/// </summary>
-		public Connection_Base()
-		{
-		}
-
-		public byte MainOperatingMode
-		{
-			get {return m_main_operating_mode;}
-			set 
-			{
-				// The value is stored before any write, so it changes even when the port is closed
-				// or both writes fail.
-				m_main_operating_mode=value;
-
-				if (this.ConDig.IsOpen)
-				{
-					byte[] bytes_array=new byte[1];
-
-					bytes_array[0]=value;
-
-					try 
-					{
-						this.mDigCon.Con.WriteField(ProtoDefs.FLD_AT_MAIN_MODE,bytes_array,1);
-					}
-					catch
-					{
-						// A failed write is retried once, and if the retry also throws, that
-						// exception reaches the caller.
-						this.mDigCon.Con.WriteField(ProtoDefs.FLD_AT_MAIN_MODE,bytes_array,1);
-					}
-				}
-			}
-		}
-
-		/// <summary>
-		/// The path to the configuration files.
-		/// </summary>
-		public string PathToFiles
-		{
-			get {return m_path_to_files;}
-			set {m_path_to_files=value;}
-		}
 
 		/// <summary>
 		/// The digital connection type.
@@ -69,7 +20,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		public Con_Digital ConDig
 		{
 			get {return mDigCon;}
-			set {mDigCon=value;}
+			set {mDigCon=value; if (value != null) m_connection = value.Con;}
 		}
 
 		/// <summary>
@@ -112,14 +63,6 @@ namespace Jalvinor.CF.DigitalProtocol
 		public string FirmwarePartNumber
 		{
 			get {return this.mDigCon.FirmwarePartNumber;}
-		}
-
-		/// <summary>
-		/// Retrieve the firmware version.
-		/// </summary>
-		public string FirmwareVersion
-		{
-			get {return this.mDigCon.FirmwareVersion;}
 		}
 
 		/// <summary>

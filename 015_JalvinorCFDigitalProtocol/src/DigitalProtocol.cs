@@ -12,7 +12,7 @@ using System;
 
 using Jalvinor.CF.Util.Conversion;
 using Jalvinor.CF.Util;
-using Jalvinor.CF.Util.Log;
+
 
 
 namespace Jalvinor.CF.DigitalProtocol {
@@ -278,7 +278,7 @@ namespace Jalvinor.CF.DigitalProtocol {
     /// for example ProtoDefs.IdMsg.MSGID_COMMAND, so an instance of this or any nested class holds
     /// nothing.
     /// </summary>
-    public class ProtoDefs {
+    public partial class ProtoDefs {
         public ProtoDefs() {
         }
 

@@ -9,6 +9,7 @@ using Jalvinor.CF.Util.Conversion;
 
 namespace Jalvinor.CF.DigitalProtocol
 {
+#if SET_BASE_REPEAT // ObjectSerializer and Set_Base repeat ObjectSerializer.cs and the Set_Base in DigitalProtocol.cs
 	#region ObjectSerializer
 	public abstract class ObjectSerializer
 	{
@@ -121,6 +122,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		#endregion Public Functions
 	}
 	#endregion Set_Base
+#endif
 
 	#region Set_LsCalFactSingle
 	[Serializable]

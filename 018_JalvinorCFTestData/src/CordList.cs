@@ -3,7 +3,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {

@@ -28,7 +28,7 @@ namespace Jalvinor.CF.TestData
         /// </summary>
         public FiberConnectors(string[] initVals) : this(initVals, false) { }
         public FiberConnectors(string[] initVals, bool useStaticList)
-            : base(StringTypes.IncreaseOdds, initVals, !useStaticList)
+            : base(StringTypes.String, initVals, !useStaticList)
         {
             MaxLength = 24;
             ShowOnBlank = "--";

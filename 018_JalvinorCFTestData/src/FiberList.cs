@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {

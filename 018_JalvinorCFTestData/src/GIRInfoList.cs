@@ -2,7 +2,6 @@
  * Keeps sets of default, current, minimum and maximum values, one per wavelength, each keyed by
  * its wavelength as a decimal string, e.g. 1310 under "1310".
  */
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {

@@ -307,7 +307,7 @@ namespace Jalvinor.CF.TestData
 
       string sKey = PowerMeasurement.MakeKey(nWavelength, dir);
       ThresholdStates state = allWaveStates[sKey];
-      if (state != ThresholdStates.Unknown)
+      if (state != ThresholdStates.NotApplicable)
       {
         if (lengthState == ThresholdStates.Fail)
           state = ThresholdStates.Fail;
@@ -341,7 +341,7 @@ namespace Jalvinor.CF.TestData
         job.ActiveRoute.End1,
         job.ActiveRoute.End2,
         job.ActiveCable.CableID,
-        Jalvinor.CF.Settings.TestDirections.AToB);
+        Jalvinor.CF.Settings.TestDirections.AToZ);
 
       // Note: the path related element assume either the session is active
       string path = LocationSettings.CreateResultsPathJob(
@@ -751,8 +751,8 @@ namespace Jalvinor.CF.TestData
       if (fibernumbers == null)
         fibernumbers = new Dictionary<TestDirections, int>(2);
       fibernumbers.Clear();
-      fibernumbers.Add(TestDirections.AToB, 0);
-      fibernumbers.Add(TestDirections.BToA, 0);
+      fibernumbers.Add(TestDirections.AToZ, 0);
+      fibernumbers.Add(TestDirections.ZToA, 0);
       
       FiberList fibers = this.ActiveFibers;
       if (fibers == null || fibers.Count <= 0)
@@ -764,15 +764,15 @@ namespace Jalvinor.CF.TestData
       for (int i = count - 1; i >= 0; i--)
       {
         Fiber fiber = fibers[i];
-        if( !ab && fiber.GetPowerMeasurements(TestDirections.AToB) != null )
+        if( !ab && fiber.GetPowerMeasurements(TestDirections.AToZ) != null )
         {
           ab = true;
-          fibernumbers[TestDirections.AToB] = fiber.FiberNumber;
+          fibernumbers[TestDirections.AToZ] = fiber.FiberNumber;
         }
-        if( !ba && fiber.GetPowerMeasurements(TestDirections.BToA) != null )
+        if( !ba && fiber.GetPowerMeasurements(TestDirections.ZToA) != null )
         {
           ba = true;
-          fibernumbers[TestDirections.BToA] = fiber.FiberNumber;
+          fibernumbers[TestDirections.ZToA] = fiber.FiberNumber;
         }
         if( ab )
           if( ba )
@@ -1161,7 +1161,7 @@ namespace Jalvinor.CF.TestData
   public class FileItem
   {
     bool mIsChecked;
-    ResultsItemType mItemType = ResultsItemType.Unknown;
+    ResultsItemType mItemType = ResultsItemType.None;
     string msFile = string.Empty;
 
     public FileItem()
@@ -1223,8 +1223,8 @@ namespace Jalvinor.CF.TestData
     public bool IsZtoA
     {
       get { 
-        return (mItemType == ResultsItemType.TraceZtoA 
-          || mItemType == ResultsItemType.TracePdfZtoA); }
+        return (mItemType == ResultsItemType.TraceZA 
+          || mItemType == ResultsItemType.ImageZA); }
     }
 
     /// <summary>

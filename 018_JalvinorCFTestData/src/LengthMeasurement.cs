@@ -36,7 +36,7 @@ namespace Jalvinor.CF.TestData
 		/// A bare number is taken as US kilometers and narrowed to float.
 		/// </summary>
 		public LengthMeasurement(int wavelength, double length)
-			: this(wavelength, DistanceUnitTypes.USKilometers, (float)length)
+			: this(wavelength, DistanceUnitTypes.Kilometers, (float)length)
 		{
 		}
 

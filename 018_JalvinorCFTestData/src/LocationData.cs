@@ -13,7 +13,6 @@ using System.IO;
 using System.Collections.Generic;
 using Jalvinor.CF.IO;
 using Jalvinor.CF.Settings;
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {
@@ -30,7 +29,7 @@ namespace Jalvinor.CF.TestData
         private bool mbValidSorFile = false;
         private bool mbValidFbxFile = false;
         private bool mbValidImgFile = false;
-        private ResultsItemType mItemType = ResultsItemType.eUnknown;
+        private ResultsItemType mItemType = ResultsItemType.None;
         private string msDrive = string.Empty;
         private string msJob = string.Empty;
         private string msFolder = string.Empty;
@@ -49,7 +48,7 @@ namespace Jalvinor.CF.TestData
         private string msCurrentCableID = string.Empty;
         private string msCurrentLoc1 = string.Empty;
         private string msCurrentLoc2 = string.Empty;
-        private TestDirections mDirection = TestDirections.eAtoB;
+        private TestDirections mDirection = TestDirections.AToZ;
         private string msCurrentRoute = string.Empty;
         private bool mbReverseDirection = false;
         private bool mbUpdateTraceInfo = false;
@@ -76,19 +75,19 @@ namespace Jalvinor.CF.TestData
             // ParseFile fills this object's fields from the path and returns the item type; the
             // direction is reset afterwards so only the checks below decide it.
             mItemType = TreeItem.ParseFile(filename, this);
-            mDirection = TestDirections.eAtoB;
+            mDirection = TestDirections.AToZ;
             // A power-meter result counts as B-to-A when its current locations are the stored ones
             // swapped, e.g. Loc1 "X" and Loc2 "Y" with CurrentLoc1 "Y" and CurrentLoc2 "X"; other
             // results take B-to-A only from the reverse trace and block types.
             if (IsOPM && CurrentLoc1 == Loc2 && CurrentLoc2 == Loc1)
             {
-                mDirection = TestDirections.eBtoA;
+                mDirection = TestDirections.ZToA;
             }
-            else if (mItemType == ResultsItemType.eTraceReverse ||
-                     mItemType == ResultsItemType.eBlockReverse ||
-                     mItemType == ResultsItemType.eBlockReverse2)
+            else if (mItemType == ResultsItemType.TraceZA ||
+                     mItemType == ResultsItemType.TraceZAM ||
+                     mItemType == ResultsItemType.ImageZA)
             {
-                mDirection = TestDirections.eBtoA;
+                mDirection = TestDirections.ZToA;
             }
             msFullFilename = msFileName;
             // These extension checks are exact and case-sensitive, unlike IsValidImgFile, which
@@ -132,8 +131,8 @@ namespace Jalvinor.CF.TestData
             // set.
             try
             {
-                TreeItem tiNewPath = new TreeItem(sNewRoot, sNewRoot, "", ResultsItemType.eUnknown);
-                TreeItem tiCurrent = new TreeItem(sCurrentRoot, fileItem.FileName, "", ResultsItemType.eUnknown);
+                TreeItem tiNewPath = new TreeItem(sNewRoot, sNewRoot, "", ResultsItemType.None);
+                TreeItem tiCurrent = new TreeItem(sCurrentRoot, fileItem.FileName, "", ResultsItemType.None);
                 LocationData ldCurrent = new LocationData(fileItem.FileName);
                 LocationData ldNewPath = new LocationData(sNewRoot);
                 string sFolder = string.Empty;
@@ -193,7 +192,7 @@ namespace Jalvinor.CF.TestData
         {
             get
             {
-                return mDirection == TestDirections.eAtoB;
+                return mDirection == TestDirections.AToZ;
             }
         }
 
@@ -204,7 +203,7 @@ namespace Jalvinor.CF.TestData
         {
             get
             {
-                return mItemType == ResultsItemType.eCable;
+                return mItemType == ResultsItemType.Cable;
             }
         }
 
@@ -299,7 +298,7 @@ namespace Jalvinor.CF.TestData
         {
             get
             {
-                return mItemType == ResultsItemType.eJob;
+                return mItemType == ResultsItemType.Job;
             }
         }
 
@@ -315,7 +314,7 @@ namespace Jalvinor.CF.TestData
         {
             get
             {
-                return mItemType == ResultsItemType.eRoute;
+                return mItemType == ResultsItemType.Route;
             }
         }
 
@@ -399,7 +398,7 @@ namespace Jalvinor.CF.TestData
             {
                 // Power-meter files always use the A-to-B form of the base name, whatever
                 // Direction holds.
-                return LocationSettings.GetFilenameBase(this, IsOPM ? TestDirections.eAtoB : Direction);
+                return LocationSettings.GetFilenameBase(this, IsOPM ? TestDirections.AToZ : Direction);
             }
         }
 
@@ -453,7 +452,7 @@ namespace Jalvinor.CF.TestData
                     // The current route is rebuilt from both current locations using the direction
                     // at the time of the change; changing Direction later doesn't recompute it,
                     // and an unchanged value skips the rebuild.
-                    msCurrentRoute = LocationSettings.GetRouteFromLocation(msCurrentLoc1, msCurrentLoc2, true, mDirection==TestDirections.eAtoB);
+                    msCurrentRoute = LocationSettings.GetRouteFromLocation(msCurrentLoc1, msCurrentLoc2, true, mDirection==TestDirections.AToZ);
                 }
             }
         }
@@ -471,7 +470,7 @@ namespace Jalvinor.CF.TestData
                     msCurrentLoc2 = value;
                     // Same rebuild as CurrentLoc1, so setting both in turn leaves a route built
                     // from the final pair.
-                    msCurrentRoute = LocationSettings.GetRouteFromLocation(msCurrentLoc1, msCurrentLoc2, true, mDirection == TestDirections.eAtoB);
+                    msCurrentRoute = LocationSettings.GetRouteFromLocation(msCurrentLoc1, msCurrentLoc2, true, mDirection == TestDirections.AToZ);
                 }
             }
         }
@@ -487,9 +486,9 @@ namespace Jalvinor.CF.TestData
                 if (msCurrentRoute != value)
                 {
                     // GetLocationFromRoute splits the route into the two current locations through
-                    // the ref arguments and returns the route to store, using the same direction
+                    // the out arguments and returns the route to store, using the same direction
                     // flag as the location setters.
-                    msCurrentRoute = LocationSettings.GetLocationFromRoute(value, ref msCurrentLoc1, ref msCurrentLoc2, true, mDirection == TestDirections.eAtoB);
+                    msCurrentRoute = LocationSettings.GetLocationFromRoute(value, out msCurrentLoc1, out msCurrentLoc2, true, mDirection == TestDirections.AToZ);
                 }
             }
         }
@@ -634,9 +633,9 @@ namespace Jalvinor.CF.TestData
             }
             set
             {
-                // Setting a route rewrites Loc1 and Loc2 directly through the ref arguments,
+                // Setting a route rewrites Loc1 and Loc2 directly through the out arguments,
                 // bypassing their setters.
-                msRoute = LocationSettings.GetLocationFromRoute(value, ref msLoc1, ref msLoc2, false, true);
+                msRoute = LocationSettings.GetLocationFromRoute(value, out msLoc1, out msLoc2, false, true);
             }
         }
 
@@ -819,7 +818,7 @@ namespace Jalvinor.CF.TestData
 	        {
 		        msFileName = LocationSettings.CreateResultsPath(msDrive, msFolder, msJob, msRoute, msCableID);
 	        }
-            else if (mItemType == ResultsItemType.eUnknown || IsDirectory)
+            else if (mItemType == ResultsItemType.None || IsDirectory)
             {
                 string sResultPathJob = LocationSettings.CreateResultsPathJob(msJob, msRoute, msCableID);
                 #region if folder search
@@ -908,16 +907,16 @@ namespace Jalvinor.CF.TestData
             {
                 switch (resultType)
                 {
-                    case ResultsItemType.eJob: sFilePre = "Job"; break;
-                    case ResultsItemType.eRoute: sFile = "{0}{1}_{0}{3}{2}"; sFilePre = "Loc"; break;
-                    case ResultsItemType.eCable: sFilePre = "Cable"; break;
-                    case ResultsItemType.eFolder: sFilePre = "Folder"; break;
+                    case ResultsItemType.Job: sFilePre = "Job"; break;
+                    case ResultsItemType.Route: sFile = "{0}{1}_{0}{3}{2}"; sFilePre = "Loc"; break;
+                    case ResultsItemType.Cable: sFilePre = "Cable"; break;
+                    case ResultsItemType.Folder: sFilePre = "Folder"; break;
                 }
             }
             string sExt = LocationSettings.GetResultKeyExtension(resultType);
             List<string> dirs = DiskUtil.GetDirectoryList(path); ;
             int n = 1;
-            string sFile2 = (resultType == ResultsItemType.eRoute) ? string.Format(sFile, sFilePre, n, sExt, n+1) :
+            string sFile2 = (resultType == ResultsItemType.Route) ? string.Format(sFile, sFilePre, n, sExt, n+1) :
                                                                      string.Format(sFile, sFilePre, n, sExt);
             string full0 = sFile2;
             full0 = Path.Combine(path, full0);
@@ -934,7 +933,7 @@ namespace Jalvinor.CF.TestData
                 else
                 {
                     ++n;
-                    sFile2 = (resultType == ResultsItemType.eRoute) ? string.Format(sFile, sFilePre, n, sExt, n+1) :
+                    sFile2 = (resultType == ResultsItemType.Route) ? string.Format(sFile, sFilePre, n, sExt, n+1) :
                                                                       string.Format(sFile, sFilePre, n, sExt);
                     full0 = sFile2;
                     full0 = Path.Combine(path, full0);

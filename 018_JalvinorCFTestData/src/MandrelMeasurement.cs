@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using Jalvinor.CF.IO;
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {
@@ -19,7 +18,7 @@ namespace Jalvinor.CF.TestData
         public MandrelMeasurement(float size)
         {
             mfSize = size;
-            mUnits = DistanceUnitTypes.mm;
+            mUnits = DistanceUnitTypes.Millimeters;
             // A measurement built from a size is left editable.
             IsReadOnly = false;
         }

@@ -3,7 +3,6 @@
  * skips any copy that isn't a MeasurementBase.
  */
 using System;
-using Jalvinor.CF.Serializer;
 
 namespace Jalvinor.CF.TestData
 {

@@ -84,7 +84,7 @@ namespace Jalvinor.CF.TestData
 			msName = name;
 			msDescription = description;
 			mLossThresholds = lossThresholds;
-			mLengthThreshold = new Distance(DistanceUnitTypes.USKilometers, lengthThreshold);
+			mLengthThreshold = new Distance(DistanceUnitTypes.Kilometers, lengthThreshold);
 			mVersion = new Version(CurrentRuleVersion);
 		}
 
@@ -355,7 +355,7 @@ namespace Jalvinor.CF.TestData
 					{
 						// Example: Max 0.0035 on a 1000 m fiber becomes 3.5; without a valid
 						// length measurement, or for a total loss rule, Max stays as stored.
-						float fLimit = fiber.Length.GetInUnits(DistanceUnitTypes.MetricMeters) * lossData.Max;
+						float fLimit = fiber.Length.GetInUnits(DistanceUnitTypes.Meters) * lossData.Max;
 						lossData.Max = fLimit;
 						if (lossData.Min > 0f)
 						{
@@ -479,8 +479,8 @@ namespace Jalvinor.CF.TestData
 				double lenDiff = 0d;
 				if (fiber != null && fiber.LengthMeasurement != null && fiber.LengthMeasurement.IsValid)
 				{
-					lenDiff = this.LengthThreshold.GetInUnits(DistanceUnitTypes.USKilometers)
-						- fiber.Length.GetInUnits(DistanceUnitTypes.USKilometers);
+					lenDiff = this.LengthThreshold.GetInUnits(DistanceUnitTypes.Kilometers)
+						- fiber.Length.GetInUnits(DistanceUnitTypes.Kilometers);
 				}
 				ThresholdStates resultStatus = (lenDiff >= 0d) ? ThresholdStates.Pass : ThresholdStates.Fail;
 				fiber.LengthMeasurement.ThresholdDiff = lenDiff;
@@ -516,7 +516,7 @@ namespace Jalvinor.CF.TestData
 		{
 			//	convert marginal measurement to a limit
 			Dictionary<string, ThresholdStates> resultDict = new Dictionary<string, ThresholdStates>();
-			LossData ldMargLimit = new LossData(0f, (fiber.MarginalMeasurement != null) ? (float)fiber.MarginalMeasurement.Power : 0f);
+			LossData ldMargLimit = new LossData((fiber.MarginalMeasurement != null) ? (float)fiber.MarginalMeasurement.Power : 0f, 0f);
 			SortedList<int, LossData> list = this.GetLossThresholds(fiber);
 			foreach (MeasurementBase meas in fiber.Measurements)
 			{
@@ -582,7 +582,7 @@ namespace Jalvinor.CF.TestData
 		/// </summary>
 		public virtual ThresholdStates EvaluateThreshold(Fiber fiber, PowerMeasurement pwr)
 		{
-			LossData ldMargLimit = new LossData(0f, (fiber.MarginalMeasurement != null) ? (float)fiber.MarginalMeasurement.Power : 0f);
+			LossData ldMargLimit = new LossData((fiber.MarginalMeasurement != null) ? (float)fiber.MarginalMeasurement.Power : 0f, 0f);
 			SortedList<int, LossData> list = fiber.GetLossLimits(this);
 			LossData lossLimit = list.ContainsKey(pwr.Wavelength) ? list[pwr.Wavelength] : new LossData(0f, 0f);
 			ThresholdStates result = EvaluateThreshold(pwr, ldMargLimit, lossLimit);

@@ -594,7 +594,7 @@ namespace Jalvinor.CF.TestData
                 if (testType == "Ethernet")
                 {
                     rules = masterRules.GetEthernetRules(testPort);
-                    if (fta != FiberTypeActual.Singlemode)
+                    if (testPort != FiberTypes.Singlemode)
                     {
                         if (rules != null)
                         {

@@ -1109,7 +1109,7 @@ namespace Jalvinor.CF.TestData
         public static int CompareToByRuleResult(RuleInfo a, RuleInfo b)
         {
             // Equal results, or None on the left, compare as equal.
-            if (a.RuleResult == b.RuleResult || a.RuleResult == ThresholdStates.None)
+            if (a.RuleResult == b.RuleResult || a.RuleResult == ThresholdStates.NotApplicable)
                 return 0;
 
             // Otherwise a comes first when it is Pass, when it is Fail against None, or when it is
@@ -1117,7 +1117,7 @@ namespace Jalvinor.CF.TestData
             // Marginal against Fail gives -1, Fail against Marginal gives 1, and Pass against Fail
             // gives -1.
             if (a.RuleResult == ThresholdStates.Pass ||
-                (a.RuleResult == ThresholdStates.Fail && b.RuleResult == ThresholdStates.None) ||
+                (a.RuleResult == ThresholdStates.Fail && b.RuleResult == ThresholdStates.NotApplicable) ||
                 (a.RuleResult == ThresholdStates.Marginal && b.RuleResult != ThresholdStates.Pass))
                 return -1;
             else

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Jalvinor.CF.Settings;
-using Jalvinor.CF.DistanceMeasurement;
 
 namespace Jalvinor.CF.TestData
 {

@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using Jalvinor.CF.Settings;
-using Jalvinor.CF.DistanceMeasurement;
 
 namespace Jalvinor.CF.TestData
 {

@@ -20,7 +20,7 @@ namespace Jalvinor.CF.TestData
         /// Directory nodes start with this empty and only gain files through AddItem.
         /// </summary>
         private List<FileItem> msFiles = new List<FileItem>();
-        private CFSettings.ResultsItemType mItemType = CFSettings.ResultsItemType.Unknown;
+        private CFSettings.ResultsItemType mItemType = CFSettings.ResultsItemType.None;
         private int mnFiberNumber;
         private int mnLevel;
         /// <summary>
@@ -283,7 +283,7 @@ namespace Jalvinor.CF.TestData
                 // extension and other folders the full last name part.
                 msDisplay = (displayItem.Length > 0) ? displayItem : ((this.IsSpecialDirectory || this.IsFile) ? Path.GetFileNameWithoutExtension(file) : Path.GetFileName(file));
                 // The caller's type is only a fallback for when the path itself gives Unknown.
-                if (mItemType == CFSettings.ResultsItemType.Unknown)
+                if (mItemType == CFSettings.ResultsItemType.None)
                     mItemType = eType;
             }
             // Only non-directories become FileItems, so folder nodes have an empty Files list.
@@ -347,7 +347,7 @@ namespace Jalvinor.CF.TestData
             nameLoc2 = string.Empty;
             nameRoute = string.Empty;
             nameCable = string.Empty;
-            dirSetting = CFSettings.TestDirections.BA;
+            dirSetting = CFSettings.TestDirections.ZToA;
             dirSetting = CFSettings.LocationSettings.GetRouteCableDirectionFromFile(filename, string.Empty, ref nameLoc1, ref nameLoc2, ref nameRoute, ref nameCable);
             return ((nameRoute.Length > 0) && (nameCable.Length > 0));
         }
@@ -365,7 +365,7 @@ namespace Jalvinor.CF.TestData
         {
             fiberNumber = 0;
             if (path.Length == 0)
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             try
             {
                 // GetFullPath throws on malformed paths, which count as Unknown. Trailing
@@ -374,10 +374,10 @@ namespace Jalvinor.CF.TestData
             }
             catch (Exception) // ArgumentException, FileIoPermission, PathTooLongException, NotSupported) 
             {
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             }
             if (path.Length == 0)
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             string fileType = Path.GetExtension(path).ToLower();
             /***** keep only known file types and directiories *******/
             switch (fileType)
@@ -392,7 +392,7 @@ namespace Jalvinor.CF.TestData
                 case (".atd"):
                 case (".fb1"):
                 case (".fbr"):
-                    return CFSettings.ResultsItemType.ATD;
+                    return CFSettings.ResultsItemType.AT;
                 case (".jpg"):
                 case (".bmp"):
                     {
@@ -404,25 +404,25 @@ namespace Jalvinor.CF.TestData
                 // Backups are parsed only for their fiber number; their kind is always Bak.
                 case (".sorbak"):
                     GetTypeFromFileSOR(path, out fiberNumber);
-                    return CFSettings.ResultsItemType.Bak;
+                    return CFSettings.ResultsItemType.TraceBackup;
                 case (".sor"):
                     return GetTypeFromFileSOR(path, out fiberNumber);
             }
             /******** or directories ******/
             if (System.IO.File.Exists(path))
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             // Existing files with unlisted extensions have already returned Unknown. An existing
             // directory whose name contains a dot is a Folder, while a missing path with an
             // extension is Unknown.
             if (System.IO.Directory.Exists(path) && fileType.Length > 0)
                 return CFSettings.ResultsItemType.Folder;
             if (fileType.Length > 0)
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             /* Directory is guaranteed. Must be Device(defaultPath), Drive, Card, or Card-Drivelevel Folder  */
             if (path == Path.GetFullPath(CFSettings.SettingDrive.DefaultRoot))
             {
                 // The configured root, compared in full-path form, gets no kind of its own.
-                return CFSettings.ResultsItemType.Unknown; // root
+                return CFSettings.ResultsItemType.None; // root
             }
             if (path == Path.GetFullPath(CFSettings.SettingDrive.DefaultDrive))
             {
@@ -451,7 +451,7 @@ namespace Jalvinor.CF.TestData
             fiberNumber = 0;
             string nameLoc1, nameLoc2, nameCable, nameFiberNumber, nameFiberType, nameWavelength;
             CFSettings.ResultsItemType type = ParseFileSOR(filename, out nameLoc1, out nameLoc2, out nameCable, out nameFiberNumber, out nameFiberType, out nameWavelength );
-            if (type != CFSettings.ResultsItemType.Unknown && nameFiberNumber.Length > 0)
+            if (type != CFSettings.ResultsItemType.None && nameFiberNumber.Length > 0)
                 fiberNumber = Convert.ToInt32(nameFiberNumber);
             return type;
         }
@@ -501,7 +501,7 @@ namespace Jalvinor.CF.TestData
                 // when the name yields both a route and a cable, although GetRouteAndCable
                 // overwrites the locals either way.
                 locData.Type = GetTypeFromFile(filename);
-                CFSettings.TestDirections td = CFSettings.TestDirections.BA;
+                CFSettings.TestDirections td = CFSettings.TestDirections.ZToA;
                 if (GetRouteAndCable(filename, out loc1, out loc2, out route, out cableID, out td))
                 {
                     locData.CurrentLoc1 = loc1;
@@ -517,7 +517,7 @@ namespace Jalvinor.CF.TestData
                 // Current fields, while Loc1, Loc2 and CableID keep the path values.
                 locData.Type = ParseFileSOR(filename, out loc1, out loc2, out cableID, out nameFiberNumber, out nameFiberType, out nameWavelength);
                 if (locData.Extension == ".sorbak")
-                    locData.Type = CFSettings.ResultsItemType.Bak;
+                    locData.Type = CFSettings.ResultsItemType.TraceBackup;
                 locData.CurrentLoc1 = loc1;
                 locData.CurrentLoc2 = loc2;
                 locData.CurrentCableID = cableID;
@@ -571,7 +571,7 @@ namespace Jalvinor.CF.TestData
         {
             string fileType = Path.GetExtension(filename).ToLower();
             if (fileType != ".jpg" && fileType != ".bmp")
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             CFSettings.ResultsItemType rit = CFSettings.ResultsItemType.Image;
             string fileNameStemPart, fileNameCSVParts;
             fileNameStemPart = Path.GetFileNameWithoutExtension(filename);
@@ -606,13 +606,13 @@ namespace Jalvinor.CF.TestData
             locData.Loc1 = locA;
             locData.Loc2 = locB;
             locData.CableID = cableID;
-            if (rit != CFSettings.ResultsItemType.Unknown && fileNameCSVParts.Length > 0)
+            if (rit != CFSettings.ResultsItemType.None && fileNameCSVParts.Length > 0)
             {
                 try { locData.FiberNumber = Convert.ToInt32(fileNameCSVParts); }
                 catch { }
             }
             // Only direction AB gives ImageAZ; every other direction gives ImageZA.
-            locData.Type = (locData.Direction == CFSettings.TestDirections.AB) ? CFSettings.ResultsItemType.ImageAZ : CFSettings.ResultsItemType.ImageZA;
+            locData.Type = (locData.Direction == CFSettings.TestDirections.AToZ) ? CFSettings.ResultsItemType.ImageAZ : CFSettings.ResultsItemType.ImageZA;
             return locData.Type;
         }
         /// <summary>
@@ -630,7 +630,7 @@ namespace Jalvinor.CF.TestData
             nameWavelength = string.Empty;
             string fileType = Path.GetExtension(filename).ToLower(); // get the extension '.sor', '.sorbak'
             if (fileType != ".sor" && fileType != ".sorbak")
-                return CFSettings.ResultsItemType.Unknown;
+                return CFSettings.ResultsItemType.None;
             CFSettings.ResultsItemType rit = CFSettings.ResultsItemType.Trace;
             string fileNameStemPart, fileNameCSVParts;
             fileNameStemPart = Path.GetFileNameWithoutExtension(filename);
@@ -666,14 +666,14 @@ namespace Jalvinor.CF.TestData
             // Multimode is recognised only by an upper-case "M".
             rit = bIsMultimode ? CFSettings.ResultsItemType.TraceM : CFSettings.ResultsItemType.Trace;
             string route = string.Empty;
-            CFSettings.TestDirections td = CFSettings.TestDirections.AB;
+            CFSettings.TestDirections td = CFSettings.TestDirections.AToZ;
             bool bLoc = GetRouteAndCable(filename, out nameLoc1, out nameLoc2, out route, out nameCable, out td);
             // Without both a route and a cable the direction is not used, so only Trace or TraceM
             // is returned.
             if (!bLoc)
                 return rit;
             // BA gives the ZA kinds; every other direction gives the AZ kinds.
-            if (td == CFSettings.TestDirections.BA)
+            if (td == CFSettings.TestDirections.ZToA)
             {
                 if (!bIsMultimode)
                     return CFSettings.ResultsItemType.TraceZA;

@@ -62,6 +62,10 @@ namespace Jalvinor.CF {
 			meDistanceUnits = distanceUnits;
 			InCurrentUnits = fDistance;
 		}
+		/// <summary>Copy of another distance (raw value and display units)</summary>
+		public Distance(Distance distance) {
+			distance.CopyTo(this);
+		}
 		#endregion
 
 

@@ -36,10 +36,10 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 				if (nLine == 0) {
 					// If neither tag is found, Load returns at once: no CModelInfo is added and
 					// JobFound is left unchanged.
-					if (sLine.ToUpper().IndexOf("OLTS5") > 0) {
+					if (sLine.ToUpper().IndexOf("OLTS5") >= 0) {
 						sType = "OLTS5";
 					}
-					else if (sLine.ToUpper().IndexOf("ORL3B") > 0) {
+					else if (sLine.ToUpper().IndexOf("ORL3B") >= 0) {
 						sType = "ORL3B";
 					}
 					else {
@@ -191,7 +191,7 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 						f.Measurements.Clear();//should have none anyway
 						// Every ORL3B measurement is marked Forward.
 						PowerMeasurement mLen = new PowerMeasurement(nLink, nDist, nAtten);
-						mLen.Direction = TestDirections.Forward;
+						mLen.Direction = TestDirections.AToZ;
 						mLen.TimeStamp = this.dTimeStamp;
 						f.Measurements.Add(mLen);
 						c.Fibers.Add(f);
@@ -317,14 +317,14 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 						if (nLoss500 != double.PositiveInfinity) {
 							PowerMeasurement m500 = new PowerMeasurement(nLink1, nLoss500, 0.0);//elr not saved by link data, reset to 0
 							m500.UnknownReference = true;//reference not stored in link data
-							m500.Direction = TestDirections.Forward;
+							m500.Direction = TestDirections.AToZ;
 							m500.TimeStamp = this.dTimeStamp;
 							f1.Measurements.Add(m500);
 						}
 						if (nLoss1300 != double.PositiveInfinity) {
 							PowerMeasurement m1300 = new PowerMeasurement(nLink1, nLoss1300, 0.0);
 							m1300.UnknownReference = true;
-							m1300.Direction = TestDirections.Reverse;
+							m1300.Direction = TestDirections.ZToA;
 							m1300.TimeStamp = this.dTimeStamp;
 							f1.Measurements.Add(m1300);
 						}
@@ -332,14 +332,14 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 						if (nLoss500R != double.PositiveInfinity) {
 							PowerMeasurement m5001 = new PowerMeasurement(nLink2, nLoss500R, 0.0);//elr not saved by link data, reset to 0
 							m5001.UnknownReference = true;//reference not stored in link data
-							m5001.Direction = TestDirections.Forward;
+							m5001.Direction = TestDirections.AToZ;
 							m5001.TimeStamp = this.dTimeStamp;
 							f1.Measurements.Add(m5001);
 						}
 						if (nLoss1300R != double.PositiveInfinity) {
 							PowerMeasurement m13001 = new PowerMeasurement(nLink2, nLoss1300R, 0.0);
 							m13001.UnknownReference = true;
-							m13001.Direction = TestDirections.Reverse;
+							m13001.Direction = TestDirections.ZToA;
 							m13001.TimeStamp = this.dTimeStamp;
 							f1.Measurements.Add(m13001);
 						}
@@ -373,14 +373,14 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 							if (nLoss500 != double.PositiveInfinity) {
 								PowerMeasurement m500 = new PowerMeasurement(nLink1, nLoss500, 0.0);//elr not saved by link data, reset to 0
 								m500.UnknownReference = true;//reference not stored in link data
-								m500.Direction = TestDirections.Forward;
+								m500.Direction = TestDirections.AToZ;
 								m500.TimeStamp = this.dTimeStamp;
 								f2.Measurements.Add(m500);
 							}
 							if (nLoss1300 != double.PositiveInfinity) {
 								PowerMeasurement m1300 = new PowerMeasurement(nLink1, nLoss1300, 0.0);
 								m1300.UnknownReference = true;
-								m1300.Direction = TestDirections.Reverse;
+								m1300.Direction = TestDirections.ZToA;
 								m1300.TimeStamp = this.dTimeStamp;
 								f2.Measurements.Add(m1300);
 							}
@@ -388,14 +388,14 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 							if (nLoss500R != double.PositiveInfinity) {
 								PowerMeasurement m5001 = new PowerMeasurement(nLink2, nLoss500R, 0.0);//elr not saved by link data, reset to 0
 								m5001.UnknownReference = true;//reference not stored in link data
-								m5001.Direction = TestDirections.Forward;
+								m5001.Direction = TestDirections.AToZ;
 								m5001.TimeStamp = this.dTimeStamp;
 								f2.Measurements.Add(m5001);
 							}
 							if (nLoss1300R != double.PositiveInfinity) {
 								PowerMeasurement m13001 = new PowerMeasurement(nLink2, nLoss1300R, 0.0);
 								m13001.UnknownReference = true;
-								m13001.Direction = TestDirections.Reverse;
+								m13001.Direction = TestDirections.ZToA;
 								m13001.TimeStamp = this.dTimeStamp;
 								f2.Measurements.Add(m13001);
 							}
@@ -452,7 +452,7 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 							// Unlike 17-field lines, UnknownReference is not set, and the field-3
 							// value is passed as the third argument.
 							PowerMeasurement m500 = new PowerMeasurement(nLink1, nLength, nLoss);
-							m500.Direction = TestDirections.Forward;
+							m500.Direction = TestDirections.AToZ;
 							m500.TimeStamp = dTime;
 							f1.Measurements.Add(m500);
 						}

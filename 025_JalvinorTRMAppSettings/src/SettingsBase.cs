@@ -73,7 +73,7 @@ namespace Jalvinor.TRM.AppSettings
             {
                 DataView dv = new DataView(mDs.Tables[SettingsTableName]);
                 dv.RowFilter = "Key='" + EscapeFilterValue(itemName) + "'";
-                for (int i = 0; i < dv.Count; i++)
+                while (dv.Count > 0)
                 {
                     // Always deletes the entry at index 0, because a deleted row drops out of the
                     // filtered view and the next match moves to the front.

@@ -145,7 +145,7 @@ namespace Jalvinor.TRM.AppSettings
             }
             set
             {
-                SetItem("NumberCoverpages", Convert.ToString(value));
+                SetItem("NumberCoverPages", Convert.ToString(value));
             }
         }
         public static string ReportSummaryTemplate

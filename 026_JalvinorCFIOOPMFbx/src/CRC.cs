@@ -26,23 +26,23 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 			{
 				switch (measurement.MeasurementType)
 				{
-					case MeasurementType.Length:
+					case MeasurementType.LengthMeasurement:
                         if (((LengthMeasurement)measurement).IsValid)
 							listToCalculateCRCwith.Add(((LengthMeasurement)measurement).Length.InCurrentUnits);
 						break;
-					case MeasurementType.Mandrel:
+					case MeasurementType.MandrelMeasurement:
                         if (((MandrelMeasurement)measurement).IsValid)
 							listToCalculateCRCwith.Add(((MandrelMeasurement)measurement).Size);
 						break;
-					case MeasurementType.Marginal:
+					case MeasurementType.MarginalMeasurement:
                         if (((MarginalMeasurement)measurement).IsValid)
 							listToCalculateCRCwith.Add(((MarginalMeasurement)measurement).Power);
 						break;
-					case MeasurementType.ORL:
+					case MeasurementType.ORLMeasurement:
                         if (((ORLMeasurement)measurement).IsValid)
 							listToCalculateCRCwith.Add(((ORLMeasurement)measurement).ORL);
 						break;
-					case MeasurementType.Power:
+					case MeasurementType.PowerMeasurement:
                         if (((PowerMeasurement)measurement).IsValid)
 						{
 							listToCalculateCRCwith.Add(((PowerMeasurement)measurement).Power);

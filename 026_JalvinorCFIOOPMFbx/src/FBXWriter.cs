@@ -381,7 +381,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                     WriteAttributeString(FbxFormat.ATTR_REFERENCE, FbxFormat.FormatPower(power.Reference));
                     WriteAttributeString(FbxFormat.ATTR_REFTIME, FbxFormat.FormatDateTime(power.RefTimeStamp));
                 }
-				if(power.ThresholdState != ThresholdStates.undefined)
+				if(power.ThresholdState != ThresholdStates.NotApplicable)
 				{
 					WriteAttributeString(FbxFormat.ATTR_THRESHOLD_STATE, power.ThresholdState.ToString());
 					WriteAttributeString(FbxFormat.ATTR_THRESHOLD_DIFF_MAX, FbxFormat.FormatPower(power.ThresholdDiff));
@@ -389,7 +389,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 				WriteAttributeString(FbxFormat.ATTR_TIME, FbxFormat.FormatDateTime(power.TimeStamp));
                 if(power.UnknownReference)
                     WriteAttributeString(FbxFormat.ATTR_UNKNOWNREFERENCE, true.ToString());
-                if (power.Mode != PowerMeasurementMode.undefined)
+                if (power.Mode != ModulationType.None)
                     WriteAttributeString(FbxFormat.ATTR_MODE, power.Mode.ToString());
 				// Shared instrument data opens child elements, so it must follow every attribute
 				// of this measurement.
@@ -429,7 +429,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 				WriteAttributeString(FbxFormat.ATTR_DIRECTION, length.Direction.ToString());
 				if(length.IsTimeStampValid)
 					WriteAttributeString(FbxFormat.ATTR_TIME, FbxFormat.FormatDateTime(length.TimeStamp));
-				if(length.ThresholdState != ThresholdStates.undefined)
+				if(length.ThresholdState != ThresholdStates.NotApplicable)
 				{
 					WriteAttributeString(FbxFormat.ATTR_THRESHOLD_STATE, length.ThresholdState.ToString());
 					WriteAttributeString(FbxFormat.ATTR_THRESHOLD_DIFF_MAX, FbxFormat.FormatPower(length.ThresholdDiff));

@@ -510,7 +510,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 
             if (node.Name == FbxFormat.ELEM_POWERDATA)
             {
-                MeasurementType mMeasType = MeasurementType.Power;
+                MeasurementType mMeasType = MeasurementType.PowerMeasurement;
                 int nWL = 0;
                 double dReference = MeasurementBase.INVALID_READING;
                 double dPower_ORL = MeasurementBase.INVALID_READING;
@@ -529,11 +529,11 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                             sMeasurementType = node.Attributes[i].Value.ToLower();
                             if (node.Attributes[i].Value.ToLower() == "orl")
                             {
-                                mMeasType = MeasurementType.ORL;
+                                mMeasType = MeasurementType.ORLMeasurement;
                             }
                             else
                             {
-                                mMeasType = MeasurementType.Power;
+                                mMeasType = MeasurementType.PowerMeasurement;
                             }
                             break;
                         case "WL":
@@ -640,7 +640,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 }
                 switch (mMeasType)
                 {
-                    case MeasurementType.Power:
+                    case MeasurementType.PowerMeasurement:
                         {
                             // The measurement is timestamped from the fiber's current DateOfTest,
                             // so it takes the value from the last TimeStamp attribute parsed, or
@@ -649,7 +649,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                             pwr.Wavelength = nWL;
                             pwr.RefTimeStamp = dTime;
                             pwr.TimeStamp = fiber.DateOfTest;
-                            pwr.Direction = bA_Z_or_AB ? TestDirections.A : TestDirections.Z;
+                            pwr.Direction = bA_Z_or_AB ? TestDirections.AToZ : TestDirections.ZToA;
                             pwr.Power = dPower_ORL;
                             pwr.Reference = dReference;
                             // A loss reading with no reference is stored as an unknown reference
@@ -705,12 +705,12 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                             fiber.Measurements.Add(pwr);
                             break;
                         }
-                    case MeasurementType.ORL:
+                    case MeasurementType.ORLMeasurement:
                         {
                             // ORL readings take the wavelength and value as read, with no unit
                             // handling; only the direction is added.
                             ORLMeasurement orl = new ORLMeasurement(nWL, dPower_ORL);
-                            orl.Direction = bA_Z_or_AB ? TestDirections.A : TestDirections.Z;
+                            orl.Direction = bA_Z_or_AB ? TestDirections.AToZ : TestDirections.ZToA;
                             fiber.Measurements.Add(orl);
                             break;
                         }
@@ -882,8 +882,8 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                         for (int i = 0; i < job.Rules.Count; i++)
                         {
                             Rule rule = job.Rules[i];
-                            bool isApp = rule.RuleType != ATRulesTypes.Custom && rule.IsApp;
-                            if (rule.FiberType != testPort || (isApp && rule.SpecificFiberType != activeFTA && testPort == FiberTypes.SM))
+                            bool isApp = rule.RuleType != ATRulesTypes.User && rule.IsApp;
+                            if (rule.FiberType != testPort || (isApp && rule.SpecificFiberType != activeFTA && testPort == FiberTypes.Singlemode))
                             {
                                 string key = rule.Key + rule.SpecificFiberType.ToString();
                                 if (!badRules.Contains(key))
@@ -1179,11 +1179,11 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                             {
                                 if (fiber.Measurements[0].Wavelength >= 1305)
                                 {
-                                    fiber.FiberType = FiberTypes.MM;
+                                    fiber.FiberType = FiberTypes.Singlemode;
                                 }
                                 else if (fiber.Measurements[0].Wavelength < 1305)
                                 {
-                                    fiber.FiberType = FiberTypes.SM;
+                                    fiber.FiberType = FiberTypes.Multimode;
                                 }
                             }
                             // Under filtering, a fiber whose type is still None cannot be
@@ -1891,7 +1891,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // SetInUnits as the length.
             double dblLength = MeasurementBase.INVALID_READING;
             double dblOriginalLength = MeasurementBase.INVALID_READING;
-            DistanceUnitTypes lengthUnits = DistanceUnitTypes.Unknown;
+            DistanceUnitTypes lengthUnits = DistanceUnitTypes.Meters;
             XmlAttributeCollection attributes = node.Attributes;
             for (int i = 0; i < attributes.Count; i++)
             {
@@ -2125,7 +2125,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 return;
             }
             rule.Name = attrValue;
-            ThresholdStates rResult = ThresholdStates.None;
+            ThresholdStates rResult = ThresholdStates.NotApplicable;
             if (GetAttributeValue(FbxFormat.ATTR_RULE_RESULT, attributes, out attrValue))
             {
                 rResult = StringEnum.GetEnum<ThresholdStates>(attrValue);
@@ -2136,13 +2136,13 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 rule = new RuleInfo(jobRules[rule.Key]);
                 rule.RuleResult = rResult;
                 // Allow custom rule units to change
-                rule.IsEditable = rule.IsEditable || rule.RulesType == ATRulesTypes.Custom;
+                rule.IsEditable = rule.IsEditable || rule.RulesType == ATRulesTypes.User;
                 return;
             }
             else
             {
                 // We can create customized editable rule for custom rule type
-                ATRulesTypes rType = ATRulesTypes.Undefined;
+                ATRulesTypes rType = ATRulesTypes.None;
                 // Rule info that is not among the job rules takes its category from the category
                 // attribute. For older files the category comes from the loss type, converted by
                 // RuleList using the rule name. Only custom rules are editable.
@@ -2156,7 +2156,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 }
                 rule.RulesType = rType;
                 rule.RuleResult = rResult;
-                rule.IsEditable = rType == ATRulesTypes.Custom;
+                rule.IsEditable = rType == ATRulesTypes.User;
             }
             // Connection and splice counts are accepted without being read or recorded.
             if (!FilterUnRecognizedAttributesAndNodes)
@@ -2403,10 +2403,6 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // A fresh job is created for every call, so results from another load cannot mix in.
             JobClass job = new JobClass();
             Load(inputStream, job, ignoreWarnings);
-            if (!job.JobFound)
-            {
-                LoadOldFormat(inputStream, job);
-            }
             return job;
         }
         /// <summary>

@@ -120,14 +120,14 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 			{
 				// Init Char
 				mCharToHtml.Add( '&', "&amp;" ); 
-				mCharToHtml.Add( '\"', "&quote;" ); 
+				mCharToHtml.Add( '\"', "&quot;" ); 
 				mCharToHtml.Add( '<', "&lt;" ); 
 				mCharToHtml.Add( '>', "&gt;" ); 
 				mCharToHtml.Add( '%', "&#37;" ); 
 
 				// Init String
 				mCharStrToHtml.Add( "&", "&amp;" ); 
-				mCharStrToHtml.Add( "\"", "&quote;" ); 
+				mCharStrToHtml.Add( "\"", "&quot;" ); 
 				mCharStrToHtml.Add( "<", "&lt;" ); 
 				mCharStrToHtml.Add( ">", "&gt;" ); 
 				mCharStrToHtml.Add( "%", "&#37;" ); 
@@ -633,7 +633,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 					this.WriteAttributeString2( FbxFormat.ATTR_REFTIME, FbxFormat.FormatDateTime( power.RefTimeStamp ) );
 				}
 				// The threshold state and maximum difference appear only when the state is known.
-				if( power.ThresholdState != ThresholdStates.eUnknown )
+				if( power.ThresholdState != ThresholdStates.NotApplicable )
 				{
 					this.WriteAttributeString2( FbxFormat.ATTR_THRESHOLD_STATE, power.ThresholdState.ToString() );
 					this.WriteAttributeString2( FbxFormat.ATTR_THRESHOLD_DIFF_MAX, FbxFormat.FormatPower( power.ThresholdDiff ) );
@@ -643,7 +643,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 {
                     this.WriteAttributeString2(FbxFormat.ATTR_UNKNOWNREFERENCE, true.ToString());
                 }
-                if (power.Mode != PowerMode.eUnknown)
+                if (power.Mode != ModulationType.None)
                 {
                     this.WriteAttributeString2(FbxFormat.ATTR_MODE, power.Mode.ToString());
                 }
@@ -707,7 +707,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 {
                     this.WriteAttributeString2(FbxFormat.ATTR_TIME, FbxFormat.FormatDateTime(length.TimeStamp));
                 }
-                if (length.ThresholdState != ThresholdStates.eUnknown)
+                if (length.ThresholdState != ThresholdStates.NotApplicable)
                 {
                     this.WriteAttributeString2(FbxFormat.ATTR_THRESHOLD_STATE, length.ThresholdState.ToString());
                     this.WriteAttributeString2(FbxFormat.ATTR_THRESHOLD_DIFF_MAX, FbxFormat.FormatPower(length.ThresholdDiff));

@@ -1,6 +1,6 @@
 /*
  * Loads and saves test jobs through format handlers chosen by file extension, from a shared
- * registry that Init fills. Init must run first, or no handler is registered. A missing file opens
+ * registry that Init fills; the static constructor registers the .atd/.fbx handler. A missing file opens
  * as a new job built from its name, and saving first makes sure the target folder exists. Both
  * paths log failures and rethrow them unless ignoreWarnings is set.
  */
@@ -19,6 +19,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx {
         
         static General() {
             mProviders = new ProviderController<FormatProvider<JobClass>, JobClass>();
+            Init(0, null, "atd");
         }
         
         public static void Init(int lastChangedBy, VersionInfo softwareVersion, string fileExts) {

@@ -54,7 +54,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             {
                 return;
             }
-            DistanceUnitTypes units = DistanceUnitTypes.UsingLongDistance;
+            DistanceUnitTypes units = DistanceUnitTypes.Kilometers;
             foreach (XmlAttribute xa in lengthNode.Attributes)
             {
                 if (xa.Name == FbxFormat.ATTR_UNITS)
@@ -69,7 +69,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                 // still gets a length type even when its attributes gave none.
                 if (rule.LengthThresholdType == LengthThresholdTypes.None)
                 {
-                    rule.LengthThresholdType = LengthThresholdTypes.Percentile;
+                    rule.LengthThresholdType = LengthThresholdTypes.Rule;
                 }
             }
             else
@@ -262,7 +262,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             string sTempName = nodeTemp != null ? nodeTemp.Value : string.Empty;
             nodeTemp = ruleNode.Attributes.GetNamedItem(FbxFormat.ATTR_RULE_CAT_TYPE);
             // Without a category attribute, the type starts as Undefined.
-            ATRulesTypes ruleType = nodeTemp != null ? StringEnum.GetEnum<ATRulesTypes>(nodeTemp.Value) : ATRulesTypes.Undefined;
+            ATRulesTypes ruleType = nodeTemp != null ? StringEnum.GetEnum<ATRulesTypes>(nodeTemp.Value) : ATRulesTypes.None;
             // Only when the category attribute is missing is the loss-type attribute converted,
             // together with the rule name, by RuleList.ConvertFromOldAppType. If neither attribute
             // exists, the type stays Undefined.
@@ -277,7 +277,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 
             //in later format versions, new Standards enum will be used, for now it will be converted using older values
             nodeTemp = GetNewNode(ruleNode, FbxFormat.ATTR_STANDARDS_TYPE, FbxFormat.ATTR_STD_TYPE);
-            ATStandardsTypes standard = nodeTemp != null ? StringEnum.GetEnum<ATStandardsTypes>(nodeTemp.Value) : ATStandardsTypes.None;
+            ATStandardsTypes standard = nodeTemp != null ? StringEnum.GetEnum<ATStandardsTypes>(nodeTemp.Value) : ATStandardsTypes.NotSet;
 
             IRule rtnRule = new Rule();
             rtnRule.StandardsType = standard;
@@ -285,7 +285,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             rtnRule.Name = sTempName;
             // Only UserDefined rules start out editable. An explicit editable attribute met in the
             // loop below overrides this.
-            rtnRule.IsEditable = (ruleType == ATRulesTypes.UserDefined) ? true : false;
+            rtnRule.IsEditable = (ruleType == ATRulesTypes.User) ? true : false;
 
             // PARSE THE ATTRIBUTES OF THE TYPE NODE
             int nAttrCount = ruleNode.Attributes.Count;
@@ -317,7 +317,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                     rtnRule.LengthThresholdType = StringEnum.GetEnum<LengthThresholdTypes>(attrTemp.Value); ;
                     if (rtnRule.LengthThreshold.IsValid && rtnRule.LengthThresholdType == LengthThresholdTypes.None)
                     {
-                        rtnRule.LengthThresholdType = LengthThresholdTypes.Percentile;
+                        rtnRule.LengthThresholdType = LengthThresholdTypes.Rule;
                     }
                 }
                 else if (attrTemp.Name == FbxFormat.ATTR_TYPE ||

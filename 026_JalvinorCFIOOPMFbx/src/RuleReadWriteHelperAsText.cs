@@ -126,7 +126,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 
                 // set if threshold is defined
                 if (rule.LengthThresholdType == LengthThresholdTypes.None)
-                    rule.LengthThresholdType = LengthThresholdTypes.Absolute;
+                    rule.LengthThresholdType = LengthThresholdTypes.Rule;
             }
             else
             {
@@ -144,9 +144,8 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 
         /// <summary>
         /// Writes the max-length element only when a length is configured, because int.MaxValue
-        /// millimetres marks no length. The value is written in the threshold's current units with
-        /// the "#" format, which rounds to a whole number (152.6 becomes "153"). A zero length
-        /// formats as an empty string, which LoadMaxLength reads back without setting a length.
+        /// millimetres marks no length. The value is written in the threshold's current units in
+        /// invariant culture, so LoadRule's invariant float.Parse reads it back unchanged.
         /// </summary>
         private static void WriteLength(IRule rule, FbxWriterAsText writer)
         {
@@ -156,7 +155,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             {
                 writer.WriteStartAndEnd(
                     FbxFormat.ELEM_MAX_LENGTH,
-                    rule.LengthThreshold.InCurrentUnits.ToString("#"),
+                    rule.LengthThreshold.InCurrentUnits.ToString(CultureInfo.InvariantCulture),
                     FbxFormat.ATTR_UNITS,
                     rule.LengthThreshold.DistanceUnits.ToString());
             }
@@ -352,7 +351,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // old rule type goes with old types: try that first
             // just intialize to "Acceptance" if not defined!
             var type = reader.GetAttribute(FbxFormat.ATTR_RULE_CAT_TYPE);
-            ATRulesTypes cat = type != null ? StringEnum.GetEnum<ATRulesTypes>(type) : ATRulesTypes.Acceptance;
+            ATRulesTypes cat = type != null ? StringEnum.GetEnum<ATRulesTypes>(type) : ATRulesTypes.None;
 
             // if no category type is given then this is the old rule format: check the loss type
             if (type == null)
@@ -369,7 +368,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // WriteRule writes only the older standards attribute name, so files written here are
             // read through the fallback. When neither name exists, the standards type is None.
             type = GetNewNode(reader, FbxFormat.ATTR_STANDARDS_TYPE, FbxFormat.ATTR_STD_TYPE);
-            var standards = type != null ? (int) StringEnum.GetEnum<ATStandardsTypes>(type) : (int) ATStandardsTypes.None;
+            var standards = type != null ? (int) StringEnum.GetEnum<ATStandardsTypes>(type) : (int) ATStandardsTypes.NotSet;
 
             // set up data
             IRule loadedRule = new Rule();
@@ -378,7 +377,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             loadedRule.Name = name;
             // Only Passfail rules start as editable. The attribute loop below runs afterwards, so
             // an explicit editable attribute overrides this default.
-            loadedRule.IsEditable = cat == ATRulesTypes.Passfail;
+            loadedRule.IsEditable = cat == ATRulesTypes.User;
 
             // get all supportd attributes
             for (int i = 0; i < reader.AttributeCount; ++i)
@@ -409,7 +408,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                     if((loadedRule.LengthThreshold.IsValid) 
                         && (loadedRule.LengthThresholdType == LengthThresholdTypes.None))
                     {
-                        loadedRule.LengthThresholdType = LengthThresholdTypes.Absolute;
+                        loadedRule.LengthThresholdType = LengthThresholdTypes.Rule;
                     }
                 }
                 else if (reader.Name == FbxFormat.ATTR_TYPE || reader.Name == FbxFormat.ATTR_LOSS_THRESH_TYPE)

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Text;
+using Jalvinor.CF.DigitalProtocol;
+using Xunit;
+
+namespace Jalvinor.Tests.P015
+{
+    public class DigitalProtocolTests
+    {
+        // Builds header + payload + checksum the way CALDARO_SerialConnection.Message_Send does, then frames it.
+        private static byte[] Encode(Frame frame, byte[] message)
+        {
+            byte[] buf = new byte[message.Length + 1];
+            message.CopyTo(buf, 0);
+            buf[message.Length] = (byte)(256 - frame.CalcChecksum(message, message.Length));
+            byte[] dest = new byte[100];
+            int n = frame.EncodeData(buf, buf.Length, dest, dest.Length);
+            byte[] result = new byte[n];
+            System.Array.Copy(dest, result, n);
+            return result;
+        }
+
+        private static List<byte[]> Receive(Frame frame, byte[] wire, ref int badChecksums)
+        {
+            List<byte[]> frames = new List<byte[]>();
+            int bad = 0;
+            frame.FrameReady += (s, d) => frames.Add(d.Data);
+            frame.BadChecksum += (s, e) => bad++;
+            frame.ProcessBytes(wire);
+            badChecksums = bad;
+            return frames;
+        }
+
+        [Fact]
+        public void ReadReplyIsFramedEscapedCheckSummedAndDecodedBack()
+        {
+            // read reply for the serial number field whose text holds the three reserved bytes
+            byte[] message = { 16, ProtoDefs.MSG_READ, 0x00, (byte)ProtoDefs.FLD_GEN_SERIAL_NUMBER, (byte)'S', 0x7C, 0x7D, 0x7E, (byte)'1' };
+            Frame frame = new Frame();
+            byte[] wire = Encode(frame, message);
+
+            Assert.Equal(0x7E, wire[0]);
+            Assert.Equal(0x7D, wire[wire.Length - 1]);
+            Assert.Equal(new byte[] { (byte)'S', 0x7C, 0x5C, 0x7C, 0x5D, 0x7C, 0x5E, (byte)'1' }, new List<byte>(wire).GetRange(5, 8).ToArray());
+            int sum = 0;
+            foreach (byte b in message) sum += b;
+            Assert.Equal(0, (sum + wire[wire.Length - 2]) & 0xFF);
+
+            int bad = 0;
+            List<byte[]> frames = Receive(new Frame(), wire, ref bad);
+            Assert.Equal(0, bad);
+            Assert.Single(frames);
+            Assert.Equal(message, frames[0]);
+
+            MessageDecode decoder = new MessageDecode(frames[0]);
+            Assert.Equal(16, decoder.DeviceId);
+            Assert.Equal((byte)MessageTypeRx.Read_Reply, decoder.MessageId);
+            Assert.Equal("Read", decoder.MessageIdString);
+            Assert.Equal(ProtoDefs.IdField.General.FLD_GEN_SERIAL_NUMBER, decoder.FieldOrCommandId);
+            Assert.Equal("GEN Serial Number", decoder.FieldOrCommandIdString);
+            Assert.Equal("S|}~1", decoder.DataString);
+            Assert.Equal(0, decoder.ErrorCode);
+            Assert.Equal(ProtoDefs.ERET_OK, decoder.ErrorCodeToReturnValue);
+        }
+
+        [Fact]
+        public void ErrorReplyCarriesItsCodeAndBadChecksumIsRejected()
+        {
+            byte[] message = { 16, ProtoDefs.MSG_ERROR, 0x00, ProtoDefs.IdMsg.ErrorCodeIDs.MSG_ERR_BLOCKED };
+            Frame frame = new Frame();
+            byte[] wire = Encode(frame, message);
+
+            int bad = 0;
+            List<byte[]> frames = Receive(new Frame(), wire, ref bad);
+            MessageDecode decoder = new MessageDecode(frames[0]);
+            Assert.Equal("Error", decoder.MessageIdString);
+            Assert.Equal((ushort)ErrorId.Command_Invalid_Read_Only, decoder.ErrorCode);
+            Assert.Equal("Blocked", decoder.ErrorCodeString);
+            Assert.Equal("Blocked", decoder.FieldOrCommandIdString);
+            Assert.Equal(ProtoDefs.ReturnValues.P_RET_BLOCKED, decoder.ErrorCodeToReturnValue);
+
+            // a command reply names its command; a corrupted byte fails the checksum
+            MessageDecode cmd = new MessageDecode(new byte[] { 16, ProtoDefs.MSG_CMD, 23002 >> 8, 23002 & 0xFF });
+            Assert.Equal("AT Run Test", cmd.FieldOrCommandIdString);
+            wire[3] ^= 0x01;
+            frames = Receive(new Frame(), wire, ref bad);
+            Assert.Empty(frames);
+            Assert.Equal(1, bad);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OpmFactoryRecordGoesToBytesAndBack(bool bigEndian)
+        {
+            Set_OpmFactory set = new Set_OpmFactory();
+            set.MeterType = 2;
+            set.DetectorType = 3;
+            set.AdRange = 9.9f;
+            set.LowLimit = -70.5f;
+            byte[] bytes = new byte[512];
+            Assert.Equal(275, set.LoadToByteArray(0, ref bytes, bigEndian));
+            Assert.Equal(2, bytes[0]);
+            Assert.Equal(3, bytes[1]);
+            Assert.Equal(0x41, bytes[bigEndian ? 14 : 17]); // 9.9f = 0x411E6666
+
+            Set_OpmFactory back = new Set_OpmFactory();
+            back.LoadFromByteArray(0, ref bytes, bigEndian);
+            Assert.Equal(2, back.MeterType);
+            Assert.Equal(3, back.DetectorType);
+            Assert.Equal(9.9f, back.AdRange);
+            Assert.Equal(-70.5f, back.LowLimit);
+            byte[] again = new byte[512];
+            back.LoadToByteArray(0, ref again, bigEndian);
+            Assert.Equal(bytes, again);
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Text;
+using Jalvinor.CF.IO;
+using Jalvinor.CF.IO.OPM.Fbx;
+using Jalvinor.CF.Settings;
+using Jalvinor.CF.TestData;
+using Xunit;
+
+namespace Jalvinor.Tests.P026
+{
+    public class FbxJobTests : IDisposable
+    {
+        readonly string mDir = Path.Combine(Path.GetTempPath(), "P026_" + Guid.NewGuid().ToString("N"));
+
+        public FbxJobTests() { Directory.CreateDirectory(mDir); }
+        public void Dispose() { try { Directory.Delete(mDir, true); } catch { } }
+
+        string Write(string name, string text)
+        {
+            string path = Path.Combine(mDir, name);
+            File.WriteAllText(path, text, Encoding.UTF8);
+            return path;
+        }
+
+        static PowerMeasurement Power(Fiber fiber, int wavelength)
+        {
+            foreach (MeasurementBase m in fiber.Measurements)
+                if (m is PowerMeasurement && m.Wavelength == wavelength)
+                    return (PowerMeasurement)m;
+            return null;
+        }
+
+        [Fact]
+        public void OpenFile_CurrentLayout_GivesRoutesCablesFibersAndMeasurements()
+        {
+            // Fibre 2 has no FiberType: it is taken from its first wavelength (1310 nm is single-mode).
+            string path = Write("job.fbx",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+                "<Report Version=\"0.0.0.16\"><Job Name=\"Campus\"><Comment>north</Comment>" +
+                "<Customer><Name>ACME</Name></Customer>" +
+                "<Route End1=\"HQ\" End2=\"Lab\"><Cable CableID=\"C7\">" +
+                "<Fiber FiberNumber=\"1\" FiberType=\"Multimode\">" +
+                "<PowerData WL=\"850\" WLUnits=\"nm\" Value=\"-12.50\" Units=\"dBm\" Direction=\"ZToA\" Reference=\"-10.00\" RefTimeStamp=\"2020-01-02 03:04:05\" TimeStamp=\"2020-01-02 03:05:00\" />" +
+                "<OrlData WL=\"850\" WLUnits=\"nm\" Value=\"35.20\" Units=\"dB\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:05:00\" /></Fiber>" +
+                "<Fiber FiberNumber=\"2\"><PowerData WL=\"1310\" WLUnits=\"nm\" Value=\"-3.00\" Units=\"dBm\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:06:00\" /></Fiber>" +
+                "</Cable></Route></Job></Report>");
+
+            JobClass job = General.OpenFile(path);
+
+            Assert.True(job.JobFound);
+            Assert.Equal("Campus", job.Name);
+            Assert.Equal("north", job.Comment);
+            Assert.Equal("ACME", job.Customer.CompanyName);
+            Route route = job.Routes[0];
+            Assert.Equal("HQ", route.End1);
+            Assert.Equal("Lab", route.End2);
+            Cable cable = route.Cables[0];
+            Assert.Equal("C7", cable.CableID);
+            Assert.Equal(2, cable.Fibers.Count);
+            Fiber f1 = cable.Fibers.GetFiber(1);
+            Assert.Equal(FiberTypes.Multimode, f1.FiberType);
+            PowerMeasurement p = Power(f1, 850);
+            Assert.Equal(-12.5, p.Power, 3);
+            Assert.Equal(-10.0, p.Reference, 3);
+            Assert.Equal(TestDirections.ZToA, p.Direction);
+            Assert.True(f1.HasORLMeasurements);
+            Assert.Equal(FiberTypes.Singlemode, cable.Fibers.GetFiber(2).FiberType);
+        }
+
+        [Fact]
+        public void Load_OldLayout_IsReadOnce()
+        {
+            string xml =
+                "<?xml version=\"1.0\"?>\n<Report><Customer><Name>ACME</Name><Location>HQ/Lab</Location><TimeStamp>2020-01-02 03:04:05</TimeStamp></Customer>" +
+                "<Contractor><Operator>DS</Operator></Contractor><Instrument Model=\"OPM5\" SerialNumber=\"42\" />" +
+                "<Records CableID=\"C1\">" +
+                "<Record Loc=\"3\"><PowerData MeasurementType=\"loss\" WL=\"1310\" Value=\"2.5\" Units=\"dB\" Direction=\"A to Z\" /></Record>" +
+                "<Record Loc=\"4\"><PowerData MeasurementType=\"power\" WL=\"1550\" Value=\"-7.25\" Units=\"dBm\" Direction=\"Z to A\" /></Record>" +
+                "</Records></Report>";
+
+            JobClass job = new FbxJobFormatProvider().Load(new MemoryStream(Encoding.UTF8.GetBytes(xml)), false);
+
+            Assert.Equal("ACME", job.Customer.CompanyName);
+            Assert.Equal("DS", job.Contractor.Operator1);
+            Assert.Equal(1, job.Models.Count);
+            Assert.Equal(1, job.Routes.Count);
+            Assert.Equal("HQ_Lab", job.Routes[0].Key);
+            Cable cable = job.Routes[0].Cables[0];
+            Assert.Equal(1, job.Routes[0].Cables.Count);
+            Assert.Equal("C1", cable.CableID);
+            Assert.Equal(2, cable.Fibers.Count);
+            Fiber f3 = cable.Fibers.GetFiber(3);
+            Assert.Equal(1, f3.Measurements.Count);
+            PowerMeasurement loss = Power(f3, 1310);
+            Assert.True(loss.UnknownReference);
+            Assert.Equal(-2.5, loss.Power, 3);
+            Assert.Equal(TestDirections.AToZ, loss.Direction);
+            Assert.Equal(TestDirections.ZToA, Power(cable.Fibers.GetFiber(4), 1550).Direction);
+        }
+
+        [Fact]
+        public void SaveFile_ThenOpenFile_KeepsContentIncludingQuotes()
+        {
+            JobClass job = new JobClass("Quote \"Job\"");
+            job.Comment = "say \"hi\" & <bye> 100%";
+            job.Customer.CompanyName = "A \"B\" C";
+            Route route = new Route("HQ", "Lab");
+            Cable cable = new Cable("C \"1\"");
+            Fiber fiber = new Fiber(5);
+            fiber.FiberType = FiberTypes.Singlemode;
+            PowerMeasurement pm = new PowerMeasurement(1550, -4.25, -1.5);
+            pm.Direction = TestDirections.ZToA;
+            pm.TimeStamp = new DateTime(2021, 5, 6, 7, 8, 9);
+            pm.RefTimeStamp = new DateTime(2021, 5, 6, 7, 0, 0);
+            fiber.Measurements.Add(pm);
+            cable.Fibers.Add(fiber);
+            route.Cables.Add(cable);
+            job.Routes.Add(route);
+            string path = Path.Combine(mDir, "saved.fbx");
+
+            General.SaveFile(job, path, false);
+            JobClass back = General.OpenFile(path);
+
+            Assert.True(back.JobFound);
+            Assert.Equal(job.Name, back.Name);
+            Assert.Equal(job.Comment, back.Comment);
+            Assert.Equal(job.Customer.CompanyName, back.Customer.CompanyName);
+            Assert.Equal("HQ_Lab", back.Routes[0].Key);
+            Fiber f = back.Routes[0].Cables[0].Fibers.GetFiber(5);
+            Assert.Equal("C \"1\"", back.Routes[0].Cables[0].CableID);
+            Assert.Equal(FiberTypes.Singlemode, f.FiberType);
+            PowerMeasurement p = Power(f, 1550);
+            Assert.Equal(-4.25, p.Power, 3);
+            Assert.Equal(-1.5, p.Reference, 3);
+            Assert.Equal(TestDirections.ZToA, p.Direction);
+            Assert.Equal(pm.TimeStamp, p.TimeStamp);
+        }
+
+        [Fact]
+        public void OpenFile_BadInput_Throws()
+        {
+            string unknown = Write("job.xyz", "<Report />");
+            Assert.Throws<NoValidProviderFoundException>(() => General.OpenFile(unknown));
+
+            string truncated = Write("cut.fbx", "<?xml version=\"1.0\"?>\n<Report Version=\"0.0.0.16\"><Job Name=\"J\"><Route End1=\"A\"");
+            Assert.ThrowsAny<System.Xml.XmlException>(() => General.OpenFile(truncated));
+        }
+    }
+}
