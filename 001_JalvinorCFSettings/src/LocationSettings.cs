@@ -707,6 +707,15 @@ namespace Jalvinor.CF.Settings
             get { return FiberNumberSetting.RawValue; }
             set { FiberNumberSetting.RawValue = value; }
         }
+        public int FiberNumberRX
+        {
+            get { return FiberNumberSettingRX.RawValue; }
+            set { FiberNumberSettingRX.RawValue = value; }
+        }
+        public void UpdateCurrentFilename(ResultsItemType resType)
+        {
+            msCurrentResultsFilename = CreateFilename(this, resType);
+        }
         public string FiberType
         {
             get { return msFiberType; }

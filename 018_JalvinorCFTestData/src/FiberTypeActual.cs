@@ -15,6 +15,8 @@ namespace Jalvinor.CF.TestData
   OM4_LaserOptimized_50_125um = 7,
   MMUser = 8,
   MMUser50_125um = 9,
-  MMUser62_5_125um = 10
+  MMUser62_5_125um = 10,
+  OS2_Plus = 11,
+  OM3_Plus = 12
  }
 }

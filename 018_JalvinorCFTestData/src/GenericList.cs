@@ -69,6 +69,10 @@ namespace Jalvinor.CF.TestData
                 mKeys.Add(key);
             mItems[key] = item;
             item.IsReadOnly = true;
+            // The first record added to a list with no active key becomes the active one, which
+            // Route.ActiveCable and JobClass.ActiveRoute rely on after loading.
+            if (string.IsNullOrEmpty(msActiveItemKey))
+                msActiveItemKey = key;
         }
 
         public bool Contains(T item)

@@ -392,7 +392,7 @@ namespace Jalvinor.CF.TestData
                 case (".atd"):
                 case (".fb1"):
                 case (".fbr"):
-                    return CFSettings.ResultsItemType.AT;
+                    return CFSettings.ResultsItemType.OPM;
                 case (".jpg"):
                 case (".bmp"):
                     {

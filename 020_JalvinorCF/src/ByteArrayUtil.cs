@@ -96,6 +96,16 @@ namespace Jalvinor.CF
 			return sb.ToString();
 		}
 
+		public static string ByteArrayToString(byte[] data)
+		{
+			return ByteArrayToString(data, 0, 0);
+		}
+
+		public static string ByteArrayToString(byte[] data, int idx)
+		{
+			return ByteArrayToString(data, idx, 0);
+		}
+
 		/// <summary>
 		/// Writes the string's characters as single bytes at idx, followed by a 0 byte when
 		/// bNullTerminate is set

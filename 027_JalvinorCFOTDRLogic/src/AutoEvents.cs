@@ -105,7 +105,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			}
 			else if (mCurrentAlgorithm == AutoEventsAlgorithm.M700AutoEvents)
 			{
-				autoEvents = new M700AutoEvents(trace, logLevel);
+				// The general algorithm class with this constructor; no class is named M700AutoEvents.
+				autoEvents = new C850AutoEvents(trace, logLevel);
 			}
 			else if (mCurrentAlgorithm == AutoEventsAlgorithm.M700_24AutoEvents)
 			{
@@ -211,7 +212,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		{
 			// Integer arithmetic with the multiplications first: PulseWidth 100, 16000 points and
 			// Range.Time 64000 give 100 × 5 × 16000 / 64000 = 125 points. The division truncates.
-			int nPulseWidth = trace.PulseWidth * 5 * trace.DataPointCount / trace.Range.Time;
+			int nPulseWidth = (int)((long)trace.PulseWidth * 5 * trace.DataPointCount / trace.Range.Time);
 			return nPulseWidth;
 		}
 
@@ -365,7 +366,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			double loLossCoef, lo1LossCoef;
 			double linkLengthInKM;
 			// A span event gives a length of zero, since start and end are the same event.
-			linkLengthInKM = trace.Events[nLinkEndEvent].Location.GetInUnits(DistanceUnitTypes.DU_KM) - trace.Events[nLinkStartEvent].Location.GetInUnits(DistanceUnitTypes.DU_KM);
+			linkLengthInKM = trace.Events[nLinkEndEvent].Location.GetInUnits(DistanceUnitTypes.Kilometers) - trace.Events[nLinkStartEvent].Location.GetInUnits(DistanceUnitTypes.Kilometers);
 
 			// sum losses of all the events between nLinkStartEvent and nLinkEndEvent
 			// Do not include nLinkEndEvent.  Also get the total of reflection pows wit a LabView

@@ -17,16 +17,6 @@ using System.Xml.Serialization;
 
 namespace Jalvinor.CF.OTDR.Logic
 {
-	public enum EventTypes:int
-	{
-		Single = 0,	// Reflectance event that meets conditions
-		Multiple,	// Non-Reflectance (squiggle events)
-		Start,
-		End,
-		Unknown,
-		UnknownSplice	// Splice that doesn't meet conditions (assumed)
-	};
-	
 	public class CEvent : IsDirtyObject
 	{
 		private CTrace moTrace;
@@ -396,7 +386,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 		public bool IsLossApplicable
 		{
-			get{ return LossThresholdState != ThresholdStates.NA; }
+			get{ return LossThresholdState != ThresholdStates.NotApplicable; }
 				
 		}
 
@@ -421,7 +411,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 		public bool IsReflApplicable
 		{
-			get{ return ReflThresholdState != ThresholdStates.NA; }
+			get{ return ReflThresholdState != ThresholdStates.NotApplicable; }
 				
 		}
 #endregion

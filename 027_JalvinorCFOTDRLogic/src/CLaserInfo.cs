@@ -220,9 +220,9 @@ namespace Jalvinor.CF.OTDR.Logic
 
 			// The first entry needs to be SM or MM
 			if (keyList[0] == "MM")
-				meFiberType = FiberTypes.MultiMode;
+				meFiberType = FiberTypes.Multimode;
 			else if (keyList[0] == "SM")
-				meFiberType = FiberTypes.SingleMode;
+				meFiberType = FiberTypes.Singlemode;
 			else
 				return false;
 
@@ -295,7 +295,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 			// Any type other than None and MultiMode is written as "SM"; for example, SingleMode
 			// at 1310 gives "SM_1310".
-			string sType = (fiberType == FiberTypes.MultiMode) ? "MM" : "SM";
+			string sType = (fiberType == FiberTypes.Multimode) ? "MM" : "SM";
 
 			return string.Format("{0}_{1}", sType, nominalWavlength);
 		}

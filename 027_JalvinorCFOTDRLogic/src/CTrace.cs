@@ -97,7 +97,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 // stored filename; the underscore variable takes the parts this check does not
                 // use.
                 string _="", job="", route1="", route2="", cableID="";
-                LocationSettings.GetResultsPathFromFile(Filename, ref _, ref _, ref job, ref route1, ref route2, ref cableID, ref _);
+                LocationSettings.GetResultsPathFromFile(Filename, ref _, ref _, ref job, ref _, ref route1, ref route2, ref cableID);
                 // Each part must be non-empty and equal to the trace's own value, with the first
                 // route part compared to EndTwoSite and the second to EndOneSite; a single
                 // mismatch or empty part makes this false.
@@ -364,7 +364,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			get { return string.Format("{0}{1}{2}", this.msEndOneSite, "_", this.msEndTwoSite); }
 			// LocationSettings splits the route text back into the two site fields; the last
 			// argument tells it whether results run from End One.
-			set { LocationSettings.GetLocationFromRoute(value, out this.msEndOneSite, out this.msEndTwoSite, false, ResultsDirectionIdx == (int)ResultsDirections.EndOne); }
+			set { LocationSettings.GetLocationFromRoute(value, out this.msEndOneSite, out this.msEndTwoSite, false, ResultsDirectionIdx == (int)TestDirections.AToZ); }
 		}
 
 		private string msCableID = string.Empty;
@@ -588,7 +588,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		{
 			// Gives End One's site when ResultsDirectionIdx equals the EndOne enum value, and End
 			// Two's site for any other index.
-			get { return ResultsDirectionIdx == (int)ResultsDirections.EndOne ? this.EndOneSite : this.EndTwoSite; }
+			get { return ResultsDirectionIdx == (int)TestDirections.AToZ ? this.EndOneSite : this.EndTwoSite; }
 		}
 
 		/// <summary>
@@ -1129,7 +1129,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 // The allowed range depends on the current fiber type: -65 to -20 dB for single
                 // mode and -45 to -15 dB for any other type. Changing the fiber type first can
                 // therefore make a previously valid value rejectable.
-                CheckValidThresholds<float>(value, FiberType == FiberTypes.SingleMode ? -65f : -45f, FiberType == FiberTypes.SingleMode ? -20f : -15f, ThresholdTypes.PassReflEventLoss);
+                CheckValidThresholds<float>(value, FiberType == FiberTypes.Singlemode ? -65f : -45f, FiberType == FiberTypes.Singlemode ? -20f : -15f, ThresholdTypes.PassEventRefl);
 				this.mfPassReflThreshold = CheckForDirt<float>(this.mfPassReflThreshold, value);
 			}
 		}
@@ -1189,8 +1189,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
                 // Both branches give the same -10 to 0 range, so the fiber type does not affect
                 // this check.
-                CheckValidThresholds<float>(value, FiberType == FiberTypes.SingleMode ? -10f : -10f,
-                                            FiberType == FiberTypes.SingleMode ? 0f : 0f, 
+                CheckValidThresholds<float>(value, FiberType == FiberTypes.Singlemode ? -10f : -10f,
+                                            FiberType == FiberTypes.Singlemode ? 0f : 0f, 
                                             ThresholdTypes.MarginalEventRefl);
 				this.mfMarginalReflThreshold = CheckForDirt<float>(this.mfMarginalReflThreshold, value);
 			}
@@ -1382,9 +1382,9 @@ namespace Jalvinor.CF.OTDR.Logic
 			get { return mLinkORLMark2; }
 		}
 
-		private ThresholdStates mLinkLossThreshState = ThresholdStates.Unknown;
+		private ThresholdStates mLinkLossThreshState = ThresholdStates.NotApplicable;
 		
-		private ThresholdStates mLinkORLThreshState = ThresholdStates.Unknown;
+		private ThresholdStates mLinkORLThreshState = ThresholdStates.NotApplicable;
 
 		/// <summary>
 		/// Get an array for accessing saved data points
@@ -1594,8 +1594,8 @@ namespace Jalvinor.CF.OTDR.Logic
 		public void EvaluateThresholds()
 		{
 			//Initialize link threshold states -> unknown
-			LinkLossThresholdState = ThresholdStates.Unknown;
-			LinkORLThresholdState = ThresholdStates.Unknown;
+			LinkLossThresholdState = ThresholdStates.NotApplicable;
+			LinkORLThresholdState = ThresholdStates.NotApplicable;
 
             float val, marginalVal, newVal;
             bool passVal, marginalPass;
@@ -1634,8 +1634,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
 				// Every event is reset on each run, so events that are skipped below keep Unknown
 				// states.
-				loEvent.ReflThresholdState = ThresholdStates.Unknown;
-				loEvent.LossThresholdState = ThresholdStates.Unknown;
+				loEvent.ReflThresholdState = ThresholdStates.NotApplicable;
+				loEvent.LossThresholdState = ThresholdStates.NotApplicable;
 
 				isEndEvent = loEvent.Type == EventTypes.End;
 				// TR markers are never rated, and end events are rated only when they mark the
@@ -1669,6 +1669,11 @@ namespace Jalvinor.CF.OTDR.Logic
 			}
 		}
 
+		public int AutoEvents()
+		{
+			return AutoEvents(0);
+		}
+
 		public int AutoEvents(int nLogLevel)
 		{
 			return AutoEvents(nLogLevel, string.Empty);
@@ -1699,8 +1704,8 @@ namespace Jalvinor.CF.OTDR.Logic
 						if (nIndex > 0)
 						{
 							CEvent loPrevEvent = Events[nIndex - 1];
-							float fEventLocation = loEvent.Location.GetInUnits(DistanceUnitTypes.English);
-							float fPrevEventLocation = loPrevEvent.Location.GetInUnits(DistanceUnitTypes.English);
+							float fEventLocation = loEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
+							float fPrevEventLocation = loPrevEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
 
 							// The new level is the previous level plus the previous loss plus the
 							// span loss. For example, 1.0 + 0.5 + 350/1000 × 2.0 gives 2.2.
@@ -1708,7 +1713,7 @@ namespace Jalvinor.CF.OTDR.Logic
 						}
 						else
 						{
-							float fEventLocationEnglish = loEvent.Location.GetInUnits(DistanceUnitTypes.English);
+							float fEventLocationEnglish = loEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
 							// The first event has no predecessor, so its level is the coefficient
 							// times its own distance from the start.
 							loEvent.Level = (loEvent.AttenuationCoef / 1000.0) * fEventLocationEnglish;
@@ -1720,8 +1725,8 @@ namespace Jalvinor.CF.OTDR.Logic
 						if (nIndex > 0)
 						{
 							CEvent loPrevEvent = Events[nIndex - 1];
-							float fEventLocation = loEvent.Location.GetInUnits(DistanceUnitTypes.English);
-							float fPrevEventLocation = loPrevEvent.Location.GetInUnits(DistanceUnitTypes.English);
+							float fEventLocation = loEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
+							float fPrevEventLocation = loPrevEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
 
 							// This reverses the level formula: (2.2 - 1.0 - 0.5) / 2.0 × 1000
 							// gives 350. Two events at the same location give an infinite result,
@@ -1752,7 +1757,7 @@ namespace Jalvinor.CF.OTDR.Logic
 						}
 						else
 						{
-							float fEventLocationEnglish = loEvent.Location.GetInUnits(DistanceUnitTypes.English);
+							float fEventLocationEnglish = loEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
 							// The first event's coefficient is its level per unit distance from
 							// the start, scaled by 1000, with the fraction truncated by the cast.
 							loEvent.AttenuationCoef = (short)(loEvent.Level / fEventLocationEnglish * 1000);
@@ -1929,11 +1934,11 @@ namespace Jalvinor.CF.OTDR.Logic
             PassLossThresholdNonRefl = 0.3f;
 			// Single mode uses -35 dB, inside its -65 to -20 range; any other type uses -22 dB,
 			// inside its -45 to -15 range.
-			PassReflThreshold = FiberType == FiberTypes.SingleMode ? -35f : -22f;
+			PassReflThreshold = FiberType == FiberTypes.Singlemode ? -35f : -22f;
             MarginalLinkLossThreshold = 0f;
             MarginalLinkORLThreshold = 0f;
             MarginalLossThreshold = 0f;
-            MarginalReflThreshold = FiberType == FiberTypes.SingleMode ? -5f : -5f;
+            MarginalReflThreshold = FiberType == FiberTypes.Singlemode ? -5f : -5f;
 		}
 
         private void moRange_Dirty(object sender, EventArgs e)

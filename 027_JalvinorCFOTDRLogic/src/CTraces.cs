@@ -270,7 +270,7 @@ namespace Jalvinor.CF.OTDR.Logic
         public bool IsMultimode
         {
             // An empty list reads as single-mode, so this is false when there are no traces.
-            get { return (FiberType == FiberTypes.MultiMode); }
+            get { return (FiberType == FiberTypes.Multimode); }
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Jalvinor.CF.OTDR.Logic
         {
             get
             {
-                return (List.Count > 0) ? ((CTrace)List[0]).FiberType : FiberTypes.SingleMode;
+                return (List.Count > 0) ? ((CTrace)List[0]).FiberType : FiberTypes.Singlemode;
             }
         }
         #endregion

@@ -659,10 +659,10 @@ namespace Jalvinor.CF.OTDR.Logic
                             if (endTR != -1)
                             {
                                 // Use the distance between the last reflectance and the last preceding reflective event.
-                                float tempTR = trace.Events[trace.Events.Count - 1].Location.GetInUnits(DistanceUnitTypes.M) -
-                                    trace.Events[endTR].Location.GetInUnits(DistanceUnitTypes.M) -
-                                    (trace.TR.FirstFiberLength.GetInUnits(DistanceUnitTypes.M) - trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M));
-                                fiber = (int)((tempTR + trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M) / 2) / trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M));
+                                float tempTR = trace.Events[trace.Events.Count - 1].Location.GetInUnits(DistanceUnitTypes.Meters) -
+                                    trace.Events[endTR].Location.GetInUnits(DistanceUnitTypes.Meters) -
+                                    (trace.TR.FirstFiberLength.GetInUnits(DistanceUnitTypes.Meters) - trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters));
+                                fiber = (int)((tempTR + trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters) / 2) / trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters));
                                 // A result of 0 or below, or above FiberCount, is reported as 0,
                                 // which callers treat as no fibre identified.
                                 if (fiber <= 0 || fiber > trace.TR.FiberCount)
@@ -679,10 +679,10 @@ namespace Jalvinor.CF.OTDR.Logic
                         if (trace.Events.Count >= 2)
                         {
                             // For a type 1, we just need the distance between the two end reflectances.
-                            float tempTR = trace.Events[trace.Events.Count - 1].Location.GetInUnits(DistanceUnitTypes.M) -
-                                trace.Events[trace.Events.Count - 2].Location.GetInUnits(DistanceUnitTypes.M) -
-                                (trace.TR.FirstFiberLength.GetInUnits(DistanceUnitTypes.M) - trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M));
-                            fiber = (int)((tempTR + trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M) / 2) / trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.M));
+                            float tempTR = trace.Events[trace.Events.Count - 1].Location.GetInUnits(DistanceUnitTypes.Meters) -
+                                trace.Events[trace.Events.Count - 2].Location.GetInUnits(DistanceUnitTypes.Meters) -
+                                (trace.TR.FirstFiberLength.GetInUnits(DistanceUnitTypes.Meters) - trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters));
+                            fiber = (int)((tempTR + trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters) / 2) / trace.TR.FiberInterval.GetInUnits(DistanceUnitTypes.Meters));
                             if (fiber <= 0 || fiber > trace.TR.FiberCount)
                             {
                                 fiber = 0;
@@ -2344,7 +2344,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 case TRTypes.Type4:
                     // trace contains driver TR units. No validation needed.
                     break;
-                case TRTypes.Type0:
+                case TRTypes.None:
                 default:
                     break;
             }
@@ -2509,7 +2509,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 TraceSpan traceMatchSpan = new TraceSpan(mTrace);
                 // The match span is set in metres from the pulse width, and marker matching below
                 // uses it.
-                traceMatchSpan.SetInUnits(DistanceUnitTypes.M, DistWindowForPW(mTrace.PulseWidth));
+                traceMatchSpan.SetInUnits(DistanceUnitTypes.Meters, DistWindowForPW(mTrace.PulseWidth));
                 // mark links
                 if (mTrace.UserOffset.Points > 0)
                 {
@@ -2555,7 +2555,7 @@ namespace Jalvinor.CF.OTDR.Logic
                     CEvent lastEvent = mTrace.Events[mTrace.Events.Count - 1];
                     TraceDistance matchDist = new TraceDistance(mTrace);
                     matchDist.DistanceUnits = mTrace.DistanceUnits;
-                    matchDist.SetInUnits(DistanceUnitTypes.M, lastEvent.Location.GetInUnits(DistanceUnitTypes.M) - mTrace.ReceiveCableLength.GetInUnits(DistanceUnitTypes.M));
+                    matchDist.SetInUnits(DistanceUnitTypes.Meters, lastEvent.Location.GetInUnits(DistanceUnitTypes.Meters) - mTrace.ReceiveCableLength.GetInUnits(DistanceUnitTypes.Meters));
                     if (matchDist.Points >= mTrace.UserOffset.Points)
                     {
                         int linkEndEvent = MatchOrAddEvent(mTraceData, mTrace.Events, matchDist, traceMatchSpan, "Link End");

@@ -16,7 +16,6 @@ using Jalvinor.CF;
 using Jalvinor.CF.IO;
 
 using Jalvinor.CF.OTDR.Logic;
-using Jalvinor.CF.Startup;
 
 namespace Jalvinor.CF.OTDR.Logic
 {

@@ -3096,7 +3096,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 				TraceSpan featureWindow = new TraceSpan( mTrace );
 				// The matching window for Link Start and receive-cable Link End is a distance
 				// chosen from the pulse width.
-				featureWindow.SetInUnits( DistanceUnitTypes.Kilometers, AutoEventsBase.DistWindowForPW( mTrace.PulseWidth ) );
+				featureWindow.SetInUnits( DistanceUnitTypes.Meters, AutoEventsBase.DistWindowForPW( mTrace.PulseWidth ) );
 				if ( mTrace.UserOffset.Points > 0 ) {
 					int nLinkStart = MatchOrAddFeature( features, mTrace.UserOffset + mTrace.FrontPanelOffset, featureWindow, "Link Start" );
 					// Link start is TR Boundary remove Reflective Features because they

@@ -12,7 +12,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Jalvinor.CF.Instruments;
 using Jalvinor.CF.Settings;
 using System.Xml;
 using Jalvinor.CF.IO;
@@ -1196,7 +1195,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
             StringBuilder errorLog = new StringBuilder();
             // Only these two fibre types are examined.
-            FiberTypes[] fibers = new FiberTypes[2] { FiberTypes.MultiMode, FiberTypes.SingleMode };
+            FiberTypes[] fibers = new FiberTypes[2] { FiberTypes.Multimode, FiberTypes.Singlemode };
             string liMsg;
             KeyValuePair<FiberTypes, int> kvpKey;
             CLaserInfo baseLI;
@@ -1668,7 +1667,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 //Now get the pw's to add to child dictionary
                 wavelength = wavelengths[j];
 
-                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.MultiMode, wavelength);
+                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.Multimode, wavelength);
                 initialVals.Add(kvpKey, ranges);
                 longRangePw = 3000;
             }
@@ -1698,7 +1697,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 //Now get the pw's to add to child dictionary
                 wavelength = wavelengths[j];
 
-                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.SingleMode, wavelength);
+                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.Singlemode, wavelength);
                 initialVals.Add(kvpKey, ranges);
             }
 
@@ -1739,7 +1738,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 //Now get the pw's to add to child dictionary
                 wavelength = wavelengths[j];
 
-                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.MultiMode, wavelength);
+                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.Multimode, wavelength);
                 initialVals.Add(kvpKey, ranges);
             }
 
@@ -1766,7 +1765,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 //Now get the pw's to add to child dictionary
                 wavelength = wavelengths[j];
 
-                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.SingleMode, wavelength);
+                KeyValuePair<FiberTypes, int> kvpKey = new KeyValuePair<FiberTypes, int>(FiberTypes.Singlemode, wavelength);
                 initialVals.Add(kvpKey, ranges);
             }
 

@@ -65,7 +65,9 @@ namespace Jalvinor.CF.OTDR.Logic
 		Single = 1,
 		Multiple = 2,
 		Start = 3,
-		End = 4
+		End = 4,
+		Unknown = 5,
+		UnknownSplice = 6	// Splice that doesn't meet conditions (assumed)
 	}
 
     public enum LossMethods
@@ -95,7 +97,8 @@ namespace Jalvinor.CF.OTDR.Logic
 		M200AutoEvents = 2,
 		M700AutoEvents = 3,
 		M700_24AutoEvents = 4,
-		M710AutoEvents = 5
+		M710AutoEvents = 5,
+		M700_24MultimodeAutoEvents = 6
 	}
 
     public enum TestModes

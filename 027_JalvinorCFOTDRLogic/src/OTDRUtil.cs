@@ -1,6 +1,6 @@
 /*
- * Picks the trace file format from a file name's extension, and maps an instrument model to the
- * integer code written to LastChangedBy fields. Both are static lookups that keep no state.
+ * Picks the trace file format from a file name's extension. It is a static lookup that keeps no
+ * state.
  * Anything outside the listed cases throws instead of falling back to a default, so callers must
  * be ready to catch.
  */
@@ -50,48 +50,5 @@ namespace Jalvinor.CF.OTDR.Logic
                     throw new UnrecognizedFormatException(string.Format("Unrecognized file extension: '{0}'", sExt));
             }
         }
-
-        /// <summary>
-        /// Uses the model type to figure out the correct integer value that should be used in the
-        /// LastChangedBy field.  Same for both PDT and ET values, but the Role field will need to be set seperately.
-        /// </summary>
-        /// <param name="modelType">The model type that information should be based upon.</param>
-        /// <returns>The integer value that should be used in the LastChangedBy field.</returns>
-        public static int GetLastChangedBy(JalvinorModelTypes modelType)
-        {
-            // The M200 and M600 models map to their _Calc codes, while every other listed model
-            // maps to the code named after it; the Role field is left for the caller to set.
-            switch (modelType)
-            {
-                case JalvinorModelTypes.mOTDR200:
-                    return (int)CPDTEventTable.LastChangedByEnum.M200_Calc;
-
-                case JalvinorModelTypes.mOTDR600:
-                    return (int)CPDTEventTable.LastChangedByEnum.M600_Calc;
-
-                case JalvinorModelTypes.mOTDR550:
-                    return (int)CPDTEventTable.LastChangedByEnum.M550;
-                case JalvinorModelTypes.mOTDR1650:
-                    return (int)CPDTEventTable.LastChangedByEnum.M1650;
-                case JalvinorModelTypes.mOTDR700:
-                    return (int)CPDTEventTable.LastChangedByEnum.M700;
-                case JalvinorModelTypes.mPT1:
-                    return (int)CPDTEventTable.LastChangedByEnum.JalvinorPT1;
-                case JalvinorModelTypes.mOTDR1300:
-                    return (int)CPDTEventTable.LastChangedByEnum.M1300;
-                case JalvinorModelTypes.mOTDR310:
-                    return (int)CPDTEventTable.LastChangedByEnum.M310;
-                case JalvinorModelTypes.mOTDR310_GE:
-                    return (int)CPDTEventTable.LastChangedByEnum.M310_GE;
-                case JalvinorModelTypes.mOTDR2100:
-                    return (int)CPDTEventTable.LastChangedByEnum.M2100;
-                case JalvinorModelTypes.mExfo7100:
-                    return (int)CPDTEventTable.LastChangedByEnum.Exfo7100;
-                // Any model without a case here throws ArgumentOutOfRangeException, so each model
-                // needs its own entry before it can be recorded.
-                default:
-                    throw new ArgumentOutOfRangeException(string.Format("LastChangedBy not defined for model type '{0}'", modelType));
-            }
-        } 
     }
 }

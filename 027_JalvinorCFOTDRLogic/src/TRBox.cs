@@ -47,13 +47,13 @@ namespace Jalvinor.CF.OTDR.Logic
         public TRBox()
         {
             // Defaults are a Type3 box of 24 fibers, with lead-in 150, second lead-in 100, first
-            // fiber 50 and interval 20, all in miles_kilometers units; mInitialized starts false.
+            // fiber 50 and interval 20, all in meters; mInitialized starts false.
             this.meTRType = TRTypes.Type3;
             this.mnFiberCount = 24;
-            this.mLeadInLength = new Distance(DistanceUnitTypes.miles_kilometers, 150f);
-            this.mIDLeadInLength = new Distance(DistanceUnitTypes.miles_kilometers, 100f);
-            this.mFirstFiberLength = new Distance(DistanceUnitTypes.miles_kilometers, 50f);
-            this.mFiberInterval = new Distance(DistanceUnitTypes.miles_kilometers, 20f);
+            this.mLeadInLength = new Distance(DistanceUnitTypes.Meters, 150f);
+            this.mIDLeadInLength = new Distance(DistanceUnitTypes.Meters, 100f);
+            this.mFirstFiberLength = new Distance(DistanceUnitTypes.Meters, 50f);
+            this.mFiberInterval = new Distance(DistanceUnitTypes.Meters, 20f);
         }
 
         public DistanceUnitTypes DistanceUnits

@@ -366,7 +366,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		private string LocStr(int pt)
 		{
 			TraceDistance td = new TraceDistance(mLowGainTrace);
-			td.DistanceUnits = DistanceUnitTypes.Fiber;
+			td.DistanceUnits = DistanceUnitTypes.Feet;
 			td.Points = pt;
 			return LocStr(td);
 		}
@@ -698,7 +698,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			mnPulseWidthInPtsAdjusted = PULSE_WIDTH_ADJUSTMENT_FACTOR * mnPulseWidthInPts;
 
 			mtdFirstStitchPoint = new TraceDistance(mLowGainTrace);
-			mtdFirstStitchPoint.DistanceUnits = DistanceUnitTypes.Fiber;
+			mtdFirstStitchPoint.DistanceUnits = DistanceUnitTypes.Feet;
 			mbFirstStitchPt = (mLowGainTrace.Events.Count == 0);
 
 			mtdFirstStitchPoint.Points = mtdEOS.Points;
@@ -736,7 +736,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 				TraceDistance tdMinEndPt = new TraceDistance(mLowGainTrace);
 				tdMinEndPt.DistanceUnits = mLowGainTrace.DistanceUnits;
-				tdMinEndPt.SetInUnits(DistanceUnitTypes.Fiber, 10000.00f);
+				tdMinEndPt.SetInUnits(DistanceUnitTypes.Feet, 10000.00f);
 				mLogger.WriteLine("MinEnd Point:          " + PointStr(tdMinEndPt), mnTabLevel);
 				mLogger.WriteLine("MinEnd Location:       " + LocStr(tdMinEndPt), mnTabLevel);
 				mLogger.WriteLine("End of Trace > MinEnd: " + bEndOver10ft.ToString(), --mnTabLevel);
@@ -1265,8 +1265,8 @@ namespace Jalvinor.CF.OTDR.Logic
 
 				TraceDistance startDist = new TraceDistance(mLowGainTrace);
 				TraceDistance endDist = new TraceDistance(mLowGainTrace);
-				startDist.DistanceUnits = DistanceUnitTypes.Fiber;
-				endDist.DistanceUnits = DistanceUnitTypes.Fiber;
+				startDist.DistanceUnits = DistanceUnitTypes.Feet;
+				endDist.DistanceUnits = DistanceUnitTypes.Feet;
 
 				if (Logging)
 				{

@@ -13,7 +13,7 @@ namespace Jalvinor.CF.Instrument.Logic
     /// <summary>
     /// Base/Prototype of the instrument logic classes
     /// </summary>
-    public class InstrumentBase : IInstrumentLogic
+    public partial class InstrumentBase : IInstrumentLogic
     {
         /// <summary>
         /// Event raised when an exception occurs.
@@ -157,7 +157,7 @@ namespace Jalvinor.CF.Instrument.Logic
         /// <summary>
         /// the instrument Serial Number
         /// </summary>
-        public string SerialNumber
+        public virtual string SerialNumber
         {
             get{ return msInstrSerialNumber; }
             set{ msInstrSerialNumber = value; }
@@ -214,7 +214,7 @@ namespace Jalvinor.CF.Instrument.Logic
         /// <returns>The formatted results filename</returns>
         public virtual string CreateFilename(string Loc1, string Loc2, string CableID, DirectionSetting Direction)
         {
-            return LocationSettings.CreateFilenameBase(Loc1, Loc2, CableID, Direction);
+            return LocationSettings.CreateFilenameBase(Loc1, Loc2, CableID, (TestDirections)Direction);
         }
         
 
@@ -229,7 +229,7 @@ namespace Jalvinor.CF.Instrument.Logic
                 ResultsSettings.Loc1, 
                 ResultsSettings.Loc2, 
                 ResultsSettings.CableID, 
-                direction); 
+                (TestDirections)direction); 
             return LocationSettings.CreateFilename(
             this.ResultsFolder, 
             filename, 
@@ -242,7 +242,7 @@ namespace Jalvinor.CF.Instrument.Logic
         /// <returns></returns>
         public virtual string GetSettingsFilename()
         {
-            return this.GetSettingsFilename(Jalvinor.CF.Settings.CFAppSettings.FileTypes.XmlFile);
+            return this.GetSettingsFilename(CFAppSettings.FileTypes.XML);
         }
 
         /// <summary>
@@ -250,12 +250,12 @@ namespace Jalvinor.CF.Instrument.Logic
         /// </summary>
         /// <param name="fType">the filetype selection</param>
         /// <returns></returns>
-        public virtual string GetSettingsFilename(Jalvinor.CF.Settings.CFAppSettings.FileTypes fType)
+        public virtual string GetSettingsFilename(CFAppSettings.FileTypes fType)
         {
             AssemblyName an = mMainAssembly.GetName();
             string settingsLoc = Path.Combine(Path.GetDirectoryName(an.CodeBase), 
                 an.Name + "_" + this.msInstrType.ToLower() + ".");
-            if (fType == Jalvinor.CF.Settings.CFAppSettings.FileTypes.XmlFile)
+            if (fType == CFAppSettings.FileTypes.XML)
                 settingsLoc += "ini"; 
             else settingsLoc += "xml";
             return settingsLoc;
@@ -428,7 +428,7 @@ namespace Jalvinor.CF.Instrument.Logic
         public virtual void LoadState()
         {
             string filename = GetSettingsFilename();
-            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.XmlFile, filename);
+            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.XML, filename);
             this.LoadState(appSet);
         }
 
@@ -467,7 +467,7 @@ namespace Jalvinor.CF.Instrument.Logic
         public virtual void SaveState()
         {
             string filename = GetSettingsFilename();
-            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.XmlFile, filename);
+            CFAppSettings appSet = new CFAppSettings(CFAppSettings.FileTypes.XML, filename);
             this.SaveState(appSet);
             try
             {
@@ -534,9 +534,9 @@ namespace Jalvinor.CF.Instrument.Logic
             if (recreate || mBeeperSetting == null)
             {
                 tempStr = Localizer.GetString("Beeper");
-                BeeperSettings[] beepersettings = { BeeperSettings.Off, BeeperSettings.On };
+                BeeperSettings[] beepersettings = { BeeperSettings.None, BeeperSettings.Audible };
                 mBeeperSetting = new IndexedSettingBase<StringEnum, BeeperSettings, int>(
-                    beepersettings, BeeperSettings.On, tempStr, tempStr);
+                    beepersettings, BeeperSettings.Audible, tempStr, tempStr);
                 mBeeperSetting.SettingChanged += new EventHandler(mBeeperSetting_SettingChanged);
             }
 
@@ -586,7 +586,7 @@ namespace Jalvinor.CF.Instrument.Logic
         private void mBeeperSetting_SettingChanged(object sender, EventArgs e)
         {
             BeeperSettings beeper = this.BeeperSetting.RawValue;
-            MSP430.BeeperOn = ((beeper == BeeperSettings.OnandKeypad) || (beeper == BeeperSettings.On));
+            MSP430.BeeperOn = ((beeper == BeeperSettings.Both) || (beeper == BeeperSettings.Audible));
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Jalvinor.CF.TestData;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.CF.IO;
 namespace Jalvinor.CF.IO.OTDR.SOR
@@ -115,7 +116,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				case DistanceUnitTypes.Kilometers:
 					oSORData.FixedParams.DistUnits = "km";
 					break;
-				case DistanceUnitTypes.Mile:
+				case DistanceUnitTypes.Miles:
 					oSORData.FixedParams.DistUnits = "mi";
 					break;
 				case DistanceUnitTypes.Kilofeet:
@@ -140,7 +141,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				oPulseWidth = new CPulseWidth();
 				oPulseWidth.PulseTime = oSection.PulseWidth;
 				
-				oPulseWidth.DataPointSpacing = oSection.DataPointSpacing * (UInt32)500;
+				oPulseWidth.DataPointSpacing = oSection.DataPointSpacing * 500;
 				oPulseWidth.DataPointsPerPW = oSection.DataPointCount;
 				oSORData.FixedParams.PulseWidths.Add(oPulseWidth);
 			}
@@ -251,19 +252,19 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 						oJalvinor2Event.EventReflectance = Convert.ToInt32(oTraceEvent.Reflectance * 1000); //Scale by 1000
 						switch (oTraceEvent.Type)
 						{
-							case EventTypes.Sum:
+							case EventTypes.End:
 								oJalvinor2Event.EventType = "EN";
 								break;
-							case EventTypes.ReflectiveFailure:
+							case EventTypes.Start:
 								oJalvinor2Event.EventType = "ST";
 								break;
-							case EventTypes.ReflectiveLoss:
+							case EventTypes.Single:
 								oJalvinor2Event.EventType = "SI";
 								break;
-							case EventTypes.NonReflectiveLoss:
+							case EventTypes.Multiple:
 								oJalvinor2Event.EventType = "MU";
 								break;
-							case EventTypes.Event:
+							case EventTypes.TwoPoint:
 								oJalvinor2Event.EventType = "2P";
 								break;
 							default:
@@ -419,9 +420,9 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				if (oSORData.GenParams.IsSupported("FiberType"))
 					trace.FiberType = (FiberTypes)oSORData.GenParams.FiberType;
 				else if (trace.Wavelength <= 1305)
-					trace.FiberType = FiberTypes.MMF50;
+					trace.FiberType = FiberTypes.Multimode;
 				else
-					trace.FiberType = FiberTypes.SMF;
+					trace.FiberType = FiberTypes.Singlemode;
 				trace.ActualWavelength = oSORData.FixedParams.ActualWavelength;
 				trace.AcquisitionOffset.Time = oSORData.FixedParams.AcquisitionOffset;
 				trace.Range.Time = oSORData.FixedParams.AcquisitionRange;
@@ -448,7 +449,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 						trace.DistanceUnits = DistanceUnitTypes.Kilometers;
 						break;
 					case "mi":
-						trace.DistanceUnits = DistanceUnitTypes.Mile;
+						trace.DistanceUnits = DistanceUnitTypes.Miles;
 						break;
 					case "kf":
 						trace.DistanceUnits = DistanceUnitTypes.Kilofeet;
@@ -654,22 +655,22 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 									switch (oJalvinor2Event.EventType)
 									{
 										case "EN":
-											oEvent.Type = EventTypes.Sum;
+											oEvent.Type = EventTypes.End;
 											break;
 										case "ST":
-											oEvent.Type = EventTypes.ReflectiveFailure;
+											oEvent.Type = EventTypes.Start;
 											break;
 										case "SI":
-											oEvent.Type = EventTypes.ReflectiveLoss;
+											oEvent.Type = EventTypes.Single;
 											break;
 										case "MU":
-											oEvent.Type = EventTypes.NonReflectiveLoss;
+											oEvent.Type = EventTypes.Multiple;
 											break;
 										case "2P":
-											oEvent.Type = EventTypes.Event;
+											oEvent.Type = EventTypes.TwoPoint;
 											break;
 										default:
-											oEvent.Type = EventTypes.Event;
+											oEvent.Type = EventTypes.TwoPoint;
 											break;
 									}
 								}
@@ -863,11 +864,11 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 						{
 							loadErrors.Add(oEx);
 						}
-						if (trace.LaunchCableType == TestCableTypes.Unknown && trace.UserOffset.Time > 0)
-							trace.LaunchCableType = TestCableTypes.Other;
+						if (trace.LaunchCableType == TestCableTypes.None && trace.UserOffset.Time > 0)
+							trace.LaunchCableType = TestCableTypes.User;
 
-						if (trace.ReceiveCableType == TestCableTypes.Unknown && trace.ReceiveCableLength.Time > 0)
-							trace.ReceiveCableType = TestCableTypes.Other;
+						if (trace.ReceiveCableType == TestCableTypes.None && trace.ReceiveCableLength.Time > 0)
+							trace.ReceiveCableType = TestCableTypes.User;
 
 						trace.RollupLosses();
 						trace.EvaluateThresholds();

@@ -19,9 +19,9 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				case "2P":
 					return LossMethodTechnique.TwoPoint;
 				case "LS":
-					return LossMethodTechnique.LeastSquares;
+					return LossMethodTechnique.LSA;
 				case "OT":
-					return LossMethodTechnique.OneTangent;
+					return LossMethodTechnique.Other;
 			}
 			throw new UnrecognizedFormatException();
 		}
@@ -32,9 +32,9 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			{
 				case LossMethodTechnique.TwoPoint:
 					return "2P";
-				case LossMethodTechnique.LeastSquares:
+				case LossMethodTechnique.LSA:
 					return "LS";
-				case LossMethodTechnique.OneTangent:
+				case LossMethodTechnique.Other:
 					return "OT";
 			}
 			throw new UnrecognizedFormatException();
@@ -47,12 +47,12 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 
 			if( !oEvent.SoftwareCreated )
 			{
-				if( oEvent.Type == EventTypes.EventGroup )
+				if( oEvent.Type == EventTypes.End )
 					sManOrSoft = "D";
 			}
 			else
 			{
-				if( oEvent.Type == EventTypes.EventGroup )
+				if( oEvent.Type == EventTypes.End )
 					sManOrSoft = "E";
 				else
 					sManOrSoft = "F";
@@ -73,18 +73,18 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			{
 				case "E":
 				case "D":
-					oEvent.Type = EventTypes.EventGroup;
+					oEvent.Type = EventTypes.End;
 					break;
 				case "F":
 				case "A":
 				case "M":
 					if( oEvent.LossMeasurementTech == LossMethodTechnique.TwoPoint )
-						oEvent.Type = EventTypes.Event;
+						oEvent.Type = EventTypes.TwoPoint;
 					else
-						oEvent.Type = EventTypes.LineSegment;
+						oEvent.Type = EventTypes.Single;
 					break;
 				default:
-					oEvent.Type = EventTypes.LineSegment;
+					oEvent.Type = EventTypes.Single;
 					break;
 			}
 

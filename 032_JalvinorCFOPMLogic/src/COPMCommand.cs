@@ -1,5 +1,5 @@
 using System;
-using Jalvinor.CF.Instrument.Interfaces;
+
 using Jalvinor.CF.Communications;
 
 namespace Jalvinor.CF.OPM.Logic

@@ -5,7 +5,7 @@ using System.Threading;
 using Jalvinor.CF.Communications;
 using Jalvinor.CF.DigitalProtocol;
 using Jalvinor.CF.Instrument.Logic;
-using Jalvinor.CF.Rex;
+
 using System.Runtime.CompilerServices;
 using Jalvinor.CF.Settings;
 

@@ -20,7 +20,7 @@ namespace Jalvinor.CF.OPM.Logic
         private const string msUNINITIALIZE = "UNINITIALIZE";
         private const string msINITIALIZE = "INITIALIZE";
         public const string CONFIG_FILENAME = "dsp_config.ini";
-        public const CFAppSettings.FileTypes CONFIG_FILETYPE = CFAppSettings.FileTypes.Ini;
+        public const CFAppSettings.FileTypes CONFIG_FILETYPE = CFAppSettings.FileTypes.INI;
 
         private const string SETOFFSETS = "SETOFFSETS";
         private const string LIVEDATAOFF = "LIVEDATAOFF";

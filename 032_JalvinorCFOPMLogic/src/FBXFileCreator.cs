@@ -187,6 +187,8 @@ namespace Jalvinor.CF.OPM.Logic
             if (reading.Reference != OPMBase.InvalidReading)
                 writer.WriteAttributeString(REFERENCE_TAG, reading.Reference.ToString("#0.00"));
             writer.WriteAttributeString(DIRECTION_TAG, reading.Direction);
+            if (reading.TestLocation.Length > 0)
+                writer.WriteAttributeString(TEST_LOCATION_TAG, reading.TestLocation);
             writer.WriteAttributeString(TIME_TAG, reading.TimeStamp.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
 			writer.WriteEndElement();
 		}

@@ -5,7 +5,7 @@ namespace Jalvinor.CF.OPM.Logic
     /// <summary>
     /// Thrown when reading is out of the set limits.
     /// </summary>
-    public class InvalidReadingException : Exception
+    public partial class InvalidReadingException : Exception
     {
         /// <summary>
         /// Overrides the base ToString method.

@@ -5,7 +5,7 @@ namespace Jalvinor.CF.OPM.Logic
 	/// <summary>
 	/// An invalid power reading was given to OPM logic
 	/// </summary>
-    public class InvalidReadingException : Exception
+    public partial class InvalidReadingException : Exception
     {
 		/// <summary>
 		/// Constructor:

@@ -5,7 +5,7 @@ using System.IO;
 using Jalvinor.CF.Settings;
 using Jalvinor.CF.Instrument.Logic;
 using Jalvinor.CF.Communications;
-using Jalvinor.CF.Rex;
+
 using System.Runtime.CompilerServices;
 
 namespace Jalvinor.CF.OPM.Logic

@@ -186,6 +186,13 @@ namespace Jalvinor.CF.OPM.Logic
             }
         }
 
+        // IInstrumentLocation names the direction as TestDirections (AToZ/ZToA, same order as DirectionSetting)
+        TestDirections IInstrumentLocation.Direction
+        {
+            get { return (TestDirections)Direction; }
+            set { Direction = (DirectionSetting)value; }
+        }
+
         public string DriveDisplay
         {
             get
@@ -210,7 +217,7 @@ namespace Jalvinor.CF.OPM.Logic
                 LocationSettings.GetDriveAndFolder(this.Filename, out drive, out folder, out filemax);
                 drive = value;
                 string path = LocationSettings.CreateResultsPath(drive, folder, filemax, this.Route, this.CableID);
-                msFilename = LocationSettings.CreateFilename(path, this.FilenameBase, ResultsItemType.Power);
+                msFilename = LocationSettings.CreateFilename(path, this.FilenameBase, ResultsItemType.OPM);
             }
         }
 
@@ -229,7 +236,7 @@ namespace Jalvinor.CF.OPM.Logic
                 LocationSettings.GetDriveAndFolder(Filename, out drive, out folder, out filemax);
                 folder = value;
                 string path = LocationSettings.CreateResultsPath(drive, folder, filemax, this.Route, this.CableID);
-                msFilename = LocationSettings.CreateFilename(path, this.FilenameBase, ResultsItemType.Power);
+                msFilename = LocationSettings.CreateFilename(path, this.FilenameBase, ResultsItemType.OPM);
             }
         }
 
@@ -333,7 +340,7 @@ namespace Jalvinor.CF.OPM.Logic
         {
             get
             {
-                return LocationSettings.GetFilenameBase(this, DirectionSetting.AtoZ);
+                return LocationSettings.GetFilenameBase(this, TestDirections.AToZ);
             }
         }
 

@@ -5,7 +5,7 @@ namespace Jalvinor.CF.OPM.Logic
     /// <summary>
     /// Thrown when attempting to add a reading to a report that already exists.
     /// </summary>
-    public class ReadingExistsException : Exception
+    public partial class ReadingExistsException : Exception
     {
         /// <summary>
         /// Overrides the ToString method.

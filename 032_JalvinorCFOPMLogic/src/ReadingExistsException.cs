@@ -5,7 +5,7 @@ namespace Jalvinor.CF.OPM.Logic
 	/// <summary>
 	/// Reading already exists in the xml file
 	/// </summary>
-    public class ReadingExistsException : Exception
+    public partial class ReadingExistsException : Exception
     {
 		/// <summary>
 		/// Constructor:

@@ -50,6 +50,14 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 }
                 try
                 {
+                    _Trace.TimeStamp = oM600Data.TimeStamp;
+                }
+                catch (Exception E)
+                {
+                    Exceptions.Add(E);
+                }
+                try
+                {
                     _Trace.Wavelength = oM600Data.NominalWavelength;
                 }
                 catch (Exception E)
@@ -195,13 +203,14 @@ namespace Jalvinor.CF.IO.OTDR.M600
                     CTEvent.Comment = M6Event.Comment;
                     CTEvent.EndLocation.SetInUnits(DistanceUnitTypes.Miles, M6Event.EndLocation / 1000.0F);
                     CTEvent.Reflectance = (double) (M6Event.Reflectance / 1000.0F);
-                    CTEvent.Loss = (double) (M6Event.Loss / 1000.0F);
+                    CTEvent.Loss = M6Event.Loss / 1000.0;
+                    CTEvent.Level = M6Event.Level / 1000.0;
                     if (M6Event.Source == 1)
                     {
                         CTEvent.UserEdited = true;
                         CTEvent.SoftwareCreated = false;
                     }
-                    else if (M6Event.Source == 2)
+                    else if (M6Event.Source == 3)
                     {
                         CTEvent.SoftwareCreated = true;
                         CTEvent.UserEdited = true;
@@ -214,19 +223,19 @@ namespace Jalvinor.CF.IO.OTDR.M600
                     switch ((M600EventTypes)M6Event.EventType)
                     {
                         case M600EventTypes.Undefined:
-                            CTEvent.Type = EventTypes.Extra;
+                            CTEvent.Type = EventTypes.Single;
                             break;
                         case M600EventTypes.Reflective:
-                            CTEvent.Type = EventTypes.Extra;
+                            CTEvent.Type = EventTypes.Single;
                             break;
                         case M600EventTypes.NonReflective:
-                            CTEvent.Type = EventTypes.Extra;
+                            CTEvent.Type = EventTypes.Single;
                             break;
                         case M600EventTypes.ReflectiveGainer:
-                            CTEvent.Type = EventTypes.Extra;
+                            CTEvent.Type = EventTypes.Single;
                             break;
                         case M600EventTypes.NonReflectiveGainer:
-                            CTEvent.Type = EventTypes.Extra;
+                            CTEvent.Type = EventTypes.Single;
                             break;
                         case M600EventTypes.Multiple:
                             CTEvent.Type = EventTypes.Multiple;
@@ -444,6 +453,14 @@ namespace Jalvinor.CF.IO.OTDR.M600
             }
             try
             {
+                oM600Data.TimeStamp = Trace.TimeStamp;
+            }
+            catch (Exception E)
+            {
+                Exceptions.Add(E);
+            }
+            try
+            {
                 oM600Data.NominalWavelength = Trace.Wavelength;
             }
             catch (Exception E)
@@ -587,6 +604,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 event2.EndLocation = Convert.ToInt32(Math.Round((double)(CEvent.EndLocation.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
                 event2.Reflectance = Convert.ToInt32(Math.Round(CEvent.Reflectance * 1000.0, 0));
                 event2.Loss = Convert.ToInt16(Math.Round(CEvent.Loss * 1000.0, 0));
+                event2.Level = Convert.ToUInt16(Math.Round(CEvent.Level * 1000.0, 0));
                 event2.Location = Convert.ToInt32(Math.Round((double)(CEvent.Location.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
                 if (CEvent.SoftwareCreated && !CEvent.UserEdited)
                 {
@@ -612,7 +630,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                             event2.EventType = 3;
                         }
                         break;
-                    case EventTypes.Extra:
+                    case EventTypes.Single:
                         if (CEvent.IsReflective)
                         {
                             event2.EventType = 2;
@@ -823,6 +841,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 PrePopulateSave(trace, ignoreWarnings);
             }
             moM600Data.SaveToFile(outputStream);
+            moM600Data = null;
         }
 
         public override string[] ValidTypeKeys()

@@ -36,9 +36,6 @@ namespace Jalvinor.CF.IO.OTDR.M600
 					throw new Jalvinor.CF.OTDR.Logic.UnsupportedDistanceUnitsException();
 				case DistanceUnitTypes.Feet:
 					return(byte)3;
-				case DistanceUnitTypes.Microns:
-					// Microns are not supported by the M600 series.
-					throw new Jalvinor.CF.OTDR.Logic.UnsupportedDistanceUnitsException();
 				case DistanceUnitTypes.Miles:
 					return(byte)2;
 				default:
@@ -46,26 +43,24 @@ namespace Jalvinor.CF.IO.OTDR.M600
 			}
 		}
 
-		public static Jalvinor.CF.OTDR.Logic.FiberTypes ConvertToFiberType( byte FiberType)
+		public static Jalvinor.CF.TestData.FiberTypes ConvertToFiberType( byte FiberType)
 		{
 			switch(FiberType)
 			{
 				case(byte)1:
-					return Jalvinor.CF.OTDR.Logic.FiberTypes.eSingleMode;
-				case(byte)2:
-					return Jalvinor.CF.OTDR.Logic.FiberTypes.eNonZeroDispersionShifted;
+					return Jalvinor.CF.TestData.FiberTypes.Singlemode;
+				case(byte)2:	// non-zero dispersion-shifted single-mode fiber
+					return Jalvinor.CF.TestData.FiberTypes.Singlemode;
 				default:
 					throw new System.Exception("Cannot convert");
 			}
 		}
-		public static byte ConvertFromFiberType( Jalvinor.CF.OTDR.Logic.FiberTypes FiberType)
+		public static byte ConvertFromFiberType( Jalvinor.CF.TestData.FiberTypes FiberType)
 		{
 			switch(FiberType)
 			{
-				case Jalvinor.CF.OTDR.Logic.FiberTypes.eSingleMode:
+				case Jalvinor.CF.TestData.FiberTypes.Singlemode:
 					return(byte)1;
-				case Jalvinor.CF.OTDR.Logic.FiberTypes.eNonZeroDispersionShifted:
-					return(byte)2;
 				default:
 					throw new System.Exception("Cannot convert from Fiber Type to Byte");
 			}
