@@ -18,7 +18,7 @@ namespace Jalvinor.CF.Settings
         public static readonly string DelimiterFiberInfo = "_";
 
         public const string TRACE_FILE_EXTENSION = ".sor";
-        public const string OPM_FILE_EXTENSTION = ".adt";
+        public const string OPM_FILE_EXTENSTION = ".atd";
         public const string VIDEO_FILE_EXTENSTION = ".jpg";
 
         static string msDefaultResultsRoot = SettingDrive.DefaultRoot;

@@ -20,6 +20,7 @@ namespace Jalvinor.Reporting
     {
         None,
         SingleColor,
-        DualColorGradient
+        DualColorGradient,
+        Fill = SingleColor
     };
 }

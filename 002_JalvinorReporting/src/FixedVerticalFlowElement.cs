@@ -12,7 +12,7 @@ namespace Jalvinor.Reporting
 	{
 		private FixedVerticalFlowElement[] mElements;
 		
-		public VerticalGroupElement(FixedVerticalFlowElement[] elements)
+		public VerticalGroupElement(params FixedVerticalFlowElement[] elements)
 		{
 			mElements = elements;
 		}

@@ -18,7 +18,7 @@ namespace Jalvinor.Reporting
         /// <summary>
         /// Determines whether lines are drawn around the cells of the table
         /// </summary>
-        public enum Modes { Lines, NoLines };
+        public enum Modes { Lines, NoLines, BestFit, FixedWidth, Normal, PrintColumns, Render };
 
         /// <summary>
         /// This size determines the number columns in the delimited array

@@ -75,7 +75,10 @@ namespace Jalvinor.Reporting
             rectToBePrinted.X = mPrintVerticalFlowReport.DefaultPageSettings.Margins.Right;
             rectToBePrinted.Y = mPrintVerticalFlowReport.DefaultPageSettings.Margins.Top;
             
-            this.PreRender(rectToBePrinted, mPrintVerticalFlowReport.PrinterSettings.CreateMeasurementGraphics());
+            Graphics measureGraphics;
+            try { measureGraphics = mPrintVerticalFlowReport.PrinterSettings.CreateMeasurementGraphics(); }
+            catch (NotImplementedException) { measureGraphics = Graphics.FromImage(new Bitmap(1, 1)); } // Mono lacks it; a bitmap measures text the same way
+            this.PreRender(rectToBePrinted, measureGraphics);
         }
 
         /// <summary>
@@ -101,7 +104,11 @@ namespace Jalvinor.Reporting
             this.InitializePDF();
 
             Report reportPDF = new Report();
-            ISectionPage sectionPage = reportPDF.AddSection().AddPage();
+            ISection section = reportPDF.AddSection();
+            bool bMorePages = true;
+            while (bMorePages) //one PDF page for each page the report fills
+            {
+            ISectionPage sectionPage = section.AddPage();
             sectionPage.Margins.All = 20;
             
             ICanvas mCanvasPDF = sectionPage.AddCanvas(0, 0);
@@ -110,13 +117,16 @@ namespace Jalvinor.Reporting
             r.Width = (int)Math.Ceiling(sectionPage.Width - sectionPage.Margins.Left - sectionPage.Margins.Right);
             
             Graphics g = mCanvasPDF.CreateGraphics();
-            this.Render(r, g);
+            bMorePages = this.Render(r, g);
+            }
             reportPDF.Publish(sPath, FileFormat.PDF);
         }
 
         //Handles the print dialog calling back for the next page
         private void PrintPage(object sender, PrintPageEventArgs e)
         {
+            // Mono's PostScript printing places text in points but shapes in page units: draw in points, scaled to page units
+            if (Type.GetType("Mono.Runtime") != null && !mPrintVerticalFlowReport.PrintController.IsPreview) { e.Graphics.PageUnit = GraphicsUnit.Point; e.Graphics.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0); }
         	if (mbPrintCoverPage && this.mCoverPage != null)
         	{
         		mCoverPage.PrintCoverPage(e);

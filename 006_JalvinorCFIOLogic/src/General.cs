@@ -198,10 +198,10 @@ namespace Jalvinor.CF.IO.Logic
             // directly.
             switch (fiberType)
             {
-                case FiberTypes.MultiMode:
+                case FiberTypes.Multimode:
                     sb.Append("M"); 
                     break;
-                case FiberTypes.SingleMode:
+                case FiberTypes.Singlemode:
                     sb.Append("S"); 
                     break;
             }
@@ -228,10 +228,10 @@ namespace Jalvinor.CF.IO.Logic
             sb.Append("_");
             switch (eFiberType)
             {
-                case FiberTypes.MultiMode:
+                case FiberTypes.Multimode:
                     sb.Append("M"); 
                     break;
-                case FiberTypes.SingleMode:
+                case FiberTypes.Singlemode:
                     sb.Append("S"); 
                     break;
             }

@@ -40,13 +40,13 @@ namespace Jalvinor.CF.IO.Logic
 
             switch (ld.Type)
             {
-                case ResultsItemType.MeasuredSorFile:
-                case ResultsItemType.ModifiedSorFile:
-                case ResultsItemType.ReorganizedSorFile:
-                case ResultsItemType.SummarizedSorFile:
-                case ResultsItemType.ReferenceSorFile:
-                case ResultsItemType.FastSorFile:
-                case ResultsItemType.ProcessedSorFile:
+                case ResultsItemType.Trace:
+                case ResultsItemType.TraceAZ:
+                case ResultsItemType.TraceZA:
+                case ResultsItemType.TraceBackup:
+                case ResultsItemType.TraceM:
+                case ResultsItemType.TraceAZM:
+                case ResultsItemType.TraceZAM:
                     CTrace ct = General.OpenTraceFile(sFilename, true);
                     if (ct.JobSite.Length == 0) ct.JobSite = ld.Job;
                     if (ct.EndOneSite.Length == 0 || ct.EndOneSite == "--") ct.EndOneSite = ld.Loc1;
@@ -66,8 +66,8 @@ namespace Jalvinor.CF.IO.Logic
                     ld.Loc2 = ct.EndTwoSite;
                     ld.CableID = ct.CableID;
                     break;
-                case ResultsItemType.AutomatedTestDataFile:
-                case ResultsItemType.MeasuredOpmFile:
+                case ResultsItemType.AT:
+                case ResultsItemType.OPM:
                     JobClass jc = General.OpenATDFile(sFilename, true);
                     if (jc.Name.Length == 0) jc.Name = ld.Job;
                     // When the job has no active route or cable, the first route and that route's
@@ -92,11 +92,6 @@ namespace Jalvinor.CF.IO.Logic
                 case ResultsItemType.Route: break;
                 case ResultsItemType.Cable: break;
                 case ResultsItemType.Drive: break;
-                case ResultsItemType.BaseAll: break;
-                case ResultsItemType.SingleModeReorganized: break;
-                case ResultsItemType.MultiModeReorganized: break;
-                case ResultsItemType.SingleModeNoFile: break;
-                case ResultsItemType.MultiModeNoFile: break;
             }
             return ld;
         }
@@ -151,16 +146,16 @@ namespace Jalvinor.CF.IO.Logic
                     if (ldDest.Type >= ResultsItemType.Route) ld.Route = ldDest.Route;
                     if (ldDest.Type >= ResultsItemType.Job) ld.Job = ldDest.Job;
                     if (ldDest.Type >= ResultsItemType.Folder) ld.Folder = ldDest.Folder;
-                    if (ldDest.Type >= ResultsItemType.BaseAll || ldDest.Type >= ResultsItemType.Drive) ld.Drive = ldDest.Drive;
+                    if (ldDest.Type >= ResultsItemType.Drive) ld.Drive = ldDest.Drive;
                     string sNew = string.Empty;
                     // The fiber and wavelength parts are only put into the name when both the
                     // prefix and the fiber type are known. Type "S" selects single mode and
                     // anything else multimode, and the prefix "13" becomes 13. Otherwise a name
                     // without fiber details is built.
                     if (ld.WavelengthPrefix.Length > 0 && ld.FiberType.Length > 0)
-                        sNew = ld.GetFileName((uint)ld.FiberNumber, (ld.FiberType == "S") ? FiberTypes.BaseSingle : FiberTypes.MultiMode, Convert.ToInt32(ld.WavelengthPrefix));
+                        sNew = ld.GetFileName((uint)ld.FiberNumber, (ld.FiberType == "S") ? FiberTypes.Singlemode : FiberTypes.Multimode, Convert.ToInt32(ld.WavelengthPrefix));
                     else
-                        sNew = ld.GetFileName(0, FiberTypes.BaseAll, 0);
+                        sNew = ld.GetFileName(0, FiberTypes.None, 0);
                     aPaste[index].To = sNew;
                     // Colliding OPM files are only recorded in aDupFiles and planning goes on. A
                     // colliding trace stops the whole paste before anything is written.
@@ -185,7 +180,7 @@ namespace Jalvinor.CF.IO.Logic
                     // so they survive the filter applied when it is saved.
                     if (ld.FiberNumber > 0 && !aRouteFibers.Contains(ld.FiberNumber)) 
                         aRouteFibers.Add(ld.FiberNumber);
-                    else if (ld.Type == ResultsItemType.MeasuredOpmFile)
+                    else if (ld.Type == ResultsItemType.OPM)
                     {
                         JobClass jc = General.OpenATDFile(sFileName, true);
                         for(int iFiber = 0;iFiber < jc.ActiveFibers.Count;iFiber++)
@@ -305,18 +300,13 @@ namespace Jalvinor.CF.IO.Logic
                     case ResultsItemType.Route: continue;
                     case ResultsItemType.Cable: continue;
                     case ResultsItemType.Drive: continue;
-                    case ResultsItemType.BaseAll: continue;
-                    case ResultsItemType.SingleModeReorganized: continue;
-                    case ResultsItemType.MultiModeReorganized: continue;
-                    case ResultsItemType.SingleModeNoFile: continue;
-                    case ResultsItemType.MultiModeNoFile: continue;
-                    case ResultsItemType.MeasuredSorFile:
-                    case ResultsItemType.ModifiedSorFile:
-                    case ResultsItemType.ReorganizedSorFile:
-                    case ResultsItemType.SummarizedSorFile:
-                    case ResultsItemType.ReferenceSorFile:
-                    case ResultsItemType.FastSorFile:
-                    case ResultsItemType.ProcessedSorFile:
+                    case ResultsItemType.Trace:
+                    case ResultsItemType.TraceAZ:
+                    case ResultsItemType.TraceZA:
+                    case ResultsItemType.TraceBackup:
+                    case ResultsItemType.TraceM:
+                    case ResultsItemType.TraceAZM:
+                    case ResultsItemType.TraceZAM:
                         // Stored trace values win. Blank or "--" fields are filled from the path
                         // or default values, and the result then drives the target path.
                         CTrace ct = General.OpenTraceFile(aPaste[index].From.FileName, true);
@@ -336,8 +326,8 @@ namespace Jalvinor.CF.IO.Logic
                         if (aNewFiles.Contains(aPaste[index].To)) return SUDSResult.DuplicateReorgFile;
                         aNewFiles.Add(aPaste[index].To);
                         break;
-                    case ResultsItemType.AutomatedTestDataFile:
-                    case ResultsItemType.MeasuredOpmFile:
+                    case ResultsItemType.AT:
+                    case ResultsItemType.OPM:
                         JobClass jc = General.OpenATDFile(aPaste[index].From.FileName, true);
                         if (jc.Name.Length == 0) jc.Name = ld.Job;
                         // Unlike GetLocationDataFromFileData, this branch expects the job to
@@ -351,7 +341,7 @@ namespace Jalvinor.CF.IO.Logic
                         ld.CableID = jc.ActiveCable.CableID;
                         // OPM targets have no fiber or wavelength part, so two OPM files for the
                         // same job, route and cable collide.
-                        aPaste[index].To = ld.GetFileName(0, FiberTypes.BaseAll, 0);
+                        aPaste[index].To = ld.GetFileName(0, FiberTypes.None, 0);
                         if (aNewFiles.Contains(aPaste[index].To)) return SUDSResult.DuplicateReorgFile;
                         aNewFiles.Add(aPaste[index].To);
                         break;
@@ -446,33 +436,23 @@ namespace Jalvinor.CF.IO.Logic
                         break;
                     case ResultsItemType.Drive:
                         break;
-                    case ResultsItemType.BaseAll:
+                    case ResultsItemType.Trace:
                         break;
-                    case ResultsItemType.MeasuredSorFile:
+                    case ResultsItemType.TraceAZ:
                         break;
-                    case ResultsItemType.ModifiedSorFile:
+                    case ResultsItemType.TraceZA:
                         break;
-                    case ResultsItemType.ReorganizedSorFile:
+                    case ResultsItemType.TraceBackup:
                         break;
-                    case ResultsItemType.SummarizedSorFile:
+                    case ResultsItemType.TraceM:
                         break;
-                    case ResultsItemType.ReferenceSorFile:
+                    case ResultsItemType.AT:
                         break;
-                    case ResultsItemType.AutomatedTestDataFile:
+                    case ResultsItemType.TraceAZM:
                         break;
-                    case ResultsItemType.FastSorFile:
+                    case ResultsItemType.TraceZAM:
                         break;
-                    case ResultsItemType.ProcessedSorFile:
-                        break;
-                    case ResultsItemType.MeasuredOpmFile:
-                        break;
-                    case ResultsItemType.SingleModeReorganized:
-                        break;
-                    case ResultsItemType.MultiModeReorganized:
-                        break;
-                    case ResultsItemType.SingleModeNoFile:
-                        break;
-                    case ResultsItemType.MultiModeNoFile:
+                    case ResultsItemType.OPM:
                         break;
                 }
                 // For a Folder rename no target is computed in this loop.
@@ -480,7 +460,7 @@ namespace Jalvinor.CF.IO.Logic
                 {
                     // The target is built without fiber or wavelength parts and keeps every
                     // location level except the renamed one.
-                    string sNew = ld.GetFileName(0, FiberTypes.BaseAll, 0);
+                    string sNew = ld.GetFileName(0, FiberTypes.None, 0);
                     aPaste[index].To = sNew;
                 }
             }
@@ -542,33 +522,23 @@ namespace Jalvinor.CF.IO.Logic
                                 break;
                             case ResultsItemType.Drive:
                                 break;
-                            case ResultsItemType.BaseAll:
+                            case ResultsItemType.Trace:
                                 break;
-                            case ResultsItemType.MeasuredSorFile:
+                            case ResultsItemType.TraceAZ:
                                 break;
-                            case ResultsItemType.ModifiedSorFile:
+                            case ResultsItemType.TraceZA:
                                 break;
-                            case ResultsItemType.ReorganizedSorFile:
+                            case ResultsItemType.TraceBackup:
                                 break;
-                            case ResultsItemType.SummarizedSorFile:
+                            case ResultsItemType.TraceM:
                                 break;
-                            case ResultsItemType.ReferenceSorFile:
+                            case ResultsItemType.AT:
                                 break;
-                            case ResultsItemType.AutomatedTestDataFile:
+                            case ResultsItemType.TraceAZM:
                                 break;
-                            case ResultsItemType.FastSorFile:
+                            case ResultsItemType.TraceZAM:
                                 break;
-                            case ResultsItemType.ProcessedSorFile:
-                                break;
-                            case ResultsItemType.MeasuredOpmFile:
-                                break;
-                            case ResultsItemType.SingleModeReorganized:
-                                break;
-                            case ResultsItemType.MultiModeReorganized:
-                                break;
-                            case ResultsItemType.SingleModeNoFile:
-                                break;
-                            case ResultsItemType.MultiModeNoFile:
+                            case ResultsItemType.OPM:
                                 break;
                         }
                         atdData.Filename = aPaste[index].To;
@@ -657,9 +627,9 @@ namespace Jalvinor.CF.IO.Logic
                     // Reverse only when the OTDR location equals end two. For example, ends "A"
                     // and "B" with the OTDR at "B" give Reverse.
                     if (ctTrace.EndOneSite == ctTrace.EndTwoSite)
-                        ldFile.Direction = TestDirections.Forward;
+                        ldFile.Direction = TestDirections.AToZ;
                     else
-                        ldFile.Direction = (ctTrace.OTDRLocation == ctTrace.EndTwoSite) ? TestDirections.Reverse : TestDirections.Forward;
+                        ldFile.Direction = (ctTrace.OTDRLocation == ctTrace.EndTwoSite) ? TestDirections.ZToA : TestDirections.AToZ;
                 }
                 else if (ldFile.IsOPM)
                 {

@@ -200,9 +200,9 @@ namespace Jalvinor.TRM
             {
                 for(int i= 0; i < Items.Count; i++)
                 {
-                    if(Items[i].FiberItem.FiberType == FiberTypes.Multi)
+                    if(Items[i].FiberItem.FiberType == FiberTypes.Multimode)
                         return true;
-                    else if(Items[i].FiberItem.FiberType == FiberTypes.Unknown)
+                    else if(Items[i].FiberItem.FiberType == FiberTypes.None)
                         return (Items[i].WaveLength < 1305);
                 }
                 return false;
@@ -239,9 +239,9 @@ namespace Jalvinor.TRM
             {
                 for(int i= 0; i < Items.Count; i++)
                 {
-                    if(Items[i].FiberItem.FiberType == FiberTypes.Single)
+                    if(Items[i].FiberItem.FiberType == FiberTypes.Singlemode)
                         return true;
-                    else if(Items[i].FiberItem.FiberType == FiberTypes.Unknown)
+                    else if(Items[i].FiberItem.FiberType == FiberTypes.None)
                         return (Items[i].WaveLength >= 1305);
                 }
                 return false;
@@ -428,7 +428,7 @@ namespace Jalvinor.TRM
                 {
                     sRemoteModel = Job.Models[RemoteKey].ModelName;
                 }
-                else if (Job.Models.Count > 0 && (Job.Models[0].ModelType == JalvinorModelTypes.OTDRUnit || Job.Models[0].ModelType == JalvinorModelTypes.RTBMU))
+                else if (Job.Models.Count > 0 && CModelInfo.IsOTDRSupported(Job.Models[0].ModelType))
                 { //If not set use main model. Testset must of used remote model bu not recorded
                     sRemoteModel = Job.Models[0].ModelName + " Remote";
                 }
@@ -721,7 +721,7 @@ namespace Jalvinor.TRM
                                 // Runs only until a main or remote key has been found, so the keys
                                 // come from the first power-loss item whose instruments are tagged
                                 // main or remote.
-                                if (MainKey.Length == 0 && RemoteKey.Length == 0 && item.MeasurementType == MeasurementType.PowerLoss)
+                                if (MainKey.Length == 0 && RemoteKey.Length == 0 && item.MeasurementType == MeasurementType.PowerMeasurement)
                                 {
                                     PowerMeasurement pwr = mb as PowerMeasurement;
                                     item.UnknownReference = pwr.UnknownReference;
@@ -741,7 +741,7 @@ namespace Jalvinor.TRM
                                     // nonzero exactly when the job holds any power-loss data.
                                     olts++;
                                 }
-                                if (item.MeasurementType == MeasurementType.DetailedOtdr)
+                                if (item.MeasurementType == MeasurementType.ORLMeasurement)
                                 {
                                     orl++;
                                 }
@@ -802,7 +802,7 @@ namespace Jalvinor.TRM
             DataRow drExcel;
             foreach(OPMItem item in Items)
             {
-                if(item.MeasurementType == MeasurementType.PowerLoss)
+                if(item.MeasurementType == MeasurementType.PowerMeasurement)
                 {
                     dr = this.FindRow(item);
                     // The column key joins wavelength and direction; a 1310 nm reading taken A to
@@ -869,7 +869,7 @@ namespace Jalvinor.TRM
             {
                 // Traverse items carry the fiber length; every row of the same fiber number gets
                 // it, including rows for each wavelength.
-                if(item.MeasurementType == MeasurementType.Traverse)
+                if(item.MeasurementType == MeasurementType.LengthMeasurement)
                 {
                     for(int r = 0; r < DataTable.Rows.Count; r++)
                     {
@@ -1019,7 +1019,7 @@ namespace Jalvinor.TRM
             // Only power-loss items are checked; OTDR and traverse items never make this false.
             for (int i = 0; i < Items.Count; i++)
             {
-                if (Items[i].MeasurementType == MeasurementType.PowerLoss && Items[i].Reference == MeasurementBase.INVALID_READING)
+                if (Items[i].MeasurementType == MeasurementType.PowerMeasurement && Items[i].Reference == MeasurementBase.INVALID_READING)
                     return false;
             }
             return true;

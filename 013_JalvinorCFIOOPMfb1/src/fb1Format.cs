@@ -168,7 +168,7 @@ namespace Jalvinor.CF.IO.OPM.fb1
 			int dataWavelength = 1300;
 			VersionInfo fiberVersion = null;
 			VersionInfo cableVersion = null;
-			FiberTypes fiberType = FiberTypes.MM_62_5;
+			FiberTypes fiberType = FiberTypes.Multimode;
 			while ((sLine = reader.ReadLine()) != null)
 			{
 				// Lines are trimmed first, so the column positions T410Item uses are measured from
@@ -211,12 +211,12 @@ namespace Jalvinor.CF.IO.OPM.fb1
 						{
 							lWavelength = 1310;
 							dataWavelength = 1550;
-							fiberType = FiberTypes.SM;
+							fiberType = FiberTypes.Singlemode;
 						}
 						if (sTokens.Length > 1 && sTokens[1].Trim().StartsWith("V"))
 						{
-							fiberVersion = new VersionInfo(sTokens[1].Trim().Substring(1), VersionTypes.TFC_ONT);
-							cableVersion = new VersionInfo(sTokens[1].Trim().Substring(1), VersionTypes.Disk_Firmware);
+							fiberVersion = new VersionInfo(sTokens[1].Trim().Substring(1), VersionTypes.InstrumentFirmware);
+							cableVersion = new VersionInfo(sTokens[1].Trim().Substring(1), VersionTypes.InstrumentOther);
 						}
                         break;
 					case 11:
@@ -254,21 +254,21 @@ namespace Jalvinor.CF.IO.OPM.fb1
 					// First fiber: the RM_1 losses at both wavelengths are A_to_B; when the record
 					// is two-way, the MR_1 losses are added as B_to_A.
 					PowerMeasurement measurement = new PowerMeasurement(lWavelength, item.LossWave1_RM_1, item.Reference);
-					measurement.Direction = TestDirections.A_to_B;
+					measurement.Direction = TestDirections.AToZ;
 					measurement.TimeStamp = item.TimeStamp;
 					fiber.Measurements.Add(measurement);
 					measurement = new PowerMeasurement(dataWavelength, item.LossWave2_RM_1, item.Reference);
-					measurement.Direction = TestDirections.A_to_B;
+					measurement.Direction = TestDirections.AToZ;
 					measurement.TimeStamp = item.TimeStamp;
 					fiber.Measurements.Add(measurement);
 					if (item.TwoDirection)
 					{
 						measurement = new PowerMeasurement(lWavelength, item.LossWave1_MR_1, item.Reference);
-						measurement.Direction = TestDirections.B_to_A;
+						measurement.Direction = TestDirections.ZToA;
 						measurement.TimeStamp = item.TimeStamp;
 						fiber.Measurements.Add(measurement);
 						measurement = new PowerMeasurement(dataWavelength, item.LossWave2_MR_1, item.Reference);
-						measurement.Direction = TestDirections.B_to_A;
+						measurement.Direction = TestDirections.ZToA;
 						measurement.TimeStamp = item.TimeStamp;
 						fiber.Measurements.Add(measurement);
 					}
@@ -287,10 +287,10 @@ namespace Jalvinor.CF.IO.OPM.fb1
 						switch (item.PassFail)
 						{
 							case "PASS":
-								info.RuleResult = ThresholdStates.Passed;
+								info.RuleResult = ThresholdStates.Pass;
 								break;
 							case "FAIL":
-								info.RuleResult = ThresholdStates.Failed;
+								info.RuleResult = ThresholdStates.Fail;
 								break;
 						}
 						// The cable keeps one entry per key, so the result from the earliest
@@ -313,21 +313,21 @@ namespace Jalvinor.CF.IO.OPM.fb1
 					fiber.Measurements.Add(lMeasurement);
 					fiber.LengthMeasurement = lMeasurement;
 					measurement = new PowerMeasurement(lWavelength, item.LossWave1_MR_2, item.Reference);
-					measurement.Direction = TestDirections.B_to_A;
+					measurement.Direction = TestDirections.ZToA;
 					measurement.TimeStamp = item.TimeStamp;
 					fiber.Measurements.Add(measurement);
 					measurement = new PowerMeasurement(dataWavelength, item.LossWave2_MR_2, item.Reference);
-					measurement.Direction = TestDirections.B_to_A;
+					measurement.Direction = TestDirections.ZToA;
 					measurement.TimeStamp = item.TimeStamp;
 					fiber.Measurements.Add(measurement);
 					if (item.TwoDirection)
 					{
 						measurement = new PowerMeasurement(lWavelength, item.LossWave1_RM_2, item.Reference);
-						measurement.Direction = TestDirections.A_to_B;
+						measurement.Direction = TestDirections.AToZ;
 						measurement.TimeStamp = item.TimeStamp;
 						fiber.Measurements.Add(measurement);
 						measurement = new PowerMeasurement(dataWavelength, item.LossWave2_RM_2, item.Reference);
-						measurement.Direction = TestDirections.A_to_B;
+						measurement.Direction = TestDirections.AToZ;
 						measurement.TimeStamp = item.TimeStamp;
 						fiber.Measurements.Add(measurement);
 					}
@@ -337,10 +337,10 @@ namespace Jalvinor.CF.IO.OPM.fb1
 						switch (item.PassFail)
 						{
 							case "PASS":
-								info1.RuleResult = ThresholdStates.Passed;
+								info1.RuleResult = ThresholdStates.Pass;
 								break;
 							case "FAIL":
-								info1.RuleResult = ThresholdStates.Failed;
+								info1.RuleResult = ThresholdStates.Fail;
 								break;
 						}
 					}
@@ -355,7 +355,7 @@ namespace Jalvinor.CF.IO.OPM.fb1
 
 		    // The model name follows the fiber type, so only a "T420" comment gives the T420
 		    // model.
-		    job.Models.Add(fiberType == FiberTypes.MM_62_5
+		    job.Models.Add(fiberType == FiberTypes.Multimode
 			              	? new CModelInfo("T410", "", DateTime.Now)
 			              	: new CModelInfo("T420", "", DateTime.Now));
 		    if(fiberVersion != null)

@@ -856,6 +856,11 @@ namespace Jalvinor.CF.TestData
         [Obsolete("Use UpdateDataSourceKey")]
         public string GetFileName(uint nFiberNumber, FiberTypes fiberType, int nWaveLength)
         {
+            // The given fiber, type and wavelength name the target; 0 and None keep the values
+            // parsed from the path.
+            if (nFiberNumber > 0) mnFiberNumber = (int)nFiberNumber;
+            if (fiberType != FiberTypes.None) mTestPortType = fiberType;
+            if (nWaveLength > 0) mWavelength = (short)nWaveLength;
             return UpdateDataSourceKey();
         }
         public string GetFileName()

@@ -67,9 +67,9 @@ namespace Jalvinor.Windows.Otdr
             // The MetersToPixel value has to be corrected to account for the HZoomFactor
             fMetersToPixel /= Trace.HZoomFactor;
 
-            PointF oPosition = new PointF((float)((Trace.Cursors[mnIndex].Location - oLeft).GetInUnits(Jalvinor.CF.DistanceUnitTypes.RawMillimeters) / fMetersToPixel) + oBounds.X, oBounds.Y - 25);
+            PointF oPosition = new PointF((float)((Trace.Cursors[mnIndex].Location - oLeft).GetInUnits(Jalvinor.CF.DistanceUnitTypes.Meters) / fMetersToPixel) + oBounds.X, oBounds.Y - 25);
             RectangleF oRect = new RectangleF(oPosition.X, oPosition.Y, 20, 20);
-            if (meOrientation == Orientation.LEFT)
+            if (meOrientation == Orientation.Left)
                 oRect.X -= 20;
             if (Index == nActive)
             {
@@ -86,13 +86,13 @@ namespace Jalvinor.Windows.Otdr
 
         public bool Contains(CDrawnTrace Trace, TraceDistance distHOffset, float fMeterToPixel, Rectangle oBounds, Point ptlocation)
         {
-            int nXPos = (int)(((Trace.Cursors[mnIndex].Location - distHOffset).GetInUnits(Jalvinor.CF.DistanceUnitTypes.RawMillimeters) / fMeterToPixel)) + oBounds.X;
+            int nXPos = (int)(((Trace.Cursors[mnIndex].Location - distHOffset).GetInUnits(Jalvinor.CF.DistanceUnitTypes.Meters) / fMeterToPixel)) + oBounds.X;
 
             int nYPos = oBounds.Y - 30;
             Rectangle bounds = new Rectangle(nXPos, nYPos, 30, 30);
             Rectangle boundsCursor = new Rectangle(nXPos - 5, nYPos, 10, oBounds.Height);
             
-            if (meOrientation == Orientation.LEFT)
+            if (meOrientation == Orientation.Left)
                 bounds.X -= 30;
             if (bounds.Contains(ptlocation))
                 return true;

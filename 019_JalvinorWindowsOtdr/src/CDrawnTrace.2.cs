@@ -65,7 +65,7 @@ namespace Jalvinor.Windows.Otdr
                 {
                     mDisplayRange = new TraceSpan(this);
                 }
-                mDisplayRange.SetInUnits(DistanceUnitTypes.RawMillimeters, value.GetInUnits(DistanceUnitTypes.RawMillimeters));
+                mDisplayRange.SetInUnits(DistanceUnitTypes.Meters, value.GetInUnits(DistanceUnitTypes.Meters));
             }
         }
 
@@ -110,7 +110,7 @@ namespace Jalvinor.Windows.Otdr
             Pen pen = new Pen(new SolidBrush(TraceColor));
             // Make sure this doesn't change what was passed in by cloning first.
             TraceDistance displayOffset = new TraceDistance(this);
-            displayOffset.SetInUnits(DistanceUnitTypes.RawMillimeters, oHorizOffset.GetInUnits(DistanceUnitTypes.RawMillimeters));
+            displayOffset.SetInUnits(DistanceUnitTypes.Meters, oHorizOffset.GetInUnits(DistanceUnitTypes.Meters));
             if (displayOffset.Points < 0)
                 displayOffset.Points = 0;
 
@@ -225,7 +225,7 @@ namespace Jalvinor.Windows.Otdr
             float fMetersPerPixel,
             bool bDrawText)
         {
-            int nXPos = (int)(((oEvent.Location - distHOffset).GetInUnits(DistanceUnitTypes.RawMillimeters) / fMetersPerPixel)) + oBounds.X;
+            int nXPos = (int)(((oEvent.Location - distHOffset).GetInUnits(DistanceUnitTypes.Meters) / fMetersPerPixel)) + oBounds.X;
             if (nXPos >= oBounds.X && nXPos <= oBounds.Right)
             {
                 Point oPosition = new Point(nXPos, oBounds.Height + oBounds.Y - nEventFlagHeight);
@@ -259,7 +259,7 @@ namespace Jalvinor.Windows.Otdr
 
         public float MetersPerPixel(Rectangle oBoundries)
         {
-            return this.DisplayRange.GetInUnits(DistanceUnitTypes.RawMillimeters) / oBoundries.Width;
+            return this.DisplayRange.GetInUnits(DistanceUnitTypes.Meters) / oBoundries.Width;
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace Jalvinor.Windows.Otdr
             {
                 dist = this.Range;
             }
-            return dist.Points / dist.GetInUnits(DistanceUnitTypes.RawMillimeters);
+            return dist.Points / dist.GetInUnits(DistanceUnitTypes.Meters);
         }
 
         public float PointsPerPixel(float fMetersPerPixel, Rectangle oBoundries, short nZoomFactor, bool useDisplayRange)

@@ -36,7 +36,7 @@ namespace Jalvinor.Windows.Otdr
 		/// <param name="oRight">The Next Offset + the Zoom.</param>
 		public override void Draw(Graphics oGraphics, Rectangle oBounds, float fMetersToPixel, float fdBPerPixel, TraceSpan oHorizOffset, int nVertOffset, TraceDistance oLeft, TraceDistance oRight)
 		{
-			float fPointsPerPixel = mTraces.ActiveTrace.PointsPerPixel(fMetersToPixel, oBounds);
+			float fPointsPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
 
 			Pen oPen = new Pen(new SolidBrush(clrLSA), 5);
 			TraceIntegerCollection oData = new TraceIntegerCollection(mTraces.ActiveTrace.DataPointCount);
@@ -106,8 +106,8 @@ namespace Jalvinor.Windows.Otdr
 				nLoss = nPos1 - nPos2;
 			}
 
-			float fDist = mTraces.ActiveTrace.Cursors[0].Location.GetInUnits(DistanceUnitTypes.Physical) -
-				mTraces.ActiveTrace.Cursors[1].Location.GetInUnits(DistanceUnitTypes.Physical);
+			float fDist = mTraces.ActiveTrace.Cursors[0].Location.GetInUnits(DistanceUnitTypes.Kilometers) -
+				mTraces.ActiveTrace.Cursors[1].Location.GetInUnits(DistanceUnitTypes.Kilometers);
 
 			fRetLoss = nLoss / fDist / 1000;
 	
@@ -130,7 +130,7 @@ namespace Jalvinor.Windows.Otdr
 		{
 			get
 			{
-				return EventTypes.SplicingLoss;
+				return EventTypes.UnknownSplice;
 			}
 		}
 

@@ -463,7 +463,7 @@ namespace Jalvinor.Windows.Otdr
 		/// <summary>
 		/// What kind of LSA is this type?
 		/// </summary>
-		public override EventTypes LSAType { get { return EventTypes.eLSASingle; } }
+		public override EventTypes LSAType { get { return EventTypes.Single; } }
 
 		/// <summary>
 		/// Set's the initial LSA Area offsets based on where the cursor is located when created,

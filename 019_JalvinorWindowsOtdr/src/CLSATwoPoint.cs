@@ -106,7 +106,7 @@ namespace Jalvinor.Windows.Otdr
 
         public override EventTypes LSAType
         {
-            get { return EventTypes.Linear; }
+            get { return EventTypes.TwoPoint; }
         }
     }
 }

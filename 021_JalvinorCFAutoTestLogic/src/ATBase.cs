@@ -31,7 +31,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 	/// <summary>
 	/// Implementation of ATBase Logic for AutoTest related pieces.
 	/// </summary>
-	public class ATBase : InstrumentBase, IATLogic
+	public partial class ATBase : InstrumentBase, IATLogic
 	{
 		/// <summary>
 		/// Define the maximum number of times to resend unanswered 
@@ -315,11 +315,11 @@ namespace Jalvinor.CF.AutoTest.Logic
 		{
 			// Any metric global unit shows metres and anything else shows feet, always with one
 			// decimal; a 2.5 m cord reads 2.5 m even when the global unit is kilometres.
-			if (Distance.GlobalDistanceUnits == DistanceUnitTypes.Meter ||
-				Distance.GlobalDistanceUnits == DistanceUnitTypes.Kilometer ||
-				Distance.GlobalDistanceUnits == DistanceUnitTypes.Centimeter)
+			if (Distance.GlobalDistanceUnits == DistanceUnitTypes.Meters ||
+				Distance.GlobalDistanceUnits == DistanceUnitTypes.Kilometers ||
+				Distance.GlobalDistanceUnits == DistanceUnitTypes.Millimeters)
 			{
-				return string.Format(Localizer.FormatProvider, @"{0:0.0} {1}", length.GetInUnits(DistanceUnitTypes.Meter), Distance.UnitsAbbrev(DistanceUnitTypes.Meter));
+				return string.Format(Localizer.FormatProvider, @"{0:0.0} {1}", length.GetInUnits(DistanceUnitTypes.Meters), Distance.UnitsAbbrev(DistanceUnitTypes.Meters));
 			}
 
 			return string.Format(Localizer.FormatProvider, @"{0:0.0} {1}", length.GetInUnits(DistanceUnitTypes.Feet), Distance.UnitsAbbrev(DistanceUnitTypes.Feet));
@@ -526,7 +526,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 var testFTA = new List<FiberTypeActual>();
                 // When the categories cannot be determined the cleared state stays and no rule is
                 // added.
-                if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, ref catRules, ref testFTA))
+                if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, out catRules, out testFTA))
                     return;
 
                 // Multimode application settings are kept per fiber type actual, so the current
@@ -598,7 +598,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			get
 			{
 				var rule = SelectedRules.ActiveItem;
-                return rule != null ? rule.StandardsType : ATStandardsTypes.None;
+                return rule != null ? rule.StandardsType : ATStandardsTypes.NotSet;
 			}
 		}
 
@@ -728,7 +728,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 		public bool IsMM
 		{
-			get { return this.TestPortSetting.RawValue == FiberTypes.MultiMode; }
+			get { return this.TestPortSetting.RawValue == FiberTypes.Multimode; }
 		}
 
 		public Dictionary<enumMessageIds,ConnectingMessage> ConnectingMessages
@@ -810,7 +810,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 				else
 					mSContext.MainIsReady = IsReadyState() && mLastUpdateReport.IsDetected;
 
-				mSContext.MainLocatedAtEnd1 = this.ResultsSettings.Direction == TestDirections.Normal ? true : false;
+				mSContext.MainLocatedAtEnd1 = this.ResultsSettings.Direction == TestDirections.AToZ ? true : false;
 
                 mSContext.DistanceUnitType = DistanceUnitsSetting.RawValue;
 
@@ -876,7 +876,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 				// Direction and distance units are applied on every call and do not count as a
 				// change.
-				this.ResultsSettings.Direction = mSContext.MainLocatedAtEnd1 ? TestDirections.Normal : TestDirections.Reverse;
+				this.ResultsSettings.Direction = mSContext.MainLocatedAtEnd1 ? TestDirections.AToZ : TestDirections.ZToA;
 
                 DistanceUnitsSetting.RawValue = mSContext.DistanceUnitType;
                 // Also sets the global unit used by every Distance formatted on this unit.
@@ -983,10 +983,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 				bool BMain = UnitMode == UnitModes.Main;
 				bool bRemote = UnitMode == UnitModes.Remote;
 
-                var messages = mConnectingMessages[UnitMode];
-				foreach (enumMessageIds mesId in messages.Keys)
+                var modeMessages = mConnectingMessages[UnitMode];
+				foreach (enumMessageIds mesId in modeMessages.Keys)
 				{
-					ConnectingMessage msg = messages[mesId];
+					ConnectingMessage msg = modeMessages[mesId];
 					msg.SendIt = BMain;
 					msg.WaitForReply = BMain;
 					msg.ReadIt = bRemote;
@@ -1097,17 +1097,17 @@ namespace Jalvinor.CF.AutoTest.Logic
 				return;
 			}
 
-			ResetCablingStandards(FiberTypes.MultiMode);
-			ResetCablingStandards(FiberTypes.SingleMode);
+			ResetCablingStandards(FiberTypes.Multimode);
+			ResetCablingStandards(FiberTypes.Singlemode);
 		}
 
 		protected void ResetCablingStandards(FiberTypes testPort)
 		{
 			// Drops this port's selected standard-type rules with the flag false, where the user
 			// reset passes true, then deselects the three fixed cabling category settings.
-			mSelectedRules.RemoveAllByType(ATStandardsTypes.Standard, testPort, false);
+			mSelectedRules.RemoveAllByType(ATStandardsTypes.Cabling, testPort, false);
 
-            var cablingTypes = new List<ATRulesTypes>(3){ ATRulesTypes.TIA, ATRulesTypes.ISO, ATRulesTypes.Jalvinor};
+            var cablingTypes = new List<ATRulesTypes>(3){ ATRulesTypes.TIA, ATRulesTypes.ISO, ATRulesTypes.Other};
 			for (int i = 0; i < cablingTypes.Count; ++i)
 			{
 				SettingString setting = mSRules.GetRulesSettingCabling(testPort, cablingTypes[i]);
@@ -1124,15 +1124,15 @@ namespace Jalvinor.CF.AutoTest.Logic
 				return;
 			}
 
-			ResetUserCablingRules(FiberTypes.MultiMode);
-			ResetUserCablingRules(FiberTypes.SingleMode);
+			ResetUserCablingRules(FiberTypes.Multimode);
+			ResetUserCablingRules(FiberTypes.Singlemode);
 		}
 
 		protected void ResetUserCablingRules(FiberTypes testPort)
 		{
 			// Drops this port's selected user rules and deselects its user rule setting; missing
 			// settings are skipped.
-			mSelectedRules.RemoveAllByType(ATStandardsTypes.Standard, testPort, true);
+			mSelectedRules.RemoveAllByType(ATStandardsTypes.Cabling, testPort, true);
 			SettingString usrSetting = mSRules.GetRulesSettingCabling(testPort, ATRulesTypes.User);
             if (usrSetting != null)
                 usrSetting.DeselectAll();
@@ -1146,8 +1146,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 				return;
 			}
 
-			ResetAppRules(FiberTypes.MultiMode);
-			ResetAppRules(FiberTypes.SingleMode);
+			ResetAppRules(FiberTypes.Multimode);
+			ResetAppRules(FiberTypes.Singlemode);
 		}
 
 		protected void ResetAppRules(FiberTypes testPort)
@@ -1159,7 +1159,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			var appCatTypes = new List<ATRulesTypes>(5);
 			var ftaTypes = new List<FiberTypeActual>();
 
-            if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, ref appCatTypes, ref ftaTypes))
+            if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, out appCatTypes, out ftaTypes))
 				return;
 
 			for (int i = 0; i < appCatTypes.Count; ++i)
@@ -1185,7 +1185,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			List<ATRulesTypes> appCatTypes = new List<ATRulesTypes>(5);
 			List<FiberTypeActual> ftaTypes = new List<FiberTypeActual>();
 
-            if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, ref appCatTypes, ref ftaTypes))
+            if (!RuleList.DetermineCatSpecTypes(ATStandards.RuleCatKeys2, testPort, ATStandardsTypes.Application, out appCatTypes, out ftaTypes))
 				return;
 
 			var appStrValue = new List<string>();
@@ -1305,8 +1305,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 					needToRedoMethods = needToRedoMethods || !this.SelectedTestMethod.IsISO;
 					if (needToRedoMethods)
 					{
-						typesToTry.Add(TestMethodTypes.ISO_Comm);
-						typesToTry.Add(TestMethodTypes.ISO_Alt1);
+						typesToTry.Add(TestMethodTypes.ISOPreferred);
+						typesToTry.Add(TestMethodTypes.ISOAlternative);
 					}
 
 					break;
@@ -1315,8 +1315,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 					needToRedoMethods = needToRedoMethods || !this.SelectedTestMethod.IsTIA;
 					if (needToRedoMethods)
 					{
-						typesToTry.Add(TestMethodTypes.TIA_Comm);
-						typesToTry.Add(TestMethodTypes.TIA_Alt1);
+						typesToTry.Add(TestMethodTypes.TIAPreferred);
+						typesToTry.Add(TestMethodTypes.TIAAlternative);
 					}
 
 					break;
@@ -1326,12 +1326,12 @@ namespace Jalvinor.CF.AutoTest.Logic
 					// kind is tried.
 					if (needToRedoMethods)
 					{
-						typesToTry.Add(TestMethodTypes.ISO_Comm);
-						typesToTry.Add(TestMethodTypes.ISO_Alt1);
-						typesToTry.Add(TestMethodTypes.TIA_Comm);
-						typesToTry.Add(TestMethodTypes.TIA_Alt1);
-						typesToTry.Add(TestMethodTypes.None_Comm);
-						typesToTry.Add(TestMethodTypes.None_Alt1);
+						typesToTry.Add(TestMethodTypes.ISOPreferred);
+						typesToTry.Add(TestMethodTypes.ISOAlternative);
+						typesToTry.Add(TestMethodTypes.TIAPreferred);
+						typesToTry.Add(TestMethodTypes.TIAAlternative);
+						typesToTry.Add(TestMethodTypes.None);
+						typesToTry.Add(TestMethodTypes.None);
 					}
 					break;
 			}
@@ -1465,7 +1465,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 				this.SelectedUserCablingRule = null; //deselect
 
 			FiberTypes portType = this.TestPortSetting.RawValue;
-			ATStandardsTypes stdType = ATStandardsTypes.Standard;
+			ATStandardsTypes stdType = ATStandardsTypes.Cabling;
 
 			// The rule's own port and standards type pick the setting to edit; without a catalog
 			// entry the current port and Standard are used.
@@ -1636,7 +1636,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			bool bDateRefisLP = mCurrentTestData.TestIsLoopBack;
 			// Registers the remote's model info before the main and remote entries are read back
 			// below.
-			SetInstrumentInfo(CreateModify.Add, RemoteModelInfo);
+			SetInstrumentInfo(CreateModify.Created, RemoteModelInfo);
 			CInstrumentInfo SMTLightSrcI = mUnitInstrumentInfo.ContainsKey(UnitModes.Main) ? mUnitInstrumentInfo[UnitModes.Main] : null;
 			CInstrumentInfo SMTOptmeterI = mUnitInstrumentInfo.ContainsKey(UnitModes.Remote) ? mUnitInstrumentInfo[UnitModes.Remote] : null;
 			// The remote is added as a second instrument only for a two-unit test with a known
@@ -1686,7 +1686,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 					// Main-to-remote loss exists only in a two-unit test and takes the results
 					// direction as it is.
 					var powLoss = new PowerMeasurement(lossWavelengthToUse, waveRef.M2R_Loss, r2mLossAttributeToUse);
-					powLoss.Direction = (this.ResultsSettings.Direction == TestDirections.Normal) ? TestDirections.Normal : TestDirections.Reverse;
+					powLoss.Direction = (this.ResultsSettings.Direction == TestDirections.AToZ) ? TestDirections.AToZ : TestDirections.ZToA;
 					powLoss.RefTimeStamp = refB.DateOfTest;
 					powLoss.TimeStamp = dateOfTest;
 					// The main is always listed as instrument; the remote is added only when
@@ -1706,13 +1706,13 @@ namespace Jalvinor.CF.AutoTest.Logic
 				{
 					// Remote-to-main runs the other way, so its direction is the opposite of the
 					// results direction.
-					pw.Direction = this.ResultsSettings.Direction == TestDirections.Normal ? TestDirections.Reverse : TestDirections.Normal;
+					pw.Direction = this.ResultsSettings.Direction == TestDirections.AToZ ? TestDirections.ZToA : TestDirections.AToZ;
 				}
 				else
 				{
                     // In loopback there is no second unit, so the direction instead tells fiber 1
                     // (Normal) from fiber 2 (Reverse).
-                    pw.Direction = (isTestingFiber1) ? TestDirections.Normal : TestDirections.Reverse;
+                    pw.Direction = (isTestingFiber1) ? TestDirections.AToZ : TestDirections.ZToA;
 				}
 
 				pw.RefTimeStamp = refB.DateOfTest;
@@ -1746,7 +1746,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                         var lenMeas = new LengthMeasurement(atDistanceResult);
                         lenMeas.Wavelength = lossWavelengthToUse;
-                        lenMeas.Direction = TestDirections.Normal;
+                        lenMeas.Direction = TestDirections.AToZ;
                         lenMeas.TimeStamp = dateOfTest;
                         lenMeas.Instruments.Add(SMTLightSrcI);
                         if (useRemoteAsOptmeter) lenMeas.Instruments.Add(SMTOptmeterI);
@@ -1789,7 +1789,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			var fiberNumberRX = fibernumber + 1; // needed to be compatible with Fiber::DetermineMatedFiberNumbers
 			if (!IsLoopBack)
 			{
-				Fiber.DetermineMatedFibernumbers(ref fibernumber, ref fiberNumberRX);
+				Fiber.DetermineMatedFibernumbers(ref fibernumber, out fiberNumberRX);
 			}
 
             this.ResultsSettings.FiberNumber = fibernumber;
@@ -1991,7 +1991,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 					// then set on end 1.
 					this.SFUTConnector1.Clear();
 					this.SFUTConnector2.Clear();
-					this.SFUTConnector1.SetValues(newValues.ToArray(), SettingState.None);
+					this.SFUTConnector1.SetValues(newValues.ToArray(), SettingState.NonStaticItem);
 				}
 
 				// After the list values are updated - can select index
@@ -2283,10 +2283,10 @@ namespace Jalvinor.CF.AutoTest.Logic
             CreateTestMethods();
             #region Create local ones
 
-            TestInDirections[] testInDirs = {TestInDirections.Normal, TestInDirections.Duplex};
+            TestInDirections[] testInDirs = {TestInDirections.OneWay, TestInDirections.Both};
             mSTestIn = new IndexedSettingBase<StringEnumTestData, TestInDirections, int>(testInDirs, Localizer.GetString("lblTestIn"));
             // Duplex by default until LoadState restores a saved direction.
-            mSTestIn.RawValue = TestInDirections.Duplex;
+            mSTestIn.RawValue = TestInDirections.Both;
 
             //F:20070910.2 AutoTest values have different values than UV values
             string label = Localizer.GetString("lblMandrelSize");
@@ -2300,7 +2300,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             
             mandrelSize.SpecialValueFormat = true;
             mSMandrelSizes.Clear();
-            mSMandrelSizes.Add(FiberTypeActual.OM1, mandrelSize);
+            mSMandrelSizes.Add(FiberTypeActual.OM1_62_5_125um, mandrelSize);
             
             // OM2, OM3 and OM3_Plus share one object, so changing the size for one changes all
             // three; OS1 and OS2 below share one too.
@@ -2308,14 +2308,14 @@ namespace Jalvinor.CF.AutoTest.Logic
             mandrelSize.SetSpecialValues(22, @"Jalvinor(50) {0} mm");
             mandrelSize.SetSpecialValues(0, @"User(50) {0} mm");
             mandrelSize.SpecialValueFormat = true;
-            mSMandrelSizes.Add(FiberTypeActual.OM2, mandrelSize);
-            mSMandrelSizes.Add(FiberTypeActual.OM3, mandrelSize);
+            mSMandrelSizes.Add(FiberTypeActual.OM2_50_125um, mandrelSize);
+            mSMandrelSizes.Add(FiberTypeActual.OM3_LaserOptimized_50_125um, mandrelSize);
             mSMandrelSizes.Add(FiberTypeActual.OM3_Plus, mandrelSize);
 
             mandrelSize = new SVBInt(22, minMS, maxMS, "0", "mm", label);
             mandrelSize.SetSpecialValues(0, @"User {0} mm");
             mandrelSize.SpecialValueFormat = true;
-            mSMandrelSizes.Add(FiberTypeActual.OM4, mandrelSize);
+            mSMandrelSizes.Add(FiberTypeActual.OM4_LaserOptimized_50_125um, mandrelSize);
 
             label = Localizer.GetString("lblLoopSize");
             mandrelSize = new SVBInt(30, minMS, maxMS, "0", "mm", label);
@@ -2357,7 +2357,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             TestMethod.DefaultLabels.Add(CordTypes.Launch, Localizer.GetString("LabelLaunchCord"));
             TestMethod.DefaultLabels.Add(CordTypes.Receive, Localizer.GetString("LabelReceiveCord"));
             TestMethod.DefaultLabels.Add(CordTypes.Calibration, Localizer.GetString("LabelCalibrationCord"));
-            var portTypes = new List<FiberTypes>(2){ FiberTypes.MultiMode, FiberTypes.SingleMode};
+            var portTypes = new List<FiberTypes>(2){ FiberTypes.Multimode, FiberTypes.Singlemode};
             string methodLabel = Localizer.GetString("lblTestMethod");
             for (int i = 0; i < portTypes.Count; ++i)
             {
@@ -2414,8 +2414,8 @@ namespace Jalvinor.CF.AutoTest.Logic
             }
 
             // Add User Rules settings
-            var fiberTypes = new List<FiberTypes>(2) { FiberTypes.SingleMode, FiberTypes.MultiMode };
-            var stdTypes = new List<ATStandardsTypes>(2) { ATStandardsTypes.Application, ATStandardsTypes.Standard };
+            var fiberTypes = new List<FiberTypes>(2) { FiberTypes.Singlemode, FiberTypes.Multimode };
+            var stdTypes = new List<ATStandardsTypes>(2) { ATStandardsTypes.Application, ATStandardsTypes.Cabling };
             string label = Localizer.GetString("enum_ATRulesTypes.User");
             for (int i = 0; i < fiberTypes.Count; ++i)
             {
@@ -2517,9 +2517,9 @@ namespace Jalvinor.CF.AutoTest.Logic
         public override Jalvinor.CF.TestData.JobClass CheckFileJob(string filename, bool forceUpdate)
 		{
             // Creates the Ready job slot on first use with the current schema version.
-            if (!mJobResults.ContainsKey(DataAcquisitionStates.Ready))
+            if (!mJobResults.ContainsKey(DataAcquisitionStates.File))
 			{
-                mJobResults.Add(DataAcquisitionStates.Ready, new Jalvinor.CF.TestData.JobClass(this.ResultsSettings.Job));
+                mJobResults.Add(DataAcquisitionStates.File, new Jalvinor.CF.TestData.JobClass(this.ResultsSettings.Job));
 				this.FileJob.FileSchemaVersion = new Version(IO.OPM.Fbx.FbxFormat.CURRENT_SCHEMA_VERSION.ToString());
 			}
 
@@ -2799,7 +2799,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 		{
             // Factory setup for the current test port: single mode for SingleMode, multimode for
             // anything else.
-            get { return (LsFiberType == FiberTypes.SingleMode) ? mSFactory.SingleMode : mSFactory.MultiMode; }
+            get { return (LsFiberType == FiberTypes.Singlemode) ? mSFactory.SingleMode : mSFactory.MultiMode; }
 		}
 
 		protected Data_AT_TestData mCurrentTestData;
@@ -2821,10 +2821,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 		{
 			// Kept per port in the startup settings, so the value SetupNewTest assigns is what
 			// SaveState writes.
-			get { return (this.TestPortSetting.RawValue == FiberTypes.SingleMode) ? mSStartup.IndexOfRefractionSM : mSStartup.IndexOfRefractionMM; }
+			get { return (this.TestPortSetting.RawValue == FiberTypes.Singlemode) ? mSStartup.IndexOfRefractionSM : mSStartup.IndexOfRefractionMM; }
 			set
 			{
-                if (this.TestPortSetting.RawValue == FiberTypes.SingleMode)
+                if (this.TestPortSetting.RawValue == FiberTypes.Singlemode)
                     mSStartup.IndexOfRefractionSM = value;
                 else mSStartup.IndexOfRefractionMM = value;
 			}
@@ -2865,8 +2865,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 				}
 				else
 				{
-					mLastUpdateReport.LinkStatus = (int)ATFirmwareLinkStates.Undetected;
-					mSStartup.MainOrRemoteOrIdle = (int)UnitModes.Undefined;
+					mLastUpdateReport.LinkStatus = (int)ATFirmwareLinkStates.Idle;
+					mSStartup.MainOrRemoteOrIdle = (int)UnitModes.Idle;
 				}
 			}
 		}
@@ -3035,7 +3035,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         
 		public bool IsDualTest
 		{
-			get { return this.TestInDirection == TestInDirections.Duplex; }
+			get { return this.TestInDirection == TestInDirections.Both; }
 		}
 
 		protected Set_AT_Context mSContext;

@@ -440,7 +440,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 rt.TestData = results;
                 rt.DateOfTest = DateTime.Now;
                 rt.ReferenceIsOk = true;
-                rt.TestPortType = LsFiberType == FiberTypes.SingleMode ? (byte)0 : (byte)1;
+                rt.TestPortType = LsFiberType == FiberTypes.Singlemode ? (byte)0 : (byte)1;
                 rt.TestMethod = TestMethodsSetting.Value;
                 rt.SpecificFiberType = FiberTypeActualSetting.RawValue;
             }
@@ -590,7 +590,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 conMsg.Value = string.Empty;
                 if (conMsg.Id == enumMessageIds.MainLocation)
                 {
-                    if (ResultsSettings.Direction == TestDirections.A)
+                    if (ResultsSettings.Direction == TestDirections.AToZ)
                     {
                         conMsg.Value = ResultsSettings.Loc1;
                     }
@@ -605,7 +605,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 }
                 else if (conMsg.Id == enumMessageIds.RemoteLocation)
                 {
-                    if (ResultsSettings.Direction == TestDirections.B)
+                    if (ResultsSettings.Direction == TestDirections.ZToA)
                     {
                         conMsg.Value = ResultsSettings.Loc1;
                     }
@@ -716,8 +716,8 @@ namespace Jalvinor.CF.AutoTest.Logic
             ResultsSettings.CableIDSetting.SettingChanged += new EventHandler(CableIDSetting_SettingChanged);
             
             TestPortSetting.SettingChanged += new EventHandler(TestPort_SettingChanged);
-            mSFiberTypeActual[FiberTypes.SingleMode].SettingChanged +=new EventHandler(FiberType_SettingChanged);
-            mSFiberTypeActual[FiberTypes.MultiMode].SettingChanged +=new EventHandler(FiberType_SettingChanged);
+            mSFiberTypeActual[FiberTypes.Singlemode].SettingChanged +=new EventHandler(FiberType_SettingChanged);
+            mSFiberTypeActual[FiberTypes.Multimode].SettingChanged +=new EventHandler(FiberType_SettingChanged);
             TestMethodsSetting.SettingChanged += new EventHandler(TestMethodsSetting_SettingChanged);
             ResultsSettings.FiberNumberSetting.SettingChanged += new EventHandler(FiberNumberSetting_SettingChanged); 
         }
@@ -740,8 +740,8 @@ namespace Jalvinor.CF.AutoTest.Logic
             ResultsSettings.CableIDSetting.SettingChanged -= new EventHandler(CableIDSetting_SettingChanged);
 
             TestPortSetting.SettingChanged -= new EventHandler(TestPort_SettingChanged);
-            mSFiberTypeActual[FiberTypes.SingleMode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
-            mSFiberTypeActual[FiberTypes.MultiMode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
+            mSFiberTypeActual[FiberTypes.Singlemode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
+            mSFiberTypeActual[FiberTypes.Multimode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
             TestMethodsSetting.SettingChanged -= new EventHandler(TestMethodsSetting_SettingChanged);
         }
         #endregion
@@ -875,7 +875,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                     // it set, so the next tick tries again.
                     mLastUpdateReport.Test_UpdateReady = false;
                 }
-                else if (mLastUpdateReport.TestStatus == value_testStatus_Error)
+                else if (mLastUpdateReport.TestStatus == (byte)ATFirmwareTestingStates.Error)
                 {
                     Debug.WriteLine("Error was Detected\nState before:" + TestState.ToString());
                     SetTestState(ATTestingStates.Idle);
@@ -1047,7 +1047,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 // Counting down from RemoteVersionCount repeats the add that many times; with any
                 // other link status the list stays empty.
-                if (mLastUpdateReport.LinkStatus == (byte)ATFirmwareLinkStates.LinkDone)
+                if (mLastUpdateReport.LinkStatus == (byte)ATFirmwareLinkStates.Connected)
                 {
                     for (int i = msRemoteContext.RemoteVersionCount; i-- > 0; )
                     {
@@ -1172,7 +1172,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                         }
                         else if (gotVersionInfo)
                         {
-                            VersionTypes vt = VersionTypes.Instrument;
+                            VersionTypes vt = VersionTypes.InstrumentFirmware;
                             string instrType = messageElements[1];
                             string verType = messageElements[2];
                             string strVer = messageElements[3];
@@ -1223,7 +1223,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             ATHardwareStates lastState = mHardwareState;
             // Keep update of time on test
             ATTestingStates testingState = TestState;
-            bool gotError = updateReport.TestStatus == value_testStatus_Error;
+            bool gotError = updateReport.TestStatus == (byte)ATFirmwareTestingStates.Error;
             bool showSearching = false;
             bool IsRemote = !IsMain;
             bool searchingDone = updateReport.IsSearching && !IsSearching;
@@ -1234,7 +1234,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 msRemoteContext = m_con_at.LoadRemoteContextFromDevice();
                 RemoteModelInfo.CalDate = msRemoteContext.CalDate;
-                UnitScreenSizes[false] = (int) ((UnitDisplaySizes)msRemoteContext.RemoteUnitDisplaySize);
+                UnitScreenSizes[false] = (int)msRemoteContext.RemoteUnitDisplaySize;
                 SetAndVerifyFiberNumbers(ResultsSettings.FiberNumber,true);
                 // Version messages are rebuilt when the remote's version count disagrees with the
                 // message table (whose extra entry is the user message), when
@@ -1256,7 +1256,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 mHardwareState = ATHardwareStates.Error;
                 mnCurNumberOfRetries = 0;
             }
-            else if (updateReport.TestStatus == value_testStatus_Starting
+            else if (updateReport.TestStatus == (byte)ATFirmwareTestingStates.Start
                 || (IsRemote && !IsTesting && IsTestFiber1))
             {
                 // On the remote the state also becomes StartingTest when the shared test state
@@ -1264,7 +1264,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 mHardwareState = ATHardwareStates.StartingTest;
                 mnCurNumberOfRetries = 0;
             }
-            else if (updateReport.TestStatus == value_testStatus_Ending)
+            else if (updateReport.TestStatus == (byte)ATFirmwareTestingStates.Done)
             {
                 mHardwareState = ATHardwareStates.EndingTest;
                 if (!IsRefTestInProgress)
@@ -1845,13 +1845,13 @@ namespace Jalvinor.CF.AutoTest.Logic
                         try
                         {
                             ConnectionToAT.MainOrRemoteOrIdle = (byte)UnitModes.Idle;
-                            ConnectionToAT.MainOperatingMode = (byte)ATFirmwareOperatingMode.Normal;
+                            ConnectionToAT.MainOperatingMode = (byte)ATMainMode.Idle;
                         }
                         catch
                         {
                         }
                     }
-                    else if(! IsMain && InstrumentBase.mModelInfo.Versions.Count != mJalvinorMsgs.Count-1)
+                    else if(! IsMain && ModelInfo.Versions.Count != mJalvinorMsgs.Count-1)
                     {
                         // A remote rebuilds its version messages when their count no longer equals
                         // its own version count plus the user message.
@@ -1939,7 +1939,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                     {
                         RefTestState = ReferenceTestState.None;
                         // Only the low byte is kept, so 300 versions would be reported as 44.
-                        msRemoteContext.RemoteVersionCount = (byte)(InstrumentBase.mModelInfo.Versions.Count & 0xff);
+                        msRemoteContext.RemoteVersionCount = (byte)(ModelInfo.Versions.Count & 0xff);
                         msRemoteContext.RemoteUnitDisplaySize = (byte)UnitScreenSizes[false];
                         msRemoteContext.RemVerStrShouldBeReadByMain = false;
                         msRemoteContext.RemoteVersionString = m_con_at.FirmwareVersion;;
@@ -2080,7 +2080,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 // for this test: both fibers when starting fiber 1, the reference entry for a
                 // reference test, and nothing for fiber 2.
                 mHardwareState = ATHardwareStates.StartingTest;
-                mLastUpdateReport.TestStatus = value_testStatus_Starting;
+                mLastUpdateReport.TestStatus = (byte)ATFirmwareTestingStates.Start;
                 mCurrentTestData.TestIsLoopBack = mLastUpdateReport.IsLoopBack;
                 OnTimerStatusElapsed(string.Empty);
 
@@ -2154,15 +2154,15 @@ namespace Jalvinor.CF.AutoTest.Logic
                 // rethrowing.
                 if (!rVal)
                 {
-                    mLastUpdateReport.TestStatus = value_testStatus_Error;
+                    mLastUpdateReport.TestStatus = (byte)ATFirmwareTestingStates.Error;
                     throw new AutoTestFail_NotConnectedException();
                 }
             }
             catch (Exception e)
             {
-                if (mLastUpdateReport.TestStatus != value_testStatus_Error)
+                if (mLastUpdateReport.TestStatus != (byte)ATFirmwareTestingStates.Error)
                 {
-                    mLastUpdateReport.TestStatus = value_testStatus_Error;
+                    mLastUpdateReport.TestStatus = (byte)ATFirmwareTestingStates.Error;
                 }
                 throw e;
             }
@@ -2291,9 +2291,9 @@ namespace Jalvinor.CF.AutoTest.Logic
                 {
                     OnNonCriticalError(new Exception("AutoTest TargetInit blocked.  Not currently Active."));
                 }
-                m_con_at.MainOperatingMode = (byte)ATFirmwareOperatingMode.Test;
+                m_con_at.MainOperatingMode = (byte)ATMainMode.AutoTest;
                 MainOrRemoteOrIdle = UnitModes.Idle;
-                ConnectionToAT.LsFiberType = (LsFiberType == FiberTypes.SingleMode) ? (byte)0 : (byte)1;
+                ConnectionToAT.LsFiberType = (LsFiberType == FiberTypes.Singlemode) ? (byte)0 : (byte)1;
                 Set_AT_Setup ats = IsMM ? mSFactory.MultiMode : mSFactory.SingleMode;
                 m_con_at.TargetInit(ats);
                 ProcessContextData();

@@ -188,7 +188,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             // For the string key, cabling rules use Unknown, so one key covers every fiber type of
             // a cabling category. The pair key below always uses the rule's normalized specific
             // fiber type.
-            FiberTypeActual ft = (newRule.RuleType == ATRulesTypes.Cabling) ? FiberTypeActual.Unknown : newRule.SpecificFiberType;
+            FiberTypeActual ft = (newRule.StandardsType == ATStandardsTypes.Cabling) ? FiberTypeActual.None : newRule.SpecificFiberType;
 
             // NEW STYLE Cat Keys
             KeyValuePair<FiberTypes, KeyValuePair<ATStandardsTypes, KeyValuePair<ATRulesTypes, FiberTypeActual>>> ruleCatKey = CreateRuleCatKey(newRule);
@@ -262,7 +262,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             ret.FiberType = testPort;
             ret.StandardsType = stdCatType;
             ret.IsEditable = true; // this rule is editable
-            ret.RuleType = ATRulesTypes.Cabling;
+            ret.RuleType = ATRulesTypes.User;
 
             return ret;
         }

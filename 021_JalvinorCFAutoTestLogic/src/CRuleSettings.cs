@@ -23,10 +23,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 
             // When the standard is NONE, the port is Unknown_NONE, or the rule type is
             // SET_MODE_RULE, the fiber type is forced to OM1. All fiber types then share one key.
-            if (stdType == ATStandardsTypes.NONE  ||
-                testPort == FiberTypes.Unknown_NONE   ||
-                ruleType == ATRulesTypes.SET_MODE_RULE)
-            {  fta = FiberTypeActual.OM1;}
+            if (stdType == ATStandardsTypes.NotSet  ||
+                testPort == FiberTypes.None   ||
+                ruleType == ATRulesTypes.None)
+            {  fta = FiberTypeActual.OM1_62_5_125um;}
 
             string key = testPort.ToString() + stdType.ToString() + ruleType.ToString() + FiberTypeActualInfo.GetKeySuffix(fta);
 
@@ -47,14 +47,14 @@ namespace Jalvinor.CF.AutoTest.Logic
 
         public SettingString GetRulesSettingApp(FiberTypes testPort, ATRulesTypes ruleType, FiberTypeActual specificFibertype)
         {
-            return GetRuleSetting(testPort, ruleType, ATStandardsTypes.EIA_NONE, specificFibertype);
+            return GetRuleSetting(testPort, ruleType, ATStandardsTypes.NotSet, specificFibertype);
         }
 
         public SettingString GetRulesSettingCabling(FiberTypes testPort, ATRulesTypes ruleType)
         {
             // Passing NONE means GetKey forces OM1 anyway, so the fiber argument here is only a
             // placeholder value.
-            return GetRuleSetting(testPort, ruleType, ATStandardsTypes.NONE, FiberTypeActual.OM1);
+            return GetRuleSetting(testPort, ruleType, ATStandardsTypes.NotSet, FiberTypeActual.OM1_62_5_125um);
         }
     }
 

@@ -545,7 +545,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 {
                     if (!statusOK)
                     {
-                        aut.LinkStatus = (int)AT_LINKSTATUS.NOT_AVAILABLE;
+                        aut.LinkStatus = (int)ATFirmwareLinkStates.Idle;
                     }
                 }
                 return aut;

@@ -52,7 +52,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         {
             // Any fiber type other than Single, including a value with no named member, selects
             // the multimode record.
-            if (testPort != FiberTypes.Single)
+            if (testPort != FiberTypes.Singlemode)
                 return this.ReferenceForMultiMode;
             else
                 return this.ReferenceForSingleMode;
@@ -66,7 +66,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         private string m_dateasstring;
         private bool m_reference_is_ok = false;
         private byte mbTestPortType = 0;
-        private FiberTypeActual mFTA = FiberTypeActual.NotDefined;
+        private FiberTypeActual mFTA = FiberTypeActual.None;
         private string m_test_method = null;
         private Data_AT_TestResults m_testdata = null;
         // constructor
@@ -86,7 +86,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             m_dateasstring = m_date.ToString();
             m_reference_is_ok = false;
             mbTestPortType = 0;
-            mFTA = FiberTypeActual.NotDefined;
+            mFTA = FiberTypeActual.None;
             m_test_method = string.Empty;
             m_testdata.SetDefault();
         }

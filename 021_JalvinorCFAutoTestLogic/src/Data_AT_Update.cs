@@ -166,7 +166,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                     case ATFirmwareTestingStates.Idle: str = "Idle"; break;
                     case ATFirmwareTestingStates.Start: str = "Start"; break;
                     case ATFirmwareTestingStates.LossWait: str = "Loss Wait"; break;
-                    case ATFirmwareTestingStates.LossWorking: str = "Loss Working"; break;
+                    case ATFirmwareTestingStates.Loss: str = "Loss Working"; break;
                     case ATFirmwareTestingStates.LossDone: str = "Loss Done"; break;
                     case ATFirmwareTestingStates.LengthStart: str = "Length Start"; break;
                     case ATFirmwareTestingStates.LengthWait: str = "Length Wait"; break;
@@ -309,7 +309,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         public bool ContextTransmitBusy { get { return m_context_tx_pending; } set { m_context_tx_pending = value; } }
         public bool NewContextFromMainIsHere { get { return m_new_context_is_here_from_main; } set { m_new_context_is_here_from_main = value; } }
         public bool IsSearching { get { return (m_link_status == (byte)ATFirmwareLinkStates.Searching); } }
-        public bool IsLoopBack { get { return (m_link_status == (byte)ATFirmwareLinkStates.LoopBack); } }
+        public bool IsLoopBack { get { return (m_link_status == (byte)ATFirmwareLinkStates.Loopback); } }
         public bool IsDetected { get { return (m_link_status == (byte)ATFirmwareLinkStates.Detected); } }
         /// <summary>
         /// True if the firmware's active bit is set, or if the test state is anything other than

@@ -74,7 +74,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         /// English is set here, again in SetDefault, and again as the fallback in
         /// LoadFromByteArray.
         /// </summary>
-        private DistanceUnitTypes mDistanceUnitType = DistanceUnitTypes.English; 
+        private DistanceUnitTypes mDistanceUnitType = DistanceUnitTypes.Feet; 
         /// <summary>
         /// Holds the 19 reserved bytes so they pass through a load and save unchanged. It must
         /// always hold at least FILLER_SIZE elements, because both serializers index that many.
@@ -112,7 +112,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			// built or reset context reports no pending changes.
 			m_fiber1 = 1;
 			m_fiber2 = 2;
-            mTestInDirection = TestInDirections.Idle;
+            mTestInDirection = TestInDirections.OneWay;
             mTestingState = ATTestingStates.Idle;
             mRefTestState = ReferenceTestState.None;
             mFiberLen1 = 0.0f;
@@ -121,7 +121,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             mRefSpanTicks = 0;
             mbMainIsReady = false;
             mbMainLocatedAtEnd1 = false;
-            mDistanceUnitType = DistanceUnitTypes.English;
+            mDistanceUnitType = DistanceUnitTypes.Feet;
             for (int ndx = 0; ndx < FILLER_SIZE; ++ndx)
                 m_filler[ndx] = 0;
 
@@ -189,7 +189,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             }
             catch
             {
-                mDistanceUnitType = DistanceUnitTypes.English;
+                mDistanceUnitType = DistanceUnitTypes.Feet;
             }
 
             // Reserved bytes are copied into the existing filler array rather than into a new one.

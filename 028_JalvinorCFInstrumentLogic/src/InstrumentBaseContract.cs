@@ -211,7 +211,7 @@ namespace Jalvinor.CF.Instrument.Logic
                 if (fta == FiberTypeActual.None)
                     continue;
                 SortedList<int, float> values;
-                if (fta == FiberTypeActual.OS1 || fta == FiberTypeActual.OS2 || fta == FiberTypeActual.SMUser)
+                if (fta == FiberTypeActual.OS1 || fta == FiberTypeActual.OS2 || fta == FiberTypeActual.OS2_Plus || fta == FiberTypeActual.SMUser)
                     values = sm;
                 else if (FiberTypeActualInfo.Is62_5_125um(fta) || fta == FiberTypeActual.MMUser)
                     values = mm62;

@@ -180,16 +180,16 @@ namespace Trace_Net
     {
       if (oEvent.Trace.UsePassEventThreshold || oEvent.Trace.UseMarginalEventThreshold)
       {
-        if (oEvent.LossThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail ||
-          oEvent.ReflThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail)
+        if (oEvent.LossThresholdState == Jalvinor.CF.TestData.ThresholdStates.Fail ||
+          oEvent.ReflThresholdState == Jalvinor.CF.TestData.ThresholdStates.Fail)
           return Resources.Trace_Print_Fail;
 
-        if (oEvent.LossThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass ||
-          oEvent.ReflThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass)
+        if (oEvent.LossThresholdState == Jalvinor.CF.TestData.ThresholdStates.Pass ||
+          oEvent.ReflThresholdState == Jalvinor.CF.TestData.ThresholdStates.Pass)
           return Resources.Trace_Print_Pass;
 
-        if (oEvent.LossThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal ||
-          oEvent.ReflThresholdState == Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal)
+        if (oEvent.LossThresholdState == Jalvinor.CF.TestData.ThresholdStates.Marginal ||
+          oEvent.ReflThresholdState == Jalvinor.CF.TestData.ThresholdStates.Marginal)
           return Resources.Trace_Print_Pass;
 
         return null;
@@ -201,9 +201,9 @@ namespace Trace_Net
     {
       if (oEvent.IsSpan)
         return Resources.EISpan;
-      if (oEvent.TRType == Jalvinor.CF.OTDR.Logic.TREventType.TRStart)
+      if (oEvent.TRType == Jalvinor.CF.OTDR.Logic.TREventType.TRend)
         return Resources.EITRend;
-      if (oEvent.TRType == Jalvinor.CF.OTDR.Logic.TREventType.TRMarker)
+      if (oEvent.TRType == Jalvinor.CF.OTDR.Logic.TREventType.TRmarker)
         return Resources.EITRmarker;
       if (oEvent.Type == Jalvinor.CF.OTDR.Logic.EventTypes.End ||
           oEvent.Comment == "Link End")
@@ -306,14 +306,14 @@ namespace Trace_Net
       Brush reflBackground = Brushes.White;
       switch (oEvent.ReflThresholdState)
       {
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail:
+        case Jalvinor.CF.TestData.ThresholdStates.Fail:
           reflBackground = Brushes.Pink;
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal:
+        case Jalvinor.CF.TestData.ThresholdStates.Marginal:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.NonThreshold:
+        case Jalvinor.CF.TestData.ThresholdStates.NotApplicable:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass:
+        case Jalvinor.CF.TestData.ThresholdStates.Pass:
           break;
       }
 
@@ -328,14 +328,14 @@ namespace Trace_Net
       Brush lossBackground = Brushes.White;
       switch (oEvent.LossThresholdState)
       {
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail:
+        case Jalvinor.CF.TestData.ThresholdStates.Fail:
           lossBackground = Brushes.Pink;
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal:
+        case Jalvinor.CF.TestData.ThresholdStates.Marginal:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.NonThreshold:
+        case Jalvinor.CF.TestData.ThresholdStates.NotApplicable:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass:
+        case Jalvinor.CF.TestData.ThresholdStates.Pass:
           break;
       }
 
@@ -431,14 +431,14 @@ namespace Trace_Net
       Brush reflBackground = Brushes.White;
       switch (oEvent.ReflThresholdState)
       {
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail:
+        case Jalvinor.CF.TestData.ThresholdStates.Fail:
           reflBackground = Brushes.Pink;
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal:
+        case Jalvinor.CF.TestData.ThresholdStates.Marginal:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.NonThreshold:
+        case Jalvinor.CF.TestData.ThresholdStates.NotApplicable:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass:
+        case Jalvinor.CF.TestData.ThresholdStates.Pass:
           break;
       }
 
@@ -453,14 +453,14 @@ namespace Trace_Net
       Brush lossBackground = Brushes.White;
       switch (oEvent.LossThresholdState)
       {
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Fail:
+        case Jalvinor.CF.TestData.ThresholdStates.Fail:
           lossBackground = Brushes.Pink;
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Marginal:
+        case Jalvinor.CF.TestData.ThresholdStates.Marginal:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.NonThreshold:
+        case Jalvinor.CF.TestData.ThresholdStates.NotApplicable:
           break;
-        case Jalvinor.CF.OTDR.Logic.EventThresholdState.Pass:
+        case Jalvinor.CF.TestData.ThresholdStates.Pass:
           break;
       }
 

@@ -58,7 +58,7 @@ namespace Trace_Net
             bool bPassFail = true;
             foreach (CDrawnTrace trace in traces)
             {
-                if (trace.TraceMode == TraceModes.Measurement)
+                if (trace.TraceMode == TraceModes.Primary)
                 {
                     bPassFail &= trace.IsTracePass;
                     TraceList.Add(trace);
@@ -94,7 +94,7 @@ namespace Trace_Net
             try
             {
                 int nRecordNumber = 0;
-                if (oltsData != null && oltsData.Records.Count > 0 && oltsData.Records.GetRecord(traces.ActiveTrace.FiberNumber, ref nRecordNumber) != null)
+                if (oltsData != null && oltsData.Records.Count > 0 && oltsData.Records.GetRecord((int)traces.ActiveTrace.FiberNumber, out nRecordNumber) != null)
                 {
                     SectionHeaderFlowElement sectionOLTSTest = new SectionHeaderFlowElement(Properties.Resources.Print_OLTS_Header, Constants.BigFont);
                     OLTSDataTableElement tableDisplay = new OLTSDataTableElement(traces.ActiveTrace, oltsData);

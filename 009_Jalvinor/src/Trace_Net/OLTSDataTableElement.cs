@@ -36,7 +36,7 @@ namespace Trace_Net
 					newTable.RightAlignValues = false;
 					newTable.CenterAlignValues = true;
 					Rectangle newLocation = new Rectangle( location.X + 50, location.Y, MaxWidth - 100, 30 );
-					mnRenderedHeight += newTable.DrawTable( newLocation, gfx, Jalvinor.Reporting.TableEx.Modes.Render );
+					mnRenderedHeight = newTable.DrawTable( newLocation, gfx, Jalvinor.Reporting.TableEx.Modes.Render );
 				}
 			}
 			return true;

@@ -101,7 +101,7 @@ namespace Trace_Net
                 table.RightAlignValues = true;
 
                 Rectangle rectPosition = new Rectangle(location.X + 50, location.Y, MaxWidth - 100, 30);
-                mnRenderedHeight += table.DrawTable(rectPosition, gfx, TableEx.Modes.FixedWidth);
+                mnRenderedHeight = table.DrawTable(rectPosition, gfx, TableEx.Modes.FixedWidth);
                 if (mnRenderedHeight > MaxHeight && preRender == true)
                     mnRenderedHeight = MaxHeight;
             }

@@ -135,10 +135,10 @@ namespace Trace_Net
                 string strFiberType = string.Empty;
                 switch (Traces.ActiveTrace.FiberType)
                 {
-                    case Jalvinor.CF.OTDR.Logic.FiberTypes.Multimode:
+                    case Jalvinor.CF.TestData.FiberTypes.Multimode:
                         strFiberType = Properties.Resources.Print_MM;
                         break;
-                    case Jalvinor.CF.OTDR.Logic.FiberTypes.Singlemode:
+                    case Jalvinor.CF.TestData.FiberTypes.Singlemode:
                         strFiberType = Properties.Resources.Print_SM;
                         break;
                 }

@@ -192,7 +192,7 @@ namespace Trace_Net
 		#region Loop through traces and draw them
 					foreach(CDrawnTrace oTrace in nTraces)
 					{
-                        if(oTrace.TraceMode == TraceModes.Refraction)
+                        if(oTrace.TraceMode == TraceModes.Baseline)
                         {
                             DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, oTrace, bDrawVertGrid, false);
                             bDrawVertGrid           = false;

@@ -240,12 +240,12 @@ namespace Jalvinor.Windows.Otdr.Controls
 				ColorReceiveCable = clrLaunchCable;
 
 				Graphics g = this.CreateGraphics();
-				mCursorA = new Jalvinor.Windows.Otdr.Controls.CDrawnCursor(0, g);
+				mCursorA = new CDrawnCursor(0, g);
 				mCursorA.Text = "A";
-				mCursorA.CursorOrientation = Orientation.Left;
-				mCursorB = new Jalvinor.Windows.Otdr.Controls.CDrawnCursor(1, g);
+				mCursorA.CursorOrientation = Otdr.Orientation.Left;
+				mCursorB = new CDrawnCursor(1, g);
 				mCursorB.Text = "B";
-				mCursorB.CursorOrientation = Orientation.Right;
+				mCursorB.CursorOrientation = Otdr.Orientation.Right;
 				g.Dispose();
 
 				// Get embedded resources for cursor
@@ -300,7 +300,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			CursorA.Moving = false;
 			CursorB.Moving = false;
-			if ((DisplayMode & GraphDisplayModes.LSALine) > 0 && mLSALine != null)
+			if ((DisplayMode & GraphDisplayModes.LSALines) > 0 && mLSALine != null)
 			{
 				mLSALine.MouseReleased(e);
 			}
@@ -311,12 +311,12 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			try
 			{
-				if ((DisplayMode & GraphDisplayModes.LSALine) > 0 && mLSALine != null)
+				if ((DisplayMode & GraphDisplayModes.LSALines) > 0 && mLSALine != null)
 				{
 					if (mLSALine.MouseClicked(e))
 						return;
 				}
-				if ((DisplayMode & GraphDisplayModes.TraceWCursors) > 0 && Traces.ActiveTrace != null)
+				if ((DisplayMode & GraphDisplayModes.Cursors) > 0 && Traces.ActiveTrace != null)
 				{
 					float fMetersPerPixel = mfMetersPerPixel / mTraces.ActiveTrace.HZoomFactor;
 					int nLastActiveCursorIndex = Traces.ActiveTrace.Cursors.ActiveCursorIndex;
@@ -355,13 +355,13 @@ namespace Jalvinor.Windows.Otdr.Controls
 				{
 					float fMetersPerPixel = mfMetersPerPixel / mTraces.ActiveTrace.HZoomFactor;
 					bool bMoved = false;
-					if ((DisplayMode & GraphDisplayModes.LSALine) > 0 && mLSALine != null && mLSALine.MouseMoved(e, mfMetersPerPixel, moGraphBounds, moHorizOffset))
+					if ((DisplayMode & GraphDisplayModes.LSALines) > 0 && mLSALine != null && mLSALine.MouseMoved(e, mfMetersPerPixel, moGraphBounds, moHorizOffset))
 					{
 						OnGraphCursorsMoved();
 						Refresh();
 						bMoved = true;
 					}
-					if ((DisplayMode & GraphDisplayModes.TraceWCursors) > 0 && !bMoved && mTraces != null && mTraces.ActiveTrace != null)
+					if ((DisplayMode & GraphDisplayModes.Cursors) > 0 && !bMoved && mTraces != null && mTraces.ActiveTrace != null)
 					{
 						CorrectCursor(e);
 						float xLoc = ((e.X - moGraphBounds.X) * fMetersPerPixel) + (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters);
@@ -494,29 +494,35 @@ namespace Jalvinor.Windows.Otdr.Controls
 						SetBufferedTraces();
 					if (mimgStored != null)
 					{
-						// Blit stored portion of control
-						IntPtr dest = e.Graphics.GetHdc();
-						IntPtr source = CreateCompatibleDC(dest);
-						IntPtr OldSourceBMP = SelectObject(source, mimgStored.GetHbitmap());
-						BitBlt(dest, e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width, e.ClipRectangle.Height, source, e.ClipRectangle.X, e.ClipRectangle.Y, TernaryRasterOperations.SRCCOPY);
-						IntPtr source2 = SelectObject(source, OldSourceBMP);
-						DeleteObject(source2);
-						DeleteDC(source);
-						e.Graphics.ReleaseHdc(dest);
+						// Copy stored portion of control
+						e.Graphics.DrawImage(mimgStored, e.ClipRectangle, e.ClipRectangle, GraphicsUnit.Pixel);
 					}
 
-					if ((DisplayMode & GraphDisplayModes.TraceWCursors) > 0)
+					if ((DisplayMode & GraphDisplayModes.Cursors) > 0)
 					{
 						CursorA.Draw(Traces.ActiveTrace as CDrawnTrace, mfMetersPerPixel, e.Graphics, moGraphBounds, moLeft, Traces.ActiveTrace.Cursors.ActiveCursorIndex);
 						CursorB.Draw(Traces.ActiveTrace as CDrawnTrace, mfMetersPerPixel, e.Graphics, moGraphBounds, moLeft, Traces.ActiveTrace.Cursors.ActiveCursorIndex);
 					}
-					if ((DisplayMode & GraphDisplayModes.TraceEvents) > 0)
+					if ((DisplayMode & GraphDisplayModes.Events) > 0)
 					{
 						((CDrawnTrace)Traces.ActiveTrace).DrawEvents(e.Graphics, moLeft, moGraphBounds, mfMetersPerPixel);
 					}
-					if ((DisplayMode & GraphDisplayModes.LSALine) > 0 && mLSALine != null)
+					if ((DisplayMode & GraphDisplayModes.LSALines) > 0 && mLSALine != null)
 					{
 						mLSALine.Draw(e.Graphics, moGraphBounds, mfMetersPerPixel, mfdBPerPixel, moHorizOffset, mnVertOffset, moLeft, moRight);
+					}
+					// Highlights the event chosen with EnhanceEvent: two lines bracketing it and its loss
+					if (mnEnhanceEvent >= 0 && mnEnhanceEvent < mTraces.ActiveTrace.Events.Count)
+					{
+						CEvent oEnhancedEvent = mTraces.ActiveTrace.Events[mnEnhanceEvent];
+						float fMetersPerPixel = mfMetersPerPixel / mTraces.ActiveTrace.HZoomFactorEffective;
+						float fdBPerPixel = mfdBPerPixel / mTraces.ActiveTrace.VZoomFactorEffective;
+						int nLineX = (int)(((oEnhancedEvent.Location - moLeft).GetInUnits(DistanceUnitTypes.Meters)) / fMetersPerPixel) + moGraphBounds.X;
+						e.Graphics.DrawLine(Pens.Aqua, nLineX, moGraphBounds.Top, nLineX, moGraphBounds.Bottom);
+						int nEndLineX = (int)(((oEnhancedEvent.EndLocation - moLeft).GetInUnits(DistanceUnitTypes.Meters)) / fMetersPerPixel) + moGraphBounds.X;
+						e.Graphics.DrawLine(Pens.Aqua, nEndLineX, moGraphBounds.Top, nEndLineX, moGraphBounds.Bottom);
+						int nLossLineY = (int)((double)oEnhancedEvent.Loss * fdBPerPixel) + moGraphBounds.Y;
+						e.Graphics.DrawString(oEnhancedEvent.Loss.ToString(), this.Font, Brushes.Black, new Point(nLineX, nLossLineY));
 					}
 				}
 				else
@@ -542,8 +548,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 					g.FillRectangle(Brushes.White, this.DisplayRectangle);
 
 					// Range totals in background
-					if ((DisplayMode & GraphDisplayModes.Totals) > 0
-						|| (DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+					if ((DisplayMode & GraphDisplayModes.Range) > 0
+						|| (DisplayMode & GraphDisplayModes.Grid) > 0)
 						DrawRange(moGraphBounds, g, mfMetersPerPixel, mfdBPerPixel);
 
 					// Draw skipped traces
@@ -561,7 +567,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					((CDrawnTrace)Traces.ActiveTrace).Draw(g, moGraphBounds, mfdBPerPixel, mfMetersPerPixel, moLeft, mnVertOffset);
 
 					// Draw border within margins
-					if ((DisplayMode & GraphDisplayModes.BorderShadow) > 0)
+					if ((DisplayMode & GraphDisplayModes.Border) > 0)
 					{
 						CDrawing.DrawBorder(g, moGraphBounds);
 					}
@@ -675,13 +681,13 @@ namespace Jalvinor.Windows.Otdr.Controls
 						arrHcoord.Add(yStepVNeg);
 						string sDisp = (dVStepSize * nCount).ToString("0.00") + " dB";
 						SizeF dbSzF = oGraphics.MeasureString(sDisp, oTextFont);
-						if ((DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+						if ((DisplayMode & GraphDisplayModes.Grid) > 0)
 							oGraphics.DrawString(sDisp, oTextFont, Brushes.Black, new PointF(oBounds.X - dbSzF.Width - 4, yStepVPos - dbSzF.Height / 2));
 						if (nCount != 0)
 						{
 							sDisp = "-" + sDisp;
 							dbSzF = oGraphics.MeasureString(sDisp, oTextFont);
-							if ((DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+							if ((DisplayMode & GraphDisplayModes.Grid) > 0)
 							oGraphics.DrawString(sDisp, oTextFont, Brushes.Black, new PointF(oBounds.X - dbSzF.Width - 4, yStepVNeg - dbSzF.Height / 2));
 						}
 					}
@@ -695,7 +701,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					string sDisp = fVal.ToString() + " dB";
 					double dPos = oBounds.Y + ((dVertScaling) * fVal);
 					SizeF dbSzF = oGraphics.MeasureString(sDisp, oTextFont);
-					if ((DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+					if ((DisplayMode & GraphDisplayModes.Grid) > 0)
 						oGraphics.DrawString(sDisp, oTextFont, Brushes.Black, new PointF(oBounds.X - dbSzF.Width, (float)dPos - (dbSzF.Height / 2)));
 					arrHcoord.Add((float)dPos);
 				}
@@ -763,7 +769,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 
 				if (oUpDash.X > oBounds.Left && oUpDash.X < oBounds.Right)
 					arrHDashes.Add(oUpDash.X);
-				if (!bSkip && (DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+				if (!bSkip && (DisplayMode & GraphDisplayModes.Grid) > 0)
 					if (oUpDash.X >= oBounds.Left && oUpDash.X <= oBounds.Right)
 						oGraphics.DrawString(sDisplay, goSmallFont, Brushes.Black, oLowText);
 				if (bSkipMarks)
@@ -789,7 +795,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 						if (oUpDash.X > oBounds.Left && oUpDash.X < oBounds.Right)
 							arrHDashes.Add(oUpDash.X);
 						if (!bSkip && oUpDash.X >= oBounds.Left && oUpDash.X <= oBounds.Right
-							&& (DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+							&& (DisplayMode & GraphDisplayModes.Grid) > 0)
 							oGraphics.DrawString(sDisplay, oTextFont, Brushes.Black, oLowText);
 						if (bSkipMarks)
 							bSkip = !bSkip;
@@ -931,7 +937,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					}
 				}
 			}
-			if ((DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+			if ((DisplayMode & GraphDisplayModes.Grid) > 0)
 				oGraphics.DrawString(Traces.ActiveTrace.Range.DistanceUnitsAbbrev, oTextFont, Brushes.Black, new PointF(oBounds.Right + 10, oBounds.Bottom + 5));
 
 			penHoriz.Dispose();
@@ -1165,7 +1171,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			using (Graphics g = CreateGraphics())
 			{
-				if ((DisplayMode & GraphDisplayModes.TraceLabel) > 0)
+				if ((DisplayMode & GraphDisplayModes.Grid) > 0)
 				{
 					SizeF dbSzF = g.MeasureString("-0.999 dB", goSmallFont);
 					SizeF mSzF = g.MeasureString("16,000 m", goSmallFont);
@@ -1436,5 +1442,30 @@ namespace Jalvinor.Windows.Otdr.Controls
 			BLACKNESS = 0x00000042, /* dest = BLACK*/
 			WHITENESS = unchecked((uint)0x00FF0062), /* dest = WHITE*/
 		}
+
+		/// <summary>
+		/// Highlights an event of the active trace with the single-event fit line (index -1
+		/// clears it and restores the LSA mode saved on entry).
+		/// </summary>
+		public void EnhanceEvent(int nEventIndex)
+		{
+			if (nEventIndex >= 0)
+			{
+				if (mnEnhanceEvent == -1)
+					prevMode = LSAMode;
+				SetLSAMode(LSAModes.Single);
+				mLSALine.SetOffsets(mTraces.ActiveTrace, nEventIndex);
+				mnEnhanceEvent = nEventIndex;
+			}
+			else
+			{
+				mnEnhanceEvent = -1;
+				SetLSAMode(prevMode);
+			}
+			Refresh();
+		}
+
+		private int mnEnhanceEvent = -1;
+		private LSAModes prevMode;
 	}
 }

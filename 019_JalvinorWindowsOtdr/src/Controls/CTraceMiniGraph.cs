@@ -28,7 +28,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 
 		/* ---------------------------------------------------------------
 		 *  The traces are drawn once into a stored bitmap and copied
-		 *  onto the control with SRCCOPY, which is much faster than
+		 *  onto the control with Graphics.DrawImage, which is faster than
 		 *  redrawing the entire trace on every paint.
 		 * --------------------------------------------------------------*/
 	
@@ -180,7 +180,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					DrawBufferedTraces(e);
 
 					//Determines the number of points taken up by one pixel within the rectangle area.
-					float fPoints = Traces.ActiveTrace.PointsPerPixel(mfMetersPerPixel, moGraphBounds, 1, false);
+					float fPoints = ((CDrawnTrace)Traces.ActiveTrace).PointsPerPixel(mfMetersPerPixel, moGraphBounds, 1, false);
 
 					//Draws the cursors.
 					int oC0 = (int)(Traces.ActiveTrace.Cursors[0].Location.Points / fPoints);
@@ -220,7 +220,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 				if (moGraphBounds.Height > 0 && moGraphBounds.Width > 0 && Traces != null && Traces.ActiveTrace != null)
 				{
 					//Get the maximum distance of all traces relative to the active trace.
-					mfMetersPerPixel = Traces.ActiveTrace.MetersPerPixel(moGraphBounds);
+					mfMetersPerPixel = ((CDrawnTrace)Traces.ActiveTrace).MetersPerPixel(moGraphBounds);
 
 					foreach (CDrawnTrace trace in Traces)
 					{
@@ -228,7 +228,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 							mfMetersPerPixel = trace.MetersPerPixel(moGraphBounds);
 					}
 					//Figure out the bPerPixel and mPerPixel so that we know how much of a change each pixel corresponds to.
-					mfdBPerPixel = (Traces.ActiveTrace.FindMaximumPowerLevel(Traces.ActiveTrace.GetDataPointArray()) / moGraphBounds.Height);
+					mfdBPerPixel = (((CDrawnTrace)Traces.ActiveTrace).FindMaximumPowerLevel(Traces.ActiveTrace.GetDataPointArray()) / moGraphBounds.Height);
 				}
 			}
 			catch (Exception)
@@ -265,14 +265,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			if (mimgStored != null)
 			{
-				IntPtr dest = e.Graphics.GetHdc();
-				IntPtr source = CreateCompatibleDC(dest);
-				IntPtr old = SelectObject(source, mimgStored.GetHbitmap());
-				BitBlt(dest, e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width, e.ClipRectangle.Height, source, e.ClipRectangle.X, e.ClipRectangle.Y, TernaryRasterOperations.SRCCOPY);
-				IntPtr current = SelectObject(source, old);
-				DeleteObject(current);
-				DeleteDC(source);
-				e.Graphics.ReleaseHdc(dest);
+				e.Graphics.DrawImage(mimgStored, e.ClipRectangle, e.ClipRectangle, GraphicsUnit.Pixel);
 			}
 		}
 
@@ -295,14 +288,14 @@ namespace Jalvinor.Windows.Otdr.Controls
 					//Create the boxes that are to be colored a specific color for un-viewed regions.
 					//We have to find the maximum key of data points, this is so we know what the maximum range in meters is
 					float fKey;
-					fKey = Traces.ActiveTrace.FindMaximumPowerLevel(Traces.ActiveTrace.GetDataPointArray());
+					fKey = ((CDrawnTrace)Traces.ActiveTrace).FindMaximumPowerLevel(Traces.ActiveTrace.GetDataPointArray());
 					int nMetersRange = Traces.ActiveTrace.DataPointCount / Traces.ActiveTrace.HZoomFactor;
 					int nMaxdBRange = (int)(fKey / Traces.ActiveTrace.VZoomFactor);
 					float fRange;
 					TraceDistance tdPrevDist;
 
-					fRange = Traces.ActiveTrace.PointsPerPixel(mfMetersPerPixel, moGraphBounds, true);
-					int OffSet = Traces.ActiveTrace.CalcVertOffset(moGraphBounds, mfdBPerPixel);
+					fRange = ((CDrawnTrace)Traces.ActiveTrace).PointsPerPixel(mfMetersPerPixel, moGraphBounds, true);
+					int OffSet = ((CDrawnTrace)Traces.ActiveTrace).CalcVertOffset(moGraphBounds, mfdBPerPixel);
 
 					if (mParentGraph != null)
 					{
@@ -329,7 +322,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 						g.FillRectangle(brUnviewedRegion, rBottom);
 						brUnviewedRegion.Dispose();
 
-						Traces.ActiveTrace.Draw(g, moGraphBounds, mfdBPerPixel, mfMetersPerPixel);
+						((CDrawnTrace)Traces.ActiveTrace).Draw(g, moGraphBounds, mfdBPerPixel, mfMetersPerPixel);
 					}
 				}
 			}

@@ -99,6 +99,9 @@ namespace Jalvinor.Tests.P004
 			Directory.CreateDirectory(Path.Combine(dir, "Site.job"));
 			File.WriteAllText(Path.Combine(dir, "a.sor"), "x");
 			File.WriteAllText(Path.Combine(dir, "b.txt"), "x");
+			var ctx = SynchronizationContext.Current;
+			// xunit's context waits for every started async operation; the view's never ends.
+			SynchronizationContext.SetSynchronizationContext(null);
 			try
 			{
 				var view = new DirectoryView(dir, new[] { ".sor" });
@@ -115,7 +118,7 @@ namespace Jalvinor.Tests.P004
 				Assert.NotNull(view.Find("c.sor"));
 				view.Dispose();
 			}
-			finally { Directory.Delete(dir, true); }
+			finally { SynchronizationContext.SetSynchronizationContext(ctx); Directory.Delete(dir, true); }
 		}
 	}
 }

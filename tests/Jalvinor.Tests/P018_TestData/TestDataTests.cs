@@ -69,6 +69,7 @@ namespace Jalvinor.Tests.P018
                 Assert.Equal("001,1.0,Job Name:North", lines[0]);
                 Assert.Equal("005,2.1,Hub_Pole7", lines[4]);
                 Assert.Equal("007,3.1,C12", lines[6]);
+                Assert.Equal("009,4.1,1,1km,Singlemode,None,2,SC,SC,0,Both,,", lines[8]);
                 Assert.Contains(lines, l => l.Contains(",5.0,") && l.EndsWith(",R1"));
                 Assert.Contains(lines, l => l.Contains(",5.1,1,1310nm,-11.2,-10,1.2,AToZ,") && l.EndsWith(",Pass"));
                 Assert.Contains(lines, l => l.Contains(",5.1,1,1310nm,-12.5,-10,2.5,ZToA,") && l.EndsWith(",Fail"));

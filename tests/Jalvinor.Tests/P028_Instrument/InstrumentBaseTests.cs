@@ -11,7 +11,7 @@ namespace Jalvinor.Tests.P028
         {
             FiberTypeActualList list = InstrumentBase.CreateSupportedFTAValues();
 
-            Assert.Equal(10, list.Count);
+            Assert.Equal(12, list.Count);
             Assert.False(list.ContainsKey(FiberTypeActual.None.ToString()));
 
             // looked up by name as the fibre editor does
@@ -19,6 +19,7 @@ namespace Jalvinor.Tests.P028
             Assert.Equal(new[] { 1310, 1550 }, os2.Wavelengths);
             Assert.Equal(1.4677f, os2.GIRValues[1310]);
             Assert.Equal(1.4682f, os2.GIRValues[1550]);
+            Assert.Equal(1.4677f, list[FiberTypeActual.OS2_Plus.ToString()].GetGIR(1310));
 
             FiberTypeActualInfo om1 = list[FiberTypeActual.OM1_62_5_125um.ToString()];
             Assert.Equal(1.496f, om1.GetGIR(850));

@@ -42,10 +42,10 @@ namespace Jalvinor.Reporting
 
                 switch (Active.FiberType)
                 {
-                    case FiberTypes.Multimode:
+                    case Jalvinor.CF.TestData.FiberTypes.Multimode:
                         Header[2, 3] = FiberOpticSummary.Properties.Resources.Print_MM;
                         break;
-                    case FiberTypes.Singlemode:
+                    case Jalvinor.CF.TestData.FiberTypes.Singlemode:
                         Header[2, 3] = FiberOpticSummary.Properties.Resources.Print_SM;
                         break;
                 }

@@ -50,10 +50,10 @@ namespace Jalvinor.Reporting
         table[1, 2] = Resources.Print_Port;
         switch (trace.FiberType)
         {
-          case FiberTypes.MultiMode:
+          case Jalvinor.CF.TestData.FiberTypes.Multimode:
             table[1, 3] = Resources.Print_Port_MM;
             break;
-          case FiberTypes.SingleMode:
+          case Jalvinor.CF.TestData.FiberTypes.Singlemode:
             table[1, 3] = Resources.Print_Port_SM;
             break;
         }

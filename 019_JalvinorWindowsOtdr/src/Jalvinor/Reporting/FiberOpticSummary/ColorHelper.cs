@@ -23,7 +23,15 @@ namespace Jalvinor.Reporting.FiberOpticSummary
         /// Seeded from the clock, so random fallback colours differ between runs.
         /// </summary>
         static Random rnd = new Random((int)DateTime.Now.Ticks);
+        public static void ColorTraces(CDrawnTrace[] traces)
+        {
+            ColorTraces((System.Collections.IEnumerable)traces);
+        }
         public static void ColorTraces(CTraces traces)
+        {
+            ColorTraces((System.Collections.IEnumerable)traces);
+        }
+        static void ColorTraces(System.Collections.IEnumerable traces)
         {
             List<CDrawnTrace> traceList = new List<CDrawnTrace>();
             foreach (CDrawnTrace trace in traces)

@@ -1,0 +1,45 @@
+using System;
+using System.Drawing.Printing;
+using System.Text.RegularExpressions;
+using Jalvinor.Reporting;
+using Xunit;
+
+namespace Jalvinor.Tests.P002
+{
+    public class VerticalFlowReportTests
+    {
+        [Fact]
+        public void MoreElementsThanAPageHoldsFlowOntoMorePagesWithFooterAndPageNumbers()
+        {
+            string marker = "VFR" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
+            report.FooterElement = new TextBlockFlowElement("Footer " + marker, false);
+            report.Elements.Add(new SectionHeaderFlowElement("Heading " + marker, Constants.BigFont));
+            for (int i = 1; i <= 100; i++)
+                report.Elements.Add(new TextBlockFlowElement("Line" + i + " of the flow", false));
+            report.Elements.Add(new PageBreakVerticalFlowElement());
+            report.Elements.Add(new TextBlockFlowElement("After the break", false));
+
+            string[] pages = PdfPrinterOutput.Print(report.Print, marker);
+
+            Assert.True(pages.Length >= 3, pages.Length + " pages");
+            for (int p = 0; p < pages.Length; p++)
+            {
+                Assert.Contains("Footer " + marker, pages[p]);
+                Assert.Contains("Page " + (p + 1), pages[p]);
+            }
+            // every line printed once, in order, and the page break puts the last element on a page of its own
+            string all = string.Join("\n", pages);
+            int at = 0;
+            for (int i = 1; i <= 100; i++)
+            {
+                Assert.Single(Regex.Matches(all, @"\bLine" + i + " of"));
+                int next = all.IndexOf("Line" + i + " of", StringComparison.Ordinal);
+                Assert.True(next > at, "Line" + i + " out of order");
+                at = next;
+            }
+            Assert.Contains("After the break", pages[pages.Length - 1]);
+            Assert.DoesNotContain("of the flow", pages[pages.Length - 1]);
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Jalvinor.CF;
+using Jalvinor.CF.IO.OPM.Fbx;
+using Jalvinor.CF.Settings;
+using Jalvinor.CF.TestData;
+using Jalvinor.TRM;
+using Xunit;
+
+namespace Jalvinor.Tests.P011
+{
+	public class OPMReportTests : IDisposable
+	{
+		readonly string mDir = Path.Combine(Path.GetTempPath(), "P011_" + Guid.NewGuid().ToString("N"));
+		public OPMReportTests() { Directory.CreateDirectory(mDir); }
+		public void Dispose() { try { Directory.Delete(mDir, true); } catch { } }
+
+		static PowerMeasurement Pwr(int wl, double power, TestDirections dir)
+		{
+			return new PowerMeasurement(wl, power, -10.0) { Direction = dir, TimeStamp = new DateTime(2020, 1, 2, 3, 4, 5) };
+		}
+
+		// One cable C7 from HQ to Lab; fibre 1 has 1310 nm both ways, fibre 2 only A->Z.
+		internal static string WriteJob(string path)
+		{
+			var job = new JobClass("Campus");
+			job.Comment = "north";
+			var route = new Route("HQ", "Lab");
+			job.Routes.Add(route);
+			var cable = new Cable("C7");
+			route.Cables.Add(cable);
+			for (int n = 1; n <= 2; n++)
+			{
+				var f = new Fiber(n) { FiberType = FiberTypes.Singlemode };
+				f.Measurements.Add(Pwr(1310, -12.5, TestDirections.AToZ));
+				if (n == 1) f.Measurements.Add(Pwr(1310, -14.0, TestDirections.ZToA));
+				f.Measurements.Add(new LengthMeasurement(1310, DistanceUnitTypes.Meters, 250));
+				cable.Fibers.Add(f);
+			}
+			using (Stream s = File.Create(path))
+				new FbxJobFormatProvider().Save(job, s, false);
+			return path;
+		}
+
+		[Fact]
+		public void LoadsAtdIntoItemsAndGridAndSavesChanges()
+		{
+			string file = WriteJob(Path.Combine(mDir, "Campus.atd"));
+			var report = new OPMReport(file);
+
+			Assert.NotNull(report.Job);
+			Assert.Equal(6, report.Items.Count);                       // 3 power + 2 length... per fibre
+			Assert.Equal(2, report.RowCount);                         // one grid row per fibre
+			Assert.Equal(new[] { "1310nm A->Z", "1310nm Z->A" }, report.Keys);
+			OPMItem first = report.Items[0];
+			Assert.Equal("C7", first.CableID);
+			Assert.Equal("Campus/HQ_Lab/C7", first.Key);
+			Assert.Equal(-12.5, first.Value, 3);
+			Assert.True(report.ContainsSingleMode);
+			Assert.Equal("250", report.DataTable.Rows[0]["Length"].ToString());
+
+			report.Comment = "south";
+			string saved = Path.Combine(mDir, "Saved.atd");
+			report.SaveReport(saved);
+			var again = new OPMReport(saved);
+			Assert.Equal("south", again.Comment);
+			Assert.Equal(report.Items.Count, again.Items.Count);
+			Assert.Equal(-14.0, again.Items[1].Value, 3);
+			Assert.False(again.Items[1].IsAZ);
+		}
+
+		[Fact]
+		public void ExportsCsvToTheGivenPath()
+		{
+			var report = new OPMReport(WriteJob(Path.Combine(mDir, "Campus.fbx")));
+			string csv = Path.Combine(mDir, "out", "campus.csv");
+			Directory.CreateDirectory(Path.GetDirectoryName(csv));
+			report.Job.ExportToCSV(csv);
+			string text = File.ReadAllText(csv);
+			Assert.Contains("Job Name:Campus", text);
+			Assert.Contains("C7", text);
+		}
+	}
+}
