@@ -53,15 +53,15 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
 
             // Add items to comboLaunch and comboReceive boxes
             this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.None));
-            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor150m));
-            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor500m));
-            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor1km));
+            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing150m));
+            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing500m));
+            this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing1km));
             this.comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.User));
 
             this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.None));
-            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor150m));
-            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor500m));
-            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Jalvinor1km));
+            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing150m));
+            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing500m));
+            this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing1km));
             this.comboReceive.Items.Add(new FiberTestCableDisplayType(TestCableTypes.User));
 
             // Finding an item by an enum value works because FiberTestCableDisplayType.Equals
@@ -217,12 +217,12 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
             switch (cableType)
             {
                 case TestCableTypes.None: return 0;
-                case TestCableTypes.TestReel: return 0;
-                case TestCableTypes.TestReelNoConnector: return 0;
+                case TestCableTypes.TRType1: return 0;
+                case TestCableTypes.TRType2: return 0;
 
-                case TestCableTypes.Jalvinor150m: return 150;
-                case TestCableTypes.Jalvinor500m: return 500;
-                case TestCableTypes.Jalvinor1km: return 1000;
+                case TestCableTypes.JalvinorRing150m: return 150;
+                case TestCableTypes.JalvinorRing500m: return 500;
+                case TestCableTypes.JalvinorRing1km: return 1000;
             }
 
             return Single.NaN;
@@ -338,7 +338,7 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
         }
 
         /// <summary>
-        /// Types without a case here, such as TestReelNoConnector, show as an empty string.
+        /// Types without a case here, such as TRType2 (test reel without connector), show as an empty string.
         /// </summary>
         public override string ToString()
         {
@@ -349,19 +349,19 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
                 case TestCableTypes.None:
                     sVal = Resources.FiberType_None;
                     break;
-                case TestCableTypes.TestReel:
+                case TestCableTypes.TRType1:
                     sVal = Resources.FiberType_TR;
                     break;
                 case TestCableTypes.User:
                     sVal = Resources.FiberType_User;
                     break;
-                case TestCableTypes.Jalvinor150m:
+                case TestCableTypes.JalvinorRing150m:
                     sVal = Resources.FiberType_Jalvinor150m;
                     break;
-                case TestCableTypes.Jalvinor500m:
+                case TestCableTypes.JalvinorRing500m:
                     sVal = Resources.FiberType_Jalvinor500m;
                     break;
-                case TestCableTypes.Jalvinor1km:
+                case TestCableTypes.JalvinorRing1km:
                     sVal = Resources.FiberType_Jalvinor1km;
                     break;
             }

@@ -44,8 +44,8 @@ namespace Jalvinor.TRM.RulesSelection
         /// <summary>
         /// Actual fibre types offered in cmbFTA: ftaMM for multimode fibres, ftaSM for all others.
         /// </summary>
-        FiberTypeActual[] ftaSM = new FiberTypeActual[] { FiberTypeActual.STDSmf28, FiberTypeActual.G652D, FiberTypeActual.NZDSF };
-        FiberTypeActual[] ftaMM = new FiberTypeActual[] { FiberTypeActual.GradedIndexOm1, FiberTypeActual.Om2, FiberTypeActual.Om3, FiberTypeActual.OM4, FiberTypeActual.G651 };
+        FiberTypeActual[] ftaSM = new FiberTypeActual[] { FiberTypeActual.OS1, FiberTypeActual.OS2, FiberTypeActual.SMUser };
+        FiberTypeActual[] ftaMM = new FiberTypeActual[] { FiberTypeActual.OM1_62_5_125um, FiberTypeActual.OM2_50_125um, FiberTypeActual.OM3_LaserOptimized_50_125um, FiberTypeActual.OM4_LaserOptimized_50_125um, FiberTypeActual.MMUser50_125um };
 
         FiberConnectors mConnectors = new FiberConnectors();
         FiberTypeActualList mFTAList = new FiberTypeActualList();
@@ -158,7 +158,7 @@ namespace Jalvinor.TRM.RulesSelection
                 }
                 cmbFTA.Items.Clear();
 
-                if (oi.FiberItem.FiberType == FiberTypes.Mulitmode)
+                if (oi.FiberItem.FiberType == FiberTypes.Multimode)
                 {
                     foreach (FiberTypeActual fta in ftaMM)
                     {
@@ -272,7 +272,7 @@ namespace Jalvinor.TRM.RulesSelection
                             }
                             else
                             {
-                                if (Report.Items[x].MeasurementType == MeasurementType.LengthFiber)
+                                if (Report.Items[x].MeasurementType == MeasurementType.LengthMeasurement)
                                 {
                                     // The first edit saves the measured length as OriginalLength;
                                     // later edits keep it because it is then valid.
@@ -285,11 +285,11 @@ namespace Jalvinor.TRM.RulesSelection
                                     // Calibration cord length, so the stored length includes that
                                     // cord.
                                     Report.Items[x].FiberItem.LengthMeasurement.Length.SetInUnits(TRMRegistry.DistanceUnits, (float)length);
-                                    if (Report.Items[x].FiberItem.TestMethod.TestJumperType == TestJumperTypes.Extended)
+                                    if (Report.Items[x].FiberItem.TestMethod.TestJumperType == TestJumperTypes.OneJumper)
                                     {
                                         Report.Items[x].FiberItem.LengthMeasurement.Length.Add(Report.Items[x].FiberItem.TestMethod.Cords["Receive"].LengthMeasurement.Length);
                                     }
-                                    if (Report.Items[x].FiberItem.TestMethod.TestJumperType == TestJumperTypes.CO)
+                                    if (Report.Items[x].FiberItem.TestMethod.TestJumperType == TestJumperTypes.ThreeJumper)
                                     {
                                         Report.Items[x].FiberItem.LengthMeasurement.Length.Add(Report.Items[x].FiberItem.TestMethod.Cords["Calibration"].LengthMeasurement.Length);
                                     }
@@ -313,7 +313,7 @@ namespace Jalvinor.TRM.RulesSelection
                             // index.
                             if (Report.Items[x].FiberItem.FiberTypeActualInfo != mFTAList[fta.ToString()])
                             {
-                                if (mFTAList[fta.ToString()].GIRValues.ContainsKey(Report.Items[x].WaveLength))
+                                if (Report.Items[x].FiberItem.LengthMeasurement != null && mFTAList[fta.ToString()].GIRValues.ContainsKey(Report.Items[x].WaveLength))
                                 {
                                     Report.Items[x].FiberItem.LengthMeasurement.Length.IndexOfRefraction = mFTAList[fta.ToString()].GIRValues[Report.Items[x].WaveLength];
                                     if (Report.Items[x].FiberItem.LengthMeasurement.OriginalLength != null)

@@ -452,7 +452,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
         if (img == mPassBitmap) { return ThresholdStates.Pass; }
         if (img == mFailBitmap) { return ThresholdStates.Fail; }
         if (img == mMarginalBitmap) { return ThresholdStates.Marginal; }
-        return ThresholdStates.UnknownThreshold;
+        return ThresholdStates.NotApplicable;
     }
 
     /// <summary>
@@ -605,8 +605,8 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                 // A fiber of unknown type is classified by wavelength: above 1305 it counts as
                 // singlemode and below 1305 as multimode. For example, 1310 sets mbHasSinglemode
                 // and 850 sets mbHasMultimode, while exactly 1305 sets neither.
-                mbHasSinglemode |= (item.FiberItem.FiberType == FiberTypes.SingleModeFiber) || ((item.FiberItem.FiberType == FiberTypes.Unknown) && (item.WaveLength > 1305));
-                mbHasMultimode |= (item.FiberItem.FiberType == FiberTypes.MultiModeFiber) || ((item.FiberItem.FiberType == FiberTypes.Unknown) && (item.WaveLength < 1305));
+                mbHasSinglemode |= (item.FiberItem.FiberType == FiberTypes.Singlemode) || ((item.FiberItem.FiberType == FiberTypes.None) && (item.WaveLength > 1305));
+                mbHasMultimode |= (item.FiberItem.FiberType == FiberTypes.Multimode) || ((item.FiberItem.FiberType == FiberTypes.None) && (item.WaveLength < 1305));
                 for (int j = 0; j < item.Rules.Count; j++) {
                     if (!alFiberRules.Contains(item.Rules[j].Key)) {
                         alFiberRules.Add(item.Rules[j].Key);
@@ -653,14 +653,14 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                             // rule's length threshold (both in kilometers). Cabling standards
                             // always pass this test. For example, a 0.3 km fiber drops an
                             // application rule whose threshold is 0.275 km.
-                            if (!chkOmitInapplicable.Checked || (fMaxLength <= Single.MinValue) || (fMaxLength <= r.LengthThreshold.GetInUnits(DistanceUnitTypes.Kilometers)) || (r.StandardsType != ATStandardsTypes.ApplicationStandard)) {
+                            if (!chkOmitInapplicable.Checked || (fMaxLength <= Single.MinValue) || (fMaxLength <= r.LengthThreshold.GetInUnits(DistanceUnitTypes.Kilometers)) || (r.StandardsType != ATStandardsTypes.Application)) {
                                 // With Hide Unselected checked, only application standards already
                                 // attached to some item stay; cabling standards are always kept.
-                                if (!chkHideUnselected.Checked || alFiberRules.Contains(r.Key) || r.StandardsType != ATStandardsTypes.ApplicationStandard) {
-                                    if (mbHasSinglemode && (r.FiberType == FiberTypes.SingleModeFiber)) {
+                                if (!chkHideUnselected.Checked || alFiberRules.Contains(r.Key) || r.StandardsType != ATStandardsTypes.Application) {
+                                    if (mbHasSinglemode && (r.FiberType == FiberTypes.Singlemode)) {
                                         AddRuleItem(r, alFiberRules);
                                     }
-                                    if (mbHasMultimode && (r.FiberType == FiberTypes.MultiModeFiber)) {
+                                    if (mbHasMultimode && (r.FiberType == FiberTypes.Multimode)) {
                                         if (r.IsCabling) {
                                             AddRuleItem(r, alFiberRules);
                                         } else {
@@ -677,7 +677,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                                                         AddRuleItem(r, alFiberRules);
                                                     } else if (r.IsLO && FiberTypeActualInfo.IsLaserOptimized(alFiberTypes[i])) {
                                                         AddRuleItem(r, alFiberRules);
-                                                    } else if (alFiberTypes[i] == FiberTypeActual.Undefined) {
+                                                    } else if (alFiberTypes[i] == FiberTypeActual.None) {
                                                         AddRuleItem(r, alFiberRules);
                                                     }                                                                                                        
                                                 }                                                
@@ -721,8 +721,8 @@ public class RulesSelection : System.Windows.Forms.UserControl {
         // SavedRule first, and that change is made on the shared Rule object.
         foreach (string s1 in mlUserRules.Keys) {
             Rule rule = mlUserRules[s1];
-            if (rule.RuleType == ATRulesTypes.Unknown) {
-                rule.RuleType = ATRulesTypes.SavedRule;
+            if (rule.RuleType == ATRulesTypes.None) {
+                rule.RuleType = ATRulesTypes.User;
             }
             AddRuleItem(rule, alFiberRules);
             if (sNewRuleSetting !="Never") {
@@ -776,17 +776,17 @@ public class RulesSelection : System.Windows.Forms.UserControl {
     private void AddRuleItem(Rule rule, List<string> lstFiberRules) {
         if (rule.IsEditable) {
             RuleItem item = new RuleItem(rule);
-            if (item.Rule.StandardsType == ATStandardsTypes.ApplicationStandard) {
+            if (item.Rule.StandardsType == ATStandardsTypes.Application) {
                 ApplicationStandards.Add(item, lstFiberRules);
             } else {
                 CablingStandards.Add(item, lstFiberRules);
             }
             return;
         }
-        if (rule.StandardsType == ATStandardsTypes.ApplicationStandard) {
+        if (rule.StandardsType == ATStandardsTypes.Application) {
             RuleItem item = new RuleItem(rule);
             ApplicationStandards.Add(item, lstFiberRules);
-        } else if (rule.StandardsType == ATStandardsTypes.CablingStandard) {
+        } else if (rule.StandardsType == ATStandardsTypes.Cabling) {
             RuleItem item = new RuleItem(rule);
             CablingStandards.Add(item, lstFiberRules);
         }
@@ -910,7 +910,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                     // while 1.5 and 2 are left as they are. The unit abbreviation is appended.
                     // Child rows created earlier for this fiber receive the same text, because
                     // readings and the length item can come in any order.
-                    if (item.MeasurementType == MeasurementType.Length) {
+                    if (item.MeasurementType == MeasurementType.LengthMeasurement) {
                         if (Jalvinor.CF.TestData.MeasurementBase.IsValidReading(item.Value)) {
                             useLength = true;
                             float f = item.FiberItem.Length.GetInUnits(TRMRegistry.DistanceUnits);
@@ -931,7 +931,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                                 r[LENGTH_COL] = row[LENGTH_COL];
                             }                            
                         }                        
-                    } else if (item.MeasurementType == MeasurementType.Power) {
+                    } else if (item.MeasurementType == MeasurementType.PowerMeasurement) {
                         // One child row per power reading. Power and Loss are both filled, and the
                         // grid later shows only one of them depending on whether any reading had a
                         // valid reference.
@@ -978,7 +978,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                         for (int r = 0; r < CablingStandards.Items.Count; r++) {
                             if (CablingStandards.Items[r].Selected) {
 
-                                if (CablingStandards.Items[r].Rule.LengthThresholdType == LengthThresholdTypes.ApplicationLength) {
+                                if (CablingStandards.Items[r].Rule.LengthThresholdType == LengthThresholdTypes.Application) {
                                     Distance d = RuleList.GetMinimumApplicationLength(al);
                                     // This overwrites LengthThreshold on the shared Rule object,
                                     // so it changes again whenever the selected application rules
@@ -1016,13 +1016,13 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                         row[OPMITEM_COL] = item;
                     }
 
-                    if (item.MeasurementType == MeasurementType.Power) {
+                    if (item.MeasurementType == MeasurementType.PowerMeasurement) {
                         if (item.IsAZ) {
                             row[LOSSAZ_COL] = item.Value.ToString("0.00");                                                                
                         } else {                                
                             row[LOSSZA_COL] = item.Value.ToString("0.00");                                
                         }
-                    } else if (item.MeasurementType == MeasurementType.OpticalReturnLoss) {
+                    } else if (item.MeasurementType == MeasurementType.ORLMeasurement) {
                         if (item.IsAZ) {
                             row[ORLAZ_COL] = item.Value.ToString("0.00");
                         } else {
@@ -1120,15 +1120,15 @@ public class RulesSelection : System.Windows.Forms.UserControl {
     private void SetResult(RuleItem ruleItem, OPMItem item, ref DataRow childRow, ref DataRow row) {
         Dictionary<string, ThresholdStates> thresholds = ruleItem.Rule.CheckAllPowerMeasurements(item.FiberItem);
         ThresholdStates lengthState = ruleItem.Rule.GetLengthThreshState(item.FiberItem);
-        // The direction is read back from the Direction cell text. Only the exact text
-        // "End1->End2" maps to AZ; any other text is treated as ZA.
-        TestDirections direction = (childRow[DIRECTION_COL].ToString() == "End1->End2") ? TestDirections.AZ : TestDirections.ZA;
+        // The direction is read back from the Direction cell text, which TestCable fills from
+        // the End1ToEnd2/End2ToEnd1 resources.
+        TestDirections direction = (childRow[DIRECTION_COL].ToString() == Properties.Resources.End1ToEnd2) ? TestDirections.AToZ : TestDirections.ZToA;
         string sKey = PowerMeasurement.MakeKey(Int32.Parse(childRow[WAVELENGTH_COL].ToString()), direction);
         ThresholdStates tsState = thresholds[sKey];                        
         RuleInfo ri = new RuleInfo(ruleItem.Rule.Name, ruleItem.Rule.FiberType, ruleItem.Rule.CheckStatus(item.FiberItem));
         ri.RulesType = ruleItem.Rule.RuleType;
         item.Rules.Add(ri);
-        if (tsState != ThresholdStates.UnknownThreshold) {
+        if (tsState != ThresholdStates.NotApplicable) {
             if (lengthState == ThresholdStates.Fail) {
                 tsState = ThresholdStates.Fail;
             }
@@ -1358,7 +1358,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                 return mFailBitmap;
             case ThresholdStates.Marginal:
                 return mMarginalBitmap;
-            case ThresholdStates.UnknownThreshold:
+            case ThresholdStates.NotApplicable:
                 return mNABitmap;
         }
         return null;
@@ -1559,7 +1559,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                         sb.Append(rule.Description);
                         StringBuilder sb1 = new StringBuilder();
                         switch (rule.RuleLossType) {
-                            case RuleLossTypes.SeriesLoss:
+                            case RuleLossTypes.TotalLoss:
                                 // A limit equal to Single.MaxValue means "no limit" and is left
                                 // out of the parenthetical text, both for loss and for length.
                                 if (ldThreshold.Max < Single.MaxValue) {
@@ -1614,7 +1614,7 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                             }
                         }
                         switch (rule.RuleLossType) {
-                            case RuleLossTypes.SeriesLoss:
+                            case RuleLossTypes.TotalLoss:
                                 if (loss > ldThreshold.Max) {
                                     sb.Append("\r\n");
                                     sb.Append("    - " + Jalvinor.TRM.RulesSelection.Properties.Resources.Exceeded_Total_Loss + " " + ldThreshold.Max.ToString("0.00") + " dB");

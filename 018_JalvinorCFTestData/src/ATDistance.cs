@@ -64,5 +64,13 @@ namespace Jalvinor.CF.TestData
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Adds another distance to this one in place, in this distance's units.
+		/// </summary>
+		public void Add(Jalvinor.CF.Distance distance)
+		{
+			SetInUnits(DistanceUnits, InCurrentUnits + distance.GetInUnits(DistanceUnits));
+		}
 	}
 }

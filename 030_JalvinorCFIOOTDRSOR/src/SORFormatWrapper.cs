@@ -927,7 +927,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 						// positions are not pushed negative.
 						if (oEvent.EndTime > 0) oEvent.EndTime -= nOffset;
 						for (int j = oEvent.MarkerLocation.GetLowerBound(0);
-							j < oEvent.MarkerLocation.GetUpperBound(0); j++)
+							j <= oEvent.MarkerLocation.GetUpperBound(0); j++)
 						{
 							if (oEvent.MarkerLocation[j] > 0)
 								oEvent.MarkerLocation[j] -= nOffset;
@@ -945,7 +945,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 						if (oEvent.IsSupported("MarkerLocation"))
 						{
 							for (int j = oEvent.MarkerLocation.GetLowerBound(0);
-								j < oEvent.MarkerLocation.GetUpperBound(0); j++)
+								j <= oEvent.MarkerLocation.GetUpperBound(0); j++)
 							{
 								if (oEvent.MarkerLocation[j] > 0)
 									oEvent.MarkerLocation[j] -= nOffset;

@@ -4,6 +4,8 @@ using System.Text;
 using System.IO.Ports;
 using System.Threading;
 using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF;
+using Jalvinor.CF.TestData;
 
 namespace Jalvinor.Devices.OFL200.Communications
 {
@@ -70,7 +72,7 @@ namespace Jalvinor.Devices.OFL200.Communications
                 {
                     Thread.Sleep(5);
 
-                    if ((DateTime.Now - dtTime).Milliseconds > oPort.ReadTimeout)
+                    if ((DateTime.Now - dtTime).TotalMilliseconds > oPort.ReadTimeout)
                         throw new TimeoutException("Receive Packet failed: Operation timed out.");
                 }
                 oPort.Read(arryData, 0, arryData.Length);
@@ -229,7 +231,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             CTrace oResults = new CTrace();
 
             // Values that are always the same...
-            oResults.FiberType = FiberTypes.SM1310;
+            oResults.FiberType = FiberTypes.Singlemode;
 
             //Actual Avg Count (2 bytes, uint)
             iOffset = 262;
@@ -261,7 +263,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             iOffset += 2;
 
             // 2 bytes -- correct BSC (*10)		
-            oResults.BackscatterCoef = -(Math.Abs((double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f)));
+            oResults.BackscatterCoef = (float)-(Math.Abs((double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f)));
             iOffset += 2;
 
             //2 bytes -- correct sample spacing (*500,000)
@@ -286,15 +288,15 @@ namespace Jalvinor.Devices.OFL200.Communications
             iOffset += 2;
 
             // 2 bytes -- loss threshold
-            oResults.LossThreshold = (double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
+            oResults.LossThreshold = (float)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
             iOffset += 2;
 
             // 2 bytes -- correct reflectance threshold
-            oResults.ReflThreshold = -(Math.Abs((double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f)));
+            oResults.ReflThreshold = (float)-(Math.Abs((double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f)));
             iOffset += 2;
 
             // 2 bytes -- correct eof threshold
-            oResults.EndThreshold = (double)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
+            oResults.EndThreshold = (float)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
             iOffset += 2;
 
             // 2 bytes -- unit loss			143-144

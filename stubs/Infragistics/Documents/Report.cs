@@ -110,7 +110,7 @@ namespace Infragistics.Documents.Report.Report
                     if (mBitmap == null)
                     {
                         mBitmap = new Bitmap(Math.Max(1, (int)Math.Ceiling(Width / 72f * Dpi)), Math.Max(1, (int)Math.Ceiling(Height / 72f * Dpi)));
-                        mBitmap.SetResolution(Dpi, Dpi);
+                        mBitmap.SetResolution(72f, 72f); // one pixel a point; CreateGraphics scales up (Mono places text in pixels whatever the page unit)
                         using (Graphics g = Graphics.FromImage(mBitmap)) g.Clear(Color.White);
                     }
                     return mBitmap;
@@ -132,7 +132,8 @@ namespace Infragistics.Documents.Report.Report
             public Graphics CreateGraphics()
             {
                 Graphics g = Graphics.FromImage(mPage.Bitmap);
-                g.PageUnit = GraphicsUnit.Point;
+                g.PageUnit = GraphicsUnit.Pixel;
+                g.ScaleTransform(Dpi / 72f, Dpi / 72f);
                 g.TranslateTransform(mPage.Margins.Left + mX, mPage.Margins.Top + mY);
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;

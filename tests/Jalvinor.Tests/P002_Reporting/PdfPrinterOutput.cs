@@ -15,7 +15,7 @@ namespace Jalvinor.Tests.P002
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF"); }
         }
 
-        /// <summary>Runs print and returns the text of each page of the new PDF that holds marker.</summary>
+        /// <summary>Runs print and returns the text of each page of the new PDF that holds marker (the file is then removed).</summary>
         public static string[] Print(Action print, string marker)
         {
             HashSet<string> before = new HashSet<string>(Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*.pdf") : new string[0]);
@@ -31,7 +31,10 @@ namespace Jalvinor.Tests.P002
                         continue;
                     string[] pages = Pages(file);
                     if (pages != null && string.Concat(pages).Contains(marker))
+                    {
+                        File.Delete(file);
                         return pages;
+                    }
                 }
             }
             throw new TimeoutException("no PDF with " + marker + " in " + Folder);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing.Printing;
+using System.IO;
 using System.Text.RegularExpressions;
 using Jalvinor.Reporting;
 using Xunit;
@@ -12,15 +13,7 @@ namespace Jalvinor.Tests.P002
         public void MoreElementsThanAPageHoldsFlowOntoMorePagesWithFooterAndPageNumbers()
         {
             string marker = "VFR" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
-            report.FooterElement = new TextBlockFlowElement("Footer " + marker, false);
-            report.Elements.Add(new SectionHeaderFlowElement("Heading " + marker, Constants.BigFont));
-            for (int i = 1; i <= 100; i++)
-                report.Elements.Add(new TextBlockFlowElement("Line" + i + " of the flow", false));
-            report.Elements.Add(new PageBreakVerticalFlowElement());
-            report.Elements.Add(new TextBlockFlowElement("After the break", false));
-
-            string[] pages = PdfPrinterOutput.Print(report.Print, marker);
+            string[] pages = PdfPrinterOutput.Print(Flow(marker).Print, marker);
 
             Assert.True(pages.Length >= 3, pages.Length + " pages");
             for (int p = 0; p < pages.Length; p++)
@@ -40,6 +33,30 @@ namespace Jalvinor.Tests.P002
             }
             Assert.Contains("After the break", pages[pages.Length - 1]);
             Assert.DoesNotContain("of the flow", pages[pages.Length - 1]);
+
+            // the PDF export pages the same way
+            string pdf = Path.Combine(Path.GetTempPath(), marker + ".pdf");
+            try
+            {
+                Flow(marker).ExportPDF(pdf);
+                Assert.True(PdfPrinterOutput.Pages(pdf).Length >= 3);
+            }
+            finally
+            {
+                File.Delete(pdf);
+            }
+        }
+
+        private static VerticalFlowReport Flow(string marker)
+        {
+            VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
+            report.FooterElement = new TextBlockFlowElement("Footer " + marker, false);
+            report.Elements.Add(new SectionHeaderFlowElement("Heading " + marker, Constants.BigFont));
+            for (int i = 1; i <= 100; i++)
+                report.Elements.Add(new TextBlockFlowElement("Line" + i + " of the flow", false));
+            report.Elements.Add(new PageBreakVerticalFlowElement());
+            report.Elements.Add(new TextBlockFlowElement("After the break", false));
+            return report;
         }
     }
 }

@@ -25,6 +25,7 @@ namespace Jalvinor.Tests.P011
 		{
 			var job = new JobClass("Campus");
 			job.Comment = "north";
+			job.IsCertificationData = true;                         // an ATD job: lengths are kept
 			var route = new Route("HQ", "Lab");
 			job.Routes.Add(route);
 			var cable = new Cable("C7");
@@ -49,7 +50,7 @@ namespace Jalvinor.Tests.P011
 			var report = new OPMReport(file);
 
 			Assert.NotNull(report.Job);
-			Assert.Equal(6, report.Items.Count);                       // 3 power + 2 length... per fibre
+			Assert.Equal(5, report.Items.Count);                      // 3 power and 2 length readings
 			Assert.Equal(2, report.RowCount);                         // one grid row per fibre
 			Assert.Equal(new[] { "1310nm A->Z", "1310nm Z->A" }, report.Keys);
 			OPMItem first = report.Items[0];
@@ -57,7 +58,10 @@ namespace Jalvinor.Tests.P011
 			Assert.Equal("Campus/HQ_Lab/C7", first.Key);
 			Assert.Equal(-12.5, first.Value, 3);
 			Assert.True(report.ContainsSingleMode);
-			Assert.Equal("250", report.DataTable.Rows[0]["Length"].ToString());
+			OPMItem length = report.Items[2];                          // fibre 1's length, in the user's units
+			Assert.Equal(MeasurementType.LengthMeasurement, length.MeasurementType);
+			Assert.Equal(250f, length.FiberItem.Length.GetInUnits(DistanceUnitTypes.Meters), 0);
+			Assert.Equal(length.Value.ToString(), report.DataTable.Rows[0]["Length"].ToString());
 
 			report.Comment = "south";
 			string saved = Path.Combine(mDir, "Saved.atd");

@@ -86,6 +86,24 @@ namespace Jalvinor.Tests.P030
             Assert.Equal(4, trace.PWSections[0].DataPointSpacing);
         }
 
+        [Theory]
+        [InlineData("2.3.18", 150)]   // written by an old version of writer 2: positions lose FPO + user offset
+        [InlineData("2.4.0", 0)]      // newer writer: positions are kept
+        public void OldWriterPositionsAreShiftedByOffsets(string softwareRev, int shift)
+        {
+            CTrace original = MakeTrace();
+            original.SoftwareRev = softwareRev;
+            original.LastChangedBy = 2;
+            original.FrontPanelOffset.Time = 100;
+            original.UserOffset.Time = 50;
+            int cursorA = original.Cursors[0].Location.Time, eventAt = original.Events[0].Location.Time;
+
+            CTrace trace = new SORFormatProvider().Load(new MemoryStream(Save(original, 0)), false);
+
+            Assert.Equal(cursorA - shift, trace.Cursors[0].Location.Time);
+            Assert.Equal(eventAt - shift, trace.Events[0].Location.Time);
+        }
+
         [Fact]
         public void BadChecksumGivesFileWarnings()
         {
