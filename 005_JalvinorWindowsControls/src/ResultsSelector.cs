@@ -396,32 +396,32 @@ namespace Jalvinor.Windows.Controls
                     // measurement types; None, All and unknown types leave LastPath unchanged.
                     switch (e.TreeItem.Type)
                     {
-                        case ResultsItemType.SingleMode:
-                        case ResultsItemType.MultiMode:
-                        case ResultsItemType.Otdr:
-                        case ResultsItemType.PolCounter:
-                        case ResultsItemType.Diagnostic:
-                        case ResultsItemType.Monitor:
+                        case ResultsItemType.Trace:
+                        case ResultsItemType.TraceAZ:
+                        case ResultsItemType.TraceZA:
+                        case ResultsItemType.TraceM:
+                        case ResultsItemType.TraceAZM:
+                        case ResultsItemType.TraceZAM:
                             SettingsBase.SetItem("LastPath", e.TreeItem.RootFolder + "\\");
                             break;
-                        case ResultsItemType.BucketFile:
+                        case ResultsItemType.Fiber:
                             SettingsBase.SetItem("LastPath", e.TreeItem.RootFolder + "\\" + e.TreeItem.Display);
                             break;
-                        case ResultsItemType.EP_Event:
-                        case ResultsItemType.PMD_Event:
-                        case ResultsItemType.CD_Event:
-                        case ResultsItemType.EP_Account:
-                        case ResultsItemType.PMD_Account:
-                        case ResultsItemType.CD_Account:
-                        case ResultsItemType.PMD_Measurement:
-                        case ResultsItemType.OPM_Result:
-                        case ResultsItemType.GroupedOPM_Result:
-                        case ResultsItemType.StatisticalMeasurement:
-                        case ResultsItemType.AutotestMeasurement:
+                        case ResultsItemType.TraceBackup:
+                        case ResultsItemType.OPM:
+                        case ResultsItemType.AT:
+                        case ResultsItemType.Image:
+                        case ResultsItemType.ImageAZ:
+                        case ResultsItemType.ImageZA:
+                        case ResultsItemType.JPEG:
+                        case ResultsItemType.TIFF:
+                        case ResultsItemType.PDF:
+                        case ResultsItemType.TracePdfZtoA:
+                        case ResultsItemType.upXml:
                             SettingsBase.SetItem("LastPath", e.TreeItem.RootFolder + "\\" + e.TreeItem.Display);
                             break;
                         case ResultsItemType.None:
-                        case ResultsItemType.All:
+                        case ResultsItemType.Unknown:
                         default:
                             break;
                     }
@@ -491,32 +491,32 @@ namespace Jalvinor.Windows.Controls
             // Applies the same type-based LastPath rule as the double-click path.
             switch (tiSelected.Type)
             {
-                case ResultsItemType.SingleMode:
-                case ResultsItemType.MultiMode:
-                case ResultsItemType.Otdr:
-                case ResultsItemType.PolCounter:
-                case ResultsItemType.Diagnostic:
-                case ResultsItemType.Monitor:
+                case ResultsItemType.Trace:
+                case ResultsItemType.TraceAZ:
+                case ResultsItemType.TraceZA:
+                case ResultsItemType.TraceM:
+                case ResultsItemType.TraceAZM:
+                case ResultsItemType.TraceZAM:
                     SettingsBase.SetItem("LastPath", tiSelected.RootFolder + "\\");
                     break;
-                case ResultsItemType.BucketFile:
+                case ResultsItemType.Fiber:
                     SettingsBase.SetItem("LastPath", tiSelected.RootFolder + "\\" + tiSelected.Display);
                     break;
-                case ResultsItemType.EP_Event:
-                case ResultsItemType.PMD_Event:
-                case ResultsItemType.CD_Event:
-                case ResultsItemType.EP_Account:
-                case ResultsItemType.PMD_Account:
-                case ResultsItemType.CD_Account:
-                case ResultsItemType.PMD_Measurement:
-                case ResultsItemType.OPM_Result:
-                case ResultsItemType.GroupedOPM_Result:
-                case ResultsItemType.StatisticalMeasurement:
-                case ResultsItemType.AutotestMeasurement:
+                case ResultsItemType.TraceBackup:
+                case ResultsItemType.OPM:
+                case ResultsItemType.AT:
+                case ResultsItemType.Image:
+                case ResultsItemType.ImageAZ:
+                case ResultsItemType.ImageZA:
+                case ResultsItemType.JPEG:
+                case ResultsItemType.TIFF:
+                case ResultsItemType.PDF:
+                case ResultsItemType.TracePdfZtoA:
+                case ResultsItemType.upXml:
                     SettingsBase.SetItem("LastPath", tiSelected.RootFolder + "\\" + tiSelected.Display);
                     break;
                 case ResultsItemType.None:
-                case ResultsItemType.All:
+                case ResultsItemType.Unknown:
                 default:
                     break;
             }

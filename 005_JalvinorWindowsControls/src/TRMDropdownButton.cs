@@ -107,13 +107,13 @@ namespace Jalvinor.Windows.Controls
             }
             switch (tItemType)
             {
-                case ResultsItemType.Ibsen_Pre:
-                case ResultsItemType.Ibsen_SM1:
-                case ResultsItemType.Ibsen_SM2:
-                case ResultsItemType.Ibsen_SpanLoss:
-                case ResultsItemType.Ibsen_OPM:
-                case ResultsItemType.Ibsen_SM3:
-                case ResultsItemType.Ibsen_SM4:
+                case ResultsItemType.Trace:
+                case ResultsItemType.TraceAZ:
+                case ResultsItemType.TraceZA:
+                case ResultsItemType.TraceBackup:
+                case ResultsItemType.TraceM:
+                case ResultsItemType.TraceAZM:
+                case ResultsItemType.TraceZAM:
                     switch (ddOpenButtonOverrideType)
                     {
                         case DDOpenType.OpenTrace:
@@ -142,33 +142,33 @@ namespace Jalvinor.Windows.Controls
             {
                 switch (f.Type)
                 {
-                    case ResultsItemType.Dark:
-                    case ResultsItemType.OlmhUnlock:
-                    case ResultsItemType.Bundle:
-                    case ResultsItemType.TestStandApp:
-                    case ResultsItemType.InputFileAnon:
-                    case ResultsItemType.InputFileExist:
-                    case ResultsItemType.Reference:
-                    case ResultsItemType.Ibsen_Pre:
-                    case ResultsItemType.SSRSProperty:
-                    case ResultsItemType.MasterSlaveDelimited:
-                    case ResultsItemType.ModuleMotherCSV:
-                    case ResultsItemType.Vni:
+                    case ResultsItemType.Job:
+                    case ResultsItemType.Route:
+                    case ResultsItemType.Cable:
+                    case ResultsItemType.Fiber:
+                    case ResultsItemType.Card:
+                    case ResultsItemType.Drive:
+                    case ResultsItemType.Folder:
+                    case ResultsItemType.Trace:
+                    case ResultsItemType.Image:
+                    case ResultsItemType.ImageAZ:
+                    case ResultsItemType.ImageZA:
+                    case ResultsItemType.None:
                         // These types contribute no menu entry.
                         break;
-                    case ResultsItemType.Ibsen_OPM:
+                    case ResultsItemType.TraceM:
                         traceEditorToolStripMenuItem.Enabled = true;
                         break;
-                    case ResultsItemType.Ibsen_SM1:
+                    case ResultsItemType.TraceAZ:
                         traceViewerSMAZToolStripMenuItem.Enabled = true;
                         break;
-                    case ResultsItemType.Ibsen_SM2:
+                    case ResultsItemType.TraceZA:
                         traceViewerSMZAToolStripMenuItem.Enabled = true;
                         break;
-                    case ResultsItemType.Ibsen_SM3:
+                    case ResultsItemType.TraceAZM:
                         traceViewerMMAZToolStripMenuItem.Enabled = true;
                         break;
-                    case ResultsItemType.Ibsen_SM4:
+                    case ResultsItemType.TraceZAM:
                         traceViewerMMZAToolStripMenuItem.Enabled = true;
                         break;
                     case ResultsItemType.OPM:
@@ -250,12 +250,12 @@ namespace Jalvinor.Windows.Controls
             {
                 bOLTS = (bOLTS || allFiles[i].IsOPM);
                 bTRC = (bTRC || allFiles[i].IsTrace);
-                if (item.Type >= ResultsItemType.Bundle && allFiles[i].IsOPM)
+                if (item.Type >= ResultsItemType.Cable && allFiles[i].IsOPM)
                     bOldOPM = (bOldOPM || VerifyOPMVersion(allFiles[i].FileName));
             }
             // With no files passed in, the item's own report is checked instead, but only if its
             // first file is OPM.
-            if (allFiles.Count == 0 && item.Files.Count > 0 && item.Type >= ResultsItemType.Bundle && item.Files[0].IsOPM)
+            if (allFiles.Count == 0 && item.Files.Count > 0 && item.Type >= ResultsItemType.Cable && item.Files[0].IsOPM)
                 bOldOPM = (bOldOPM || VerifyOPMVersion(item.FileName));
 
             // The same 1-based highlighted-file rule as TypesMatch picks the type that drives the
@@ -271,55 +271,55 @@ namespace Jalvinor.Windows.Controls
             // cleared.
             switch (itItemType)
             {
-                case ResultsItemType.InputFileExist:
-                case ResultsItemType.InputFileAnon:
-                case ResultsItemType.Reference:
+                case ResultsItemType.Drive:
+                case ResultsItemType.Card:
+                case ResultsItemType.Folder:
                     Text = ResultsManager.Properties.Resources.btnText_Edit;
                     break;
-                case ResultsItemType.Dark:
-                case ResultsItemType.OlmhUnlock:
+                case ResultsItemType.Job:
+                case ResultsItemType.Route:
                     // Batch edit needs at least one trace and the OLTS editor at least one OPM
                     // file, both counted over allFiles.
                     batchEditToolStripMenuItem.Enabled = bTRC;
                     oLTSEditorToolStripMenuItem.Enabled = bOLTS;
                     Text = ResultsManager.Properties.Resources.btnText_Edit;
                     break;
-                case ResultsItemType.Bundle:
+                case ResultsItemType.Cable:
                     batchEditToolStripMenuItem.Enabled = bTRC;
                     oLTSEditorToolStripMenuItem.Enabled = bOLTS;
                     oPMEditorToolStripMenuItem.Enabled = bOldOPM;
                     Text = ResultsManager.Properties.Resources.btnText_Edit;
                     break;
                 // The per-file scan lets each contained file type add its own viewer.
-                case ResultsItemType.TestStandApp:
+                case ResultsItemType.Fiber:
                     Text = ResultsManager.Properties.Resources.btnText_OpenViewer;
                     ActivateFiberMenuItems(itItemType, item, bOldOPM);
                     break;
-                case ResultsItemType.Ibsen_Pre:
-                case ResultsItemType.Ibsen_SpanLoss:
-                case ResultsItemType.Ibsen_OPM:
+                case ResultsItemType.Trace:
+                case ResultsItemType.TraceBackup:
+                case ResultsItemType.TraceM:
                     traceEditorToolStripMenuItem.Enabled = true;
                     break;
-                case ResultsItemType.Ibsen_SM1:
+                case ResultsItemType.TraceAZ:
                     traceViewerSMAZToolStripMenuItem.Enabled = true;
                     break;
-                case ResultsItemType.Ibsen_SM2:
+                case ResultsItemType.TraceZA:
                     traceViewerSMZAToolStripMenuItem.Enabled = true;
                     break;
-                case ResultsItemType.Ibsen_SM3:
+                case ResultsItemType.TraceAZM:
                     traceViewerMMAZToolStripMenuItem.Enabled = true;
                     break;
-                case ResultsItemType.Ibsen_SM4:
+                case ResultsItemType.TraceZAM:
                     traceViewerMMZAToolStripMenuItem.Enabled = true;
                     break;
                 case ResultsItemType.OPM:
                     oLTSEditorToolStripMenuItem.Enabled = true;
                     oPMEditorToolStripMenuItem.Enabled = bOldOPM;
                     break;
-                case ResultsItemType.SSRSProperty:
-                case ResultsItemType.MasterSlaveDelimited:
-                case ResultsItemType.ModuleMotherCSV:
-                case ResultsItemType.Vni:
+                case ResultsItemType.Image:
+                case ResultsItemType.ImageAZ:
+                case ResultsItemType.ImageZA:
+                case ResultsItemType.None:
                     break;
             }
 
@@ -376,7 +376,7 @@ namespace Jalvinor.Windows.Controls
             if (!MouseInSplit() && VisibleItems.Count > 1)
             {
                 SelectedType = SelectAvailableType.ShowTypes(VisibleItems);
-                if (SelectedType != DDOpenType.NONE)
+                if (SelectedType != DDOpenType.None)
                     base.OnClick(e);
             }
             else if (VisibleItems.Count > 0)

@@ -89,7 +89,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 		/// </summary>
 		public LocationData SaveAsLocationData()
 		{
-			return new LocationData(this.mLD.FileName, this.msDestinationDrive, this.msDestinationFolder, this.txtJob.Text.Trim(), this.txtEnd1.Text.Trim(), this.txtEnd2.Text.Trim(), this.txtCable.Text.Trim(), this.radEnd1.Checked ? TestDirections.oneToTwo : TestDirections.twoToOne)
+			return new LocationData(this.mLD.FileName, this.msDestinationDrive, this.msDestinationFolder, this.txtJob.Text.Trim(), this.txtEnd1.Text.Trim(), this.txtEnd2.Text.Trim(), this.txtCable.Text.Trim(), this.radEnd1.Checked ? TestDirections.AToZ : TestDirections.ZToA)
 			{
 				FiberNumber = this.mLD.FiberNumber,
 				TestPort = this.mLD.TestPort,
@@ -105,7 +105,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 		private bool CheckValidDestination(string sPath)
 		{
 			bool bValid = true;
-			var aPath = sPath.Split(new[] { '\\' });
+			var aPath = sPath.Split(new[] { '\\', Path.DirectorySeparatorChar });
 			ResultsItemType eLastType = ResultsItemType.Folder;
 
 			for (int ii = 0; ii < aPath.Length; ii++)
@@ -252,7 +252,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 						string sLocation2;
 						// Splits the unused route name into two ends, and the direction decides
 						// which end comes first.
-						LocationSettings.GetLocationFromRoute(sUnusedFolder, out sLocation1, out sLocation2, false, ld.Direction == TestDirections.oneToTwo);
+						LocationSettings.GetLocationFromRoute(sUnusedFolder, out sLocation1, out sLocation2, false, ld.Direction == TestDirections.AToZ);
 						ld.Loc1 = sLocation1;
 					}
 					break;
@@ -276,7 +276,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 						var sUnusedFolder = Path.GetFileNameWithoutExtension(LocationData.GetNextFolderName(sLocalFolder, ResultsItemType.Route));
 						string sLocation1;
 						string sLocation2;
-						LocationSettings.GetLocationFromRoute(sUnusedFolder, out sLocation1, out sLocation2, false, ld.Direction == TestDirections.oneToTwo);
+						LocationSettings.GetLocationFromRoute(sUnusedFolder, out sLocation1, out sLocation2, false, ld.Direction == TestDirections.AToZ);
 						ld.Loc2 = sLocation2;
 					}
 					break;
@@ -344,7 +344,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 			oItem.FiberNumber = this.mLD.FiberNumber;
 			oItem.TestPort = this.mLD.TestPort;
 			oItem.Wavelength = this.mLD.Wavelength;
-			oItem.Direction = this.radEnd1.Checked ? TestDirections.oneToTwo : TestDirections.twoToOne;
+			oItem.Direction = this.radEnd1.Checked ? TestDirections.AToZ : TestDirections.ZToA;
 
 			oItem = this.EnsureValue(oItem, ".job");
 			oItem = this.EnsureValue(oItem, "_");
@@ -408,7 +408,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 			this.txtEnd1.Text = this.mlUndo[this.mlUndo.Count - 2].Loc1;
 			this.txtEnd2.Text = this.mlUndo[this.mlUndo.Count - 2].Loc2;
 			this.txtCable.Text = this.mlUndo[this.mlUndo.Count - 2].CableID;
-			this.radEnd1.Checked = this.mlUndo[this.mlUndo.Count - 2].Direction == TestDirections.oneToTwo;
+			this.radEnd1.Checked = this.mlUndo[this.mlUndo.Count - 2].Direction == TestDirections.AToZ;
 			// The snapshot's FileName holds the destination display string set by
 			// txtField_Validated.
 			this.msDestinationDisplay = this.txtDestination.Text = this.mlUndo[this.mlUndo.Count - 2].FileName;
@@ -462,8 +462,8 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 			// Runs before RemoveInvalidCharacters, so the source panel shows the names as stored.
 			this.DisplaySource();
 			this.mLD.RemoveInvalidCharacters();
-			this.radEnd1.Checked = this.mLD.Direction == TestDirections.oneToTwo;
-			this.radEnd2.Checked = this.mLD.Direction == TestDirections.twoToOne;
+			this.radEnd1.Checked = this.mLD.Direction == TestDirections.AToZ;
+			this.radEnd2.Checked = this.mLD.Direction == TestDirections.ZToA;
             // Falls back to "TRM Data" under the user's Personal folder when no LastSaveAs is
             // stored.
             string sLastPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TRM Data");
@@ -530,7 +530,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 			this.btnOK.Enabled = false;
 			this.tree.ReloadTree(true);
 			TRMRegistry.FileWatchersEnabled = true;
-			LocationData ld = new LocationData(mLD.FileName, msDestinationDrive, msDestinationFolder, this.txtJob.Text, this.txtEnd1.Text, this.txtEnd2.Text, this.txtCable.Text, this.radEnd1.Checked ? TestDirections.oneToTwo : TestDirections.twoToOne);
+			LocationData ld = new LocationData(mLD.FileName, msDestinationDrive, msDestinationFolder, this.txtJob.Text, this.txtEnd1.Text, this.txtEnd2.Text, this.txtCable.Text, this.radEnd1.Checked ? TestDirections.AToZ : TestDirections.ZToA);
 			// Overwritten with the display string, which undo later shows in the destination box.
 			ld.FileName = msDestinationDisplay;
 			mlUndo.Add(ld);
