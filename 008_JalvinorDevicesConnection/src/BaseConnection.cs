@@ -112,7 +112,7 @@ namespace Jalvinor.Devices.Connection
         /// <param name="data">Error text</param>
         protected void OnDownloadError(object data)
         {
-			DataDownloadLog("Download Error event fired: " + data.ToString());
+			DataDownloadLog("Download Error event fired: " + data);
 			if(DownloadError != null)
 			{
 				// As with completion, a null error object is replaced by Data before the handlers
@@ -251,7 +251,7 @@ namespace Jalvinor.Devices.Connection
             // AToB.
             string fileName = LocationSettings.CreateFilenameBase(oTrace.EndOneSite,
                 oTrace.EndTwoSite, oTrace.CableID, (oTrace.OTDRLocation == oTrace.EndTwoSite) ?
-                TestDirections.BToA : TestDirections.AToB);
+                TestDirections.ZToA : TestDirections.AToZ);
             builder.Append(fileName);
             builder.Append("_");
             // Worked example: fiber number 7 gives "007", a fiber type whose text starts with M
@@ -373,7 +373,7 @@ namespace Jalvinor.Devices.Connection
 			// the next logged line.
 			if(Settings.Default.GenerateLog == (uint)Settings.LogTypes.NoLog) return;
 			
-			switch(Settings.Default.GenerateLog)
+			switch((uint)Settings.Default.GenerateLog)
 			{
 				// The debugger and output window choices are handled the same way, both through
 				// Trace.WriteLine.

@@ -14,7 +14,6 @@ namespace Jalvinor.Devices.Connection
 	using System.Xml.Serialization;
 	using System.IO;
 	using System.IO.Ports;
-	using Jalvinor.Devices.Communications;
 	using Jalvinor.CF.IO;
 	using Jalvinor.CF.Settings;
 	using Jalvinor.CF.TestData;
@@ -490,7 +489,7 @@ namespace Jalvinor.Devices.Connection
 						{
 							PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength1, -rec.Loss1RM1, 0);
 							pwr.UnknownReference = true;
-							pwr.Direction = TestDirections.AB;
+							pwr.Direction = TestDirections.AToZ;
 							pwr.TimeStamp = rec.TimeStamp;
 							fiber.Measurements.Add(pwr);
 						}
@@ -498,7 +497,7 @@ namespace Jalvinor.Devices.Connection
 						{
 							PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength1, -rec.Loss1MR1, 0);
 							pwr.UnknownReference = true;
-							pwr.Direction = TestDirections.BA;
+							pwr.Direction = TestDirections.ZToA;
 							pwr.TimeStamp = rec.TimeStamp;
 							fiber.Measurements.Add(pwr);
 						}
@@ -506,7 +505,7 @@ namespace Jalvinor.Devices.Connection
 						{
 							PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength2, -rec.Loss1RM2, 0);
 							pwr.UnknownReference = true;
-							pwr.Direction = TestDirections.AB;
+							pwr.Direction = TestDirections.AToZ;
 							pwr.TimeStamp = rec.TimeStamp;
 							fiber.Measurements.Add(pwr);
 						}
@@ -514,7 +513,7 @@ namespace Jalvinor.Devices.Connection
 						{
 							PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength2, -rec.Loss1MR2, 0);
 							pwr.UnknownReference = true;
-							pwr.Direction = TestDirections.BA;
+							pwr.Direction = TestDirections.ZToA;
 							pwr.TimeStamp = rec.TimeStamp;
 							fiber.Measurements.Add(pwr);
 						}
@@ -534,7 +533,7 @@ namespace Jalvinor.Devices.Connection
 							{
 								PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength1, -rec.Loss2MR1, 0);
 								pwr.UnknownReference = true;
-								pwr.Direction = TestDirections.AB;
+								pwr.Direction = TestDirections.AToZ;
 								pwr.TimeStamp = rec.TimeStamp;
 								fiber.Measurements.Add(pwr);
 							}
@@ -542,7 +541,7 @@ namespace Jalvinor.Devices.Connection
 							{
 								PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength1, -rec.Loss2RM1, 0);
 								pwr.UnknownReference = true;
-								pwr.Direction = TestDirections.BA;
+								pwr.Direction = TestDirections.ZToA;
 								pwr.TimeStamp = rec.TimeStamp;
 								fiber.Measurements.Add(pwr);
 							}
@@ -550,7 +549,7 @@ namespace Jalvinor.Devices.Connection
 							{
 								PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength2, -rec.Loss2MR2, 0);
 								pwr.UnknownReference = true;
-								pwr.Direction = TestDirections.AB;
+								pwr.Direction = TestDirections.AToZ;
 								pwr.TimeStamp = rec.TimeStamp;
 								fiber.Measurements.Add(pwr);
 							}
@@ -558,7 +557,7 @@ namespace Jalvinor.Devices.Connection
 							{
 								PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength2, -rec.Loss2RM2, 0);
 								pwr.UnknownReference = true;
-								pwr.Direction = TestDirections.BA;
+								pwr.Direction = TestDirections.ZToA;
 								pwr.TimeStamp = rec.TimeStamp;
 								fiber.Measurements.Add(pwr);
 							}
@@ -629,7 +628,7 @@ namespace Jalvinor.Devices.Connection
 							// Unlike the loss records, these measurements carry the real reference
 							// value and only the AB direction.
 							PowerMeasurement pwr = new PowerMeasurement(rec.Wavelength1, loss, rec.Ref1);
-							pwr.Direction = TestDirections.AB;
+							pwr.Direction = TestDirections.AToZ;
 							pwr.TimeStamp = rec.TimeStamp;
 							fiber.Measurements.Add(pwr);
 						}

@@ -288,7 +288,7 @@ namespace Jalvinor.Devices.Connection
 							
 							// This CRC line is also appended here, so any later CRC in the same
 							// file covers it too.
-							sbSegment.AppendLine(sLine);
+							sbSegment.Append(sLine).Append("\r\n");
 							Thread.Sleep(100);
 						}
 						OnDeviceProgress(100, Jalvinor.Devices.Connection.Properties.Resources.Progress_Data_Retrieved + "\r\n");
@@ -372,7 +372,7 @@ namespace Jalvinor.Devices.Connection
 				}
 
 				CModelInfo model = new CModelInfo(parts[0], sn, DateTime.MinValue);
-				model.ModelType = JalvinorModelTypes.OPM5_D;
+				model.ModelType = JalvinorModelTypes.OPM5;
 				// A version field such as "ver 1.2" becomes "1.2" and is registered as both the
 				// display and the data-format version.
 				String version = parts[1].ToUpper().Replace("VER ", "").Trim();
@@ -469,15 +469,13 @@ namespace Jalvinor.Devices.Connection
 
 					if (!cable.Fibers.ContainsFiberNumber(fiber))
 					{
-						// The measurement is added to the last fiber in the collection, not looked
-						// up by fiber number.
 						cable.Fibers.Add(new Fiber(fiber));
 					}
 
 					PowerMeasurement meas = new PowerMeasurement(wavelength, power, reference);
 
 					meas.Mode = modType;
-					cable.Fibers[cable.Fibers.Count - 1].Measurements.Add(meas);
+					cable.Fibers.GetFiber(fiber).Measurements.Add(meas);
 				}
 			}
 			Data = job;
@@ -494,6 +492,12 @@ namespace Jalvinor.Devices.Connection
 		/// </summary>
 		protected const Byte SCPI_ACK = 0x06;
 		protected const Byte SCPI_NAK = 0x15;
+
+		/// <summary>
+		/// Command prefixes; the OPM command set (see OPM5DDevice) uses :INP for queries and settings alike.
+		/// </summary>
+		protected const String SCPI_OUTPUT = ":INP";
+		protected const String SCPI_INPUT = ":INP";
 
 		#region Info
 

@@ -181,11 +181,11 @@ namespace Jalvinor.Devices.Connection {
 					}
 				}
 				CModelInfo newModel=new CModelInfo(args[0],info,DateTime.MinValue);
-				newModel.ModelType=JalvinorModelTypes.OPM5D;
+				newModel.ModelType=JalvinorModelTypes.OPM5;
 				// The version field is uppercased and stripped of "VER ", so "Ver 2.1" becomes
 				// "2.1"; this string is used for both the firmware and config entries.
 				string version=args[1].ToUpper().Replace("VER ","").Trim();
-				VersionInfo firmware=new VersionInfo(version,VersionTypes.Firmware);
+				VersionInfo firmware=new VersionInfo(version,VersionTypes.InstrumentFirmware);
 				firmware.InstrumentType=args[0];
 				VersionInfo config=new VersionInfo(version,VersionTypes.Config);
 				config.InstrumentType=args[0];

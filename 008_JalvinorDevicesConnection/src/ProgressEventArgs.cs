@@ -4,7 +4,6 @@
 namespace Jalvinor.Devices.Connection
 {
 	using System;
-	using Jalvinor.Devices.Communications;
 
 	/// <summary>
 	/// Defines the event arguments passed during reporting progress events.

@@ -95,6 +95,8 @@ namespace Jalvinor.Devices.Connection {
 		T400 = 6,
 		///<summary>TurboTest 500 device.</summary>
 		T500B = 7,
+		///<summary>Models the download wizard names but has no driver for.</summary>
+		ACLPlus, OTDR, T310, T340, T380, T3TDR, MINI_OTDR, FOT_930, DTS_8100, SmartOTDR, ST_MINI_OTDR,
 	}
 
 	///<summary>

@@ -107,7 +107,7 @@ namespace Jalvinor.Devices.Connection {
 				// error, and the null return makes DownloadData raise OnDownloadError.
 				Disconnect();
 				
-				OnDownloadError("OFL200Device.GetData: Error retrieving file. Latest = " + sLast + "\r\n");
+				OnDownloadError("T400Device.GetData: Error retrieving file. Latest = " + sLast + "\r\n");
 				return null;
 			}
 			// Returns the same Files collection, which DownloadData treats as a
@@ -127,7 +127,7 @@ namespace Jalvinor.Devices.Connection {
 			lock(Port) {
 				bool bStop=false;
 				// Discards stale input so the lines read below belong to this request.
-				Port.ReadExisting();
+				if(Port.BytesToRead>0) Port.ReadExisting();
 				// The file number is padded to two digits, so file 7 is requested as R07.
 				Port.WriteLine("R"+currentFile.FileNumber.ToString("00"));
 				// The start time is not reset between lines, so every wait is measured from the
@@ -227,7 +227,7 @@ namespace Jalvinor.Devices.Connection {
 			base.GetIDInfo();
 
 			lock(Port) {
-				Port.ReadExisting();
+				if(Port.BytesToRead>0) Port.ReadExisting();
 				Port.WriteLine("D");
 				System.DateTime start=System.DateTime.Now;
 				string sInput=string.Empty;
@@ -262,7 +262,7 @@ namespace Jalvinor.Devices.Connection {
 		{
 			base.CreateFileList();
 			lock(Port) {
-				Port.ReadExisting();
+				if(Port.BytesToRead>0) Port.ReadExisting();
 				// F asks for the directory; each line until Done becomes one T400File keyed by its
 				// file number.
 				Port.WriteLine("F");

@@ -168,7 +168,7 @@ namespace Jalvinor.Devices.Connection
                 msSN = ".";
 
             CModelInfo oModel = new CModelInfo(sModelName, msSN, DateTime.MinValue);
-            oModel.ModelType = JalvinorModelTypes.T500B;
+            oModel.ModelType = JalvinorModelTypes.T500;
             string sVersion = "0.0.0.0";
             VersionInfo oFPGA = new VersionInfo(sVersion, VersionTypes.FPGA);
             oFPGA.InstrumentType = "T500B";
@@ -555,7 +555,7 @@ namespace Jalvinor.Devices.Connection
             sValue = sValue.Replace(">", "");
             sValue = sValue.Trim();
             if (sValue.Length > 0)
-                return double.Parse(sValue);
+                return double.Parse(sValue, CultureInfo.InvariantCulture);
             else
                 return 0;
         }
@@ -642,7 +642,7 @@ namespace Jalvinor.Devices.Connection
             PowerMeasurement reading = new PowerMeasurement(wavelength, dB);
             reading.Reference = 0;
             reading.UnknownReference = true;
-            reading.Direction = TestDirections.OTDRDirA;
+            reading.Direction = TestDirections.AToZ;
             reading.TimeStamp = dReadingTime;
 
             // Only readings that report themselves valid are kept, so one bad column does not drop
@@ -654,7 +654,7 @@ namespace Jalvinor.Devices.Connection
             reading = new PowerMeasurement(wavelength, dB);
             reading.Reference = 0;
             reading.UnknownReference = true;
-            reading.Direction = TestDirections.OTDRDirB;
+            reading.Direction = TestDirections.ZToA;
 
             string sDateTime = GetSubstring(sLine, offsetDateTime, widthDateTime);
             if (sDateTime.Length > 0)
@@ -711,7 +711,7 @@ namespace Jalvinor.Devices.Connection
             string sValue = GetSubstring(sLine, offsetRef, widthRef);
             // A reference that parses to zero, or does not parse at all, is stored as
             // INVALID_READING.
-            try { reading.Reference = double.Parse(sValue); if (reading.Reference == 0) { reading.Reference = MeasurementBase.INVALID_READING; } }
+            try { reading.Reference = double.Parse(sValue, CultureInfo.InvariantCulture); if (reading.Reference == 0) { reading.Reference = MeasurementBase.INVALID_READING; } }
             catch { reading.Reference = MeasurementBase.INVALID_READING; }
 
             sValue = GetSubstring(sLine, offsetDateTime, widthDateTime);
@@ -799,7 +799,7 @@ namespace Jalvinor.Devices.Connection
             {
                 double dB = GetDouble(sLine, offsetabloss, widthabloss);
                 ORLMeasurement hit = new ORLMeasurement(wavelength, dB);
-                hit.Direction = TestDirections.OTDRDirA;
+                hit.Direction = TestDirections.AToZ;
                 hit.TimeStamp = dReadingTime;
 
                 if (hit.IsValid)
@@ -807,7 +807,7 @@ namespace Jalvinor.Devices.Connection
 
                 dB = GetDouble(sLine, offsetbaloss, widthbaloss);
                 hit = new ORLMeasurement(wavelength, dB);
-                hit.Direction = TestDirections.OTDRDirB;
+                hit.Direction = TestDirections.ZToA;
                 hit.TimeStamp = dReadingTime;
 
                 if (hit.IsValid)
@@ -817,7 +817,7 @@ namespace Jalvinor.Devices.Connection
             {
                 double dB = GetDouble(sLine, offsetabloss, widthabloss);
                 PowerMeasurement hit = new PowerMeasurement(wavelength, dB);
-                hit.Direction = TestDirections.OTDRDirA;
+                hit.Direction = TestDirections.AToZ;
                 hit.Reference = 0;
                 hit.UnknownReference = true;
                 hit.TimeStamp = dReadingTime;
@@ -827,7 +827,7 @@ namespace Jalvinor.Devices.Connection
 
                 dB = GetDouble(sLine, offsetbaloss, widthbaloss);
                 hit = new PowerMeasurement(wavelength, dB);
-                hit.Direction = TestDirections.OTDRDirB;
+                hit.Direction = TestDirections.ZToA;
                 hit.Reference = 0;
                 hit.UnknownReference = true;
                 hit.TimeStamp = dReadingTime;
@@ -943,7 +943,7 @@ namespace Jalvinor.Devices.Connection
                             }
                         }
 
-                        string sData = Port.ReadExisting();
+                        string sData = Port.BytesToRead > 0 ? Port.ReadExisting() : string.Empty;
                         Port.WriteLine("Q");
 
                         if (sData.IndexOf(ENDOFFILES) >= 0)
@@ -1043,7 +1043,7 @@ namespace Jalvinor.Devices.Connection
         
         /// <summary>
         /// Writes each job to its filename as a result file. Only names that are non-empty and
-        /// resolve inside the current directory are written, so a name such as ..\job is skipped.
+        /// resolve inside FileSavePath (else the current directory) are written, so a name such as ..\job is skipped.
         /// Returns true once every job is handled. Any exception, including a null Data, is logged,
         /// and the base SaveData result is returned instead.
         /// </summary>
@@ -1051,10 +1051,10 @@ namespace Jalvinor.Devices.Connection
         { 
             try
             {
-                foreach (int key in Data.Keys)
+                foreach (int key in ((Dictionary<int, object>)Data).Keys)
                 {
-                    JobClass job = (JobClass)Data[key];
-                    if (job.Filename.Length > 0 && IsInsideFolder(job.Filename, Directory.GetCurrentDirectory()))
+                    JobClass job = (JobClass)((Dictionary<int, object>)Data)[key];
+                    if (job.Filename.Length > 0 && IsInsideFolder(job.Filename, FileSavePath.Length > 0 ? FileSavePath : Directory.GetCurrentDirectory()))
                     {
                         Stream fileStream = File.OpenWrite(job.Filename);
                         FbxJobFormatProvider fbx = new FbxJobFormatProvider();

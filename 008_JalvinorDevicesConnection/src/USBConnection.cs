@@ -747,8 +747,18 @@ namespace Jalvinor.Devices.Connection
         /// up to that many bytes into it. The callers size it from the queue count or to one
         /// character.
         /// </summary>
-        [DllImport("ftd2xx.dll")]
-        private static extern ReturnCodes FT_Read(IntPtr Handle, StringBuilder Buffer, int BufferSize, out int BytesReturned);
+        [DllImport("ftd2xx.dll", EntryPoint = "FT_Read")]
+        private static extern ReturnCodes FT_ReadBytes(IntPtr Handle, byte[] Buffer, int BufferSize, out int BytesReturned);
+
+        // Reads into a byte array (Mono drops an unterminated StringBuilder result) and hands the bytes on as text.
+        private static ReturnCodes FT_Read(IntPtr Handle, StringBuilder Buffer, int BufferSize, out int BytesReturned)
+        {
+            byte[] abData = new byte[BufferSize];
+            ReturnCodes rc = FT_ReadBytes(Handle, abData, BufferSize, out BytesReturned);
+            Buffer.Length = 0;
+            Buffer.Append(Encoding.GetEncoding(28591).GetString(abData, 0, Math.Max(0, Math.Min(BytesReturned, BufferSize))));
+            return rc;
+        }
 
         [DllImport("ftd2xx.dll")]
         private static extern ReturnCodes FT_Write(IntPtr Handle, string Buffer, int BufferSize, out int BytesWritten);

@@ -18,7 +18,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 	public class BaseInternalPage : InternalWizardPage
 	{
 		private BaseConnection moCurrentConnection = null;
-		private DeviceModel mModel = DeviceModel.NONE;
+		private DeviceModel mModel = DeviceModel.None;
 		private string msModelDisplay = string.Empty;
 		/// <summary>
 		/// Starts true; derived pages read it to allow the automatic move to the next page only

@@ -13,7 +13,6 @@ using Microsoft.Win32;
 using CFData=Jalvinor.CF.TestData;
 using Jalvinor.Windows.Forms.Wizard;
 using Jalvinor.Devices.Connection;
-using OTDRProcess=Jalvinor.CF.OTDR.Logic.Process;
 using Jalvinor.CF.OTDR.Logic;
 
 namespace Jalvinor.TRM.DataDownload.Wizard

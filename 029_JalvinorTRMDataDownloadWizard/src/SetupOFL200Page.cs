@@ -14,7 +14,6 @@ using Microsoft.Win32;
 using Jalvinor.Windows.Forms.Wizard;
 using Jalvinor.Devices.Connection;
 using CFData=Jalvinor.CF.TestData;
-using OTDRProcess=Jalvinor.CF.OTDR.Logic.Process;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.TRM.AppSettings;
 

@@ -18,7 +18,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 		public SetupOPM5Page()
 			: base()
 		{
-			Model = Jalvinor.Devices.Connection.DeviceModel.OPM5SeriesD;
+			Model = Jalvinor.Devices.Connection.DeviceModel.OPM5;
 			ModelDisplay = Properties.Resources.Model_OPM5DDisplay;
 			InitializeComponent();
 		}
@@ -29,7 +29,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 		public override bool DisplayPage(WizardForm pWizard)
 		{
             WelcomePage tPage = (WelcomePage)pWizard.FindPage("WelcomePage");
-            return (tPage.SelectedInstrument == Jalvinor.Devices.Connection.DeviceModel.OPM5Series);
+            return (tPage.SelectedInstrument == Jalvinor.Devices.Connection.DeviceModel.OPM5);
 		}
 	}
 }

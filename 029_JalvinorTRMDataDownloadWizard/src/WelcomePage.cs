@@ -276,13 +276,13 @@ namespace Jalvinor.TRM.DataDownload.Wizard
                 // null.
                 switch (this.SelectedInstrument)
                 {
-                    case DeviceModel.SMART_CLASSIC:
+                    case DeviceModel.OPM5:
                         obj = (BaseInternalPage)this.GetWizard().FindPage("SetupOPM5Page");
                         break;
-                    case DeviceModel.SMART_DUAL:
+                    case DeviceModel.OPM5D:
                         obj = (BaseInternalPage)this.GetWizard().FindPage("SetupOPM5DPage");
                         break;
-                    case DeviceModel.SMART_OLTS:
+                    case DeviceModel.OLTS5:
                         obj = (BaseInternalPage)this.GetWizard().FindPage("SetupOLTS5Page");
                         break;
                     case DeviceModel.OFL200:
@@ -320,7 +320,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 
                 // True for four of the six mapped models; SMART_CLASSIC and SMART_DUAL give false.
                 return this.dmSelectedInstrument == DeviceModel.OFL200 ||
-                       this.dmSelectedInstrument == DeviceModel.SMART_OLTS ||
+                       this.dmSelectedInstrument == DeviceModel.OLTS5 ||
                        this.dmSelectedInstrument == DeviceModel.T500B ||
                        this.dmSelectedInstrument == DeviceModel.T400;
             }
@@ -402,7 +402,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
                 Jalvinor.Windows.Forms.Wizard.WizardPage page = (Jalvinor.Windows.Forms.Wizard.WizardPage)this.GetWizard().Pages[i];
                 if (page is BaseInternalPage)
                 {
-                    if (((BaseInternalPage)page).Model != Jalvinor.Devices.Connection.DeviceModel.NONE)
+                    if (((BaseInternalPage)page).Model != Jalvinor.Devices.Connection.DeviceModel.None)
                     {
                         System.Data.DataRow dr = dt.NewRow();
                         dr["Name"] = ((BaseInternalPage)page).ModelDisplay;
@@ -436,7 +436,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             }
             if (retValue)
             {
-                if (this.dmSelectedInstrument != Jalvinor.Devices.Connection.DeviceModel.NONE)
+                if (this.dmSelectedInstrument != Jalvinor.Devices.Connection.DeviceModel.None)
                 {
                     // The model is stored by its enum name, which is the form InitializeSettings
                     // matches on the next run.
@@ -449,7 +449,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
                     // valid choice, so the caller can disable Next.
                     MessageBox.Show(Properties.Resources.Error_NoInstrument, Properties.Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     retValue = false;
-                    this.dmSelectedInstrument = Jalvinor.Devices.Connection.DeviceModel.NONE;
+                    this.dmSelectedInstrument = Jalvinor.Devices.Connection.DeviceModel.None;
                     this.cmbInstrument.Text = string.Empty;
                 }
             }
@@ -465,7 +465,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             bool state = this.tDownloadPath.Text.Length > 0 &&
                          this.cmbInstrument.SelectedRow != null &&
                          (this.cmbInstrument.Text.Length > 0 &&
-                          this.cmbInstrument.Text != Jalvinor.Devices.Connection.DeviceModel.NONE.ToString());
+                          this.cmbInstrument.Text != Jalvinor.Devices.Connection.DeviceModel.None.ToString());
             if (state)
                 this.SetWizardButtons(WizardButtons.Next);
             else

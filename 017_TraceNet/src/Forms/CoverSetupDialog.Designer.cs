@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Jalvinor.TRM.TraceView.Properties;
+using Trace_Net.Properties;
 
 namespace Trace_Net.Forms
 {

@@ -10,7 +10,7 @@
 using System;
 using System.Windows.Forms;
 
-using Jalvinor.TRM.TraceView.Properties;
+using Trace_Net.Properties;
 using Jalvinor.Windows.Otdr;
 using Jalvinor.Windows.Forms;
 

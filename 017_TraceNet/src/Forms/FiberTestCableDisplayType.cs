@@ -31,22 +31,22 @@ namespace Trace_Net.Forms
             switch (meType)
             {
                 case TestCableTypes.None:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_None;
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_None;
                     break;
-                case TestCableTypes.TR:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_TR;
+                case TestCableTypes.TRType1:
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_TR;
                     break;
                 case TestCableTypes.User:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_User;
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_User;
                     break;
-                case TestCableTypes.Jalvinor150m:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_Jalvinor150m;
+                case TestCableTypes.JalvinorRing150m:
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_Jalvinor150m;
                     break;
-                case TestCableTypes.Jalvinor500m:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_Jalvinor500m;
+                case TestCableTypes.JalvinorRing500m:
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_Jalvinor500m;
                     break;
-                case TestCableTypes.Jalvinor1km:
-                    sRetVal = Jalvinor.TRM.TraceView.Properties.Resources.FiberType_Jalvinor1km;
+                case TestCableTypes.JalvinorRing1km:
+                    sRetVal = Trace_Net.Properties.Resources.FiberType_Jalvinor1km;
                     break;
             }
             return sRetVal;

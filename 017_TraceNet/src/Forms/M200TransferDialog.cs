@@ -23,7 +23,6 @@ using Jalvinor.CF.IO.OTDR;
 
 using OpenNETCF.Desktop.Communication;
 
-using Trace_Net.Controllers;
 
 namespace Trace_Net.Forms
 {
@@ -94,7 +93,7 @@ namespace Trace_Net.Forms
             // element. Example: "\File Storage\Internal\Traces\Site\" gives ["", "File Storage",
             // "Internal", "Traces", "Site", ""]. Element 1 is neither CF nor USB, so the internal
             // root is used, and elements 3 to Length-2 ("Traces", "Site") become the subfolders.
-            string[] lasts = Jalvinor.TRM.TraceView.Properties.Settings.Default.LastM200Directory.Split('\\');
+            string[] lasts = Trace_Net.Properties.Settings.Default.LastM200Directory.Split('\\');
             if (lasts[1] != "CF" && lasts[1] != "USB")
             {
                 msM200RootDir = @"\File Storage\Internal\";
@@ -116,7 +115,7 @@ namespace Trace_Net.Forms
 
             // Example: "C:\Data\Traces\" gives ["C:", "Data", "Traces", ""]. The drive becomes
             // "C:\", and the loop stops before the empty last element.
-            string[] lastd = Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory.Split('\\');
+            string[] lastd = Trace_Net.Properties.Settings.Default.LastDesktopDirectory.Split('\\');
             msDesktopCurrentDrive = lastd[0] + '\\';
             for (int i = 1; i < lastd.Length - 1; i++)
             {
@@ -154,9 +153,9 @@ namespace Trace_Net.Forms
             {
                 desktopFilePath += dir + @"\";
             }
-            Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory = desktopFilePath;
-            Jalvinor.TRM.TraceView.Properties.Settings.Default.LastM200Directory = m200FilePath;
-            Jalvinor.TRM.TraceView.Properties.Settings.Default.Save();
+            Trace_Net.Properties.Settings.Default.LastDesktopDirectory = desktopFilePath;
+            Trace_Net.Properties.Settings.Default.LastM200Directory = m200FilePath;
+            Trace_Net.Properties.Settings.Default.Save();
 			moRapi.Disconnect();
         }
 
@@ -168,7 +167,7 @@ namespace Trace_Net.Forms
         {
             if (moRapi.DevicePresent)
             {
-                lblStatus.Text = Jalvinor.TRM.TraceView.Properties.Resources.Msg_M200Transfer_DeviceConnected;
+                lblStatus.Text = Trace_Net.Properties.Resources.Msg_M200Transfer_DeviceConnected;
                 NaviagteToM200Directory();
             }
         }
@@ -227,7 +226,7 @@ namespace Trace_Net.Forms
                 try
                 {
                     FileInfo fi = new FileInfo(e.Data.GetData(DataFormats.Text) as string);
-                    lblStatus.Text = string.Format(Jalvinor.TRM.TraceView.Properties.Resources.Message_ProcessingFile, fi.Name);
+                    lblStatus.Text = string.Format(Trace_Net.Properties.Resources.Message_ProcessingFile, fi.Name);
                     // When the hit test finds no item, target is null and target.Text throws. The
                     // catch below then copies into the current folder, but only if no file of that
                     // name already exists there; the branch above has no such check.
@@ -247,7 +246,7 @@ namespace Trace_Net.Forms
                 // and closes its own.
                 moRapi.Disconnect();
                 NaviagteToM200Directory();
-                lblStatus.Text = Jalvinor.TRM.TraceView.Properties.Resources.Message_Ready;
+                lblStatus.Text = Trace_Net.Properties.Resources.Message_Ready;
                 progressStatus.Visible = false;
             }
         }
@@ -533,7 +532,7 @@ namespace Trace_Net.Forms
                 // reset afterwards.
                 ArrayList flist = moRapi.GetFiles(M200Folder + @"*.sor");
 
-                lblStatus.Text = Jalvinor.TRM.TraceView.Properties.Resources.M200Transfer_Status_Downloading;
+                lblStatus.Text = Trace_Net.Properties.Resources.M200Transfer_Status_Downloading;
                 progressStatus.Maximum = flist.Count;
                 foreach (FileInformation fi in flist)
                 {
@@ -547,7 +546,7 @@ namespace Trace_Net.Forms
                     listViewM200.Items.Add(lvItem);
                     progressStatus.PerformStep();
                 }
-                lblStatus.Text = Jalvinor.TRM.TraceView.Properties.Resources.M200Transfer_Status_Complete;
+                lblStatus.Text = Trace_Net.Properties.Resources.M200Transfer_Status_Complete;
                 progressStatus.Value = progressStatus.Minimum;
                 moRapi.Disconnect();
             }
@@ -877,7 +876,7 @@ namespace Trace_Net.Forms
             // 
             this.toolStripDesktopUp.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.toolStripDesktopUp, "toolStripDesktopUp");
-            this.toolStripDesktopUp.Image = Jalvinor.TRM.TraceView.Properties.Resources.GoToParentFolderHS;
+            this.toolStripDesktopUp.Image = Trace_Net.Properties.Resources.GoToParentFolderHS;
             this.toolStripDesktopUp.Name = "toolStripDesktopUp";
             this.toolStripDesktopUp.Click += new System.EventHandler(this.toolStripDesktopUp_Click_1);
             // 
@@ -900,7 +899,7 @@ namespace Trace_Net.Forms
             // 
             this.toolStripM200Up.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.toolStripM200Up, "toolStripM200Up");
-            this.toolStripM200Up.Image = Jalvinor.TRM.TraceView.Properties.Resources.GoToParentFolderHS;
+            this.toolStripM200Up.Image = Trace_Net.Properties.Resources.GoToParentFolderHS;
             this.toolStripM200Up.Name = "toolStripM200Up";
             this.toolStripM200Up.Click += new System.EventHandler(this.toolStripM200Up_Click);
             // 

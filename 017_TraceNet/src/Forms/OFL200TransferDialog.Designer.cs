@@ -271,7 +271,7 @@ namespace Trace_Net.Forms
       resources.ApplyResources( this.lblDestPreview, "lblDestPreview" );
       this.lblDestPreview.Name = "lblDestPreview";
       this.lblDestPreview.TabStop = true;
-      this.lblDestPreview.Value = global::Jalvinor.TRM.TraceView.Properties.Resources.Header_Column_EventIcon;
+      this.lblDestPreview.Value = global::Trace_Net.Properties.Resources.Header_Column_EventIcon;
       this.lblDestPreview.WrapText = false;
       this.lblDestPreview.EditorButtonClick += new Infragistics.Win.UltraWinEditors.EditorButtonEventHandler( this.lblDestPreview_EditorButtonClick );
       // 

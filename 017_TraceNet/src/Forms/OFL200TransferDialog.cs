@@ -49,7 +49,7 @@ namespace Trace_Net.Forms
       InitializeComponent();
 
       //Initalize the images that we are going to use.
-      this.imageList1.Images.Add( global::Jalvinor.TRM.TraceView.Properties.Resources.App );
+      this.imageList1.Images.Add( global::Trace_Net.Properties.Resources.App );
 
       //Hook up the device events...
       this.mOFL200.OFL200Connected += new DeviceConnectedEvent( mOFL200_OFL200Connected );
@@ -57,7 +57,7 @@ namespace Trace_Net.Forms
 
       // The status panel starts at the ready text, the same text SetCopyCompleteState restores
       // after a transfer.
-      this.ultraStatusBar1.Panels[ "Status" ].Text = global::Jalvinor.TRM.TraceView.Properties.Resources.OFL200Transfer_TransferState_Ready;
+      this.ultraStatusBar1.Panels[ "Status" ].Text = global::Trace_Net.Properties.Resources.OFL200Transfer_TransferState_Ready;
     }
 
     #endregion
@@ -86,7 +86,7 @@ namespace Trace_Net.Forms
       this.mOFL200.Disconnect();
 
       // save the settings
-      global::Jalvinor.TRM.TraceView.Properties.Settings.Default.Save();
+      global::Trace_Net.Properties.Settings.Default.Save();
       
       base.OnClosed( e );
     }
@@ -107,26 +107,26 @@ namespace Trace_Net.Forms
         UltraDataRow oFoundRow = dataSourceSerialPorts.Rows.Add( new object[] { sPort } );
 
         //If it is the last port the user has selected, then default to that one.
-        if ( sPort == global::Jalvinor.TRM.TraceView.Properties.Settings.Default.OFL200_LastSerialPort )
+        if ( sPort == global::Trace_Net.Properties.Settings.Default.OFL200_LastSerialPort )
         {
           cmbSerialPorts.SelectedRow = cmbSerialPorts.Rows[ oFoundRow.Index ];
         }
       }
 
       //If we haven't setup the desitination yet... do it now.
-      if ( global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory == string.Empty )
+      if ( global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory == string.Empty )
       {
         // On first use this falls back to the user's Documents folder, so a transfer has a target
         // path.
-        global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory = Environment.GetFolderPath( Environment.SpecialFolder.Personal );
+        global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory = Environment.GetFolderPath( Environment.SpecialFolder.Personal );
       }
 
       //Set the preview label.
-      this.lblDestPreview.Value = "<a href=\"" + global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory + "\">" + global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory + "</a>";
+      this.lblDestPreview.Value = "<a href=\"" + global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory + "\">" + global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory + "</a>";
 
       // The link label shows the path as formatted text, with the path as both link target and
       // text, and the tooltip repeats the full path.
-      this.toolTipHelpMessages.GetUltraToolTip( this.lblDestPreview ).ToolTipText = global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory;
+      this.toolTipHelpMessages.GetUltraToolTip( this.lblDestPreview ).ToolTipText = global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory;
     }
 
     #endregion
@@ -166,7 +166,7 @@ namespace Trace_Net.Forms
       System.Threading.Thread oThread = new System.Threading.Thread( DoDownloadFile );
       // The thread gets a two-item array: the live checked-items collection and the destination
       // folder as it is now, so a later folder change does not affect this run.
-      oThread.Start( new object[] { lstFiles.CheckedItems, global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory } );
+      oThread.Start( new object[] { lstFiles.CheckedItems, global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory } );
     }
 
     /// <summary>
@@ -211,7 +211,7 @@ namespace Trace_Net.Forms
         oAddedItem.Value = sFileName;
 
         //Clone the same image so we know which one are files... ;^)
-        oAddedItem.Appearance.Image = global::Jalvinor.TRM.TraceView.Properties.Resources.App;
+        oAddedItem.Appearance.Image = global::Trace_Net.Properties.Resources.App;
 
         this.lstFiles.Items.Add( oAddedItem );
       }
@@ -250,7 +250,7 @@ namespace Trace_Net.Forms
 
       // The warning text replaces the combo's tooltip and stays enabled until DeviceConnected
       // disables it.
-      oControlTip.ToolTipText = global::Jalvinor.TRM.TraceView.Properties.Resources.Warn_OFL200_NoDeviceFound;
+      oControlTip.ToolTipText = global::Trace_Net.Properties.Resources.Warn_OFL200_NoDeviceFound;
       this.toolTipHelpMessages.AutoPopDelay = 0;
       oControlTip.Enabled = Infragistics.Win.DefaultableBoolean.True;
 
@@ -303,7 +303,7 @@ namespace Trace_Net.Forms
       }
       catch ( FormatException )
       {
-        MessageBox.Show( global::Jalvinor.TRM.TraceView.Properties.Resources.Error_Parse_FiberNum );
+        MessageBox.Show( global::Trace_Net.Properties.Resources.Error_Parse_FiberNum );
 
         if ( this.InvokeRequired )
         {
@@ -321,7 +321,7 @@ namespace Trace_Net.Forms
       }
       catch ( OverflowException )
       {
-        MessageBox.Show( global::Jalvinor.TRM.TraceView.Properties.Resources.Error_Parse_FiberNum );
+        MessageBox.Show( global::Trace_Net.Properties.Resources.Error_Parse_FiberNum );
 
         if ( this.InvokeRequired )
         {
@@ -339,7 +339,7 @@ namespace Trace_Net.Forms
       }
       catch
       {
-        MessageBox.Show( global::Jalvinor.TRM.TraceView.Properties.Resources.Error_Parse_FiberNum );
+        MessageBox.Show( global::Trace_Net.Properties.Resources.Error_Parse_FiberNum );
 
         if ( this.InvokeRequired )
         {
@@ -433,7 +433,7 @@ namespace Trace_Net.Forms
 
             // Any other save error is logged and the user chooses: Yes goes on with the next file,
             // No stops the loop and leaves files already saved in place.
-            DialogResult eResult = MessageBox.Show( global::Jalvinor.TRM.TraceView.Properties.Resources.Error_OFL200_ErrorSave, global::Jalvinor.TRM.TraceView.Properties.Resources.Error_Generic, MessageBoxButtons.YesNo );
+            DialogResult eResult = MessageBox.Show( global::Trace_Net.Properties.Resources.Error_OFL200_ErrorSave, global::Trace_Net.Properties.Resources.Error_Generic, MessageBoxButtons.YesNo );
 
             if ( eResult == DialogResult.No )
             {
@@ -448,7 +448,7 @@ namespace Trace_Net.Forms
         // The folder dialog is shown on the UI thread through Invoke, which blocks this worker
         // until the dialog closes.
         FolderBrowserDialog dlgFolder = new FolderBrowserDialog();
-        dlgFolder.Description = global::Jalvinor.TRM.TraceView.Properties.Resources.Error_OFL200_DirectoryMissing;
+        dlgFolder.Description = global::Trace_Net.Properties.Resources.Error_OFL200_DirectoryMissing;
         DialogResult eResult = DialogResult.None;
         this.Invoke((EventHandler)delegate(object s, EventArgs ea)
         {
@@ -494,13 +494,13 @@ namespace Trace_Net.Forms
     private void lblDestPreview_EditorButtonClick( object sender, Infragistics.Win.UltraWinEditors.EditorButtonEventArgs e )
     {
       FolderBrowserDialog oDirectoryDlg = new FolderBrowserDialog();
-      oDirectoryDlg.Description = global::Jalvinor.TRM.TraceView.Properties.Resources.Message_OFL200_SelectPath;
-      oDirectoryDlg.SelectedPath = global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory;
+      oDirectoryDlg.Description = global::Trace_Net.Properties.Resources.Message_OFL200_SelectPath;
+      oDirectoryDlg.SelectedPath = global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory;
 
       if ( oDirectoryDlg.ShowDialog() == DialogResult.OK )
       {
         this.lblDestPreview.Value = "<a href=\"" + oDirectoryDlg.SelectedPath + "\">" + oDirectoryDlg.SelectedPath + "</a>";
-        global::Jalvinor.TRM.TraceView.Properties.Settings.Default.LastDesktopDirectory = oDirectoryDlg.SelectedPath;
+        global::Trace_Net.Properties.Settings.Default.LastDesktopDirectory = oDirectoryDlg.SelectedPath;
 
         this.toolTipHelpMessages.GetUltraToolTip( this.lblDestPreview ).ToolTipText = oDirectoryDlg.SelectedPath;
       }
@@ -531,7 +531,7 @@ namespace Trace_Net.Forms
         // the SerialPort column.
         string sCurrentPort = ( string ) dataSourceSerialPorts.Rows[ cmbSerialPorts.SelectedRow.Index ].GetCellValue( 0 );
 
-        Jalvinor.TRM.TraceView.Properties.Settings.Default.OFL200_LastSerialPort = sCurrentPort;
+        Trace_Net.Properties.Settings.Default.OFL200_LastSerialPort = sCurrentPort;
 
         mOFL200.Connect( sCurrentPort );
       }
@@ -573,7 +573,7 @@ namespace Trace_Net.Forms
             iFiberNumber += ( uint ) this.lstFiles.SelectedItems[ 0 ].Index;
             int iOutputType = int.Parse( aParts[ 2 ].Substring( 1, 2 ) );
 
-            this.txtPreview.Text = General.GenLegacyFilename( iOutputType, FiberTypes.Seperated, this.inputFiberName.Text, iFiberNumber );
+            this.txtPreview.Text = General.GenLegacyFilename( iOutputType, FiberTypes.None, this.inputFiberName.Text, iFiberNumber );
           }
           else
             if ( this.lstFiles.CheckedItems.Count > 0 )
@@ -585,7 +585,7 @@ namespace Trace_Net.Forms
               iFiberNumber += ( uint ) this.lstFiles.CheckedItems[ 0 ].Index;
               int iOutputType = int.Parse( aParts[ 2 ].Substring( 1, 2 ) );
 
-              this.txtPreview.Text = General.GenLegacyFilename( iOutputType, FiberTypes.Seperated, this.inputFiberName.Text, iFiberNumber );
+              this.txtPreview.Text = General.GenLegacyFilename( iOutputType, FiberTypes.None, this.inputFiberName.Text, iFiberNumber );
             }
             else
             {
@@ -635,7 +635,7 @@ namespace Trace_Net.Forms
       // unlocks the controls.
       this.mbAllowExit = true;
 
-      this.ultraStatusBar1.Panels[ "Status" ].Text = global::Jalvinor.TRM.TraceView.Properties.Resources.OFL200Transfer_TransferState_Ready;
+      this.ultraStatusBar1.Panels[ "Status" ].Text = global::Trace_Net.Properties.Resources.OFL200Transfer_TransferState_Ready;
       this.ultraStatusBar1.Panels[ "TransferProgress" ].Visible = false;
       this.ultraStatusBar1.Panels[ "Cancel" ].Visible = false;
 
@@ -650,7 +650,7 @@ namespace Trace_Net.Forms
     {
       // The Downloading resource is a format string that takes the file name; Refresh forces an
       // immediate repaint from inside the Invoke call.
-      this.ultraStatusBar1.Panels[ "Status" ].Text = string.Format( global::Jalvinor.TRM.TraceView.Properties.Resources.OFL200Transfer_TransferState_Downloading, sFileName );
+      this.ultraStatusBar1.Panels[ "Status" ].Text = string.Format( global::Trace_Net.Properties.Resources.OFL200Transfer_TransferState_Downloading, sFileName );
       this.ultraStatusBar1.Panels[ "TransferProgress" ].ProgressBarInfo.Value += 1;
       this.ultraStatusBar1.Refresh();
     }

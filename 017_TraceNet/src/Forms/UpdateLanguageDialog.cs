@@ -11,7 +11,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Reflection;
-using Jalvinor.TRM.TraceView.Properties;
+using Trace_Net.Properties;
 
 namespace Trace_Net.Forms
 {

@@ -4,6 +4,7 @@ using System.Drawing.Printing;
 using System.Text;
 using Jalvinor.CF;
 using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF.TestData;
 
 namespace Trace_Net
 {
@@ -364,15 +365,15 @@ namespace Trace_Net
 		{
             if (oEvent.Trace.UsePassEventThreshold || oEvent.Trace.UseMarginalEventThreshold)
 			{
-				if (oEvent.LossThresholdState == EventThresholdState.Fail || oEvent.ReflThresholdState == EventThresholdState.Fail)
+				if (oEvent.LossThresholdState == ThresholdStates.Fail || oEvent.ReflThresholdState == ThresholdStates.Fail)
 				{
 					return Trace_Net.Properties.Resources.Trace_Print_Fail;
 				}
-				else if (oEvent.LossThresholdState == EventThresholdState.Marginal || oEvent.ReflThresholdState == EventThresholdState.Marginal)
+				else if (oEvent.LossThresholdState == ThresholdStates.Marginal || oEvent.ReflThresholdState == ThresholdStates.Marginal)
 				{
 					return Trace_Net.Properties.Resources.Trace_Print_Marginal;
 				}
-				else if (oEvent.LossThresholdState == EventThresholdState.Pass || oEvent.ReflThresholdState == EventThresholdState.Pass)
+				else if (oEvent.LossThresholdState == ThresholdStates.Pass || oEvent.ReflThresholdState == ThresholdStates.Pass)
 				{
 					return Trace_Net.Properties.Resources.Trace_Print_Pass;
 				}
@@ -390,11 +391,11 @@ namespace Trace_Net
 			{
 				return Trace_Net.Properties.Resources.EISpan;
 			}
-			else if (oEvent.TRType == TREventType.Event)
+			else if (oEvent.TRType == TREventType.TRend)
 			{
 				return Trace_Net.Properties.Resources.EITRend;
 			}
-			else if (oEvent.TRType == TREventType.Marker)
+			else if (oEvent.TRType == TREventType.TRmarker)
 			{
 				return Trace_Net.Properties.Resources.EITRmarker;
 			}
@@ -477,7 +478,7 @@ namespace Trace_Net
 
 			switch (oEvent.Type)
 			{
-				case EventTypes.TwoPt:
+				case EventTypes.TwoPoint:
 				   sType = Trace_Net.Properties.Resources.Event_TwoPoint;
 				   break;
 				case EventTypes.Single:
@@ -605,7 +606,7 @@ namespace Trace_Net
 				Brush eqBrush = Brushes.White;
 			    switch (oEvent.ReflThresholdState)
 			    {
-			        case EventThresholdState.Fail:
+			        case ThresholdStates.Fail:
 			           eqBrush = Brushes.Pink;
 			           break;
 			    }
@@ -629,7 +630,7 @@ namespace Trace_Net
                 Brush elBrush = Brushes.White;
                 switch (oEvent.LossThresholdState)
                 {
-                    case EventThresholdState.Fail:
+                    case ThresholdStates.Fail:
                         elBrush = Brushes.Pink;
                         break;
                 }
@@ -704,7 +705,7 @@ namespace Trace_Net
 
 			switch (oEvent.Type)
 			{
-				case EventTypes.TwoPt:
+				case EventTypes.TwoPoint:
 				   sType = Trace_Net.Properties.Resources.Event_TwoPoint;
 				   break;
 				case EventTypes.Single:
@@ -815,7 +816,7 @@ namespace Trace_Net
 				Brush oBrush = Brushes.White;
                 switch (oEvent.ReflThresholdState)
                 {
-                    case EventThresholdState.Fail:
+                    case ThresholdStates.Fail:
                         oBrush = Brushes.Pink;
                         break;
                 }
@@ -839,7 +840,7 @@ namespace Trace_Net
 				Brush elBrush = Brushes.White;
 			    switch (oEvent.LossThresholdState)
 			    {
-			        case EventThresholdState.Fail:
+			        case ThresholdStates.Fail:
 			           elBrush = Brushes.Pink;
 			           break;
 			    }

@@ -20,6 +20,7 @@ namespace Trace_Net
 	using Jalvinor.CF.IO.OTDR.M600;
 	using Jalvinor.CF.IO.OTDR.SOR;
 	using Jalvinor.CF.OTDR.Logic;
+	using Jalvinor.CF.TestData;
 	using Jalvinor.Windows.Otdr;
 
 	///<summary>General helper class</summary>
@@ -332,10 +333,10 @@ namespace Trace_Net
             mProviders.FormatProviders.Add(new SORFormatProvider());
             mProviders.FormatProviders.Add(new M600FormatProvider());
 
-            MIN_DIST_1550 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.M, 2630);
-            MIN_DIST_1310 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.M, 1470);
-            MIN_DIST_1300 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.M, 960);
-            MIN_DIST_850 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.M, 185);
+            MIN_DIST_1550 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.Meters, 2630);
+            MIN_DIST_1310 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.Meters, 1470);
+            MIN_DIST_1300 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.Meters, 960);
+            MIN_DIST_850 = new Jalvinor.CF.Distance(Jalvinor.CF.DistanceUnitTypes.Meters, 185);
         }
 
         internal static CDrawnTrace OpenFile(string sFileName, bool bIgnoreWarnings)
@@ -388,22 +389,22 @@ namespace Trace_Net
             // string rather than throwing.
             switch (exc.ThreshType)
             {
-                case ThresholdTypes.Reflectance:
+                case ThresholdTypes.ReflectanceThresh:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_Reflectance;
                     break;
-                case ThresholdTypes.Loss:
+                case ThresholdTypes.LossThresh:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_Loss;
                     break;
-                case ThresholdTypes.EndSlope:
+                case ThresholdTypes.EndThresh:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_End;
                     break;
-                case ThresholdTypes.PassEventReflectance:
+                case ThresholdTypes.PassEventRefl:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_PassEventReflectance;
                     break;
-                case ThresholdTypes.PassEventLoss:
+                case ThresholdTypes.PassReflEventLoss:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_PassEventLoss;
                     break;
-                case ThresholdTypes.PassEventNonReflLoss:
+                case ThresholdTypes.PassNonReflEventLoss:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_PassEventNonReflLoss;
                     break;
                 case ThresholdTypes.PassLinkLoss:
@@ -412,13 +413,13 @@ namespace Trace_Net
                 case ThresholdTypes.PassLinkORL:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_PassLinkORL;
                     break;
-                case ThresholdTypes.MarginalEventReflectance:
+                case ThresholdTypes.MarginalEventRefl:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_MarginalEventReflectance;
                     break;
-                case ThresholdTypes.MarginalEventLoss:
+                case ThresholdTypes.MarginalReflEventLoss:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_MarginalEventLoss;
                     break;
-                case ThresholdTypes.MarginalEventNonReflLoss:
+                case ThresholdTypes.MarginalNonReflEventLoss:
                     sThreshMessage = Trace_Net.Properties.Resources.Warn_Threshold_MarginalEventNonReflLoss;
                     break;
                 case ThresholdTypes.MarginalLinkLoss:
@@ -436,10 +437,10 @@ namespace Trace_Net
             // gives an empty string.
             switch (exc.BoundryType)
             {
-                case OutOfBoundsType.BelowMinimum:
+                case OutOfBoundsType.LessThanMin:
                     sBoundryMessage = Trace_Net.Properties.Resources.Warn_Boundry_Minimum;
                     break;
-                case OutOfBoundsType.AboveMaximum:
+                case OutOfBoundsType.GreaterThanMax:
                     sBoundryMessage = Trace_Net.Properties.Resources.Warn_Boundry_Maximum;
                     break;
                 default:

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Jalvinor;
 using Jalvinor.CF;
 using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF.TestData;
 using Jalvinor.Reporting;
 using Jalvinor.Windows.Otdr;
 using Trace_Net.Properties;
@@ -144,23 +145,23 @@ namespace Trace_Net
                 loHeaderData[0, 0] = Resources.Print_FiberNum;
                 loHeaderData[0, 1] = moTraceToPrint.FiberNumber.ToString();
                 loHeaderData[0, 2] = Resources.Print_TestSite;
-                loHeaderData[0, 3] = moTraceToPrint.NearSite.LimitStringLength((int)(e.MarginBounds.Width * 0.4), e.Graphics,
+                loHeaderData[0, 3] = Utilities.LimitStringLength(moTraceToPrint.NearSite, (int)(e.MarginBounds.Width * 0.4), e.Graphics,
                     NormalFont);
                 loHeaderData[1, 0] = Resources.Print_Wavelength;
                 loHeaderData[1, 1] = string.Format("{0} {1}", moTraceToPrint.Wavelength, " nm");
                 loHeaderData[1, 2] = Resources.Print_FarSite;
-                loHeaderData[1, 3] = moTraceToPrint.FarSite.LimitStringLength((int)(e.MarginBounds.Width * 0.4), e.Graphics,
+                loHeaderData[1, 3] = Utilities.LimitStringLength(moTraceToPrint.FarSite, (int)(e.MarginBounds.Width * 0.4), e.Graphics,
                     NormalFont);
                 loHeaderData[2, 0] = Resources.Print_CableID;
-                loHeaderData[2, 1] = moTraceToPrint.CableID.LimitStringLength((int)(e.MarginBounds.Width * 0.4), e.Graphics,
+                loHeaderData[2, 1] = Utilities.LimitStringLength(moTraceToPrint.CableID, (int)(e.MarginBounds.Width * 0.4), e.Graphics,
                     NormalFont);
                 loHeaderData[2, 2] = Resources.Print_OTDRLoc;
                 loHeaderData[2, 3] = moTraceToPrint.OTDRLocation;
                 loHeaderData[3, 0] = Resources.Print_CableType;
-                loHeaderData[3, 1] = moTraceToPrint.CableType.LimitStringLength((int)(e.MarginBounds.Width * 0.4), e.Graphics,
+                loHeaderData[3, 1] = Utilities.LimitStringLength(moTraceToPrint.CableType, (int)(e.MarginBounds.Width * 0.4), e.Graphics,
                     NormalFont);
                 loHeaderData[3, 2] = Resources.Print_TestedBy;
-                loHeaderData[3, 3] = moTraceToPrint.Operator.LimitStringLength((int)(e.MarginBounds.Width * 0.4), e.Graphics,
+                loHeaderData[3, 3] = Utilities.LimitStringLength(moTraceToPrint.Operator, (int)(e.MarginBounds.Width * 0.4), e.Graphics,
                     NormalFont);
                 loHeaderData[4, 0] = Resources.Print_Company;
                 loHeaderData[4, 1] = moTraceToPrint.CompanyName;
@@ -178,13 +179,13 @@ namespace Trace_Net
 
                 loLineStart.Y += 1;
                 SizeF loFilenameLabelSize = e.Graphics.MeasureString(Resources.Print_Filename, NormalFont);
-                string loFilename = moTraceToPrint.Filename.LimitFilename((int)(e.MarginBounds.Width - loFilenameLabelSize.Width), e.Graphics, NormalFont);
+                string loFilename = Utilities.LimitFilename(moTraceToPrint.Filename, (int)(e.MarginBounds.Width - loFilenameLabelSize.Width), e.Graphics, NormalFont);
                 string loFilenameDisplay = string.Format(Resources.Print_Filename, loFilename);
                 e.Graphics.DrawString(loFilenameDisplay, NormalFont, Brushes.Black, loLineStart);
 
                 loLineStart.Y += NormalFont.Height;
-                e.Graphics.DrawString(string.Format(Resources.Print_Comment, moTraceToPrint.Comment).
-                    LimitStringLength(e.MarginBounds.Width, e.Graphics, NormalFont), NormalFont, Brushes.Black, loLineStart);
+                e.Graphics.DrawString(Utilities.LimitStringLength(string.Format(Resources.Print_Comment, moTraceToPrint.Comment),
+                    e.MarginBounds.Width, e.Graphics, NormalFont), NormalFont, Brushes.Black, loLineStart);
                 loLineStart.Y += NormalFont.Height;
                 loLineEnd = loLineStart;
                 loLineEnd.X += e.MarginBounds.Width;
@@ -232,12 +233,12 @@ namespace Trace_Net
                     case DistanceUnitTypes.Feet:
                         loFormat += ".0##";
                         break;
-                    case DistanceUnitTypes.Kilofoot:
+                    case DistanceUnitTypes.Kilofeet:
                     case DistanceUnitTypes.Miles:
                         loFormat += ".0###";
                         break;
                     case DistanceUnitTypes.Meters:
-                    case DistanceUnitTypes.KiloPupUnit:
+                    case DistanceUnitTypes.Kilometers:
                         loFormat += ".0#";
                         break;
                 }
@@ -359,8 +360,8 @@ namespace Trace_Net
             {
                 int lnTop = e.MarginBounds.Y;
                 loMessageSize = e.Graphics.MeasureString(Resources.Print_Filename, NormalFont);
-                string loFilename = moTraceToPrint.Filename.
-                    LimitFilename((int)(e.MarginBounds.Width - loMessageSize.Width), e.Graphics, NormalFont);
+                string loFilename = Utilities.LimitFilename(moTraceToPrint.Filename,
+                    (int)(e.MarginBounds.Width - loMessageSize.Width), e.Graphics, NormalFont);
                 string loFilenameDisplay = string.Format(Resources.Print_Filename, loFilename);
                 e.Graphics.DrawString(loFilenameDisplay, NormalFont, Brushes.Black, e.MarginBounds.Location);
                 lnTop += (int)Math.Ceiling(loMessageSize.Height) + 8;

@@ -146,6 +146,7 @@ namespace Infragistics.Win.UltraWinDataSource
             set { SetCellValue(column.Key, value); }
         }
         public object GetCellValue(string key) { return this[key]; }
+        public object GetCellValue(int index) { return this[Band.Columns[index].Key]; }
         public void SetCellValue(string key, object value)
         {
             int i = Band.Columns.IndexOf(key);

@@ -45,11 +45,11 @@ namespace Trace_Net.Forms
             string sType=string.Empty;
             switch (oEvent.Type)
             {
-                case EventTypes.Loss_Slope: sType = Trace_Net.Properties.Resources.Event_TwoPoint; break;
-                case EventTypes.Loss_Splice: sType = Trace_Net.Properties.Resources.Event_Single; break;
-                case EventTypes.Reflective_Down: sType = Trace_Net.Properties.Resources.Event_Multiple; break;
-                case EventTypes.Trace_Start:sType = Trace_Net.Properties.Resources.Event_Start; break;
-                case EventTypes.Trace_End: sType = Trace_Net.Properties.Resources.Event_End; break;
+                case EventTypes.TwoPoint: sType = Trace_Net.Properties.Resources.Event_TwoPoint; break;
+                case EventTypes.Single: sType = Trace_Net.Properties.Resources.Event_Single; break;
+                case EventTypes.Multiple: sType = Trace_Net.Properties.Resources.Event_Multiple; break;
+                case EventTypes.Start:sType = Trace_Net.Properties.Resources.Event_Start; break;
+                case EventTypes.End: sType = Trace_Net.Properties.Resources.Event_End; break;
             }
             string sRefl;
             if (oEvent.IsReflective)

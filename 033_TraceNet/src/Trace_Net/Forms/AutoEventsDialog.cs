@@ -11,6 +11,7 @@ using System;
 using System.Windows.Forms;
 using Jalvinor.CF;
 using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF.TestData;
 
 namespace Trace_Net.Forms
 {
@@ -28,19 +29,19 @@ namespace Trace_Net.Forms
             string strRetVal = string.Empty;
             switch (dUnit)
             {
-                case Jalvinor.CF.DistanceUnitTypes.Kilometer:
+                case Jalvinor.CF.DistanceUnitTypes.Kilometers:
                     strRetVal = Trace_Net.Properties.Resources.DistaceUnit_KilometerShort;
                     break;
-                case Jalvinor.CF.DistanceUnitTypes.Mile:
+                case Jalvinor.CF.DistanceUnitTypes.Miles:
                     strRetVal = Trace_Net.Properties.Resources.DistanceUnit_Miles_Short;
                     break;
                 case Jalvinor.CF.DistanceUnitTypes.Kilofeet:
                     strRetVal = Trace_Net.Properties.Resources.DistanceUnit_Kilofeet_Short;
                     break;
-                case Jalvinor.CF.DistanceUnitTypes.Meter:
+                case Jalvinor.CF.DistanceUnitTypes.Meters:
                     strRetVal = Trace_Net.Properties.Resources.DistanceUnit_Meter_Short;
                     break;
-                case Jalvinor.CF.DistanceUnitTypes.Millimeter:
+                case Jalvinor.CF.DistanceUnitTypes.Millimeters:
                     strRetVal = Trace_Net.Properties.Resources.DistanceUnit_Millimeter_Short;
                     break;
                 case Jalvinor.CF.DistanceUnitTypes.Feet:
@@ -152,24 +153,24 @@ namespace Trace_Net.Forms
 
             // Launch options are added in a fixed order with Barrier first; the receive Loop case
             // depends on Barrier sitting at index 0.
-            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Barrier));
-            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First150));
-            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First500));
-            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First1000));
-            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Specify));
+            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.None));
+            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing150m));
+            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing500m));
+            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing1km));
+            comboLaunch.Items.Add(new FiberTestCableDisplayType(TestCableTypes.User));
 
-            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Barrier));
-            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First150));
-            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First500));
-            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.First1000));
+            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.None));
+            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing150m));
+            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing500m));
+            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.JalvinorRing1km));
             // Loop is offered as a receive option only when the active trace is multimode, and it
             // is added before Specify, so Specify's position in comboRecieve differs between fiber
             // types.
             if (mTraces.ActiveTrace.FiberType == FiberTypes.Multimode)
             {
-                comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Loop));
+                comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.TRType1));
             }
-            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.Specify));
+            comboRecieve.Items.Add(new FiberTestCableDisplayType(TestCableTypes.User));
 
             // Selections are found with IndexOf, which compares the trace's stored cable type
             // against the display wrappers by their equality; assigning a new index raises the
@@ -263,31 +264,31 @@ namespace Trace_Net.Forms
         {
             switch ((comboLaunch.SelectedItem as FiberTestCableDisplayType).FiberType)
             {
-                case TestCableTypes.Barrier:
+                case TestCableTypes.None:
                     // Disabled rather than cleared, so the 0.0 text still parses as a zero length
                     // on OK.
                     txtLaunch.Enabled = false;
                     txtLaunch.ReadOnly = false;
                     txtLaunch.Text = "0.0";
                     break;
-                case TestCableTypes.Specify:
+                case TestCableTypes.User:
                     txtLaunch.Enabled = true;
                     txtLaunch.ReadOnly = false;
                     // Prefills from UserOffset in meters; the ###0.0 format keeps one decimal and
                     // at least one integer digit, so 12.34 shows as 12.3 and 0 shows as 0.0.
-                    txtLaunch.Text = mTraces[index1].UserOffset.GetInUnits(DistanceUnitTypes.Meter).ToString("###0.0");
+                    txtLaunch.Text = mTraces[index1].UserOffset.GetInUnits(DistanceUnitTypes.Meters).ToString("###0.0");
                     break;
-                case TestCableTypes.First150:
+                case TestCableTypes.JalvinorRing150m:
                     txtLaunch.Enabled = true;
                     txtLaunch.ReadOnly = true;
                     txtLaunch.Text = "150.0";
                     break;
-                case TestCableTypes.First500:
+                case TestCableTypes.JalvinorRing500m:
                     txtLaunch.Enabled = true;
                     txtLaunch.ReadOnly = true;
                     txtLaunch.Text = "500.0";
                     break;
-                case TestCableTypes.First1000:
+                case TestCableTypes.JalvinorRing1km:
                     txtLaunch.Enabled = true;
                     txtLaunch.ReadOnly = true;
                     txtLaunch.Text = "1000.0";
@@ -309,12 +310,12 @@ namespace Trace_Net.Forms
         {
             switch ((comboRecieve.SelectedItem as FiberTestCableDisplayType).FiberType)
             {
-                case TestCableTypes.Barrier:
+                case TestCableTypes.None:
                     txtReceive.Enabled = false;
                     txtReceive.ReadOnly = false;
                     txtReceive.Text = "0.0";
                     break;
-                case TestCableTypes.Loop:
+                case TestCableTypes.TRType1:
                     // Loop also forces the launch selection to index 0, the Barrier entry, which
                     // runs the launch handler; both lengths end at 0.0 with txtReceive disabled.
                     comboLaunch.SelectedIndex = 0;
@@ -323,28 +324,25 @@ namespace Trace_Net.Forms
                     txtReceive.Enabled = false;
                     txtReceive.Text = "0.0";
                     break;
-                case TestCableTypes.Specify:
+                case TestCableTypes.User:
                     txtReceive.Enabled = true;
                     txtReceive.ReadOnly = false;
-                    txtReceive.Text = mTraces[index1].ReceiveCableLength.GetInUnits(DistanceUnitTypes.Meter).ToString("###0.0");
+                    txtReceive.Text = mTraces[index1].ReceiveCableLength.GetInUnits(DistanceUnitTypes.Meters).ToString("###0.0");
                     break;
-                case TestCableTypes.First150:
+                case TestCableTypes.JalvinorRing150m:
                     txtReceive.Enabled = true;
                     txtReceive.ReadOnly = true;
                     txtReceive.Text = "150.0";
                     break;
-                case TestCableTypes.First500:
+                case TestCableTypes.JalvinorRing500m:
                     txtReceive.Enabled = true;
                     txtReceive.ReadOnly = true;
                     txtReceive.Text = "500.0";
                     break;
-                case TestCableTypes.First1000:
+                case TestCableTypes.JalvinorRing1km:
                     txtReceive.Enabled = true;
                     txtReceive.ReadOnly = true;
                     txtReceive.Text = "1000.0";
-                    break;
-                // Unknown leaves txtReceive exactly as it was.
-                case TestCableTypes.Unknown:
                     break;
                 default:
                     txtReceive.Enabled = false;
@@ -768,10 +766,10 @@ namespace Trace_Net.Forms
                     // as ReceiveCableLength, both in meters, matching how the Specify cases
                     // prefill the boxes.
                     t.UserOffset.SetInUnits(
-                        DistanceUnitTypes.Meter,
+                        DistanceUnitTypes.Meters,
                         launch);
                     t.ReceiveCableLength.SetInUnits(
-                        DistanceUnitTypes.Meter,
+                        DistanceUnitTypes.Meters,
                         receive);
 
                     t.LaunchCableType = (comboLaunch.SelectedItem as FiberTestCableDisplayType).FiberType;

@@ -349,12 +349,12 @@ namespace Trace_Net.Forms
 			// grphPreview
 			// 
 			this.grphPreview.Child = null;
-			this.grphPreview.DisplayMode = Jalvinor.Windows.Otdr.Controls.GraphDisplayModes.RealTimeResults;
+			this.grphPreview.DisplayMode = Jalvinor.Windows.Otdr.Controls.GraphDisplayModes.None;
 			resources.ApplyResources(this.grphPreview, "grphPreview");
 			this.grphPreview.GridColor = System.Drawing.Color.LightGray;
 			this.grphPreview.GridStyle = Jalvinor.Windows.Otdr.Controls.GridLineStyles.Solid;
 			this.grphPreview.Name = "grphPreview";
-			this.grphPreview.SizeMode = Jalvinor.Windows.Otdr.Controls.GraphSizeModes.Fit;
+			this.grphPreview.SizeMode = Jalvinor.Windows.Otdr.Controls.GraphSizeModes.FullSize;
 			this.grphPreview.Traces = null;
 			// 
 			// grpPrintOptions

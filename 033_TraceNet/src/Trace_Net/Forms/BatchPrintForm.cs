@@ -34,9 +34,10 @@ namespace Trace_Net.Forms
 			this.checkIncludeCover.Checked = Trace_Net.Properties.Settings.Default.IncludeCoverPage;
 			this.btnEditCover.Enabled = Trace_Net.Properties.Settings.Default.IncludeCoverPage;
 			this.directorySelector.ReinitRequired += new EventHandler(this.directorySelector_ReinitRequired);
+			this.directorySelector.SelectedIndexChanged += new EventHandler(this.directorySelector1_SelectedIndexChanged);
 
 			grphPreview.Traces = new CTraces();
-			grphPreview.DisplayMode = (GraphDisplayModes.ActualTraceOnly | GraphDisplayModes.TraceGrid | GraphDisplayModes.ShowAllCursors);
+			grphPreview.DisplayMode = (GraphDisplayModes.None | GraphDisplayModes.Grid | GraphDisplayModes.Cursors);
 			grphPreview.SetMargins(30, 5, 22);
 		}
 

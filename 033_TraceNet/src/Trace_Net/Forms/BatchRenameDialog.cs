@@ -15,7 +15,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Jalvinor.CF.OTDR.Logic;
-using Trace_Net.Algorithms;
 using System.IO;
 
 namespace Trace_Net.Forms

@@ -44,6 +44,9 @@ namespace Trace_Net.Forms
         {
             InitializeComponent();
             DoInit();
+            cTraceMainGraph.GraphCursorsMoved += CursorMoved;
+            cTraceMainGraph.ActiveCursorChanged += cTraceMainGraph_ActiveCursorChanged;
+            mTraces.ActiveTraceChanged += moOpenTraces_ActiveTraceChanged;
             DoLoadSettings();
             CTrace.IgnoreDirtyCursors = true;
 
@@ -72,21 +75,17 @@ namespace Trace_Net.Forms
             cTraceMainGraph.Traces = mTraces;
             cTraceMiniGraph.Traces = mTraces;
 
-            cTraceMainGraph.DisplayMode = GraphDisplayModes.MarkerCursorLossOverlayTrace |
-                                        GraphDisplayModes.Identifier |
-                                        GraphDisplayModes.Legend |
-                                        GraphDisplayModes.MinTraceGrid |
-                                        GraphDisplayModes.MajTraceGrid |
-                                        GraphDisplayModes.OverlayScreenImage |
-                GraphDisplayModes.ScaleLeft;
+            cTraceMainGraph.DisplayMode = GraphDisplayModes.Cursors | GraphDisplayModes.Events | GraphDisplayModes.LSALines |
+                                        GraphDisplayModes.Grid |
+                                        GraphDisplayModes.Range |
+                                        GraphDisplayModes.Grid |
+                                        GraphDisplayModes.Grid |
+                                        GraphDisplayModes.Border |
+                GraphDisplayModes.Range;
 
             DoInitializeDataGrid();
 
             mruToolStripItem1.MaxFiles = (int)Properties.Settings.Default.NumRecentFiles;
-
-            cTraceMainGraph.GraphCursorsMoved += CursorMoved;
-            cTraceMainGraph.ActiveCursorChanged += cTraceMainGraph_ActiveCursorChanged;
-            mTraces.ActiveTraceChanged += moOpenTraces_ActiveTraceChanged;
 
             cTraceMiniGraph.ParentGraph = cTraceMainGraph;
 
@@ -274,9 +273,9 @@ namespace Trace_Net.Forms
         /// </summary>
         private void DoLoadSettings()
         {
-            string basePath = Application.StartupPath + @"\";
+            string basePath = Application.StartupPath + Path.DirectorySeparatorChar;
             if (Properties.Settings.Default.CurrentCulture != string.Empty && Properties.Settings.Default.CurrentCulture != "en-US")
-                basePath += Properties.Settings.Default.CurrentCulture + @"\";
+                basePath += Properties.Settings.Default.CurrentCulture + Path.DirectorySeparatorChar;
 
             try
             {
@@ -358,6 +357,7 @@ namespace Trace_Net.Forms
             FileInfo[] aoFiles = oDirInfo.GetFiles(sFilter);
 
             List<FileInfo> lstFiles = new List<FileInfo>(aoFiles);
+            lstFiles.Sort((a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
             int nCurrentIndex = -1;
             try
             {
@@ -441,7 +441,7 @@ namespace Trace_Net.Forms
                 sFilter = new StringBuilder("*").Append(Path.GetExtension(sFullFilePath)).ToString();
             }
 
-            if (!sFilter.Contains(Path.GetExtension(sFullFilePath)) && Jalvinor.CF.OTDR.Logic.OTDRUtil.GetOTDRFileFormat(sFullFilePath) == OTDRFileFormat.M200Format)
+            if (!sFilter.Contains(Path.GetExtension(sFullFilePath)) && Jalvinor.CF.OTDR.Logic.OTDRUtil.GetOTDRFileFormat(sFullFilePath) == OTDRFileFormat.M600)
             {
                 sFilter += Path.GetExtension(sFullFilePath);
             }
@@ -756,8 +756,8 @@ namespace Trace_Net.Forms
                         oTrace.Cursors.ActiveCursorIndex = mTraces.ActiveTrace.Cursors.ActiveCursorIndex;
                         for (int k = 0; k < oTrace.Cursors.Count; k++)
                         {
-                            oTrace.Cursors[k].Location.SetInUnits(DistanceUnitTypes.Meter,
-                                                                  mTraces.ActiveTrace.Cursors[k].Location.GetInUnits(DistanceUnitTypes.Meter));
+                            oTrace.Cursors[k].Location.SetInUnits(DistanceUnitTypes.Meters,
+                                                                  mTraces.ActiveTrace.Cursors[k].Location.GetInUnits(DistanceUnitTypes.Meters));
                         }
                     }
                 }

@@ -4,7 +4,7 @@ using Jalvinor.CF.IO;
 using Jalvinor.CF.IO.OTDR;
 using Jalvinor.CF.OPM.Logic;
 using Jalvinor.CF.OTDR.Logic;
-using Jalvinor.Controls.Atlas;
+using Jalvinor.CF.TestData;
 using Jalvinor.Devices.OFL200.Communications;
 using Jalvinor.Reporting;
 using Jalvinor.Reporting.FiberOpticSummary;
@@ -13,7 +13,6 @@ using Jalvinor.Windows.Otdr;
 using Jalvinor.Windows.Otdr.Controls;
 using System;
 using System.Collections.Generic;
-using System.Configuration.Install;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -60,7 +59,7 @@ namespace Trace_Net.Forms
 				pt.PrintAsGroup = false;
 				pt.UseOverlay = true;
 
-				if (prntStyle == PrintStyle.PrintPreview)
+				if (prntStyle == PrintStyle.Preview)
 				{
 					pt.PrintPreview();
 				}
@@ -109,7 +108,7 @@ namespace Trace_Net.Forms
 
 				FiberOpticTestReport ofotr = new FiberOpticTestReport(mTraces, oFbxInData);
 
-				if (prntStyle == PrintStyle.PrintPreview)
+				if (prntStyle == PrintStyle.Preview)
 				{
 					PrintPreviewDialog dlg = new PrintPreviewDialog { ShowIcon = false, Document = ofotr.PrintPreview(prntSettings) };
 
@@ -212,8 +211,8 @@ namespace Trace_Net.Forms
 						try
 						{
 							trace.SuspendChangedEvent();
-							if (trace.TraceMode == TraceModes.OneWay ||
-									trace.TraceMode == TraceModes.LinkLoss)
+							if (trace.TraceMode == TraceModes.Primary ||
+									trace.TraceMode == TraceModes.Primary)
 							{
 								trace.AutoEvents();
 								trace.RollupLosses();
@@ -398,7 +397,7 @@ namespace Trace_Net.Forms
 
 					switch (cTraceMainGraph.LSAMode)
 					{
-						case LSAModes.Loss:
+						case LSAModes.TwoPoint:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -407,7 +406,7 @@ namespace Trace_Net.Forms
 								lblInsertionLossData.Text = Trace_Net.Properties.Resources.Warn_No_InsertionLoss;
 							lblInsertionLossData.Refresh();
 							break;
-						case LSAModes.ORL:
+						case LSAModes.Single:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -424,7 +423,7 @@ namespace Trace_Net.Forms
 							lblReflectanceData.Refresh();
 							lblInsertionLossData.Refresh();
 							break;
-						case LSAModes.MultimodeOffset:
+						case LSAModes.Multiple:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -433,7 +432,7 @@ namespace Trace_Net.Forms
 								lblInsertionLossData.Text = Trace_Net.Properties.Resources.Warn_No_InsertionLoss;
 							lblInsertionLossData.Refresh();
 							break;
-						case LSAModes.CutBack:
+						case LSAModes.Attenuation:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -444,7 +443,7 @@ namespace Trace_Net.Forms
 							lblReflectanceData.Refresh();
 							lblInsertionLossData.Refresh();
 							break;
-						case LSAModes.AddDrop:
+						case LSAModes.Start:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -453,7 +452,7 @@ namespace Trace_Net.Forms
 								lblInsertionLossData.Text = Trace_Net.Properties.Resources.Warn_No_InsertionLoss;
 							lblInsertionLossData.Refresh();
 							break;
-						case LSAModes.LinkLoss:
+						case LSAModes.End:
 							if (sngLoss.CompareTo(Single.NaN) != 0)
 								lblInsertionLossData.Text = String.Format(
 										Trace_Net.Properties.Resources.Format_DistAndUnit,
@@ -519,7 +518,7 @@ namespace Trace_Net.Forms
 								oDataPoint.DistanceUnits = DistanceUnitTypes.Feet;
 								break;
 							default:
-								oDataPoint.DistanceUnits = DistanceUnitTypes.Meter;
+								oDataPoint.DistanceUnits = DistanceUnitTypes.Meters;
 								break;
 						}
 						txtDataPoint.Text = String.Format(
@@ -556,37 +555,37 @@ namespace Trace_Net.Forms
 
 						if (oCurrentDrawnTrace.UsePassLinkThreshold || oCurrentDrawnTrace.UseMarginalLinkThreshold)
 						{
-							if (oCurrentDrawnTrace.LinkLossThresholdState == EventThresholdState.Fail
-									|| oCurrentDrawnTrace.LinkORLThresholdState == EventThresholdState.Fail)
+							if (oCurrentDrawnTrace.LinkLossThresholdState == ThresholdStates.Fail
+									|| oCurrentDrawnTrace.LinkORLThresholdState == ThresholdStates.Fail)
 								RowData[1] = Trace_Net.Properties.Resources.Trace_Fail;
-							else if (oCurrentDrawnTrace.LinkLossThresholdState == EventThresholdState.Marginal
-									|| oCurrentDrawnTrace.LinkORLThresholdState == EventThresholdState.Marginal)
+							else if (oCurrentDrawnTrace.LinkLossThresholdState == ThresholdStates.Marginal
+									|| oCurrentDrawnTrace.LinkORLThresholdState == ThresholdStates.Marginal)
 								RowData[1] = Trace_Net.Properties.Resources.Trace_Marginal;
-							else if (oCurrentDrawnTrace.LinkLossThresholdState == EventThresholdState.Pass
-									|| oCurrentDrawnTrace.LinkORLThresholdState == EventThresholdState.Pass)
+							else if (oCurrentDrawnTrace.LinkLossThresholdState == ThresholdStates.Pass
+									|| oCurrentDrawnTrace.LinkORLThresholdState == ThresholdStates.Pass)
 								RowData[1] = Trace_Net.Properties.Resources.Trace_Pass;
 
 							switch (oCurrentDrawnTrace.LinkLossThresholdState)
 							{
-								case EventThresholdState.Pass:
+								case ThresholdStates.Pass:
 									clrLinkLoss = clrPass;
 									break;
-								case EventThresholdState.Fail:
+								case ThresholdStates.Fail:
 									clrLinkLoss = clrFail;
 									break;
-								case EventThresholdState.Marginal:
+								case ThresholdStates.Marginal:
 									clrLinkLoss = clrMarginal;
 									break;
 							}
 							switch (oCurrentDrawnTrace.LinkORLThresholdState)
 							{
-								case EventThresholdState.Pass:
+								case ThresholdStates.Pass:
 									clrORL = clrPass;
 									break;
-								case EventThresholdState.Fail:
+								case ThresholdStates.Fail:
 									clrORL = clrFail;
 									break;
-								case EventThresholdState.Marginal:
+								case ThresholdStates.Marginal:
 									clrORL = clrMarginal;
 									break;
 							}
@@ -706,10 +705,10 @@ namespace Trace_Net.Forms
 				case DistanceUnitTypes.Kilofeet:
 					sResult = Trace_Net.Properties.Resources.DistanceUnit_Kilofeet_Short;
 					break;
-				case DistanceUnitTypes.Meter:
+				case DistanceUnitTypes.Meters:
 					sResult = Trace_Net.Properties.Resources.DistanceUnit_Meter_Short;
 					break;
-				case DistanceUnitTypes.Millimeter:
+				case DistanceUnitTypes.Millimeters:
 					sResult = Trace_Net.Properties.Resources.DistanceUnit_Millimeter_Short;
 					break;
 				case DistanceUnitTypes.Feet:

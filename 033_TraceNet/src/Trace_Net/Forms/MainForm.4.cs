@@ -5,7 +5,7 @@ namespace Trace_Net.Forms
     using Infragistics.Win.UltraWinGrid;
     using Jalvinor.CF;
     using Jalvinor.CF.OTDR.Logic;
-    using Jalvinor.Devices.OFL200.Communications.Desktop;
+    using Jalvinor.CF.TestData;
     using Jalvinor.Reporting;
     using Jalvinor.Reporting.FiberOpticSummary;
     using Jalvinor.Windows;
@@ -20,8 +20,6 @@ namespace Trace_Net.Forms
     using System.Media;
     using System.Windows.Forms;
     using Trace_Net;
-    using Trace_Net.Classes;
-    using Trace_Net.Controls;
     using Trace_Net.Properties;
 
     public partial class MainForm : BaseForm
@@ -80,18 +78,18 @@ namespace Trace_Net.Forms
 
             if (oEvent.Trace.UsePassEventThreshold || oEvent.Trace.UseMarginalEventThreshold)
             {
-                if ((oEvent.LossThresholdState == EventThresholdState.Fail) ||
-                    (oEvent.ReflThresholdState == EventThresholdState.Fail))
+                if ((oEvent.LossThresholdState == ThresholdStates.Fail) ||
+                    (oEvent.ReflThresholdState == ThresholdStates.Fail))
                 {
                     alList.Add(Resources.Trace_Fail);
                 }
-                else if ((oEvent.LossThresholdState == EventThresholdState.Marginal) ||
-                    (oEvent.ReflThresholdState == EventThresholdState.Marginal))
+                else if ((oEvent.LossThresholdState == ThresholdStates.Marginal) ||
+                    (oEvent.ReflThresholdState == ThresholdStates.Marginal))
                 {
                     alList.Add(Resources.Trace_Marginal);
                 }
-                else if ((oEvent.LossThresholdState == EventThresholdState.Pass) ||
-                    (oEvent.ReflThresholdState == EventThresholdState.Pass))
+                else if ((oEvent.LossThresholdState == ThresholdStates.Pass) ||
+                    (oEvent.ReflThresholdState == ThresholdStates.Pass))
                 {
                     alList.Add(Resources.Trace_Pass);
                 }
@@ -102,30 +100,30 @@ namespace Trace_Net.Forms
 
                 switch (oEvent.LossThresholdState)
                 {
-                    case EventThresholdState.Pass:
+                    case ThresholdStates.Pass:
                         colorLoss = clrPass;
                         break;
 
-                    case EventThresholdState.Fail:
+                    case ThresholdStates.Fail:
                         colorLoss = clrFail;
                         break;
 
-                    case EventThresholdState.Marginal:
+                    case ThresholdStates.Marginal:
                         colorLoss = clrMarginal;
                         break;
                 }
 
                 switch (oEvent.ReflThresholdState)
                 {
-                    case EventThresholdState.Pass:
+                    case ThresholdStates.Pass:
                         colorRefl = clrPass;
                         break;
 
-                    case EventThresholdState.Fail:
+                    case ThresholdStates.Fail:
                         colorRefl = clrFail;
                         break;
 
-                    case EventThresholdState.Marginal:
+                    case ThresholdStates.Marginal:
                         colorRefl = clrMarginal;
                         break;
                 }
@@ -221,11 +219,11 @@ namespace Trace_Net.Forms
             {
                 bmpTemp = Resources.span_A;
             }
-            else if (oEvent.TRType == TREventType.Event)
+            else if (oEvent.TRType == TREventType.TRend)
             {
                 bmpTemp = Resources.TRE;
             }
-            else if (oEvent.TRType == TREventType.Span)
+            else if (oEvent.TRType == TREventType.TRmarker)
             {
                 bmpTemp = Resources.TRm;
             }
@@ -402,7 +400,7 @@ namespace Trace_Net.Forms
                     this.lblReflectanceData.Visible = false;
                     this.restoreLSADefaultsToolStripMenuItem.Enabled = false;
                     break;
-                case LSAModes.SinglePoint:
+                case LSAModes.Single:
                     this.addEventToolStripMenuItem.Enabled = true;
                     this.singleEventToolStripMenuItem.Checked = true;
                     this.lblLossMethod.Text = Resources.LSA_Single;
@@ -411,7 +409,7 @@ namespace Trace_Net.Forms
                     this.lblReflectanceData.Visible = true;
                     this.restoreLSADefaultsToolStripMenuItem.Enabled = true;
                     break;
-                case LSAModes.MultiPoint:
+                case LSAModes.Multiple:
                     this.addEventToolStripMenuItem.Enabled = true;
                     this.multipleEventToolStripMenuItem.Checked = true;
                     this.lblLossMethod.Text = Resources.LSA_Multiple;
@@ -420,7 +418,7 @@ namespace Trace_Net.Forms
                     this.lblReflectanceData.Visible = false;
                     this.restoreLSADefaultsToolStripMenuItem.Enabled = true;
                     break;
-                case LSAModes.Fiber:
+                case LSAModes.Attenuation:
                     this.addEventToolStripMenuItem.Enabled = false;
                     this.fiberAttenuationToolStripMenuItem.Checked = true;
                     this.lblLossMethod.Text = Resources.LSA_FiberAtten;
@@ -429,7 +427,7 @@ namespace Trace_Net.Forms
                     this.lblReflectanceData.Visible = false;
                     this.restoreLSADefaultsToolStripMenuItem.Enabled = false;
                     break;
-                case LSAModes.SingleStart:
+                case LSAModes.Start:
                     this.addEventToolStripMenuItem.Enabled = true;
                     this.startToolStripMenuItem.Checked = true;
                     this.lblLossMethod.Text = Resources.LSA_Start;
@@ -438,7 +436,7 @@ namespace Trace_Net.Forms
                     this.lblReflectanceData.Visible = false;
                     this.restoreLSADefaultsToolStripMenuItem.Enabled = true;
                     break;
-                case LSAModes.SingleEnd:
+                case LSAModes.End:
                     this.addEventToolStripMenuItem.Enabled = true;
                     this.endToolStripMenuItem.Checked = true;
                     this.lblLossMethod.Text = Resources.LSA_End;
@@ -516,13 +514,13 @@ namespace Trace_Net.Forms
         private void moMRUFiles_MRUItemClicked(object sender, MRUItemClickedEventArgs e)
         {
             // Close currently open trace
-            if (DoCloseTrace(TraceModes.Unfiltered))
+            if (DoCloseTrace(TraceModes.Primary))
             {
                 return;
             }
 
             // Open Trace
-            DoOpenTrace(e.File, TraceModes.Unfiltered);
+            DoOpenTrace(e.File, TraceModes.Primary);
         }
 
         /// <summary>
@@ -623,13 +621,13 @@ namespace Trace_Net.Forms
         private void openToolStripButton_ButtonClick(object sender, EventArgs e)
         {
             mbFiltered = false;
-            DoOpenTrace(TraceModes.Unfiltered);
+            DoOpenTrace(TraceModes.Primary);
         }
 
         private void openTraceDropToolStripMenuItem_Click(object sender, EventArgs e)
         {
             mbFiltered = false;
-            DoOpenTrace(TraceModes.Unfiltered);
+            DoOpenTrace(TraceModes.Primary);
         }
 
         /// <summary>
@@ -810,7 +808,7 @@ namespace Trace_Net.Forms
         {
             if (mTraces != null)
             {
-                DoSaveAll(mTraces.ActiveTrace.TraceMode);
+                DoSaveAll(((CDrawnTrace)mTraces.ActiveTrace).TraceMode);
             }
         }
 
@@ -826,7 +824,7 @@ namespace Trace_Net.Forms
         private void openTraceToolStripMenuItem_Click(object sender, EventArgs e)
         {
             mbFiltered = false;
-            DoOpenTrace(TraceModes.Unfiltered);
+            DoOpenTrace(TraceModes.Primary);
         }
 
         /// <summary>
@@ -849,7 +847,7 @@ namespace Trace_Net.Forms
         {
             if (mTraces != null)
             {
-                DoSaveAll(mTraces.ActiveTrace.TraceMode);
+                DoSaveAll(((CDrawnTrace)mTraces.ActiveTrace).TraceMode);
             }
         }
         
@@ -870,7 +868,7 @@ namespace Trace_Net.Forms
         /// <param name="e">The <see cref="T:System.EventArgs"/> instance containing the event data.</param>
         private void closeToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DoCloseTrace(mTraces.ActiveTrace.TraceMode);
+            DoCloseTrace(((CDrawnTrace)mTraces.ActiveTrace).TraceMode);
         }
 
         /// <summary>

@@ -163,27 +163,27 @@ namespace Trace_Net.Forms
 
 		private void singleEventToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.DoSwitchLSA(LSAModes.SingleEvent);
+			this.DoSwitchLSA(LSAModes.Single);
 		}
 
 		private void multipleEventToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.DoSwitchLSA(LSAModes.MultipleEvent);
+			this.DoSwitchLSA(LSAModes.Multiple);
 		}
 
 		private void fiberAttenuationToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.DoSwitchLSA(LSAModes.FiberAttenuation);
+			this.DoSwitchLSA(LSAModes.Attenuation);
 		}
 
 		private void startToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.DoSwitchLSA(LSAModes.FiberEnd);
+			this.DoSwitchLSA(LSAModes.Start);
 		}
 
 		private void endToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.DoSwitchLSA(LSAModes.TraceEnd);
+			this.DoSwitchLSA(LSAModes.End);
 		}
 
 		private void checkForUpdatesToolStripMenuItem_Click(object sender, EventArgs e)
@@ -226,7 +226,7 @@ namespace Trace_Net.Forms
 		void MainForm_ForceOpenFile(string sFileName)
 		{
 			this.mbFiltered = false;
-			this.DoOpenTrace(sFileName, TraceModes.Unfiltered);
+			this.DoOpenTrace(sFileName, TraceModes.Primary);
 			this.Activate();
 		}
 

@@ -2062,12 +2062,12 @@ namespace Trace_Net.Forms
             // cTraceMainGraph
             // 
             this.cTraceMainGraph.Child = this.cTraceMiniGraph;
-            this.cTraceMainGraph.DisplayMode = Jalvinor.Windows.Otdr.Controls.GraphDisplayModes.Collaps;
+            this.cTraceMainGraph.DisplayMode = Jalvinor.Windows.Otdr.Controls.GraphDisplayModes.None;
             resources.ApplyResources(this.cTraceMainGraph, "cTraceMainGraph");
             this.cTraceMainGraph.GridColor = System.Drawing.Color.LightGray;
-            this.cTraceMainGraph.GridStyle = Jalvinor.Windows.Otdr.Controls.GridLineStyles.Dot;
+            this.cTraceMainGraph.GridStyle = Jalvinor.Windows.Otdr.Controls.GridLineStyles.Dotted;
             this.cTraceMainGraph.Name = "cTraceMainGraph";
-            this.cTraceMainGraph.SizeMode = Jalvinor.Windows.Otdr.Controls.GraphSizeModes.DataPoints;
+            this.cTraceMainGraph.SizeMode = Jalvinor.Windows.Otdr.Controls.GraphSizeModes.FullSize;
             this.cTraceMainGraph.Traces = null;
             // 
             // tabControlTraces
@@ -2134,7 +2134,6 @@ namespace Trace_Net.Forms
             this.Controls.Add(this.mnuMain);
             this.KeyPreview = true;
             this.Name = "MainForm";
-            this.ForceOpenFile += new Trace_Net.Forms.MainForm.ForceOpenFileEvent(this.MainForm_ForceOpenFile);
             this.mnuMain.ResumeLayout(false);
             this.mnuMain.PerformLayout();
             this.toolStripMain.ResumeLayout(false);

@@ -199,6 +199,9 @@ namespace Trace_Net.Forms
     private bool mbFiltered;
     private bool mbLoading;
 
+    /// <summary>Asks the window to open a trace file (the constructor handles it with MainForm_ForceOpenFile).</summary>
+    public event ForceOpenFileEvent ForceOpenFile;
+
     #region Events
 
     protected override void Dispose(bool disposing)

@@ -108,7 +108,7 @@ namespace Trace_Net.Forms
                 // For any other format nothing is added, and the pane is refreshed empty.
                 switch (OTDRUtil.GetOTDRFileFormat(path))
                 {
-                    case OTDRFileFormat.Telcordia:
+                    case OTDRFileFormat.SOR:
                     case OTDRFileFormat.M600:
                         t = (CTrace)General.OpenFile(path, true);
                         mInfoPane.Traces.ActiveTraceIndex = mInfoPane.Traces.Add(t);

@@ -60,7 +60,7 @@ namespace Trace_Net.Forms
 			Distance d = new Distance(this.mTraces.ActiveTrace.PWSections[0].DataPointSpacing);
 			switch (this.mTraces.ActiveTrace.DistanceUnits)
 			{
-				case DistanceUnitTypes.km:
+				case DistanceUnitTypes.Kilometers:
 				case DistanceUnitTypes.Kilofeet:
 				case DistanceUnitTypes.Miles:
 					d.DistanceUnits = DistanceUnitTypes.Miles;

@@ -312,6 +312,7 @@ namespace Infragistics.Win.UltraWinGrid
         public AllowRowSummaries AllowRowSummaries { get; set; }
         public Infragistics.Win.AutoCompleteMode AutoCompleteMode { get; set; }
         public ColumnAutoSizeMode AutoSizeMode { get; set; }
+        public bool AutoEdit { get; set; }
         public DefaultableBoolean CellMultiLine { get; set; }
         public bool LockedWidth { get; set; }
         public Nullable Nullable { get; set; }
@@ -319,6 +320,8 @@ namespace Infragistics.Win.UltraWinGrid
         public string Format { get; set; }
         public string NullText { get; set; }
         public RowLayoutColumnInfo RowLayoutColumnInfo { get; private set; }
+        /// <summary>Designer marker only.</summary>
+        public string ForceApplyResources { get; set; }
         /// <summary>Sizes the column to its content.</summary>
         public void PerformAutoResize() { IGridHost h = Host; if (h != null) h.AutoResize(this); }
         internal IGridHost Host { get { return Band == null || Band.Layout == null ? null : Band.Layout.Host; } }

@@ -19,7 +19,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary
             {
                 case OTDRFileFormat.M600:
                     throw new UnrecognizedFormatException();
-                case OTDRFileFormat.Telcordia:
+                case OTDRFileFormat.SOR:
                     // End sites "A" and "B" with cable "C1" give "A-B-C1.atd".
                     return String.Format("{0}-{1}-{2}.atd", trace.EndOneSite, trace.EndTwoSite, trace.CableID);
             }
