@@ -177,8 +177,11 @@ namespace Jalvinor.Devices.Connection {
 						// added first and the old key removed after.
 						if(job.Routes[lp].Cables[lpFile].CableID!=currentFile.FileName) {
 							string oldKey=job.Routes[lp].Cables[lpFile].Key;
-							job.Routes[lp].Cables.Add(new Cable(currentFile.FileName,job.Routes[lp].Cables[lpFile]));
+							Cable renamed=new Cable(currentFile.FileName,job.Routes[lp].Cables[lpFile]);
+							job.Routes[lp].Cables.Add(renamed);
 							job.Routes[lp].Cables.RemoveByKey(oldKey);
+							// The renamed cable takes over as the active one.
+							if(job.Routes[lp].Cables.ActiveItemKey==oldKey) job.Routes[lp].Cables.ActiveItemKey=renamed.Key;
 						}
 					}
 				}
@@ -198,8 +201,9 @@ namespace Jalvinor.Devices.Connection {
 				// Keys are collected first and removed after the loop, because a Dictionary can't
 				// be changed while its Keys are being enumerated.
 				foreach(int key in ((System.Collections.Generic.Dictionary<int,object>)Data).Keys) {
-					JobClass newJob=(JobClass)((System.Collections.Generic.Dictionary<int,object>)Data)[key];
-					if(newJob.ActiveCable==null||newJob.ActiveCable.Fibers.Count==0) {
+					// Files that were not selected still hold their T400File listing entry.
+					JobClass newJob=((System.Collections.Generic.Dictionary<int,object>)Data)[key] as JobClass;
+					if(newJob==null||newJob.ActiveCable==null||newJob.ActiveCable.Fibers.Count==0) {
 						toRemove.Add(key);
 					}
 				}

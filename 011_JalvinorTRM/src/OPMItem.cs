@@ -53,5 +53,7 @@ namespace Jalvinor.TRM
         public MeasurementType MeasurementType { get; set; }
         public Fiber FiberItem { get; set; }
         public RuleInfoList Rules { get; set; } = new RuleInfoList();
+        /// <summary>What a grid cell holding the item shows: the reading, blank when invalid.</summary>
+        public override string ToString() { return Value == MeasurementBase.INVALID_READING ? string.Empty : Value.ToString("0.00"); }
     }
 }

@@ -294,7 +294,7 @@ namespace Jalvinor.TRM.OPMEdit
 				// before calling, so both index the same items.
 				CF.TestData.FileItem item = this.Files[ i ];
 				// get items from a file that are ATD files
-				if ( item.Type == CF.Settings.ResultsItemType.obj )
+				if ( item.Type == CF.Settings.ResultsItemType.OPM )
 				{
 					if ( !this.Reports.ContainsKey( item.FileName ) )
 					{
@@ -328,7 +328,7 @@ namespace Jalvinor.TRM.OPMEdit
 			{
 				this.Reports.Add( job.Filename, report );
 			}
-			CF.TestData.FileItem item = new CF.TestData.FileItem( CF.Settings.ResultsItemType.atd, job.Filename );
+			CF.TestData.FileItem item = new CF.TestData.FileItem( CF.Settings.ResultsItemType.OPM, job.Filename );
 			foreach( CF.TestData.Route route in report.Job.Routes )
 			{
 				foreach( CF.TestData.Cable cable in route.Cables )
@@ -387,6 +387,8 @@ namespace Jalvinor.TRM.OPMEdit
 						// stays in the data for the checks below and for the edit handlers.
 						this.opmInfoGrid.DataSource = this.mDataset.Tables[ FILEINFO_TABLE ];
 						this.opmInfoGrid.DisplayLayout.Bands[ 0 ].Columns[ READONLY_COL ].Hidden = true;
+						this.opmInfoGrid.BeforeEnterEditMode -= new System.ComponentModel.CancelEventHandler( opmInfoGrid_BeforeEnterEditMode );
+						this.opmInfoGrid.AfterExitEditMode -= new EventHandler( opmInfoGrid_AfterExitEditMode );
 						this.opmInfoGrid.BeforeEnterEditMode += new System.ComponentModel.CancelEventHandler( opmInfoGrid_BeforeEnterEditMode );
 						this.opmInfoGrid.AfterExitEditMode += new EventHandler( opmInfoGrid_AfterExitEditMode );
 					}
@@ -566,7 +568,7 @@ namespace Jalvinor.TRM.OPMEdit
 
 			for( int i = 0; i < list.Count; ++i )
 			{
-				if ( list[ i ].Type == CF.Settings.ResultsItemType.obj )
+				if ( list[ i ].Type == CF.Settings.ResultsItemType.OPM )
 				{
 					this.MRUMenu.AddRecentlyUsedFile( list[ i ].FileName );
 				}

@@ -86,7 +86,7 @@ namespace Jalvinor.TRM.OPMEdit
       ResultsItemType type = item.Type;
       // HighlightedItem counts from 1: a JobStruct with HighlightedItem 2 and three files uses
       // Files[1]'s type, while 0 or an index past the list keeps JobStruct.
-      if (type == ResultsItemType.JobStruct && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)
+      if (type == ResultsItemType.Fiber && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)
       {
         FileItem fileItem = item.Files[item.HighlightedItem - 1];
         type = fileItem.Type;
@@ -94,29 +94,29 @@ namespace Jalvinor.TRM.OPMEdit
 
       switch (type)
       {
-        case ResultsItemType.Header:
-        case ResultsItemType.RouteStruct:
-        case ResultsItemType.StepStruct:
+        case ResultsItemType.Drive:
+        case ResultsItemType.Card:
+        case ResultsItemType.Folder:
           resultsSelector1.DetailText.Text =resultsSelector1.GetFormattedString( Resources.RE_NonJobStruct);
           break;
-        case ResultsItemType.TopStruct:
-        case ResultsItemType.PartStruct:
-        case ResultsItemType.SfcStruct:
+        case ResultsItemType.Job:
+        case ResultsItemType.Route:
+        case ResultsItemType.Cable:
           resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_JobStruct);
           break;
-        case ResultsItemType.JobStruct:
+        case ResultsItemType.Fiber:
           resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Select);
           break;
-        case ResultsItemType.ProcessData:
-        case ResultsItemType.File:
-        case ResultsItemType.MsgPipe:
-        case ResultsItemType.TestData:
-        case ResultsItemType.Video:
-        case ResultsItemType.Move:
-        case ResultsItemType.ErrorLog:
+        case ResultsItemType.Trace:
+        case ResultsItemType.TraceAZ:
+        case ResultsItemType.TraceZA:
+        case ResultsItemType.TraceBackup:
+        case ResultsItemType.TraceM:
+        case ResultsItemType.TraceAZM:
+        case ResultsItemType.TraceZAM:
           resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Trace );
           break;
-        case ResultsItemType.Opm:
+        case ResultsItemType.OPM:
           resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Open);
           break;
       }

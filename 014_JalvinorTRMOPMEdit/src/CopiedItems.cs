@@ -3,7 +3,6 @@
  * grid, read once by the constructor and exposed read-only.
  */
 using System.Collections.Generic;
-using Jalvinor.CF.IO.Opm;
 
 namespace Jalvinor.TRM.OPMEdit
 {

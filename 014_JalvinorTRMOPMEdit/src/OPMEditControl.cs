@@ -605,7 +605,7 @@ namespace Jalvinor.TRM.OPMEdit
                             di.SourceOPMEditControl.Grid.DisplayLayout.Rows[source.Row.Index].Cells[source.Column.Key].Appearance.BackColor));
                     // Cut and Delete clear the source cell; Copy leaves it.
                     if (di.Action != DroppedItem.Actions.Copy)
-                        ClearDataItem(Data.Rows[source.Row.Index], source.Column.Key, item);
+                        ClearDataItem(di.SourceOPMEditControl.Data.Rows[source.Row.Index], source.Column.Key, item);
                     if (di.Action != DroppedItem.Actions.Delete)
                     {
                         // Moved or copied source cells are painted with the drop colour and
@@ -712,8 +712,8 @@ namespace Jalvinor.TRM.OPMEdit
                                 if (item.UnknownReference)
                                     measurement.UnknownReference = true;
                                 measurement.Direction = (col.Key.EndsWith("Z")) ? 
-                                    TestDirections.AtoB : 
-                                    TestDirections.BtoA;
+                                    TestDirections.AToZ : 
+                                    TestDirections.ZToA;
                                 measurement.TimeStamp = item.TimeStamp;
                                 fiber.Measurements.Add(measurement);
                             }
@@ -858,7 +858,7 @@ namespace Jalvinor.TRM.OPMEdit
 			UltraGridCell dest = ele.GetContext(typeof(UltraGridCell), true) as UltraGridCell;
 			string sSource = ((OPMEdit2)source.Parent).Key;
 			string sTarget = ((OPMEdit2)this.Parent).Key;
-			DroppedItem.Actions nAction = (sSource == sTarget) ? DroppedItem.Actions.Cut : DroppedItem.Actions.Copy;
+			DroppedItem.Actions nAction = (sSource == sTarget) ? DroppedItem.Actions.Move : DroppedItem.Actions.Copy;
 			DroppedItem di = new DroppedItem(sSource, sTarget, source, dest, nAction, DroppedItem.GetLocations(cells));
 
 			if (this.PerformDrop(di))

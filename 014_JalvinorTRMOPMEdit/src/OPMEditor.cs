@@ -198,7 +198,7 @@ namespace Jalvinor.TRM.OPMEdit
 				if (!sourceEditors[count].ReadOnly && sourceEditors[count].DataChanged && sFile.Length > 0 && 
 					sourceEditors[count].GridContainer.Grid.Rows.Count > 0)
 				{
-					Jalvinor.CF.TestData.FileItem fileItem = new Jalvinor.CF.TestData.FileItem(Jalvinor.CF.Settings.ResultsItemType.OPMDatbase, sFile);
+					Jalvinor.CF.TestData.FileItem fileItem = new Jalvinor.CF.TestData.FileItem(Jalvinor.CF.Settings.ResultsItemType.OPM, sFile);
 					items.Add(fileItem);
 				}
 			}
@@ -210,7 +210,7 @@ namespace Jalvinor.TRM.OPMEdit
                 // one row.
                 if (destinationEditors[count].DataChanged && sFile.Length > 0 && destinationEditors[count].GridContainer.Grid.Rows.Count > 0)
 				{
-					Jalvinor.CF.TestData.FileItem fileItem = new Jalvinor.CF.TestData.FileItem(Jalvinor.CF.Settings.ResultsItemType.OPMDatbase, sFile);
+					Jalvinor.CF.TestData.FileItem fileItem = new Jalvinor.CF.TestData.FileItem(Jalvinor.CF.Settings.ResultsItemType.OPM, sFile);
 					items.Add(fileItem);
 				}
 			}
@@ -608,7 +608,7 @@ namespace Jalvinor.TRM.OPMEdit
 				Infragistics.Win.UltraWinGrid.UltraGridCell ugcSelected = editor.GridContainer.Grid.ActiveCell;
 				// Pasting into the same editor the cells were copied from counts as a move; any
 				// other editor gets a paste.
-				DroppedItem.Actions eAction = mCopiedItems.SourceEditor.Key == editor.Key ? DroppedItem.Actions.Move : DroppedItem.Actions.Paste;
+				DroppedItem.Actions eAction = mCopiedItems.SourceEditor.Key == editor.Key ? DroppedItem.Actions.Move : DroppedItem.Actions.Copy;
 				DroppedItem item = new DroppedItem(mCopiedItems.SourceEditor.Key, editor.Key, 
 					mCopiedItems.SourceEditor.GridContainer, ugcSelected, eAction, mCopiedItems.SelectedCells);
 				editor.GridContainer.DropItem(item);

@@ -50,7 +50,7 @@ namespace Jalvinor.TRM.OPMEdit
             // 
             resources.ApplyResources(this.resultsSelector1, "resultsSelector1");
             this.resultsSelector1.Name = "resultsSelector1";
-            this.resultsSelector1.OpenType = Jalvinor.CF.Settings.ResultsItemType.OpenOpm;
+            this.resultsSelector1.OpenType = Jalvinor.CF.Settings.ResultsItemType.OPM;
             this.resultsSelector1.LoadDetailsRequest += new Jalvinor.Windows.Controls.LoadDetailsRequestHandler(this.resultsSelector1_LoadDetailsRequest);
             this.resultsSelector1.ItemSelected += new Jalvinor.Windows.Controls.ItemSelectedHandler(this.resultsSelector1_ItemSelected);
             // 

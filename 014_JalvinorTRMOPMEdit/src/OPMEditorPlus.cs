@@ -19,7 +19,7 @@ using Jalvinor.Windows.Controls;
 
 using Jalvinor.TRM.RulesSelection;
 using Jalvinor.TRM.AppSettings;
-using Jalvinor.TRM.OPMReport;
+using Jalvinor.TRM;
 using Jalvinor.TRM.OPMEdit.Properties;
 namespace Jalvinor.TRM.OPMEdit
 {
@@ -129,7 +129,7 @@ namespace Jalvinor.TRM.OPMEdit
             // file in a Selection therefore uses that file's own type; for example,
             // HighlightedItem 3 needs at least 3 files and reads Files[2]. The count check keeps
             // that index in range.
-            if (type == ResultsItemType.Selection && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)
+            if (type == ResultsItemType.Fiber && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)
             {
                 FileItem fi = item.Files[item.HighlightedItem - 1];
                 type = fi.Type;
@@ -139,34 +139,34 @@ namespace Jalvinor.TRM.OPMEdit
             switch (type)
             {
                 case
-                    ResultsItemType.PassFail:
+                    ResultsItemType.Drive:
                 case
-                    ResultsItemType.FileList:
+                    ResultsItemType.Card:
                 case
-                    ResultsItemType.CCAs:
+                    ResultsItemType.Folder:
                     resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_NonJobStruct);
                     break;
-                case ResultsItemType.JobCCAsums:
-                case ResultsItemType.AllJobCCAsums:
-                case ResultsItemType.SPC:
+                case ResultsItemType.Job:
+                case ResultsItemType.Route:
+                case ResultsItemType.Cable:
                     resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_JobStruct);
                     break;
-                case ResultsItemType.Selection:
+                case ResultsItemType.Fiber:
                     resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Select);
                     break;
                 case
-                    ResultsItemType.All:
+                    ResultsItemType.Trace:
                 case
-                    ResultsItemType.AllData:
+                    ResultsItemType.TraceAZ:
                 case
-                    ResultsItemType.Recent:
-                case ResultsItemType.Parameters:
-                case ResultsItemType.Locations:
-                case ResultsItemType.Fiber:
-                case ResultsItemType.ActualLocations:
+                    ResultsItemType.TraceZA:
+                case ResultsItemType.TraceBackup:
+                case ResultsItemType.TraceM:
+                case ResultsItemType.TraceAZM:
+                case ResultsItemType.TraceZAM:
                     resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Trace);
                     break;
-                case ResultsItemType.XY:
+                case ResultsItemType.OPM:
                     resultsSelector1.DetailText.Text = resultsSelector1.GetFormattedString(Resources.RE_Open);
                     break;
 

@@ -51,7 +51,7 @@ namespace Jalvinor.TRM.DataSelection
 		public bool HasOLTS
 		{ get { foreach (string sKey in this.Preview.Document.OPMReports.Keys) { if (this.Preview.Document.OPMReports[sKey].ContainsOLTSData) return true; } return false; } }
 		public bool HasImage
-		{ get { foreach (FileItem file in files) { if (file.Type == ResultsItemType.JPEG || file.Type == ResultsItemType.TIFF || file.Type == ResultsItemType.PDF) return true; } return false; } }
+		{ get { foreach (FileItem file in files) { if (file.Type == ResultsItemType.Image || file.Type == ResultsItemType.ImageAZ || file.Type == ResultsItemType.ImageZA) return true; } return false; } }
 		public TRMPreviewCtl Preview { get { return this.trmPreview; } }
 		public Jalvinor.Windows.Controls.ResultsManager.ResultsManager2 Results { get { return this.resultsManager; } }
 		public Jalvinor.CF.OTDR.Logic.CTraces Traces { get { return this.traces; } set { this.traces = value; } }

@@ -109,12 +109,12 @@ namespace Jalvinor.TRM.DataSelection
 		}
 		private void traceEditorToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.OpenType = DDOpenType.TraceEditor;
+			this.OpenType = DDOpenType.TraceEdit;
 			this.DialogResult = DialogResult.OK;
 		}
 		private void oLTSEditorToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this.OpenType = DDOpenType.OLTSEditor;
+			this.OpenType = DDOpenType.OLTSEdit;
 			this.DialogResult = DialogResult.OK;
 		}
 	}

@@ -469,7 +469,8 @@ namespace Jalvinor.Windows.Controls.ResultsManager
             string sLastPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TRM Data");
 			sLastPath = SettingsBase.GetItem("LastSaveAs", sLastPath).ToString();
 			var oLD = new LocationData(sLastPath);
-			this.msDestinationDrive = Path.GetPathRoot(sLastPath);
+			// Where the path has no drive letter (Mono), LocationData keeps the whole root folder as its drive.
+			this.msDestinationDrive = oLD.Folder.Length > 0 ? Path.GetPathRoot(sLastPath) : oLD.Drive;
 			this.msDestinationFolder = oLD.Folder;
 			this.SetFields(this.msFileName);
 			this.txtFiber.Text = this.mLD.FiberNumber.ToString("000");

@@ -3,7 +3,10 @@
  * window, opening the trace named on the command line if there is one.
  */
 using System;
+using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
@@ -23,6 +26,13 @@ namespace Trace_Net
                 Settings.Default.Upgrade();
                 Settings.Default.UpgradeSettings = false;
                 Settings.Default.Save();
+            }
+            // Mono writes System.Drawing.Color settings back as empty text, so a colour that reads
+            // back empty takes its default again.
+            foreach (SettingsProperty property in Settings.Default.Properties)
+            {
+                if (property.PropertyType == typeof(Color) && ((Color)Settings.Default[property.Name]).IsEmpty)
+                    Settings.Default[property.Name] = TypeDescriptor.GetConverter(typeof(Color)).ConvertFromInvariantString((string)property.DefaultValue);
             }
             if (!string.IsNullOrEmpty(Settings.Default.CurrentCulture))
             {
@@ -46,7 +56,7 @@ namespace Trace_Net
             SetColor(1550, Settings.Default.Color1550, Settings.Default.ColorBaseline1550);
         }
 
-        private static void SetColor(short nWavelength, System.Drawing.Color clrTrace, System.Drawing.Color clrBaseline)
+        private static void SetColor(short nWavelength, Color clrTrace, Color clrBaseline)
         {
             ColorHelper.primaryWavelengthColors[nWavelength] = clrTrace;
             ColorHelper.baselineWavelengthColors[nWavelength] = clrBaseline;

@@ -52,21 +52,25 @@ namespace Infragistics.Win
     /// <summary>Colours, font and alignment a control or a grid part is drawn with.</summary>
     public class Appearance
     {
-        public Appearance() { BackColor = Color.Empty; BackColor2 = Color.Empty; BorderColor = Color.Empty; ForeColor = Color.Empty; FontData = new FontData(); }
+        public Appearance() { BackColor2 = Color.Empty; BorderColor = Color.Empty; FontData = new FontData(); }
         public Appearance(string key) : this() { Key = key; }
         public string Key { get; set; }
-        public Color BackColor { get; set; }
+        Color mBackColor, mForeColor; object mImage; HAlign mTextHAlign;
+        /// <summary>Raised when a colour, the image or the text alignment changes.</summary>
+        internal event EventHandler Changed;
+        void OnChanged() { if (Changed != null) Changed(this, EventArgs.Empty); }
+        public Color BackColor { get { return mBackColor; } set { mBackColor = value; OnChanged(); } }
         public Color BackColor2 { get; set; }
         public Alpha BackColorAlpha { get; set; }
         public GradientAlignment BackGradientAlignment { get; set; }
         public GradientStyle BackGradientStyle { get; set; }
         public Color BorderColor { get; set; }
-        public Color ForeColor { get; set; }
+        public Color ForeColor { get { return mForeColor; } set { mForeColor = value; OnChanged(); } }
         public FontData FontData { get; private set; }
-        public object Image { get; set; }
+        public object Image { get { return mImage; } set { mImage = value; OnChanged(); } }
         public HAlign ImageHAlign { get; set; }
         public VAlign ImageVAlign { get; set; }
-        public HAlign TextHAlign { get; set; }
+        public HAlign TextHAlign { get { return mTextHAlign; } set { mTextHAlign = value; OnChanged(); } }
         public VAlign TextVAlign { get; set; }
         public TextTrimming TextTrimming { get; set; }
         /// <summary>Designer marker only.</summary>

@@ -18,7 +18,7 @@ namespace Infragistics.Win.Misc
     {
         Appearance mAppearance;
         public UltraLabel() { AutoSize = false; }
-        public Appearance Appearance { get { return mAppearance ?? (mAppearance = new Appearance()); } set { mAppearance = value; ApplyAppearance(); } }
+        public Appearance Appearance { get { if (mAppearance == null) Appearance = new Appearance(); return mAppearance; } set { mAppearance = value; if (value != null) value.Changed += (s, e) => ApplyAppearance(); ApplyAppearance(); } }
         public UIElementBorderStyle BorderStyleOuter
         {
             get { return mBorder; }

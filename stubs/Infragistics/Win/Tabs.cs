@@ -46,7 +46,7 @@ namespace Infragistics.Win.UltraWinTabControl
         public string ToolTipText { get; set; }
         public int Index { get { return Owner == null ? -1 : Owner.Tabs.IndexOf(this); } }
         public bool Selected { get { return Owner != null && Owner.SelectedTab == this; } }
-        public Appearance Appearance { get { if (mAppearance == null) mAppearance = new Appearance(); return mAppearance; } set { mAppearance = value; Changed(); } }
+        public Appearance Appearance { get { if (mAppearance == null) Appearance = new Appearance(); return mAppearance; } set { mAppearance = value; if (value != null) value.Changed += (s, e) => Changed(); Changed(); } }
         internal Appearance AppearanceIfSet { get { return mAppearance; } }
         public UltraTabPageControl TabPage
         {

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Jalvinor.TRM.RulesSelection;
 using Jalvinor.CF.Settings;
 using Jalvinor.TRM.Report.Wizard.Properties;
+using Jalvinor.Windows.Forms.Wizard;
 
 namespace Jalvinor.TRM.Report.Wizard
 {

@@ -129,7 +129,7 @@ namespace Jalvinor.TRM.Report.Wizard
 				string sReport = Jalvinor.TRM.AppSettings.SettingsBase.GetItem("ReportSummaryTemplate");
 				string sRoute = Jalvinor.TRM.AppSettings.SettingsBase.GetItem("RouteSummaryTemplate");
 				string sCable = Jalvinor.TRM.AppSettings.SettingsBase.GetItem("CableSummaryTemplate");
-				string sDetail = Jalvinor.TRM.AppSettings.SettingsBase.GetItem("ReportDetailTemplate");
+				string sDetail = Jalvinor.TRM.AppSettings.SettingsBase.GetItem("DetailResultsTemplate");
 
 				// The start page is used only if at least one of the five template settings is
 				// non-empty; otherwise InitialPage stays empty and Load does not jump.

@@ -18,6 +18,7 @@ namespace Infragistics.Win.UltraWinGrid
         void OnDesignChanged();
         void OnColumnChanged(UltraGridColumn column);
         void OnRowChanged(UltraGridRow row);
+        void Repaint();
         UIElement HitTest(Point clientPoint);
         int GetColumnWidth(UltraGridColumn column, int stored);
         void SetRowSelected(UltraGridRow row, bool selected);
@@ -364,10 +365,11 @@ namespace Infragistics.Win.UltraWinGrid
         public int ListIndex { get; internal set; }
         public CellsCollection Cells { get; private set; }
         Appearance mAppearance, mSelectedAppearance;
-        public Appearance Appearance { get { return mAppearance ?? (mAppearance = new Appearance()); } set { mAppearance = value; } }
-        public Appearance SelectedAppearance { get { return mSelectedAppearance ?? (mSelectedAppearance = new Appearance()); } set { mSelectedAppearance = value; } }
+        public Appearance Appearance { get { if (mAppearance == null) Appearance = new Appearance(); return mAppearance; } set { mAppearance = value; Watch(value); } }
+        public Appearance SelectedAppearance { get { if (mSelectedAppearance == null) SelectedAppearance = new Appearance(); return mSelectedAppearance; } set { mSelectedAppearance = value; Watch(value); } }
         internal Appearance AppearanceIfSet { get { return mAppearance; } }
         internal Appearance SelectedAppearanceIfSet { get { return mSelectedAppearance; } }
+        internal void Watch(Appearance a) { if (a != null) a.Changed += (s, e) => { IGridHost h = Host; if (h != null) h.Repaint(); }; IGridHost g = Host; if (g != null) g.Repaint(); }
         public object Tag { get; set; }
         public bool Hidden { get; set; }
         internal IGridHost Host { get { return Band == null || Band.Layout == null ? null : Band.Layout.Host; } }
@@ -445,8 +447,8 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridBand Band { get { return Row.Band; } }
         public object Tag { get; set; }
         Appearance mAppearance, mSelectedAppearance;
-        public Appearance Appearance { get { return mAppearance ?? (mAppearance = new Appearance()); } set { mAppearance = value; Row.Changed(); } }
-        public Appearance SelectedAppearance { get { return mSelectedAppearance ?? (mSelectedAppearance = new Appearance()); } set { mSelectedAppearance = value; } }
+        public Appearance Appearance { get { if (mAppearance == null) Appearance = new Appearance(); return mAppearance; } set { mAppearance = value; Row.Watch(value); } }
+        public Appearance SelectedAppearance { get { if (mSelectedAppearance == null) SelectedAppearance = new Appearance(); return mSelectedAppearance; } set { mSelectedAppearance = value; Row.Watch(value); } }
         internal Appearance AppearanceIfSet { get { return mAppearance; } }
         internal Appearance SelectedAppearanceIfSet { get { return mSelectedAppearance; } }
         public Activation Activation { get; set; }

@@ -179,6 +179,7 @@ namespace Infragistics.Win.UltraWinGrid
         void IGridHost.OnColumnChanged(UltraGridColumn column) { if (column.Band != null && mLayout.Bands.List.Contains(column.Band)) Fill(); }
         void IGridHost.OnRowChanged(UltraGridRow row) { if (row == null && mRows != null) GridSort.Sort(mRows); }
         UIElement IGridHost.HitTest(Point clientPoint) { return new UIElement(); }
+        void IGridHost.Repaint() { Invalidate(); }
         int IGridHost.GetColumnWidth(UltraGridColumn column, int stored) { return stored; }
         void IGridHost.SetRowSelected(UltraGridRow row, bool selected) { if (selected) SelectedRow = row; else if (SelectedRow == row) SelectedIndex = -1; }
         bool IGridHost.GetRowSelected(UltraGridRow row) { return SelectedRow == row; }

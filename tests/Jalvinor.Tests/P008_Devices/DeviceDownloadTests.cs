@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Jalvinor.CF.IO.OPM.Fbx;
+using Jalvinor.CF.IO.OTDR.SOR;
+using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF.TestData;
+using Jalvinor.Devices.Connection;
+using Xunit;
+
+namespace Jalvinor.Tests.P008
+{
+    /// <summary>One download per device path, each against its stand-in on a pty; the saved file is opened again.</summary>
+    public class DeviceDownloadTests
+    {
+        internal static JobClass Reopen(string file)
+        {
+            using (Stream s = File.OpenRead(file))
+                return new FbxJobFormatProvider().Load(s, true);
+        }
+
+        [Fact]
+        public void Olts5PushedReportBecomesJob()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "olts5.txt");
+            File.WriteAllLines(data, new OLTS5Device().CreateTestFile());
+            using (StandInDevice dev = new StandInDevice("olts5", data))
+            {
+                OLTS5Device olts = new OLTS5Device();
+                olts.CurrentDevice.PortName = dev.Pty;
+                ManualResetEvent idRead = new ManualResetEvent(false);
+                bool ok = false;
+                olts.TestConnectionCallback += delegate (bool b) { ok = b; idRead.Set(); };
+                olts.Connect();
+                Assert.True(olts.TestConnection());
+                Assert.True(idRead.WaitOne(10000));
+                Assert.True(ok);
+                olts.DownloadData();
+                JobClass job = (JobClass)olts.Data;
+                Assert.Equal(4, job.ActiveCable.Fibers.Count);
+                // The wizard's job page hands the driver its jobs keyed, with names in the download folder.
+                job.Filename = Path.Combine(dir, "olts5.atd");
+                olts.Data = new Dictionary<int, object> { { 0, job } };
+                Assert.True(olts.SaveData());
+                olts.Disconnect();
+            }
+            Assert.Equal(4, Reopen(Path.Combine(dir, "olts5.atd")).ActiveCable.Fibers.Count);
+        }
+
+        [Fact]
+        public void T500bDownloadAllFilesSavesInsideSaveFolder()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "t500b.txt");
+            File.WriteAllLines(data, new[] {
+                "###",
+                "JALVINOR TURBOTEST 500B", "FILENAME: RUN1", "TEST TYPE: OPTICAL POWER METER", "CABLE ID: C1",
+                "#     NM    VALUE             REF",
+                "1     1310  -20.50            -10.00     01 JAN 20 10:00", "2     1310  -21.25            -10.00     01 JAN 20 10:01",
+                "***",
+                "JALVINOR TURBOTEST 500B", "FILENAME: RUN2", "TEST TYPE: OPTICAL POWER METER", "CABLE ID: C2",
+                "7     1550  -30.00            -10.00     01 JAN 20 10:02",
+                "***" });
+            using (StandInDevice dev = new StandInDevice("t500b", data))
+            {
+                T500BDevice t500 = new T500BDevice();
+                t500.CurrentDevice.PortName = dev.Pty;
+                t500.Connect();
+                Assert.Equal("JALVINOR TURBOTEST 500B", t500.GetIDInfo());
+                t500.DownloadData();
+                Dictionary<int, object> jobs = (Dictionary<int, object>)t500.Data;
+                Assert.Equal(2, jobs.Count);
+                JobClass first = (JobClass)jobs[0];
+                Assert.Equal(2, first.ActiveCable.Fibers.Count);
+                first.Filename = Path.Combine(dir, "run1.atd");
+                ((JobClass)jobs[1]).Filename = Path.Combine(Path.GetTempPath(), "outside-" + Guid.NewGuid().ToString("N") + ".atd");
+                t500.FileSavePath = dir;
+                Assert.True(t500.SaveData());
+                Assert.False(File.Exists(((JobClass)jobs[1]).Filename));
+                t500.Disconnect();
+            }
+            Assert.Equal(-20.5, ((PowerMeasurement)Reopen(Path.Combine(dir, "run1.atd")).ActiveCable.Fibers.GetFiber(1).Measurements[0]).Power, 3);
+        }
+
+        /// <summary>A raw OFL200 trace image as the instrument keeps it in flash.</summary>
+        internal static byte[] TraceImage(int wavelength, int samples)
+        {
+            byte[] b = new byte[528 + 2 * samples];
+            Action<int, int> put = (at, v) => { b[at] = (byte)(v >> 8); b[at + 1] = (byte)v; };
+            put(266, 64);                  // averages (low word of the uint at 264)
+            put(270, 100);                 // pulse width / 10
+            put(272, samples);
+            put(274, 14682);               // IOR * 10000
+            put(276, 790);                 // backscatter * 10
+            put(278, 1);                   // sample spacing / 500000
+            put(280, wavelength);
+            Encoding.BigEndianUnicode.GetBytes("OFL200").CopyTo(b, 324);
+            Encoding.BigEndianUnicode.GetBytes("JALVINOR").CopyTo(b, 356);
+            for (int i = 0; i < samples; i++)
+                put(528 + 2 * i, 60000 - 20 * i);
+            return b;
+        }
+
+        internal static string Ofl200Folder()
+        {
+            string dir = StandInDevice.TempDir();
+            File.WriteAllBytes(Path.Combine(dir, "RISER_012.trc"), TraceImage(1310, 400));
+            File.WriteAllBytes(Path.Combine(dir, "RISER_013.trc"), TraceImage(1550, 300));
+            return dir;
+        }
+
+        [Fact]
+        public void Ofl200DeviceDownloadsSelectedTraceAsSor()
+        {
+            string dir = Ofl200Folder();
+            using (StandInDevice dev = new StandInDevice("ofl200", dir))
+            {
+                OFL200Device ofl = new OFL200Device();
+                ofl.CurrentDevice.PortName = dev.Pty;
+                ofl.Connect();
+                ofl.GetFiles();
+                Assert.Contains("RISER_013", ofl.Files.Values);
+                foreach (KeyValuePair<int, object> f in ofl.Files)
+                    if ((string)f.Value == "RISER_013") ofl.SelectedKeys.Add(f.Key);
+                ofl.DownloadData();
+                CTrace trace = ((List<CTrace>)ofl.Data)[0];
+                Assert.Equal(300, trace.DataPointCount);
+                Assert.Equal("RISER", trace.CableID);
+                trace.Filename = Path.Combine(dir, "RISER_013.sor");
+                Assert.True(ofl.SaveData());
+                ofl.Disconnect();
+            }
+            using (Stream s = File.OpenRead(Path.Combine(dir, "RISER_013.sor")))
+                Assert.Equal(300, new SORFormatProvider().Load(s, true).DataPointCount);
+        }
+    }
+}

@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Jalvinor.CF.IO.OTDR.SOR;
+using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.CF.TestData;
+using Jalvinor.Tests.P027;
+using Jalvinor.Windows.Otdr;
+using Trace_Net.Forms;
+using Xunit;
+
+namespace Jalvinor.Tests.P033
+{
+	/// <summary>The viewer's commands, run through MainForm's own handlers on .sor files the test writes.</summary>
+	public class TraceNetTests
+	{
+		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+
+		static string WriteFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "P033_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			foreach (int fiber in new[] { 1, 2 })
+				foreach (short wl in new short[] { 1310, 1550 })
+				{
+					CTrace t = TraceMaker.WithEvents();
+					t.Wavelength = wl;
+					t.FiberNumber = (uint)fiber;
+					using (FileStream fs = File.Create(Path.Combine(dir, string.Format("Cable_F{0:000}_{1}.sor", fiber, wl == 1310 ? "s13" : "s15"))))
+						new SORFormatProvider().Save(t, fs, true);
+				}
+			return dir;
+		}
+
+		static object Call(object target, string name, params object[] args)
+		{
+			Type[] types = Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType());
+			MethodInfo m = typeof(MainForm).GetMethod(name, Any, null, types, null) ?? target.GetType().GetMethod(name, Any, null, types, null);
+			return m.Invoke(target, args);
+		}
+
+		static void Click(MainForm form, string handler)
+		{
+			Call(form, handler, null, EventArgs.Empty);
+		}
+
+		static CTraces Traces(MainForm form)
+		{
+			return (CTraces)typeof(MainForm).GetField("mTraces", Any).GetValue(form);
+		}
+
+		/// <summary>Answers the next modal window (message box or dialog) while a command waits on it.</summary>
+		static void Answer(Action<Form> answer)
+		{
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f.Modal && f.Visible)
+					{
+						timer.Stop();
+						timer.Dispose();
+						answer(f);
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		static MainForm Open(string file)
+		{
+			MainForm form = new MainForm();
+			Call(form, "DoOpenTrace", file, TraceModes.Primary);
+			return form;
+		}
+
+		[Fact]
+		public void OpenTraceThenNextAndPreviousFileInFolder()
+		{
+			string dir = WriteFolder();
+			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
+			{
+				CTraces traces = Traces(form);
+				Assert.EndsWith("Cable_F001_s13.sor", traces.ActiveTrace.Filename);
+				Assert.Equal(4, traces.ActiveTrace.Events.Count);
+
+				Click(form, "nextFileToolStripButton_Click");
+				Assert.Contains("_F002_", traces.ActiveTrace.Filename);
+				foreach (CTrace t in traces)
+					Assert.DoesNotContain("_F001_", t.Filename);
+
+				Click(form, "prevFileToolStripButton_Click");
+				Assert.Contains("_F001_", traces.ActiveTrace.Filename);
+			}
+		}
+
+		[Fact]
+		public void SaveAndSaveAsKeepTheEditedTrace()
+		{
+			string dir = WriteFolder();
+			string file = Path.Combine(dir, "Cable_F001_s13.sor");
+			using (MainForm form = Open(file))
+			{
+				CTrace trace = Traces(form).ActiveTrace;
+				trace.Comment = "re-spliced";
+				Click(form, "saveToolStripMenuItem_Click");
+				string copy = Path.Combine(dir, "copy.sor");
+				Call(form, "DoSave", trace, copy);
+
+				foreach (string saved in new[] { file, copy })
+				{
+					Call(form, "DoOpenTrace", saved, TraceModes.Primary);
+					Assert.Equal("re-spliced", Traces(form).ActiveTrace.Comment);
+					Assert.Equal(4, Traces(form).ActiveTrace.Events.Count);
+				}
+			}
+		}
+
+		[Fact]
+		public void DeleteRestoreDeleteAllAndAutoEvents()
+		{
+			string dir = WriteFolder();
+			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
+			{
+				CTrace trace = Traces(form).ActiveTrace;
+				CEvent first = trace.Events[0];
+
+				Answer(f => f.DialogResult = DialogResult.Yes);
+				Click(form, "deleteEventToolStripMenuItem_Click");
+				Assert.Equal(3, trace.Events.Count);
+
+				Click(form, "restoreEventToolStripMenuItem_Click");
+				Assert.Equal(4, trace.Events.Count);
+				Assert.Same(first, trace.Events[0]);
+
+				Answer(f => f.DialogResult = DialogResult.Yes);
+				Click(form, "deleteAllEventsToolStripMenuItem_Click");
+				Assert.Empty(trace.Events);
+
+				Answer(f => ((Button)f.AcceptButton).PerformClick());
+				Click(form, "autoEventsToolStripMenuItem_Click");
+				Assert.Equal(4, trace.Events.Count);
+			}
+		}
+
+		[Fact]
+		public void ZoomInThenUnZoom()
+		{
+			string dir = WriteFolder();
+			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
+			{
+				CDrawnTrace trace = (CDrawnTrace)Traces(form).ActiveTrace;
+				float h = trace.HZoomFactor, v = trace.VZoomFactor;
+				Click(form, "zoomInHorizontallyToolStripMenuItem_Click");
+				Click(form, "zoomInVerticallyToolStripMenuItem_Click");
+				Assert.True(trace.HZoomFactor > h && trace.VZoomFactor > v);
+				Click(form, "unZoomToolStripMenuItem_Click");
+				Assert.Equal(h, trace.HZoomFactor);
+				Assert.Equal(v, trace.VZoomFactor);
+			}
+		}
+
+		[Fact]
+		public void RecalculateThresholdsRatesLinkAndEvents()
+		{
+			string dir = WriteFolder();
+			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
+			{
+				CTrace trace = Traces(form).ActiveTrace;
+				Answer(f =>
+				{
+					foreach (Control c in f.Controls)
+					{
+						if (c is CheckBox) ((CheckBox)c).Checked = c.Text.StartsWith("Pass");
+						if (c.Name == "txtThreshold0") c.Text = "0.6";     // pass event loss, reflective
+						if (c.Name == "txtThreshold1") c.Text = "0.6";     // pass event loss, non-reflective
+						if (c.Name == "txtThreshold6") c.Text = "0.1";     // pass link loss
+					}
+					((Button)f.AcceptButton).PerformClick();
+				});
+				Click(form, "recalculateToolStripMenuItem_Click");
+
+				Assert.True(trace.UsePassEventThreshold && trace.UsePassLinkThreshold);
+				Assert.Equal(ThresholdStates.Fail, trace.LinkLossThresholdState);
+				Assert.Equal(ThresholdStates.Fail, trace.Events[1].LossThresholdState);   // 0.7 dB connector
+				Assert.Equal(ThresholdStates.Pass, trace.Events[2].LossThresholdState);   // 0.5 dB splice
+			}
+		}
+	}
+}
