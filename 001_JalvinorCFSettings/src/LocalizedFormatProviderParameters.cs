@@ -65,8 +65,7 @@ namespace Jalvinor.CF.Settings
         /// <summary>
         /// Location ends use Filename; SettingMessage uses String.
         /// </summary>
-        Filename,
-        IncreaseOdds
+        Filename
     }
     #endregion // StringTypes Declaration
 

@@ -29,10 +29,9 @@ namespace Jalvinor.CF.IO
 
 		private byte[] ReadChecked(int count)
 		{
-			byte[] data = base.ReadBytes(count);
+			byte[] data = ReadBytes(count);
 			if (data.Length < count)
 				throw new EndOfStreamException();
-			mCRC = ByteArrayUtil.CRCUpdate(mCRC, data);
 			return data;
 		}
 
@@ -145,11 +144,8 @@ namespace Jalvinor.CF.IO
 		/// <summary>Writes single-byte characters followed by a 0 byte (ReadString's format)</summary>
 		public void WriteString(string value)
 		{
-			if (value == null)
-				value = string.Empty;
-			byte[] data = new byte[value.Length + 1];
-			for (int i = 0; i < value.Length; i++)
-				data[i] = (byte)value[i];
+			byte[] data = new byte[(value == null ? 0 : value.Length) + 1];
+			ByteArrayUtil.StringToByteArray(value, data, 0, true);
 			WriteChecked(data);
 		}
 	}

@@ -42,11 +42,6 @@ namespace Jalvinor.CF.IO
 			set { msDefaultLogFile = value; }
 		}
 
-		public string Filename
-		{
-			get { return msFilename; }
-		}
-
 		/// <summary>Entries currently held (after Open)</summary>
 		public int Count
 		{

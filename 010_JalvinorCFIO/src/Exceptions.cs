@@ -16,11 +16,6 @@ namespace Jalvinor.CF.IO
 			: base("No valid format provider was found for this file type.")
 		{
 		}
-
-		public NoValidProviderFoundException(string message)
-			: base(message)
-		{
-		}
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 /*
  * Flat protocol names that MessageDecode and Con_Digital read straight from ProtoDefs, and the
- * message, reply and error enums that CALDARO_SerialConnection casts. Values are taken from the
+ * message, reply and error enums that Jalvinor_Serial_Connection casts. Values are taken from the
  * nested IdMsg, IdField and IdCmd blocks; where the flat name differs (FW_VERSION, CALDATE,
  * FW_PART_NUM, ...) it points at the nested constant of the same id.
  */

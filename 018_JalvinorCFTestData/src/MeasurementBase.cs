@@ -30,11 +30,7 @@ namespace Jalvinor.CF.TestData
         protected MeasurementBase(MeasurementBase src)
             : base(src)
         {
-            mnWavelength = src.mnWavelength;
-            mDirection = src.mDirection;
-            mTimeStamp = src.mTimeStamp;
-            foreach (CInstrumentInfo inst in src.mInstruments)
-                mInstruments.Add(new CInstrumentInfo(inst));
+            CopyMeasurement(src, this);
         }
 
         /// <summary>
@@ -107,24 +103,23 @@ namespace Jalvinor.CF.TestData
             return string.Format("{0}_{1}_{2}", MeasurementType, mnWavelength, mDirection);
         }
 
-        public override string Key
-        {
-            get { return MakeKey(); }
-        }
-
         public abstract TestDataBase GetCopy();
 
         public virtual void CopyTo(TestDataBase dest)
         {
             MeasurementBase meas = dest as MeasurementBase;
-            if (meas == null)
-                return;
-            meas.mnWavelength = mnWavelength;
-            meas.mDirection = mDirection;
-            meas.mTimeStamp = mTimeStamp;
-            meas.mInstruments = new List<CInstrumentInfo>();
-            foreach (CInstrumentInfo inst in mInstruments)
-                meas.mInstruments.Add(new CInstrumentInfo(inst));
+            if (meas != null)
+                CopyMeasurement(this, meas);
+        }
+
+        private static void CopyMeasurement(MeasurementBase src, MeasurementBase dest)
+        {
+            dest.mnWavelength = src.mnWavelength;
+            dest.mDirection = src.mDirection;
+            dest.mTimeStamp = src.mTimeStamp;
+            dest.mInstruments = new List<CInstrumentInfo>();
+            foreach (CInstrumentInfo inst in src.mInstruments)
+                dest.mInstruments.Add(new CInstrumentInfo(inst));
         }
     }
 }

@@ -34,13 +34,5 @@ namespace Jalvinor.CF.TestData
         {
             return new ORLMeasurement(this);
         }
-
-        public override void CopyTo(TestDataBase dest)
-        {
-            base.CopyTo(dest);
-            ORLMeasurement orl = dest as ORLMeasurement;
-            if (orl != null)
-                orl.mdORL = mdORL;
-        }
     }
 }

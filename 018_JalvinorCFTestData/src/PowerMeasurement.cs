@@ -77,27 +77,9 @@ namespace Jalvinor.CF.TestData
             return MakeKey(Wavelength, Direction);
         }
 
-        public override string Key { get { return MakeKey(); } }
-
         public override TestDataBase GetCopy()
         {
             return new PowerMeasurement(this);
-        }
-
-        public override void CopyTo(TestDataBase dest)
-        {
-            base.CopyTo(dest);
-            PowerMeasurement pm = dest as PowerMeasurement;
-            if (pm != null)
-            {
-                pm.mdPower = mdPower;
-                pm.mdReference = mdReference;
-                pm.mbUnknownReference = mbUnknownReference;
-                pm.mRefTimeStamp = mRefTimeStamp;
-                pm.mThresholdState = mThresholdState;
-                pm.mdThresholdDiff = mdThresholdDiff;
-                pm.mMode = mMode;
-            }
         }
     }
 }

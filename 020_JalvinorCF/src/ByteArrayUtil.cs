@@ -129,13 +129,7 @@ namespace Jalvinor.CF
 		{
 			if (data == null)
 				return crc;
-			return CRCUpdate(crc, data, 0, data.Length);
-		}
-
-		/// <summary>CRC-16/CCITT of count bytes from offset, continuing from crc</summary>
-		public static ushort CRCUpdate(ushort crc, byte[] data, int offset, int count)
-		{
-			for (int i = offset; i < offset + count; i++)
+			for (int i = 0; i < data.Length; i++)
 				crc = CRCUpdate(crc, data[i]);
 			return crc;
 		}

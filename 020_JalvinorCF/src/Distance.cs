@@ -206,28 +206,11 @@ namespace Jalvinor.CF {
 
         public string ToString(bool bThousandsSep, bool bIncludeUnit)
         {
-            string format = (bThousandsSep) ? "#,##0" : "0";
-
-            switch (DistanceUnits)
-            {
-                case DistanceUnitTypes.Kilofeet:
-                    format += ".000";
-                    break;
-                case DistanceUnitTypes.Kilometers:
-                case DistanceUnitTypes.Miles:
-                    format += ".0000";
-                    break;
-                case DistanceUnitTypes.Meters:
-                    format += ".0";
-                    break;
-                default:
-                    break;
-            }
-            return ToString(format, bIncludeUnit);
+            return ToString(bThousandsSep, bIncludeUnit, null);
         }
 
         /// <summary>
-        /// Same as ToString(bThousandsSep, bIncludeUnit), with the number formatted by the provider
+        /// Value in current units, with the number formatted by the provider (null: current culture)
         /// </summary>
         public string ToString(bool bThousandsSep, bool bIncludeUnit, IFormatProvider provider)
         {

@@ -1,7 +1,7 @@
 /*
  * Collection of IsDirtyObjects. It is dirty when it was itself changed (add, insert, remove,
- * clear) or when any item is dirty; clearing the flag clears every item. Item Dirty, Changed and
- * PropertyChanged events are passed on.
+ * clear) or when any item is dirty; clearing the flag clears every item. Item Dirty and Changed
+ * events are passed on; derived collections raise PropertyChanged themselves.
  */
 using System;
 using System.Collections;

@@ -145,6 +145,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 			AddPage(new SetupOLTS5Page());
 			AddPage(new SetupT400Page());
 			AddPage(new SetupT500BPage());
+			AddPage(new SetupOFL200Page());
 			AddPage(new SelectDownloadFiles());
 			AddPage(new InstrumentDownloadPage());
 			AddPage(new JobInfoPage());

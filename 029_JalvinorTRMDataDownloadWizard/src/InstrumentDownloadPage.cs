@@ -626,9 +626,9 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         /// <param name="eventargs"></param>
         public override void CurrentConnection_DownloadError(EventArgs e, Object data)
         {
-            // The check uses this page's CurrentConnection, and when that is null the error is
-            // ignored.
-            if (CurrentConnection != null)
+            // The connection belongs to the WelcomePage's selected instrument; with none the error
+            // is ignored.
+            if (((WelcomePage)GetWizard().FindPage("WelcomePage")).CurrentConnection != null)
             {
 
                 // invoke if needed

@@ -680,13 +680,19 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 		#region Event Handlers - Wizard
 
 		/// <summary>
-		/// The page is shown only for the listed instrument models.
+		/// The page is shown only for the listed instrument models; it names the files the
+		/// downloaded jobs and traces are saved to under the download folder.
 		/// </summary>
 		public override bool DisplayPage(WizardForm pWizard)
 		{
 			WelcomePage wp = (WelcomePage)pWizard.FindPage("WelcomePage");
 
-			return ((wp.SelectedInstrument == DeviceModel.MINI_OTDR)
+			return ((wp.SelectedInstrument == DeviceModel.OPM5D)
+				|| (wp.SelectedInstrument == DeviceModel.OLTS5)
+				|| (wp.SelectedInstrument == DeviceModel.T400)
+				|| (wp.SelectedInstrument == DeviceModel.T500B)
+				|| (wp.SelectedInstrument == DeviceModel.OFL200)
+				|| (wp.SelectedInstrument == DeviceModel.MINI_OTDR)
 				|| (wp.SelectedInstrument == DeviceModel.FOT_930)
 				|| (wp.SelectedInstrument == DeviceModel.DTS_8100)
 				|| (wp.SelectedInstrument == DeviceModel.SmartOTDR)
@@ -708,6 +714,8 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 			}
 
 			WelcomePage wp = (WelcomePage)this.GetWizard().FindPage("WelcomePage");
+			// The files are named under the download folder, which is where the driver saves.
+			wp.CurrentConnection.FileSavePath = msPath;
 
 			if (wp.CurrentConnection.Data is JobClass)
 			{

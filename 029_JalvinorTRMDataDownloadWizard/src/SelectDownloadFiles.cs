@@ -206,10 +206,11 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 				lvFileSelector.Items.Clear();
 				foreach (int key in welcomePage.CurrentConnection.Files.Keys)
 				{
-					// Only the ACLPlus and T400 models add entries here. The other listed models
-					// add none, which leaves the list empty and Next disabled.
+					// Only the OFL200, ACLPlus and T400 models add entries here. The other listed
+					// models add none, which leaves the list empty and Next disabled.
 					switch (model)
 					{
+						case DeviceModel.OFL200:
 						case DeviceModel.ACLPlus:
 							lvFileSelector.Items.Add(key.ToString(), welcomePage.CurrentConnection.Files[key].ToString());
 							break;

@@ -284,9 +284,11 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         /// </summary>
         public override void OnWizardNext(WF.Wizard.WizardPageEventArgs e)
         {
-            // When saving fails, the base call is skipped, so the wizard stays on this page.
+            // When saving fails, the move is cancelled, so the wizard stays on this page.
             if(SaveSettings())
                 base.OnWizardNext(e);
+            else
+                e.Cancel = true;
         }
 
         private void SelectPortPage_SetActive(object sender, System.ComponentModel.CancelEventArgs e)

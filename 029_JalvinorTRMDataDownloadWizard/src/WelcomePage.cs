@@ -318,7 +318,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             get
             {
 
-                // True for four of the six mapped models; SMART_CLASSIC and SMART_DUAL give false.
+                // True for four of the six mapped models; OPM5 and OPM5D give false.
                 return this.dmSelectedInstrument == DeviceModel.OFL200 ||
                        this.dmSelectedInstrument == DeviceModel.OLTS5 ||
                        this.dmSelectedInstrument == DeviceModel.T500B ||
@@ -479,12 +479,12 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             // retValue stays true; every failure leaves through an early return false.
             bool retValue = true;
             string s = this.tDownloadPath.Text;
-            // Any path containing '/' or '.' is rejected, so "C:\Data\v1.2" fails on its dot.
-            // Characters from GetInvalidPathChars are rejected next.
+            // Any path containing '.' or a '/' that is not this platform's separator is rejected,
+            // so "C:\Data\v1.2" fails on its dot. Characters from GetInvalidPathChars are rejected next.
             try
             {
                 // Check Invalid Conditions
-                if (s.IndexOfAny("/.".ToCharArray()) >= 0)
+                if (s.IndexOfAny("/.".Replace(Path.DirectorySeparatorChar.ToString(), "").ToCharArray()) >= 0)
                     return false;
                 if (s.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
                     return false;

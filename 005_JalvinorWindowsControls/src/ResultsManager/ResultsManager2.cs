@@ -387,6 +387,9 @@ namespace Jalvinor.Windows.Controls.ResultsManager
             TreeNode parent = current.Parent;
             while (parent != null) { parent.Expand(); parent = parent.Parent; }
             tree.SelectedNode = current;
+            // Without a window handle the tree raises no AfterSelect.
+            if (!tree.IsHandleCreated)
+                tree_AfterSelect(tree, new TreeViewEventArgs(current));
         }
 
         private static bool IsSamePath(string a, string b)

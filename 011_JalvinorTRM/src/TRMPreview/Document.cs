@@ -591,11 +591,13 @@ namespace Jalvinor.TRM.TRMPreview
                 int nPage = 0;
                 doc.PrintPage += delegate(object sender, PrintPageEventArgs e)
                 {
+                    // The page goes to the printer as a 300 dpi bitmap: Mono's printer graphics
+                    // place strings at another scale than lines and images. The printer's page
+                    // unit is the hundredth of an inch, the unit of the pages.
                     RectangleF bounds = mPrintBounds.Width > 0 ? mPrintBounds : (RectangleF)e.PageBounds;
                     float fFit = Math.Min(bounds.Width / PageWidth, bounds.Height / PageHeight);
-                    e.Graphics.PageUnit = GraphicsUnit.Pixel;
-                    float fScale = fFit * e.Graphics.DpiX / 100f;
-                    DrawPage(e.Graphics, nPage, bounds.X * e.Graphics.DpiX / 100f, bounds.Y * e.Graphics.DpiY / 100f, fScale);
+                    using (Bitmap bmp = RenderPage(nPage, 3f))
+                        e.Graphics.DrawImage(bmp, bounds.X, bounds.Y, PageWidth * fFit, PageHeight * fFit);
                     nPage++;
                     e.HasMorePages = nPage < mPages.Count;
                 };
@@ -698,7 +700,7 @@ namespace Jalvinor.TRM.TRMPreview
                     {
                         case ItemKind.Text:
                             using (Font font = PageWriter.MakeFont(item.Size, item.Bold))
-                                g.DrawString(item.Text, font, Brushes.Black, item.Bounds);
+                                g.DrawString(item.Text, font, Brushes.Black, item.Bounds.Location);
                             break;
                         case ItemKind.Line:
                             using (Pen pen = new Pen(Color.Black, 1.5f))
@@ -759,7 +761,7 @@ namespace Jalvinor.TRM.TRMPreview
                 return new Font("Arial", fSize * 100f / 72f, bBold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             }
 
-            private static float Measure(string sText, float fSize, bool bBold, float fWidth)
+            private static SizeF MeasureSize(string sText, float fSize, bool bBold)
             {
                 if (mMeasure == null)
                 {
@@ -767,7 +769,17 @@ namespace Jalvinor.TRM.TRMPreview
                     mMeasure.PageUnit = GraphicsUnit.Pixel;
                 }
                 using (Font font = MakeFont(fSize, bBold))
-                    return mMeasure.MeasureString(sText.Length > 0 ? sText : " ", font, (int)fWidth).Height;
+                    return mMeasure.MeasureString(sText.Length > 0 ? sText : " ", font);
+            }
+
+            private static float Measure(string sText, float fSize, bool bBold)
+            {
+                return MeasureSize(sText, fSize, bBold).Height;
+            }
+
+            private static float MeasureWidth(string sText, float fSize, bool bBold)
+            {
+                return MeasureSize(sText, fSize, bBold).Width;
             }
 
             public void NewPage()
@@ -789,11 +801,42 @@ namespace Jalvinor.TRM.TRMPreview
                     NewPage();
             }
 
+            /// <summary>
+            /// Adds the text as one item per line, broken at spaces to fit fWidth (printers under
+            /// Mono drop text drawn into a layout rectangle, so each line is drawn at a point).
+            /// </summary>
             private float AddText(string sText, float fX, float fWidth, float fSize, bool bBold)
             {
-                float fHeight = Measure(sText, fSize, bBold, fWidth);
-                mPage.Items.Add(new PageItem { Kind = ItemKind.Text, Text = sText, Size = fSize, Bold = bBold, Bounds = new RectangleF(fX, mY, fWidth, fHeight) });
+                float fHeight = 0f;
+                foreach (string sLine in Wrap(sText, fSize, bBold, fWidth))
+                {
+                    float fLine = Measure(sLine, fSize, bBold);
+                    mPage.Items.Add(new PageItem { Kind = ItemKind.Text, Text = sLine, Size = fSize, Bold = bBold, Bounds = new RectangleF(fX, mY + fHeight, fWidth, fLine) });
+                    fHeight += fLine;
+                }
                 return fHeight;
+            }
+
+            private static List<string> Wrap(string sText, float fSize, bool bBold, float fWidth)
+            {
+                List<string> lines = new List<string>();
+                foreach (string sPart in (sText ?? string.Empty).Replace("\r", "").Split('\n'))
+                {
+                    string sLine = string.Empty;
+                    foreach (string sWord in sPart.Split(' '))
+                    {
+                        string sTry = sLine.Length > 0 ? sLine + " " + sWord : sWord;
+                        if (sLine.Length > 0 && MeasureWidth(sTry, fSize, bBold) > fWidth)
+                        {
+                            lines.Add(sLine);
+                            sLine = sWord;
+                        }
+                        else
+                            sLine = sTry;
+                    }
+                    lines.Add(sLine);
+                }
+                return lines;
             }
 
             public void Title(string sText)
@@ -878,11 +921,13 @@ namespace Jalvinor.TRM.TRMPreview
             {
                 float fX = Margin + 10f;
                 float fHeight = 18f;
+                mY += 2f;
                 for (int i = 0; i < cells.Length && i < widths.Length; i++)
                 {
-                    fHeight = Math.Max(fHeight, AddText(cells[i], fX + 3f, widths[i] - 6f, 9f, bHeader) + 2f);
+                    fHeight = Math.Max(fHeight, AddText(cells[i], fX + 3f, widths[i] - 6f, 9f, bHeader) + 4f);
                     fX += widths[i];
                 }
+                mY -= 2f;
                 fX = Margin + 10f;
                 for (int i = 0; i < cells.Length && i < widths.Length; i++)
                 {

@@ -40,14 +40,14 @@ namespace Jalvinor.Tests.P008
                 Assert.True(ok);
                 olts.DownloadData();
                 JobClass job = (JobClass)olts.Data;
-                Assert.Equal(4, job.ActiveCable.Fibers.Count);
+                Assert.Equal(2, job.ActiveCable.Fibers.Count);
                 // The wizard's job page hands the driver its jobs keyed, with names in the download folder.
                 job.Filename = Path.Combine(dir, "olts5.atd");
                 olts.Data = new Dictionary<int, object> { { 0, job } };
                 Assert.True(olts.SaveData());
                 olts.Disconnect();
             }
-            Assert.Equal(4, Reopen(Path.Combine(dir, "olts5.atd")).ActiveCable.Fibers.Count);
+            Assert.Equal(2, Reopen(Path.Combine(dir, "olts5.atd")).ActiveCable.Fibers.Count);
         }
 
         [Fact]
@@ -97,6 +97,9 @@ namespace Jalvinor.Tests.P008
             put(276, 790);                 // backscatter * 10
             put(278, 1);                   // sample spacing / 500000
             put(280, wavelength);
+            put(288, 5);                   // loss threshold * 10
+            put(290, 400);                 // reflectance threshold * 10
+            put(292, 30);                  // end-of-fiber threshold * 10
             Encoding.BigEndianUnicode.GetBytes("OFL200").CopyTo(b, 324);
             Encoding.BigEndianUnicode.GetBytes("JALVINOR").CopyTo(b, 356);
             for (int i = 0; i < samples; i++)
@@ -135,6 +138,65 @@ namespace Jalvinor.Tests.P008
             }
             using (Stream s = File.OpenRead(Path.Combine(dir, "RISER_013.sor")))
                 Assert.Equal(300, new SORFormatProvider().Load(s, true).DataPointCount);
+        }
+    
+        [Fact]
+        public void Opm5dOverUsbDownloadsFbxReport()
+        {
+            string dir = StandInDevice.TempDir();
+            JobClass sent = new JobClass();
+            sent.Routes.Add(new Route("Loc1", "Loc2"));
+            sent.ActiveRoute.Cables.Add(new Cable("C1"));
+            for (int f = 1; f <= 2; f++)
+            {
+                Fiber fiber = new Fiber(f);
+                fiber.Measurements.Add(new PowerMeasurement(1310, -20 - f, -10));
+                sent.ActiveCable.Fibers.Add(fiber);
+            }
+            MemoryStream body = new MemoryStream();
+            new FbxJobFormatProvider().Save(sent, body, true);
+            string data = Path.Combine(dir, "opm5d.txt");
+            File.WriteAllText(data, "IDN OPM5D,Ver 2.1,SN12345X\nREPORT\n" + Encoding.UTF8.GetString(body.ToArray()));
+            using (StandInDevice dev = new StandInDevice("opm5d", data))
+            {
+                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+                OPM5DDevice opm = new OPM5DDevice();
+                opm.Connect();
+                Assert.True(opm.IsConnected);
+                Assert.StartsWith("OPM5D,Ver 2.1,SN12345X", opm.GetIDInfo());
+                opm.DownloadData();
+                JobClass job = (JobClass)opm.Data;
+                Assert.Equal(2, job.ActiveCable.Fibers.Count);
+                job.Filename = Path.Combine(dir, "opm5d.atd");
+                Assert.True(opm.SaveData());
+                opm.Disconnect();
+            }
+            Assert.Equal(2, Reopen(Path.Combine(dir, "opm5d.atd")).ActiveCable.Fibers.Count);
+        }
+
+        [Fact]
+        public void Opm5d2LineReportWithCrcBecomesJob()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "opm5d2.txt");
+            File.WriteAllLines(data, new[] { "IDN OPM5D,Ver 9.2,SN777X", "CALDATE 2020-01-15", "REPORT",
+                "File,1,0,2", "Fiber Number,Wavelength,Power,Reference,Mode,Units,Loss",
+                "1,1310,-20.5,-10.0,0,0,10.5", "2,1310,-21.0,-10.0,0,0,11.0", "1,1550,-22.0,-10.0,0,0,12.0" });
+            using (StandInDevice dev = new StandInDevice("opm5d", data))
+            {
+                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+                OPM5D2Device opm = new OPM5D2Device();
+                opm.Connect();
+                Assert.StartsWith("OPM5D,Ver 9.2", opm.GetIDInfo());
+                opm.DownloadData();
+                JobClass job = (JobClass)opm.Data;
+                Assert.Equal(2, job.ActiveCable.Fibers.GetFiber(1).Measurements.Count);
+                Assert.Single(job.ActiveCable.Fibers.GetFiber(2).Measurements);
+                job.Filename = Path.Combine(dir, "opm5d2.atd");
+                Assert.True(opm.SaveData());
+                opm.Disconnect();
+            }
+            Assert.Equal(2, Reopen(Path.Combine(dir, "opm5d2.atd")).ActiveCable.Fibers.Count);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Test helper: starts stubs/Devices/standin_devices.py on a pseudo-terminal for one test.
 // Serial tests need stubs/Devices/bin/libptyshim.so preloaded into the test process
-// (LD_PRELOAD, see stubs/Devices/build.sh); OPM5D needs libftd2xx.so beside the test assembly.
+// (LD_PRELOAD, see stubs/Devices/build.sh); OPM5D needs libftd2xx.so beside the driver assembly.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -30,7 +30,8 @@ namespace Jalvinor.Tests.P008
             string bin = Path.Combine(DevicesDir, "bin");
             if (!File.Exists(Path.Combine(bin, "libftd2xx.so")) || !File.Exists(Path.Combine(bin, "libptyshim.so")))
                 Run("sh", Path.Combine(DevicesDir, "build.sh"));
-            string target = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libftd2xx.so");
+            // Mono looks for the dllmap target beside the (possibly shadow-copied) driver assembly.
+            string target = Path.Combine(Path.GetDirectoryName(typeof(Jalvinor.Devices.Connection.USBConnection).Assembly.Location), "libftd2xx.so");
             if (!File.Exists(target))
                 File.Copy(Path.Combine(bin, "libftd2xx.so"), target);
         }

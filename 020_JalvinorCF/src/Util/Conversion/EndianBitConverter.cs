@@ -42,16 +42,6 @@ namespace Jalvinor.CF.Util.Conversion
 			}
 		}
 
-		public bool ToBoolean(byte[] buffer, int idx)
-		{
-			return FromBytes(buffer, idx, 1) != 0;
-		}
-
-		public char ToChar(byte[] buffer, int idx)
-		{
-			return (char)FromBytes(buffer, idx, 2);
-		}
-
 		public short ToInt16(byte[] buffer, int idx)
 		{
 			return (short)FromBytes(buffer, idx, 2);
@@ -77,43 +67,9 @@ namespace Jalvinor.CF.Util.Conversion
 			return (long)FromBytes(buffer, idx, 8);
 		}
 
-		public ulong ToUInt64(byte[] buffer, int idx)
-		{
-			return FromBytes(buffer, idx, 8);
-		}
-
 		public float ToSingle(byte[] buffer, int idx)
 		{
 			return BitConverter.ToSingle(BitConverter.GetBytes((int)FromBytes(buffer, idx, 4)), 0);
-		}
-
-		public double ToDouble(byte[] buffer, int idx)
-		{
-			return BitConverter.Int64BitsToDouble((long)FromBytes(buffer, idx, 8));
-		}
-
-		public void CopyBytes(bool value, byte[] buffer, int idx)
-		{
-			ToBytes(value ? 1UL : 0UL, buffer, idx, 1);
-		}
-
-		public byte[] GetBytes(bool value)
-		{
-			byte[] buffer = new byte[1];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
-		public void CopyBytes(char value, byte[] buffer, int idx)
-		{
-			ToBytes(value, buffer, idx, 2);
-		}
-
-		public byte[] GetBytes(char value)
-		{
-			byte[] buffer = new byte[2];
-			CopyBytes(value, buffer, 0);
-			return buffer;
 		}
 
 		public void CopyBytes(short value, byte[] buffer, int idx)
@@ -121,23 +77,9 @@ namespace Jalvinor.CF.Util.Conversion
 			ToBytes((ulong)value, buffer, idx, 2);
 		}
 
-		public byte[] GetBytes(short value)
-		{
-			byte[] buffer = new byte[2];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
 		public void CopyBytes(ushort value, byte[] buffer, int idx)
 		{
 			ToBytes(value, buffer, idx, 2);
-		}
-
-		public byte[] GetBytes(ushort value)
-		{
-			byte[] buffer = new byte[2];
-			CopyBytes(value, buffer, 0);
-			return buffer;
 		}
 
 		public void CopyBytes(int value, byte[] buffer, int idx)
@@ -145,23 +87,9 @@ namespace Jalvinor.CF.Util.Conversion
 			ToBytes((ulong)value, buffer, idx, 4);
 		}
 
-		public byte[] GetBytes(int value)
-		{
-			byte[] buffer = new byte[4];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
 		public void CopyBytes(uint value, byte[] buffer, int idx)
 		{
 			ToBytes(value, buffer, idx, 4);
-		}
-
-		public byte[] GetBytes(uint value)
-		{
-			byte[] buffer = new byte[4];
-			CopyBytes(value, buffer, 0);
-			return buffer;
 		}
 
 		public void CopyBytes(long value, byte[] buffer, int idx)
@@ -169,47 +97,14 @@ namespace Jalvinor.CF.Util.Conversion
 			ToBytes((ulong)value, buffer, idx, 8);
 		}
 
-		public byte[] GetBytes(long value)
-		{
-			byte[] buffer = new byte[8];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
 		public void CopyBytes(ulong value, byte[] buffer, int idx)
 		{
 			ToBytes(value, buffer, idx, 8);
 		}
 
-		public byte[] GetBytes(ulong value)
-		{
-			byte[] buffer = new byte[8];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
 		public void CopyBytes(float value, byte[] buffer, int idx)
 		{
 			ToBytes((uint)BitConverter.ToInt32(BitConverter.GetBytes(value), 0), buffer, idx, 4);
-		}
-
-		public byte[] GetBytes(float value)
-		{
-			byte[] buffer = new byte[4];
-			CopyBytes(value, buffer, 0);
-			return buffer;
-		}
-
-		public void CopyBytes(double value, byte[] buffer, int idx)
-		{
-			ToBytes((ulong)BitConverter.DoubleToInt64Bits(value), buffer, idx, 8);
-		}
-
-		public byte[] GetBytes(double value)
-		{
-			byte[] buffer = new byte[8];
-			CopyBytes(value, buffer, 0);
-			return buffer;
 		}
 	}
 

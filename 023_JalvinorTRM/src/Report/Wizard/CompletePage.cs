@@ -548,6 +548,7 @@ namespace Jalvinor.TRM.Report.Wizard
             this.trmPreview.Anchor = (AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom);
             this.trmPreview.ShowScrollbars = bShowScrollBars;
             this.trmPreview.BringToFront();
+            Console.WriteLine("DBG old=" + oldBounds + " now=" + this.trmPreview.Bounds + " parent=" + oldParent.Name + " " + oldParent.Size);
 
             // Position is stored only when the window was closed in normal state, so maximized or
             // minimized bounds are never stored.

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Jalvinor.CF.Settings;
+using Jalvinor.CF.TestData;
+using Jalvinor.TRM;
+using Jalvinor.TRM.OPMEdit;
+using Jalvinor.TRM.RulesSelection;
+using Jalvinor.Tests.P005;
+using Jalvinor.Windows;
+using Xunit;
+
+namespace Jalvinor.Tests.P014
+{
+	public class EditorTests : IDisposable
+	{
+		readonly string mDir = Path.Combine(Path.GetTempPath(), "P014_" + Guid.NewGuid().ToString("N"));
+		public EditorTests() { Directory.CreateDirectory(mDir); }
+		public void Dispose() { try { Directory.Delete(mDir, true); } catch { } }
+
+		static List<OPMEdit2> Editors(Control parent, List<OPMEdit2> list)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				if (c is OPMEdit2) list.Add((OPMEdit2)c);
+				Editors(c, list);
+			}
+			return list;
+		}
+
+		// Two jobs are opened as sources, the reorganiser's destination is named cable C8, a
+		// reading of job C9 is copied into it, and saving writes the C8 job with that reading.
+		[Fact]
+		public void CopiesReadingBetweenJobsAndSavesDestination()
+		{
+			string c7 = ResultsFolder.WriteJob(mDir, "C7", -12, ".fbx");
+			string c9 = ResultsFolder.WriteJob(mDir, "C9", -20, ".fbx");
+			using (var form = new Form())
+			{
+				var editor = new OPMEditor { Dock = DockStyle.Fill };
+				form.Controls.Add(editor);
+				form.Show();
+				editor.LoadFiles(new List<FileItem> { new FileItem(ResultsItemType.OPM, c7) });
+				editor.LoadFile(new TreeItem(Path.GetDirectoryName(c9), c9, "", ResultsItemType.OPM));
+				((Button)editor.Controls.Find("btnReorg", true)[0]).PerformClick();
+
+				OPMEdit2 dest = (OPMEdit2)editor.Controls.Find("opmDestination", true)[0];
+				OPMEdit2 source = Editors(editor, new List<OPMEdit2>()).Find(e => e.Report != null && e.Report.FileName == c9);
+				Assert.True(source.ReadOnly);
+				foreach (DataRow row in ((DataTable)dest.FileInfo.DataSource).Rows)
+					if (row["Parameter"].ToString() == "Cable ID") row["Value"] = "C8";
+
+				source.GridContainer.Grid.Rows[1].Cells["1310nm A->Z"].Selected = true;
+				var drop = new DroppedItem(source.Key, dest.Key, source.GridContainer, null, DroppedItem.Actions.Copy,
+					DroppedItem.GetLocations(source.GridContainer.Grid.Selected.Cells));
+				dest.GridContainer.DropItem(drop);
+				Assert.True(editor.DataChanged);
+				editor.SaveFiles();
+
+				string saved = Path.Combine(ResultsFolder.Cable(mDir, "C8"), "HQ-Lab-C8.atd");
+				Assert.True(File.Exists(saved));
+				var report = new OPMReport(saved);
+				Assert.Equal("C8", report.Job.ActiveCable.CableID);
+				OPMItem item = Assert.Single(report.Items);
+				Assert.Equal(-22.0, item.Value, 3);            // job C9, fibre 2, 1310 nm A->Z
+				Assert.Equal(1, item.FiberNumber);              // dropped onto the first row
+				Assert.Equal(4, new OPMReport(c7).Items.Count); // the sources stay as they were
+			}
+		}
+
+		// The ATD editor opens a job, the fibre dialog edits the connections of every fibre, and the
+		// job saved under a new .atd name holds the edit; loading the job again adds no second set
+		// of grid handlers.
+		[Fact]
+		public void EditsFibreAndSavesAsAtd()
+		{
+			string atd = ResultsFolder.WriteJob(mDir, "C5", -11, ".atd");
+			using (var form = new Form())
+			using (var mru = new MRUToolStripItem())
+			{
+				var editor = new ATDEditor { Dock = DockStyle.Fill, MRUMenu = mru };
+				form.Controls.Add(editor);
+				form.Show();
+				var files = new List<FileItem> { new FileItem(ResultsItemType.OPM, atd) };
+				editor.LoadRulesSelector(files);
+				Assert.Equal("C5", editor.Controls.Find("CablesListBox", true)[0].Text == null ? "" : ((CheckedListBox)editor.Controls.Find("CablesListBox", true)[0]).Items[0].ToString());
+
+				var timer = new Timer { Interval = 50 };
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f is EditFiberDialog)
+						{
+							timer.Stop();
+							f.Controls.Find("txtConnectors", true)[0].Text = "4";
+							((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+							break;
+						}
+				};
+				timer.Start();
+				editor.EditFiberUnderTest();
+				Assert.True(editor.DataChanged);
+
+				string saved = Path.Combine(ResultsFolder.Cable(mDir, "C5"), "Edited.atd");
+				editor.SaveData(saved);
+				var report = new OPMReport(saved);
+				Assert.All(report.Items, i => Assert.Equal(4, i.FiberItem.NumberOfConnections));
+			}
+		}
+	}
+}
