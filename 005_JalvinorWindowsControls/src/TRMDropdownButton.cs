@@ -199,7 +199,7 @@ namespace Jalvinor.Windows.Controls
 
             rOld = new OPMReport(sFile);
 
-            if (rOld != null && rOld.MainModel.StartsWith("OPM"))
+            if (rOld.Job != null && rOld.MainModel.StartsWith("OPM"))
                 return true;
             else
                 return false;
@@ -216,7 +216,7 @@ namespace Jalvinor.Windows.Controls
                 rOld = new OPMReport(item.Files[item.HighlightedItem - 1].FileName);
             else
                 rOld = new OPMReport(item.FileName);
-            if (rOld != null && rOld.MainModel.StartsWith("OPM"))
+            if (rOld.Job != null && rOld.MainModel.StartsWith("OPM"))
                 return true;
             else
                 return false;

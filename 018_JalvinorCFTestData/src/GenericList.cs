@@ -115,12 +115,17 @@ namespace Jalvinor.CF.TestData
         {
             if (key != null && mItems.Remove(key))
                 mKeys.Remove(key);
+            // Removing the active record leaves none active, so the next one added takes its place
+            // (the editors replace a renamed cable or route that way).
+            if (key == msActiveItemKey)
+                msActiveItemKey = string.Empty;
         }
 
         public void Clear()
         {
             mItems.Clear();
             mKeys.Clear();
+            msActiveItemKey = string.Empty;
         }
 
         public IEnumerator<T> GetEnumerator()

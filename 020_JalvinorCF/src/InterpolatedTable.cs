@@ -24,11 +24,6 @@ namespace Jalvinor.CF
 			mPoints[x] = y;
 		}
 
-		public int Count
-		{
-			get { return mPoints.Count; }
-		}
-
 		/// <summary>y at x, interpolated; clamped to the end points; 0 when empty</summary>
 		public float GetInterpolatedValue(int x)
 		{

@@ -13,7 +13,7 @@ namespace Jalvinor.CF
 	/// </summary>
 	public abstract class IsDirtyCollectionBase : CollectionBase
 	{
-		private bool mbIsDirty;
+		private DirtyState mState;
 
 		public event EventHandler Dirty;
 		public event EventHandler Changed;
@@ -26,12 +26,10 @@ namespace Jalvinor.CF
 		/// <summary>Get/Set whether the data has changed</summary>
 		public bool IsDirty
 		{
-			get { return mbIsDirty; }
+			get { return mState.IsDirty; }
 			set
 			{
-				bool bChanged = (value != mbIsDirty);
-				mbIsDirty = value;
-				if ((value || bChanged) && Dirty != null)
+				if (mState.Set(value) && Dirty != null)
 					Dirty(this, EventArgs.Empty);
 				if (value && Changed != null)
 					Changed(this, EventArgs.Empty);

@@ -12,9 +12,7 @@ namespace Jalvinor.CF
 	/// </summary>
 	public class IsDirtyObject
 	{
-		private bool mbIsDirty;
-		private int mnSuspendCount;
-		private bool mbChangedWhileSuspended;
+		private DirtyState mState;
 
 		/// <summary>Raised when IsDirty is set true or its value changes</summary>
 		public event EventHandler Dirty;
@@ -26,12 +24,10 @@ namespace Jalvinor.CF
 		/// <summary>Get/Set whether the data has changed</summary>
 		public virtual bool IsDirty
 		{
-			get { return mbIsDirty; }
+			get { return mState.IsDirty; }
 			set
 			{
-				bool bChanged = (value != mbIsDirty);
-				mbIsDirty = value;
-				if (value || bChanged)
+				if (mState.Set(value))
 					OnDirty(this, EventArgs.Empty);
 				if (value)
 					OnChanged(this, EventArgs.Empty);
@@ -54,12 +50,7 @@ namespace Jalvinor.CF
 
 		protected virtual void OnChanged(object sender, EventArgs e)
 		{
-			if (mnSuspendCount > 0)
-			{
-				mbChangedWhileSuspended = true;
-				return;
-			}
-			if (Changed != null)
+			if (mState.Pass() && Changed != null)
 				Changed(sender, e);
 		}
 
@@ -72,19 +63,14 @@ namespace Jalvinor.CF
 		/// <summary>Holds back Changed events until ResumeChangeEvent</summary>
 		public virtual void SuspendChangedEvent()
 		{
-			mnSuspendCount++;
+			mState.Suspend();
 		}
 
 		/// <summary>Lets Changed events through again; raises one if a change was held back</summary>
 		public virtual void ResumeChangeEvent()
 		{
-			if (mnSuspendCount > 0)
-				mnSuspendCount--;
-			if (mnSuspendCount == 0 && mbChangedWhileSuspended)
-			{
-				mbChangedWhileSuspended = false;
+			if (mState.Resume())
 				OnChanged(this, EventArgs.Empty);
-			}
 		}
 	}
 }

@@ -13,9 +13,7 @@ namespace Jalvinor.CF
 	/// </summary>
 	public class IsDirtyObjectCollectionBase : CollectionBase
 	{
-		private bool mbIsDirty;
-		private int mnSuspendCount;
-		private bool mbChangedWhileSuspended;
+		private DirtyState mState;
 
 		public event EventHandler Dirty;
 		public event EventHandler Changed;
@@ -31,7 +29,7 @@ namespace Jalvinor.CF
 		{
 			get
 			{
-				if (mbIsDirty)
+				if (mState.IsDirty)
 					return true;
 				foreach (object o in List)
 				{
@@ -52,9 +50,7 @@ namespace Jalvinor.CF
 							item.IsDirty = false;
 					}
 				}
-				bool bChanged = (value != mbIsDirty);
-				mbIsDirty = value;
-				if (value || bChanged)
+				if (mState.Set(value))
 					OnDirty(this, EventArgs.Empty);
 				if (value)
 					OnChanged(this, EventArgs.Empty);
@@ -90,12 +86,7 @@ namespace Jalvinor.CF
 
 		protected virtual void OnChanged(object sender, EventArgs e)
 		{
-			if (mnSuspendCount > 0)
-			{
-				mbChangedWhileSuspended = true;
-				return;
-			}
-			if (Changed != null)
+			if (mState.Pass() && Changed != null)
 				Changed(sender, e);
 		}
 
@@ -107,18 +98,13 @@ namespace Jalvinor.CF
 
 		public virtual void SuspendChangedEvent()
 		{
-			mnSuspendCount++;
+			mState.Suspend();
 		}
 
 		public virtual void ResumeChangeEvent()
 		{
-			if (mnSuspendCount > 0)
-				mnSuspendCount--;
-			if (mnSuspendCount == 0 && mbChangedWhileSuspended)
-			{
-				mbChangedWhileSuspended = false;
+			if (mState.Resume())
 				OnChanged(this, EventArgs.Empty);
-			}
 		}
 
 		private void Hook(object value)

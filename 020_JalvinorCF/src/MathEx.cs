@@ -170,9 +170,6 @@ namespace Jalvinor.CF
 		}
 
 		/// <summary>
-		/// Returns the maximum of the given array from the starting index to the ending index
-		/// </summary>
-		/// <summary>
 		/// Largest of data[start] up to but excluding data[end], or initMax when none is larger
 		/// </summary>
 		public static int FindMax(int[] data, int initMax, int start, int end)
@@ -180,6 +177,9 @@ namespace Jalvinor.CF
 			return GenericValue<int, GenericInt>.FindMax(data, initMax, start, end);
 		}
 
+		/// <summary>
+		/// Returns the maximum of the given array from the starting index to the ending index
+		/// </summary>
 		public static int Maximum(int[] data, int nStartIndex, int nEndIndex)
 		{
 			int nRet = int.MinValue;

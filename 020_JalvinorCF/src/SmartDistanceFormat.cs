@@ -39,10 +39,5 @@ namespace Jalvinor.CF
 		{
 			get { return msAbbreviation; }
 		}
-
-		public override string ToString()
-		{
-			return msValue + " " + msAbbreviation;
-		}
 	}
 }

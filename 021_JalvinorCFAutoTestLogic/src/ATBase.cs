@@ -1331,7 +1331,6 @@ namespace Jalvinor.CF.AutoTest.Logic
 						typesToTry.Add(TestMethodTypes.TIAPreferred);
 						typesToTry.Add(TestMethodTypes.TIAAlternative);
 						typesToTry.Add(TestMethodTypes.None);
-						typesToTry.Add(TestMethodTypes.None);
 					}
 					break;
 			}
@@ -1339,7 +1338,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			if (needToRedoMethods)
 			{
 				// Types are tried in order and the first list with an active method wins, so for
-				// an ISO rule ISO_Comm beats ISO_Alt1.
+				// an ISO rule ISOPreferred beats ISOAlternative.
 				for (int i = 0; i < typesToTry.Count; ++i)
 				{
 					var methods = this.TestMethods.GetMethods(typesToTry[i]);

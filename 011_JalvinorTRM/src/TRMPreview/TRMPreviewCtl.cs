@@ -20,6 +20,7 @@ namespace Jalvinor.TRM.TRMPreview
         private bool mbAllowZoom = true;
         private bool mbShowScrollbars = true;
         private float mfZoom = 1f;
+        private bool mbShowButtons;
 
         private Panel mScroll;
         private PageView mView;
@@ -41,14 +42,12 @@ namespace Jalvinor.TRM.TRMPreview
             btnZoomIn = new Button();
             btnZoomOut = new Button();
             this.SuspendLayout();
-            mScroll.Dock = DockStyle.Fill;
             mScroll.BackColor = SystemColors.ControlDark;
             mScroll.Controls.Add(mView);
             mScroll.Resize += delegate { LayoutView(); };
             mView.Location = new Point(0, 0);
             mView.Click += delegate(object s, EventArgs e) { this.OnClick(e); };
             mView.DoubleClick += delegate(object s, EventArgs e) { this.OnDoubleClick(e); };
-            mButtons.Dock = DockStyle.Bottom;
             mButtons.Height = 28;
             SetButton(btnPrev, "<", 2, delegate { mDocument.CurrentPage--; });
             SetButton(btnNext, ">", 34, delegate { mDocument.CurrentPage++; });
@@ -83,7 +82,7 @@ namespace Jalvinor.TRM.TRMPreview
         public eButtonStyles ButtonStyle
         {
             get { return meButtonStyle; }
-            set { meButtonStyle = value; UpdateButtons(); }
+            set { meButtonStyle = value; UpdateButtons(); this.PerformLayout(); }
         }
 
         public bool AllowZoom
@@ -109,12 +108,47 @@ namespace Jalvinor.TRM.TRMPreview
         {
             bool bPages = meButtonStyle == eButtonStyles.AllButDeselectZoom || meButtonStyle == eButtonStyles.ForFindControl;
             bool bZoom = mbAllowZoom && (meButtonStyle == eButtonStyles.AllButDeselectZoom || meButtonStyle == eButtonStyles.AllButPrevCopyNext);
-            mButtons.Visible = bPages || bZoom;
+            mbShowButtons = bPages || bZoom;
+            mButtons.Visible = mbShowButtons;
             btnPrev.Visible = btnNext.Visible = lblPage.Visible = bPages;
             btnZoomIn.Visible = btnZoomOut.Visible = bZoom;
             btnPrev.Enabled = mDocument.CurrentPage > 0;
             btnNext.Enabled = mDocument.CurrentPage < mDocument.PageCount - 1;
             lblPage.Text = mDocument.PageCount > 0 ? string.Format("{0} / {1}", mDocument.CurrentPage + 1, mDocument.PageCount) : string.Empty;
+        }
+
+        /// <summary>
+        /// Places the page area and the button bar from the control's own size: after a host
+        /// moves the control between windows, Mono still reports the old client size.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            if (mButtons == null)
+                return;                 // still in the base constructor
+            int nBorder = this.BorderStyle == BorderStyle.None ? 0 : (this.BorderStyle == BorderStyle.FixedSingle ? 1 : 2);
+            int nWidth = Math.Max(0, this.Width - 2 * nBorder);
+            int nHeight = Math.Max(0, this.Height - 2 * nBorder);
+            int nButtons = mbShowButtons ? mButtons.Height : 0;
+            mButtons.SetBounds(0, nHeight - nButtons, nWidth, mButtons.Height);
+            mScroll.SetBounds(0, 0, nWidth, nHeight - nButtons);
+            LayoutView();
+        }
+
+        /// <summary>
+        /// Lays the page out again whenever the control is resized, also when a host moves it
+        /// between windows (Mono then skips the layout of its children).
+        /// </summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            this.PerformLayout();
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            this.PerformLayout();
         }
 
         private void LayoutView()
@@ -124,7 +158,7 @@ namespace Jalvinor.TRM.TRMPreview
             float fScale = Math.Max(0.01f, fFit * mfZoom);
             int nWidth = (int)(Document.PageWidth * fScale) + 8;
             int nHeight = (int)(Document.PageHeight * fScale) + 8;
-            mView.Scale = fScale;
+            mView.PageScale = fScale;
             mView.Size = new Size(Math.Max(client.Width, nWidth), Math.Max(client.Height, nHeight));
             mView.Invalidate();
         }
@@ -133,7 +167,7 @@ namespace Jalvinor.TRM.TRMPreview
         private class PageView : Control
         {
             private TRMPreviewCtl mOwner;
-            public new float Scale = 0.3f;
+            public float PageScale = 0.3f;
 
             public PageView(TRMPreviewCtl owner)
             {
@@ -147,14 +181,14 @@ namespace Jalvinor.TRM.TRMPreview
             {
                 base.OnPaint(e);
                 Document doc = mOwner.Document;
-                float fWidth = Document.PageWidth * Scale;
-                float fHeight = Document.PageHeight * Scale;
+                float fWidth = Document.PageWidth * PageScale;
+                float fHeight = Document.PageHeight * PageScale;
                 float fX = Math.Max(4f, (this.Width - fWidth) / 2f);
                 float fY = Math.Max(4f, (this.Height - fHeight) / 2f);
                 e.Graphics.FillRectangle(Brushes.White, fX, fY, fWidth, fHeight);
                 e.Graphics.DrawRectangle(Pens.Black, fX, fY, fWidth, fHeight);
                 e.Graphics.PageUnit = GraphicsUnit.Pixel;
-                doc.DrawPage(e.Graphics, doc.CurrentPage, fX, fY, Scale);
+                doc.DrawPage(e.Graphics, doc.CurrentPage, fX, fY, PageScale);
             }
         }
     }

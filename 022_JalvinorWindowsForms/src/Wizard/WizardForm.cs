@@ -207,7 +207,7 @@ namespace Jalvinor.Windows.Forms.Wizard
 			while (moHistory.Count > 0)
 			{
 				WizardPage page = moHistory.Pop();
-				if (page != moActivePage && moPages.Contains(page) && page.DisplayPage(this))
+				if (page != moActivePage && page.DisplayPage(this))
 				{
 					ActivatePage(page, false);
 					return;
@@ -236,22 +236,6 @@ namespace Jalvinor.Windows.Forms.Wizard
 			base.OnLoad(e);
 			if (moActivePage == null && moPages.Count > 0)
 				ActivatePage(moPages[0], false);
-		}
-
-		/// <summary>
-		/// Called by Pages before a page leaves it.
-		/// </summary>
-		internal void PageRemoved(WizardPage page)
-		{
-			if (page == moActivePage)
-				moActivePage = null;
-			if (moHistory.Contains(page))
-			{
-				WizardPage[] kept = Array.FindAll(moHistory.ToArray(), p => p != page);
-				moHistory.Clear();
-				for (int i = kept.Length - 1; i >= 0; i--)
-					moHistory.Push(kept[i]);
-			}
 		}
 
 		private void ActivatePage(WizardPage page, bool remember)

@@ -23,7 +23,7 @@ namespace Jalvinor.Windows.Forms.Wizard
 		}
 
 		/// <summary>
-		/// Set by WizardForm.Pages when the page is added and cleared when it is removed.
+		/// Set by WizardForm.Pages when the page is added.
 		/// </summary>
 		internal WizardForm Wizard
 		{

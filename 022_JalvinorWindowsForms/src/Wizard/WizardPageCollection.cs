@@ -1,6 +1,6 @@
 /*
  * The pages of a WizardForm in their order. Adding a page puts it, hidden and filling, into the
- * form's page panel and ties it to the form; removing it takes it out again.
+ * form's page panel and ties it to the form.
  */
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
@@ -22,41 +22,12 @@ namespace Jalvinor.Windows.Forms.Wizard
 			Attach(page);
 		}
 
-		protected override void SetItem(int index, WizardPage page)
-		{
-			Detach(this[index]);
-			base.SetItem(index, page);
-			Attach(page);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			Detach(this[index]);
-			base.RemoveItem(index);
-		}
-
-		protected override void ClearItems()
-		{
-			foreach (WizardPage page in this)
-			{
-				Detach(page);
-			}
-			base.ClearItems();
-		}
-
 		private void Attach(WizardPage page)
 		{
 			page.Wizard = moWizard;
 			page.Visible = false;
 			page.Dock = DockStyle.Fill;
 			moWizard.PagePanel.Controls.Add(page);
-		}
-
-		private void Detach(WizardPage page)
-		{
-			moWizard.PageRemoved(page);
-			moWizard.PagePanel.Controls.Remove(page);
-			page.Wizard = null;
 		}
 	}
 }

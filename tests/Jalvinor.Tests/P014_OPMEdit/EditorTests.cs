@@ -70,9 +70,8 @@ namespace Jalvinor.Tests.P014
 			}
 		}
 
-		// The ATD editor opens a job, the fibre dialog edits the connections of every fibre, and the
-		// job saved under a new .atd name holds the edit; loading the job again adds no second set
-		// of grid handlers.
+		// The ATD editor opens a job (and lists it as recently used), the fibre dialog edits the
+		// connections of every fibre, and the job saved under a new .atd name holds the edit.
 		[Fact]
 		public void EditsFibreAndSavesAsAtd()
 		{
@@ -80,12 +79,19 @@ namespace Jalvinor.Tests.P014
 			using (var form = new Form())
 			using (var mru = new MRUToolStripItem())
 			{
+				var recent = new ToolStripMenuItem("Recent");
+				mru.BeginInit();
+				mru.MRUStyle = Jalvinor.Windows.MRUFiles.MRUStyle.Popup;
+				mru.MruItem = recent;
+				mru.StorageName = "P014_ATDEditor";
+				mru.EndInit();
 				var editor = new ATDEditor { Dock = DockStyle.Fill, MRUMenu = mru };
 				form.Controls.Add(editor);
 				form.Show();
 				var files = new List<FileItem> { new FileItem(ResultsItemType.OPM, atd) };
 				editor.LoadRulesSelector(files);
-				Assert.Equal("C5", editor.Controls.Find("CablesListBox", true)[0].Text == null ? "" : ((CheckedListBox)editor.Controls.Find("CablesListBox", true)[0]).Items[0].ToString());
+				Assert.Equal(atd, editor.CurrentFile);
+				Assert.Equal(atd, (string)mru.MRUList[0]);
 
 				var timer = new Timer { Interval = 50 };
 				timer.Tick += delegate

@@ -50,8 +50,9 @@ namespace Jalvinor.Tests.P033
 			return (CTraces)typeof(MainForm).GetField("mTraces", Any).GetValue(form);
 		}
 
-		/// <summary>Answers the next modal window (message box or dialog) while a command waits on it.</summary>
-		static void Answer(Action<Form> answer)
+		/// <summary>Answers the next modal window (message box or dialog) while a command waits on it;
+		/// with bAll, every one until the returned timer is disposed.</summary>
+		static Timer Answer(Action<Form> answer, bool bAll = false)
 		{
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += delegate
@@ -60,19 +61,24 @@ namespace Jalvinor.Tests.P033
 				{
 					if (f.Modal && f.Visible)
 					{
-						timer.Stop();
-						timer.Dispose();
+						if (!bAll)
+							timer.Stop();
 						answer(f);
 						return;
 					}
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		static MainForm Open(string file)
 		{
-			MainForm form = new MainForm();
+			// The Help menu's link files sit beside the program, not beside the test host: their two
+			// error boxes are closed.
+			MainForm form;
+			using (Answer(f => f.DialogResult = DialogResult.OK, true))
+				form = new MainForm();
 			Call(form, "DoOpenTrace", file, TraceModes.Primary);
 			return form;
 		}
@@ -128,20 +134,20 @@ namespace Jalvinor.Tests.P033
 				CTrace trace = Traces(form).ActiveTrace;
 				CEvent first = trace.Events[0];
 
-				Answer(f => f.DialogResult = DialogResult.Yes);
-				Click(form, "deleteEventToolStripMenuItem_Click");
+				using (Answer(f => f.DialogResult = DialogResult.Yes))
+					Click(form, "deleteEventToolStripMenuItem_Click");
 				Assert.Equal(3, trace.Events.Count);
 
 				Click(form, "restoreEventToolStripMenuItem_Click");
 				Assert.Equal(4, trace.Events.Count);
 				Assert.Same(first, trace.Events[0]);
 
-				Answer(f => f.DialogResult = DialogResult.Yes);
-				Click(form, "deleteAllEventsToolStripMenuItem_Click");
+				using (Answer(f => f.DialogResult = DialogResult.Yes))
+					Click(form, "deleteAllEventsToolStripMenuItem_Click");
 				Assert.Empty(trace.Events);
 
-				Answer(f => ((Button)f.AcceptButton).PerformClick());
-				Click(form, "autoEventsToolStripMenuItem_Click");
+				using (Answer(f => ((Button)f.AcceptButton).PerformClick()))
+					Click(form, "autoEventsToolStripMenuItem_Click");
 				Assert.Equal(4, trace.Events.Count);
 			}
 		}
@@ -170,7 +176,7 @@ namespace Jalvinor.Tests.P033
 			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
 			{
 				CTrace trace = Traces(form).ActiveTrace;
-				Answer(f =>
+				using (Answer(f =>
 				{
 					foreach (Control c in f.Controls)
 					{
@@ -180,8 +186,8 @@ namespace Jalvinor.Tests.P033
 						if (c.Name == "txtThreshold6") c.Text = "0.1";     // pass link loss
 					}
 					((Button)f.AcceptButton).PerformClick();
-				});
-				Click(form, "recalculateToolStripMenuItem_Click");
+				}))
+					Click(form, "recalculateToolStripMenuItem_Click");
 
 				Assert.True(trace.UsePassEventThreshold && trace.UsePassLinkThreshold);
 				Assert.Equal(ThresholdStates.Fail, trace.LinkLossThresholdState);

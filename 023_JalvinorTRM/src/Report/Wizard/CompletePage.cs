@@ -537,7 +537,9 @@ namespace Jalvinor.TRM.Report.Wizard
             // Modal, so execution waits here until the window is closed.
             floater.ShowDialog();
             // Moving the control back must happen before the form is disposed below, because
-            // disposing a form disposes the controls it still contains.
+            // disposing a form disposes the controls it still contains. Undocked first: Mono
+            // would otherwise fill the old parent with it.
+            this.trmPreview.Dock = DockStyle.None;
             oldParent.Controls.Add(this.trmPreview);
 
             // Docking is removed and the old bounds and all-side anchor are reapplied. The control
@@ -548,7 +550,6 @@ namespace Jalvinor.TRM.Report.Wizard
             this.trmPreview.Anchor = (AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom);
             this.trmPreview.ShowScrollbars = bShowScrollBars;
             this.trmPreview.BringToFront();
-            Console.WriteLine("DBG old=" + oldBounds + " now=" + this.trmPreview.Bounds + " parent=" + oldParent.Name + " " + oldParent.Size);
 
             // Position is stored only when the window was closed in normal state, so maximized or
             // minimized bounds are never stored.
