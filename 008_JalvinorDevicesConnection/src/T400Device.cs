@@ -181,7 +181,7 @@ namespace Jalvinor.Devices.Connection {
 							job.Routes[lp].Cables.Add(renamed);
 							job.Routes[lp].Cables.RemoveByKey(oldKey);
 							// The renamed cable takes over as the active one.
-							if(job.Routes[lp].Cables.ActiveItemKey==oldKey) job.Routes[lp].Cables.ActiveItemKey=renamed.Key;
+							if(job.Routes[lp].Cables.ActiveItem==null) job.Routes[lp].Cables.ActiveItemKey=renamed.Key;
 						}
 					}
 				}

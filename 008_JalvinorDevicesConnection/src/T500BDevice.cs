@@ -380,7 +380,7 @@ namespace Jalvinor.Devices.Connection
                                     string sDate = Strip(sLine, DATETIMELABEL);
                                     try
                                     {
-                                        DateTime oReadDate = DateTime.ParseExact(sDate, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                                        dReadingTime = DateTime.ParseExact(sDate, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
                                     }
                                     catch
                                     {
@@ -403,7 +403,7 @@ namespace Jalvinor.Devices.Connection
                                         string sDate = GetSubstring(sLine, nResult, sLine.IndexOf(TIMELABEL) - nResult);
                                         try
                                         {
-                                            DateTime oReadDate = DateTime.ParseExact(sDate, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                                            dReadingTime = DateTime.ParseExact(sDate, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
                                         }
                                         catch
                                         {

@@ -44,11 +44,15 @@ namespace Jalvinor.Tests.P008
                     " (built by stubs/Devices/build.sh): Mono's SerialPort cannot open a pty without it.");
         }
 
-        public StandInDevice(string device, string data)
+        private readonly string mLink;
+
+        /// <summary>link: also name the pty by this path (the wizard's port list shows /dev/ttyUSB* only; needs write access to /dev).</summary>
+        public StandInDevice(string device, string data, string link = null)
         {
+            mLink = link;
             EnsureNative();
-            if (device != "opm5d") RequireShim();
-            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(DevicesDir, "standin_devices.py") + "\" " + device + " \"" + data + "\"");
+            if (device != "opm5d" && device != "silent") RequireShim();
+            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(DevicesDir, "standin_devices.py") + "\" " + device + " \"" + data + "\"" + (link == null ? "" : " --link " + link));
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.EnvironmentVariables.Remove("LD_PRELOAD");
@@ -56,7 +60,7 @@ namespace Jalvinor.Tests.P008
             string line = mProcess.StandardOutput.ReadLine();
             if (line == null || !line.StartsWith("PTY "))
                 throw new InvalidOperationException("stand-in device did not start: " + line);
-            Pty = line.Substring(4);
+            Pty = link ?? line.Substring(4);
         }
 
         private static void Run(string file, string args)
@@ -75,6 +79,7 @@ namespace Jalvinor.Tests.P008
         public void Dispose()
         {
             try { if (!mProcess.HasExited) mProcess.Kill(); mProcess.WaitForExit(2000); } catch { }
+            if (mLink != null) try { File.Delete(mLink); } catch { }
             mProcess.Dispose();
         }
     }

@@ -15,15 +15,43 @@ namespace Jalvinor.Tests.P029
     /// <summary>The download wizard run page by page against a stand-in instrument, as a user would.</summary>
     public class DownloadWizardTests
     {
+        static Exception mUiError;
         static void Pump(Func<bool> until, int timeoutMs, string what)
         {
             DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
             while (!until())
             {
-                if (DateTime.Now > end) throw new TimeoutException("wizard: " + what);
+                if (DateTime.Now > end)
+                {
+                    string state = "";
+                    foreach (Form f in Application.OpenForms)
+                        if (f is WizardForm && ((WizardForm)f).ActivePage != null)
+                            state = ((WizardForm)f).ActivePage.Name + ": " + Texts(((WizardForm)f).ActivePage);
+                    throw new TimeoutException("wizard: " + what + " (at " + state + ")", mUiError);
+                }
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
+        }
+
+        /// <summary>Next, closing any message box the page raises (its text fails the test).</summary>
+        static void NextCheckingNoDialog(WizardForm wizard)
+        {
+            string dialog = null;
+            using (new System.Threading.Timer(delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f != wizard) { dialog = f.Text; f.BeginInvoke(new MethodInvoker(f.Close)); }
+            }, null, 3000, 3000))
+                wizard.NextPage();
+            Assert.Null(dialog);
+        }
+
+        static string Texts(Control c)
+        {
+            string t = c is TextBoxBase || c is Label ? c.Text + " | " : "";
+            foreach (Control k in c.Controls) t += Texts(k);
+            return t;
         }
 
         static string Active(WizardForm w) { return w.ActivePage == null ? "" : w.ActivePage.Name; }
@@ -32,13 +60,15 @@ namespace Jalvinor.Tests.P029
         {
             SettingsBase.SetItem("DownloadPath", folder);
             SettingsBase.SetItem("LastInstrument", instrument);
+            SettingsBase.SetItem("LastPort", port);
+            Application.ThreadException += delegate (object s, ThreadExceptionEventArgs e) { mUiError = e.Exception; };
             DataDownloadWizardForm wizard = new DataDownloadWizardForm();
             wizard.Show();
             Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
-            wizard.NextPage();
+            NextCheckingNoDialog(wizard);
             Pump(() => Active(wizard) == "SelectPortPage", 5000, "port page");
-            ((SelectPortPage)wizard.FindPage("SelectPortPage")).PortName = port;
-            wizard.NextPage();
+            Assert.Equal(port, ((SelectPortPage)wizard.FindPage("SelectPortPage")).PortName);
+            NextCheckingNoDialog(wizard);
             return wizard;
         }
 
@@ -51,13 +81,13 @@ namespace Jalvinor.Tests.P029
                 "ID " + "T410 Tester     1234CP567".PadRight(38) + "2.10.0" + "xx",
                 "FILE 01,RISER1", "JOB ONE", T400Tests.Record(1, 2) });
             string folder = Path.Combine(dir, "downloads");
-            using (StandInDevice dev = new StandInDevice("t400", data))
+            using (StandInDevice dev = new StandInDevice("t400", data, "/dev/ttyUSB" + (900 + new Random().Next(99))))
             using (DataDownloadWizardForm wizard = Start(folder, "T400", dev.Pty))
             {
                 Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
-                wizard.NextPage();
+                NextCheckingNoDialog(wizard);
                 Pump(() => Active(wizard) == "JobInfoPage", 20000, "download");
-                wizard.NextPage();
+                NextCheckingNoDialog(wizard);
                 Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
                 wizard.Close();
             }
@@ -65,6 +95,103 @@ namespace Jalvinor.Tests.P029
             Assert.Single(saved);
             using (Stream s = File.OpenRead(saved[0]))
                 Assert.Equal(2, new FbxJobFormatProvider().Load(s, true).ActiveCable.Fibers.Count);
+        }
+    
+        [Fact]
+        public void Ofl200TracesLandAsSorInDownloadFolder()
+        {
+            string dir = DeviceDownloadTests.Ofl200Folder();
+            string folder = Path.Combine(dir, "downloads");
+            using (StandInDevice dev = new StandInDevice("ofl200", dir, "/dev/ttyUSB" + (800 + new Random().Next(99))))
+            using (DataDownloadWizardForm wizard = Start(folder, "OFL200", dev.Pty))
+            {
+                Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
+                NextCheckingNoDialog(wizard);
+                Pump(() => Active(wizard) == "JobInfoPage", 20000, "download");
+                NextCheckingNoDialog(wizard);
+                Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
+                wizard.Close();
+            }
+            string[] saved = Directory.GetFiles(folder, "*.sor", SearchOption.AllDirectories);
+            Assert.Equal(2, saved.Length);
+            using (Stream s = File.OpenRead(saved[0]))
+                Assert.True(new Jalvinor.CF.IO.OTDR.SOR.SORFormatProvider().Load(s, true).DataPointCount > 0);
+        }
+
+        /// <summary>Instruments without a file list: their setup page leads straight to the download.</summary>
+        [Theory]
+        [InlineData("OLTS5", "olts5")]
+        [InlineData("T500B", "t500b")]
+        public void PushedReportLandsInDownloadFolder(string instrument, string device)
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, device + ".txt");
+            if (device == "olts5")
+                File.WriteAllLines(data, new Jalvinor.Devices.Connection.OLTS5Device().CreateTestFile());
+            else
+                File.WriteAllLines(data, new[] { "JALVINOR TURBOTEST 500B", "FILENAME: RUN1", "TEST TYPE: OPTICAL POWER METER", "CABLE ID: C1",
+                    "1     1310  -20.50            -10.00     01 JAN 20 10:00", "END REPORT" });
+            string folder = Path.Combine(dir, "downloads");
+            using (StandInDevice dev = new StandInDevice(device, data, "/dev/ttyUSB" + (700 + new Random().Next(99))))
+            using (DataDownloadWizardForm wizard = Start(folder, instrument, dev.Pty))
+            {
+                Pump(() => Active(wizard) == "JobInfoPage", 30000, "download");
+                NextCheckingNoDialog(wizard);
+                Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
+                wizard.Close();
+            }
+            Assert.NotEmpty(Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void Opm5dWithV9FirmwareSwitchesDriverAndSaves()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "opm5d2.txt");
+            File.WriteAllLines(data, new[] { "IDN OPM5D,Ver 9.2,SN777X", "CALDATE 2020-01-15", "REPORT",
+                "File,1,0,1", "Fiber Number,Wavelength,Power,Reference,Mode,Units,Loss", "1,1310,-20.5,-10.0,0,0,10.5" });
+            string folder = Path.Combine(dir, "downloads");
+            using (StandInDevice dev = new StandInDevice("opm5d", data))
+            {
+                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+                SettingsBase.SetItem("DownloadPath", folder);
+                SettingsBase.SetItem("LastInstrument", "OPM5D");
+                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                {
+                    wizard.Show();
+                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
+                    NextCheckingNoDialog(wizard);
+                    Pump(() => Active(wizard) == "JobInfoPage", 30000, "download");
+                    Assert.IsType<Jalvinor.Devices.Connection.OPM5D2Device>(((WelcomePage)wizard.FindPage("WelcomePage")).CurrentConnection);
+                    NextCheckingNoDialog(wizard);
+                    Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
+                    wizard.Close();
+                }
+            }
+            Assert.NotEmpty(Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void SilentOpm5dGivesThePagesErrorWithoutHanging()
+        {
+            string dir = StandInDevice.TempDir();
+            using (StandInDevice dev = new StandInDevice("silent", dir))
+            {
+                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+                SettingsBase.SetItem("DownloadPath", Path.Combine(dir, "downloads"));
+                SettingsBase.SetItem("LastInstrument", "OPM5D");
+                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                {
+                    wizard.Show();
+                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
+                    NextCheckingNoDialog(wizard);
+                    Assert.Equal("SetupOPM5DPage", Active(wizard));
+                    // The UI keeps running (Pump) while the page reports the silent device.
+                    Pump(() => Texts(wizard.ActivePage).Contains("Timed out"), 15000, "error text");
+                    Assert.False(wizard.ActivePage.Name == "InstrumentDownloadPage");
+                    wizard.Close();
+                }
+            }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Text;
 using Infragistics.Win;
@@ -354,7 +355,9 @@ namespace Trace_Net.Forms
             }
 
             string sFullNextFile = null;
-            FileInfo[] aoFiles = oDirInfo.GetFiles(sFilter);
+            // The filter is upper case ("*_S*"); file systems that match names by case also need its lower-case form.
+            FileInfo[] aoFiles = oDirInfo.GetFiles(sFilter).Concat(oDirInfo.GetFiles(sFilter.ToLowerInvariant()))
+                .GroupBy(f => f.FullName).Select(g => g.First()).ToArray();
 
             List<FileInfo> lstFiles = new List<FileInfo>(aoFiles);
             lstFiles.Sort((a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));

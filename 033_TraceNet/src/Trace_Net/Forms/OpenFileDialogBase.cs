@@ -88,6 +88,7 @@ namespace Trace_Net.Forms
             btnUp.SetBounds(6, 5, 50, 24);
             btnUp.Click += delegate { DirectoryInfo parent = Directory.GetParent(msDirectory); if (parent != null) { msDirectory = parent.FullName; FillList(); } };
             txtFolder = new TextBox();
+            txtFolder.Name = "txtFolder";
             txtFolder.SetBounds(62, 6, 740, 22);
             txtFolder.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
             txtFolder.KeyDown += delegate(object s, KeyEventArgs e) { if (e.KeyCode == Keys.Enter && Directory.Exists(txtFolder.Text)) { msDirectory = txtFolder.Text; FillList(); e.SuppressKeyPress = true; } };
@@ -101,6 +102,7 @@ namespace Trace_Net.Forms
             lblName.Text = "File name:";
             lblName.SetBounds(6, 9, 80, 20);
             txtFileName = new TextBox();
+            txtFileName.Name = "txtFileName";
             txtFileName.SetBounds(90, 6, 520, 22);
             txtFileName.Text = msFileName;
             Label lblType = new Label();

@@ -125,7 +125,7 @@ namespace Trace_Net.Forms
             {
                 if (!float.TryParse(txtValues[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out afValues[i]))
                 {
-                    MessageBox.Show(Resources.Warn_InvalidThresholdFormat);
+                    MessageBox.Show(Resources.Error_InvalidInput);
                     txtValues[i].Focus();
                     return;
                 }
@@ -145,7 +145,7 @@ namespace Trace_Net.Forms
             catch (Exception ex)
             {
                 ExceptionHandler.Log(ex);
-                MessageBox.Show(Resources.Warn_InvalidThresholdFormat + Environment.NewLine + ex.Message);
+                MessageBox.Show(ex.Message, Resources.Error_InvalidInput);
                 return;
             }
             DialogResult = DialogResult.OK;
