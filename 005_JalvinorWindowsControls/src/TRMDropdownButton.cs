@@ -92,7 +92,7 @@ namespace Jalvinor.Windows.Controls
 
         /// <summary>
         /// Tells SetDropButton whether the override caption may stand in for the single visible
-        /// entry's text. Ibsen types accept any trace-family override whatever ddOpenType is, OPM
+        /// entry's text. Trace types accept any trace-family override whatever ddOpenType is, OPM
         /// needs the two types to be equal, and every other type gets false.
         /// </summary>
         private bool TypesMatch(DDOpenType ddOpenType, DDOpenType ddOpenButtonOverrideType, TreeItem item)
@@ -363,7 +363,7 @@ namespace Jalvinor.Windows.Controls
 
         /// <summary>
         /// When MouseInSplit is false and several entries are visible, the picker asks the user and
-        /// Click is raised only if it returns something other than NONE. Otherwise the first entry
+        /// Click is raised only if it returns something other than None. Otherwise the first entry
         /// is taken. With no entries nothing is raised.
         /// </summary>
         protected override void OnClick(EventArgs e)

@@ -247,8 +247,8 @@ namespace Jalvinor.Devices.Connection
         {
             StringBuilder builder = new StringBuilder();
             // The base name comes from LocationSettings using both end sites and the cable; the
-            // direction is BToA only when the trace was taken at the second end site, otherwise
-            // AToB.
+            // direction is ZToA only when the trace was taken at the second end site, otherwise
+            // AToZ.
             string fileName = LocationSettings.CreateFilenameBase(oTrace.EndOneSite,
                 oTrace.EndTwoSite, oTrace.CableID, (oTrace.OTDRLocation == oTrace.EndTwoSite) ?
                 TestDirections.ZToA : TestDirections.AToZ);

@@ -71,11 +71,11 @@ namespace Jalvinor.TRM
         private string msRemoteKey = string.Empty;
 
         /// <summary>
-        /// True when any detailed OTDR item was loaded.
+        /// True when any ORL item was loaded.
         /// </summary>
         private bool mbContainsORLData;
         /// <summary>
-        /// True when OTDR items were loaded and no power-loss items were loaded at all.
+        /// True when ORL items were loaded and no power-loss items were loaded at all.
         /// </summary>
         private bool mbIsORLReport;
 
@@ -421,7 +421,7 @@ namespace Jalvinor.TRM
             get
             {
                 string sRemoteModel = "";
-                // With no recorded remote model, an OTDR or RTBMU first model yields its name plus
+                // With no recorded remote model, an OTDR-capable first model yields its name plus
                 // " Remote", for example a model named X gives "X Remote"; any other case gives an
                 // empty string.
                 if (Job.Models.ContainsKey(RemoteKey))
@@ -867,7 +867,7 @@ namespace Jalvinor.TRM
             // Setting Fiber Length Field on DataTable
             foreach(OPMItem item in Items)
             {
-                // Traverse items carry the fiber length; every row of the same fiber number gets
+                // Length items carry the fiber length; every row of the same fiber number gets
                 // it, including rows for each wavelength.
                 if(item.MeasurementType == MeasurementType.LengthMeasurement)
                 {
@@ -1016,7 +1016,7 @@ namespace Jalvinor.TRM
         /// <returns>Returns true when a file can be saved menaing both the Source and Ref were not Invalid.</returns>
         public bool HasValidReferences()
         {
-            // Only power-loss items are checked; OTDR and traverse items never make this false.
+            // Only power-loss items are checked; ORL and length items never make this false.
             for (int i = 0; i < Items.Count; i++)
             {
                 if (Items[i].MeasurementType == MeasurementType.PowerMeasurement && Items[i].Reference == MeasurementBase.INVALID_READING)

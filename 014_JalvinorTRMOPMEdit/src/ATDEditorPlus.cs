@@ -84,8 +84,8 @@ namespace Jalvinor.TRM.OPMEdit
       //Use the file type for the highlighted item (we only show details on the single highlighted item)
       //But if item type is jobstruct, the highlighted item is often Results (2)
       ResultsItemType type = item.Type;
-      // HighlightedItem counts from 1: a JobStruct with HighlightedItem 2 and three files uses
-      // Files[1]'s type, while 0 or an index past the list keeps JobStruct.
+      // HighlightedItem counts from 1: a Fiber with HighlightedItem 2 and three files uses
+      // Files[1]'s type, while 0 or an index past the list keeps Fiber.
       if (type == ResultsItemType.Fiber && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)
       {
         FileItem fileItem = item.Files[item.HighlightedItem - 1];

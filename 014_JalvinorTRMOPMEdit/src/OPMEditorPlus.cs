@@ -126,7 +126,7 @@ namespace Jalvinor.TRM.OPMEdit
 
             ResultsItemType type = item.Type;
             // HighlightedItem is one-based, with 0 meaning nothing is highlighted. A highlighted
-            // file in a Selection therefore uses that file's own type; for example,
+            // file in a Fiber therefore uses that file's own type; for example,
             // HighlightedItem 3 needs at least 3 files and reads Files[2]. The count check keeps
             // that index in range.
             if (type == ResultsItemType.Fiber && item.HighlightedItem > 0 && item.Files.Count > item.HighlightedItem - 1)

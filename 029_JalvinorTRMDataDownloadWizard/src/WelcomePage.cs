@@ -390,7 +390,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         private void InitializeInstruments()
         {
             // One row is added per wizard page that is a BaseInternalPage with a Model other than
-            // NONE. Rows follow the order of the wizard's pages.
+            // None. Rows follow the order of the wizard's pages.
             System.Data.DataTable dt = this.ds.Tables.Add("Instruments");
             System.Data.DataColumn col = dt.Columns.Add("Name");
             col.DataType = typeof(string);
@@ -461,7 +461,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         private void UpdateButtons()
         {
             // Next is enabled only when the path is non-empty, a row is selected, and the combo
-            // text is neither empty nor the name of NONE. Every other case shows no buttons.
+            // text is neither empty nor the name of None. Every other case shows no buttons.
             bool state = this.tDownloadPath.Text.Length > 0 &&
                          this.cmbInstrument.SelectedRow != null &&
                          (this.cmbInstrument.Text.Length > 0 &&

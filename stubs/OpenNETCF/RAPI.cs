@@ -18,7 +18,6 @@ namespace OpenNETCF.Desktop.Communication
 	{
 		public string FileName;
 		public long FileSize;
-		public FileAttributes FileAttributes;
 	}
 
 	public class RAPIException : Exception
@@ -31,9 +30,6 @@ namespace OpenNETCF.Desktop.Communication
 	public class ActiveSync
 	{
 		public event ActiveHandler Active;
-		public event ActiveHandler Inactive;
-		internal void RaiseActive() { if (Active != null) Active(); }
-		internal void RaiseInactive() { if (Inactive != null) Inactive(); }
 	}
 
 	public class RAPI : IDisposable
@@ -57,9 +53,7 @@ namespace OpenNETCF.Desktop.Communication
 
 		public ActiveSync ActiveSync { get { return mActiveSync; } }
 		public bool DevicePresent { get { return Directory.Exists(DeviceRoot); } }
-		public bool Connected { get { return mConnected; } }
 
-		public void Connect() { Connect(true); }
 		public void Connect(bool waitForConnect) { Connect(waitForConnect, -1); }
 		public void Connect(bool waitForConnect, int timeoutMs)
 		{
@@ -98,7 +92,6 @@ namespace OpenNETCF.Desktop.Communication
 			File.Copy(localFile, target, overwrite);
 		}
 
-		public void CopyFileFromDevice(string localFile, string remoteFile) { CopyFileFromDevice(localFile, remoteFile, false); }
 		public void CopyFileFromDevice(string localFile, string remoteFile, bool overwrite)
 		{
 			CheckConnected();
@@ -142,12 +135,12 @@ namespace OpenNETCF.Desktop.Communication
 			if (folders)
 			{
 				foreach (string d in Directory.GetDirectories(dir, pattern))
-					list.Add(new FileInformation { FileName = Path.GetFileName(d), FileAttributes = FileAttributes.Directory });
+					list.Add(new FileInformation { FileName = Path.GetFileName(d) });
 			}
 			else
 			{
 				foreach (string f in Directory.GetFiles(dir, pattern))
-					list.Add(new FileInformation { FileName = Path.GetFileName(f), FileSize = new FileInfo(f).Length, FileAttributes = FileAttributes.Normal });
+					list.Add(new FileInformation { FileName = Path.GetFileName(f), FileSize = new FileInfo(f).Length });
 			}
 			return list;
 		}

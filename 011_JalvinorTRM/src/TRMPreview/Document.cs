@@ -559,7 +559,7 @@ namespace Jalvinor.TRM.TRMPreview
         }
 
         /// <summary>The page as a bitmap of fScale pixels per hundredth of an inch.</summary>
-        public Bitmap RenderPage(int nPage, float fScale)
+        private Bitmap RenderPage(int nPage, float fScale)
         {
             Bitmap bmp = new Bitmap((int)(PageWidth * fScale), (int)(PageHeight * fScale));
             using (Graphics g = Graphics.FromImage(bmp))

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using Jalvinor.CF.IO.OPM.Fbx;
 using Jalvinor.CF.TestData;
 using Jalvinor.Devices.Connection;
 using Xunit;
@@ -46,11 +45,7 @@ namespace Jalvinor.Tests.P008
                 Assert.True(t400.SaveData());
                 t400.Disconnect();
             }
-            using (Stream s = File.OpenRead(Path.Combine(dir, "riser2.atd")))
-            {
-                JobClass back = new FbxJobFormatProvider().Load(s, true);
-                Assert.Equal(2, back.ActiveCable.Fibers.Count);
-            }
+            Assert.Equal(2, DeviceDownloadTests.Reopen(Path.Combine(dir, "riser2.atd")).ActiveCable.Fibers.Count);
         }
     }
 }

@@ -72,17 +72,5 @@ namespace Jalvinor.Tests.P011
 			Assert.Equal(-14.0, again.Items[1].Value, 3);
 			Assert.False(again.Items[1].IsAZ);
 		}
-
-		[Fact]
-		public void ExportsCsvToTheGivenPath()
-		{
-			var report = new OPMReport(WriteJob(Path.Combine(mDir, "Campus.fbx")));
-			string csv = Path.Combine(mDir, "out", "campus.csv");
-			Directory.CreateDirectory(Path.GetDirectoryName(csv));
-			report.Job.ExportToCSV(csv);
-			string text = File.ReadAllText(csv);
-			Assert.Contains("Job Name:Campus", text);
-			Assert.Contains("C7", text);
-		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using Jalvinor.CF.IO.OPM.Fbx;
 using Jalvinor.CF.TestData;
 using Jalvinor.Tests.P008;
 using Jalvinor.TRM.AppSettings;
@@ -72,6 +71,15 @@ namespace Jalvinor.Tests.P029
             return wizard;
         }
 
+        /// <summary>Waits for the download, then Next on the job page saves the files and the complete page closes the wizard.</summary>
+        static void SaveAndClose(WizardForm wizard, int downloadMs)
+        {
+            Pump(() => Active(wizard) == "JobInfoPage", downloadMs, "download");
+            NextCheckingNoDialog(wizard);
+            Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
+            wizard.Close();
+        }
+
         [Fact]
         public void T400SelectedFileLandsInDownloadFolder()
         {
@@ -86,15 +94,11 @@ namespace Jalvinor.Tests.P029
             {
                 Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
                 NextCheckingNoDialog(wizard);
-                Pump(() => Active(wizard) == "JobInfoPage", 20000, "download");
-                NextCheckingNoDialog(wizard);
-                Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
-                wizard.Close();
+                SaveAndClose(wizard, 20000);
             }
             string[] saved = Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories);
             Assert.Single(saved);
-            using (Stream s = File.OpenRead(saved[0]))
-                Assert.Equal(2, new FbxJobFormatProvider().Load(s, true).ActiveCable.Fibers.Count);
+            Assert.Equal(2, DeviceDownloadTests.Reopen(saved[0]).ActiveCable.Fibers.Count);
         }
     
         [Fact]
@@ -107,10 +111,7 @@ namespace Jalvinor.Tests.P029
             {
                 Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
                 NextCheckingNoDialog(wizard);
-                Pump(() => Active(wizard) == "JobInfoPage", 20000, "download");
-                NextCheckingNoDialog(wizard);
-                Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
-                wizard.Close();
+                SaveAndClose(wizard, 20000);
             }
             string[] saved = Directory.GetFiles(folder, "*.sor", SearchOption.AllDirectories);
             Assert.Equal(2, saved.Length);
@@ -135,10 +136,7 @@ namespace Jalvinor.Tests.P029
             using (StandInDevice dev = new StandInDevice(device, data, "/dev/ttyUSB" + (700 + new Random().Next(99))))
             using (DataDownloadWizardForm wizard = Start(folder, instrument, dev.Pty))
             {
-                Pump(() => Active(wizard) == "JobInfoPage", 30000, "download");
-                NextCheckingNoDialog(wizard);
-                Pump(() => Active(wizard) == "CompletePage", 5000, "complete page");
-                wizard.Close();
+                SaveAndClose(wizard, 30000);
             }
             Assert.NotEmpty(Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories));
         }
