@@ -111,6 +111,12 @@ namespace Jalvinor.Reporting
 			
 			return sFilename;
 		}
+
+		// Mono's PostScript printing places text in points but shapes in page units: draw in points, scaled to page units
+		public static void UsePrinterUnits(System.Drawing.Printing.PrintDocument document, Graphics g)
+		{
+			if (Type.GetType("Mono.Runtime") != null && !document.PrintController.IsPreview) { g.PageUnit = GraphicsUnit.Point; g.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0); }
+		}
 	}
 
 }

@@ -125,8 +125,7 @@ namespace Jalvinor.Reporting
         //Handles the print dialog calling back for the next page
         private void PrintPage(object sender, PrintPageEventArgs e)
         {
-            // Mono's PostScript printing places text in points but shapes in page units: draw in points, scaled to page units
-            if (Type.GetType("Mono.Runtime") != null && !mPrintVerticalFlowReport.PrintController.IsPreview) { e.Graphics.PageUnit = GraphicsUnit.Point; e.Graphics.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0); }
+            Utilities.UsePrinterUnits(mPrintVerticalFlowReport, e.Graphics);
         	if (mbPrintCoverPage && this.mCoverPage != null)
         	{
         		mCoverPage.PrintCoverPage(e);

@@ -392,8 +392,8 @@ namespace Jalvinor.Windows.Controls
                 {
                     // With no highlighted file, LastPath comes from the item type: the bare root
                     // folder with a trailing backslash for trace-style types, or the root folder
-                    // plus the display name for bucket files and for event, account and
-                    // measurement types; None, All and unknown types leave LastPath unchanged.
+                    // plus the display name for fibers and for OPM, image and backup files; None,
+                    // Unknown and other types leave LastPath unchanged.
                     switch (e.TreeItem.Type)
                     {
                         case ResultsItemType.Trace:

@@ -595,7 +595,7 @@ namespace Jalvinor.TRM.OPMEdit
                     // Reorders visible columns after every cell because a column may just have
                     // been added.
                     SortColumns();
-                    // Items are only collected here and written after the loop, so in a cut within
+                    // Items are only collected here and written after the loop, so in a move within
                     // one grid all sources are cleared before any target is set and a moved value
                     // is not wiped by a later source clear.
                     if (di.Action != DroppedItem.Actions.Delete)
@@ -603,7 +603,7 @@ namespace Jalvinor.TRM.OPMEdit
                             key, 
                             item, 
                             di.SourceOPMEditControl.Grid.DisplayLayout.Rows[source.Row.Index].Cells[source.Column.Key].Appearance.BackColor));
-                    // Cut and Delete clear the source cell; Copy leaves it.
+                    // Move and Delete clear the source cell; Copy leaves it.
                     if (di.Action != DroppedItem.Actions.Copy)
                         ClearDataItem(di.SourceOPMEditControl.Data.Rows[source.Row.Index], source.Column.Key, item);
                     if (di.Action != DroppedItem.Actions.Delete)
@@ -838,7 +838,7 @@ namespace Jalvinor.TRM.OPMEdit
 		}
 
 		/// <summary>
-		/// Dropping within the same parent key counts as a cut and across keys as a copy. The
+		/// Dropping within the same parent key counts as a move and across keys as a copy. The
 		/// status message reports every dragged location, even when PerformDrop refuses the drop.
 		/// </summary>
 		private void dataGrid_DragDrop(object sender, DragEventArgs e)

@@ -607,7 +607,7 @@ namespace Jalvinor.TRM.OPMEdit
 				// The active cell is the anchor for the paste and may be null.
 				Infragistics.Win.UltraWinGrid.UltraGridCell ugcSelected = editor.GridContainer.Grid.ActiveCell;
 				// Pasting into the same editor the cells were copied from counts as a move; any
-				// other editor gets a paste.
+				// other editor gets a copy.
 				DroppedItem.Actions eAction = mCopiedItems.SourceEditor.Key == editor.Key ? DroppedItem.Actions.Move : DroppedItem.Actions.Copy;
 				DroppedItem item = new DroppedItem(mCopiedItems.SourceEditor.Key, editor.Key, 
 					mCopiedItems.SourceEditor.GridContainer, ugcSelected, eAction, mCopiedItems.SelectedCells);

@@ -3,6 +3,8 @@
  * The "device" is a local folder: the environment variable RAPI_DEVICE_ROOT, else ~/RAPI Device.
  * A device path such as \File Storage\Internal\a.sor maps to <root>/File Storage/Internal/a.sor.
  * The device counts as present while that folder exists. Only the members the project calls.
+ * RAPIConnected/RAPIDisconnected tell of the device link, not of each Connect/Disconnect: the
+ * caller connects around every operation and keeps its device controls enabled between them.
  */
 using System;
 using System.Collections;
@@ -36,6 +38,7 @@ namespace OpenNETCF.Desktop.Communication
 	{
 		private readonly ActiveSync mActiveSync = new ActiveSync();
 		private bool mConnected;
+		private bool mLinked;
 
 		public event RAPIConnectedHandler RAPIConnected;
 		public event RAPIConnectedHandler RAPIDisconnected;
@@ -52,7 +55,19 @@ namespace OpenNETCF.Desktop.Communication
 		}
 
 		public ActiveSync ActiveSync { get { return mActiveSync; } }
-		public bool DevicePresent { get { return Directory.Exists(DeviceRoot); } }
+		public bool DevicePresent
+		{
+			get
+			{
+				bool present = Directory.Exists(DeviceRoot);
+				if (!present && mLinked)
+				{
+					mLinked = false;
+					if (RAPIDisconnected != null) RAPIDisconnected();
+				}
+				return present;
+			}
+		}
 
 		public void Connect(bool waitForConnect) { Connect(waitForConnect, -1); }
 		public void Connect(bool waitForConnect, int timeoutMs)
@@ -60,14 +75,14 @@ namespace OpenNETCF.Desktop.Communication
 			if (!DevicePresent)
 				throw new RAPIException("No device connected");
 			mConnected = true;
+			if (mLinked) return;
+			mLinked = true;
 			if (RAPIConnected != null) RAPIConnected();
 		}
 
 		public void Disconnect()
 		{
-			if (!mConnected) return;
 			mConnected = false;
-			if (RAPIDisconnected != null) RAPIDisconnected();
 		}
 
 		/// <summary>Maps a device path (backslashes, rooted at \) to the local folder.</summary>

@@ -752,9 +752,10 @@ namespace Trace_Net.Forms
         }
 
         /// <summary>
-        /// Builds both panes. The list groups and the three device drive items come from the form's
-        /// resources, so the "grpFolders" and "grpTraces" names and the "CF" and "USB" texts that
-        /// the handlers compare against are defined there. The up buttons are wired to
+        /// Builds both panes. The three device drive items come from the form's resources, so the
+        /// "CF" and "USB" texts that the handlers compare against are defined there. The list groups
+        /// take their "grpFolders" and "grpTraces" names here and only their headers from the
+        /// resources (Mono 6.8 gives a deserialized empty group no Items). The up buttons are wired to
         /// toolStripDesktopUp_Click_1 and toolStripM200Up_Click.
         /// </summary>
         private void InitializeComponent()
@@ -840,9 +841,9 @@ namespace Trace_Net.Forms
             this.listViewDesktop.AllowDrop = true;
             resources.ApplyResources(this.listViewDesktop, "listViewDesktop");
             this.listViewDesktop.Groups.AddRange(new System.Windows.Forms.ListViewGroup[] {
-            ((System.Windows.Forms.ListViewGroup)(resources.GetObject("listViewDesktop.Groups"))),
-            ((System.Windows.Forms.ListViewGroup)(resources.GetObject("listViewDesktop.Groups1"))),
-            ((System.Windows.Forms.ListViewGroup)(resources.GetObject("listViewDesktop.Groups2")))});
+            new System.Windows.Forms.ListViewGroup("grpFolders", resources.GetString("listViewDesktop.Groups")),
+            new System.Windows.Forms.ListViewGroup("grpTraces", resources.GetString("listViewDesktop.Groups1")),
+            new System.Windows.Forms.ListViewGroup("grpOther", resources.GetString("listViewDesktop.Groups2"))});
             this.listViewDesktop.LargeImageList = this.imgMainList;
             this.listViewDesktop.Name = "listViewDesktop";
             this.listViewDesktop.UseCompatibleStateImageBehavior = false;
@@ -927,8 +928,8 @@ namespace Trace_Net.Forms
             this.listViewM200.AllowDrop = true;
             resources.ApplyResources(this.listViewM200, "listViewM200");
             this.listViewM200.Groups.AddRange(new System.Windows.Forms.ListViewGroup[] {
-            ((System.Windows.Forms.ListViewGroup)(resources.GetObject("listViewM200.Groups"))),
-            ((System.Windows.Forms.ListViewGroup)(resources.GetObject("listViewM200.Groups1")))});
+            new System.Windows.Forms.ListViewGroup("grpFolders", resources.GetString("listViewM200.Groups")),
+            new System.Windows.Forms.ListViewGroup("grpTraces", resources.GetString("listViewM200.Groups1"))});
             this.listViewM200.LabelEdit = true;
             this.listViewM200.LargeImageList = this.imgMainList;
             this.listViewM200.Name = "listViewM200";

@@ -409,6 +409,7 @@ namespace Trace_Net
 
         private void document_PrintPage(object sender, PrintPageEventArgs e)
         {
+            Utilities.UsePrinterUnits(moPrintDocument, e.Graphics);
             if ((mCover != null) && (!mbCoverPrinted))
             {
                 mCover.PrintCoverPage(e);

@@ -27,12 +27,14 @@ namespace Trace_Net
                 Settings.Default.UpgradeSettings = false;
                 Settings.Default.Save();
             }
-            // Mono writes System.Drawing.Color settings back as empty text, so a colour that reads
-            // back empty takes its default again.
+            // Mono writes System.Drawing.Color and string settings back as empty text, so a colour or
+            // text that reads back empty takes its default again.
             foreach (SettingsProperty property in Settings.Default.Properties)
             {
                 if (property.PropertyType == typeof(Color) && ((Color)Settings.Default[property.Name]).IsEmpty)
                     Settings.Default[property.Name] = TypeDescriptor.GetConverter(typeof(Color)).ConvertFromInvariantString((string)property.DefaultValue);
+                else if (property.PropertyType == typeof(string) && (string)Settings.Default[property.Name] == "" && !string.IsNullOrEmpty((string)property.DefaultValue))
+                    Settings.Default[property.Name] = property.DefaultValue;
             }
             if (!string.IsNullOrEmpty(Settings.Default.CurrentCulture))
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Threading;
 using Jalvinor.CF.IO.OPM.Fbx;
 using Jalvinor.CF.IO.OTDR.SOR;
 using Jalvinor.CF.OTDR.Logic;
@@ -12,42 +11,13 @@ using Xunit;
 
 namespace Jalvinor.Tests.P008
 {
-    /// <summary>One download per device path, each against its stand-in on a pty; the saved file is opened again.</summary>
+    /// <summary>Driver rules the wizard tests (P029) do not reach, each against its stand-in on a pty; the saved file is opened again.</summary>
     public class DeviceDownloadTests
     {
         internal static JobClass Reopen(string file)
         {
             using (Stream s = File.OpenRead(file))
                 return new FbxJobFormatProvider().Load(s, true);
-        }
-
-        [Fact]
-        public void Olts5PushedReportBecomesJob()
-        {
-            string dir = StandInDevice.TempDir();
-            string data = Path.Combine(dir, "olts5.txt");
-            File.WriteAllLines(data, new OLTS5Device().CreateTestFile());
-            using (StandInDevice dev = new StandInDevice("olts5", data))
-            {
-                OLTS5Device olts = new OLTS5Device();
-                olts.CurrentDevice.PortName = dev.Pty;
-                ManualResetEvent idRead = new ManualResetEvent(false);
-                bool ok = false;
-                olts.TestConnectionCallback += delegate (bool b) { ok = b; idRead.Set(); };
-                olts.Connect();
-                Assert.True(olts.TestConnection());
-                Assert.True(idRead.WaitOne(10000));
-                Assert.True(ok);
-                olts.DownloadData();
-                JobClass job = (JobClass)olts.Data;
-                Assert.Equal(2, job.ActiveCable.Fibers.Count);
-                // The wizard's job page hands the driver its jobs keyed, with names in the download folder.
-                job.Filename = Path.Combine(dir, "olts5.atd");
-                olts.Data = new Dictionary<int, object> { { 0, job } };
-                Assert.True(olts.SaveData());
-                olts.Disconnect();
-            }
-            Assert.Equal(2, Reopen(Path.Combine(dir, "olts5.atd")).ActiveCable.Fibers.Count);
         }
 
         [Fact]

@@ -8,6 +8,9 @@ namespace Jalvinor.Tests.P008
 {
     public class T400Tests
     {
+        // The identity line: model and serial padded to 38 columns, then the firmware version.
+        internal static readonly string IdLine = "ID " + "T410 Tester     1234CP567".PadRight(38) + "2.10.0" + "xx";
+
         // One T410 record at the fb1 columns: ends 1 and 14, pass/fail 27, rule 32, date 49, losses 63/69/75/81,
         // length 87, reference 93, connections 100, splices 103, REM 106, way 111, the other losses 113/119/125/131.
         internal static string Record(int f1, int f2)
@@ -24,7 +27,7 @@ namespace Jalvinor.Tests.P008
             string dir = StandInDevice.TempDir();
             string data = Path.Combine(dir, "t400.txt");
             File.WriteAllLines(data, new[] {
-                "ID " + "T410 Tester     1234CP567".PadRight(38) + "2.10.0" + "xx",
+                IdLine,
                 "FILE 01,RISER1", "JOB ONE", Record(1, 1), Record(2, 2),
                 "FILE 02,RISER2", "JOB TWO", Record(5, 6) });
             using (StandInDevice dev = new StandInDevice("t400", data))

@@ -86,7 +86,7 @@ namespace Jalvinor.Tests.P029
             string dir = StandInDevice.TempDir();
             string data = Path.Combine(dir, "t400.txt");
             File.WriteAllLines(data, new[] {
-                "ID " + "T410 Tester     1234CP567".PadRight(38) + "2.10.0" + "xx",
+                T400Tests.IdLine,
                 "FILE 01,RISER1", "JOB ONE", T400Tests.Record(1, 2) });
             string folder = Path.Combine(dir, "downloads");
             using (StandInDevice dev = new StandInDevice("t400", data, "/dev/ttyUSB" + (900 + new Random().Next(99))))
@@ -121,9 +121,9 @@ namespace Jalvinor.Tests.P029
 
         /// <summary>Instruments without a file list: their setup page leads straight to the download.</summary>
         [Theory]
-        [InlineData("OLTS5", "olts5")]
-        [InlineData("T500B", "t500b")]
-        public void PushedReportLandsInDownloadFolder(string instrument, string device)
+        [InlineData("OLTS5", "olts5", 2)]
+        [InlineData("T500B", "t500b", 1)]
+        public void PushedReportLandsInDownloadFolder(string instrument, string device, int fibers)
         {
             string dir = StandInDevice.TempDir();
             string data = Path.Combine(dir, device + ".txt");
@@ -138,7 +138,9 @@ namespace Jalvinor.Tests.P029
             {
                 SaveAndClose(wizard, 30000);
             }
-            Assert.NotEmpty(Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories));
+            string[] saved = Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories);
+            Assert.NotEmpty(saved);
+            Assert.Equal(fibers, DeviceDownloadTests.Reopen(saved[0]).ActiveCable.Fibers.Count);
         }
 
         [Fact]

@@ -1,0 +1,45 @@
+using System;
+using System.Drawing.Printing;
+using System.IO;
+using Jalvinor.CF.IO.OTDR.SOR;
+using Jalvinor.CF.OTDR.Logic;
+using Jalvinor.Tests.P002;
+using Jalvinor.Tests.P027;
+using Jalvinor.Windows.Otdr;
+using Trace_Net;
+using Xunit;
+
+namespace Jalvinor.Tests.P033
+{
+	/// <summary>The classic printout (File > Print, classic style) to the default CUPS "PDF" printer.</summary>
+	public class PrintTraceTests
+	{
+		[Fact]
+		public void ClassicPrintoutKeepsHeaderSettingsAndEventTableOnThePage()
+		{
+			string marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			CTrace made = TraceMaker.WithEvents();
+			made.CableID = marker;
+			string file = Path.Combine(Path.GetTempPath(), marker + ".sor");
+			using (FileStream fs = File.Create(file))
+				new SORFormatProvider().Save(made, fs, true);
+			CDrawnTrace trace = new CDrawnTrace();
+			using (FileStream fs = File.OpenRead(file))
+				new SORFormatProvider().Load(fs, trace, true);
+			trace.Filename = file;
+
+			PrintTrace print = new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+			string page = PdfPrinterOutput.Print(() => print.Print(new PrinterSettings()), marker)[0];
+
+			// Text placed in the same units as the lines and margins: the right-aligned date and the
+			// page number at the bottom margin stay on the page, below the header, settings and events.
+			int title = page.IndexOf("Trace Viewer");
+			int date = page.IndexOf(DateTime.Today.ToLongDateString());
+			int settings = page.IndexOf("Averages");
+			int events = page.IndexOf("Event Table");
+			int note = page.IndexOf("Launch Cable");
+			int number = page.IndexOf("Page 1");
+			Assert.True(title >= 0 && title < date && date < settings && settings < events && events < note && note < number, page);
+		}
+	}
+}
