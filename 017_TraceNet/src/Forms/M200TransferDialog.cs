@@ -221,8 +221,8 @@ namespace Trace_Net.Forms
                 // RectangleToScreen of an empty rectangle gives the control's screen origin.
                 // Subtracting it turns the screen-based drop coordinates into client coordinates
                 // for GetItemAt.
-                Rectangle lvr = listViewDesktop.RectangleToScreen(new Rectangle());
-                ListViewItem target = listViewDesktop.GetItemAt(e.X - lvr.X, e.Y - lvr.Y);
+                Rectangle lvr = listViewM200.RectangleToScreen(new Rectangle());
+                ListViewItem target = listViewM200.GetItemAt(e.X - lvr.X, e.Y - lvr.Y);
                 try
                 {
                     FileInfo fi = new FileInfo(e.Data.GetData(DataFormats.Text) as string);
