@@ -38,8 +38,7 @@ namespace Jalvinor.CF.Settings
         /// <summary>
         /// Numbered 0 to 19 in order, so None is 19 and an uninitialised value reads as Drive.
         /// </summary>
-        Drive = 0, Card, Folder, Job, Route, Cable, Fiber, Trace, TraceAZ, TraceZA, TraceBackup, TraceM, TraceAZM, TraceZAM, OPM, AT, Image, ImageAZ, ImageZA, None,
-        Unknown, File, Wavelength, TracePdfZtoA, JPEG, TIFF, PDF, upXml
+        Drive = 0, Card, Folder, Job, Route, Cable, Fiber, Trace, TraceAZ, TraceZA, TraceBackup, TraceM, TraceAZM, TraceZAM, OPM, AT, Image, ImageAZ, ImageZA, None
     }
     #endregion // ResultsItemType Declaration
 

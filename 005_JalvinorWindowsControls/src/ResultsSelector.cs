@@ -392,8 +392,8 @@ namespace Jalvinor.Windows.Controls
                 {
                     // With no highlighted file, LastPath comes from the item type: the bare root
                     // folder with a trailing backslash for trace-style types, or the root folder
-                    // plus the display name for fibers and for OPM, image and backup files; None,
-                    // Unknown and other types leave LastPath unchanged.
+                    // plus the display name for fibers and for OPM, image and backup files; None
+                    // and other types leave LastPath unchanged.
                     switch (e.TreeItem.Type)
                     {
                         case ResultsItemType.Trace:
@@ -413,15 +413,9 @@ namespace Jalvinor.Windows.Controls
                         case ResultsItemType.Image:
                         case ResultsItemType.ImageAZ:
                         case ResultsItemType.ImageZA:
-                        case ResultsItemType.JPEG:
-                        case ResultsItemType.TIFF:
-                        case ResultsItemType.PDF:
-                        case ResultsItemType.TracePdfZtoA:
-                        case ResultsItemType.upXml:
                             SettingsBase.SetItem("LastPath", e.TreeItem.RootFolder + "\\" + e.TreeItem.Display);
                             break;
                         case ResultsItemType.None:
-                        case ResultsItemType.Unknown:
                         default:
                             break;
                     }
@@ -508,15 +502,9 @@ namespace Jalvinor.Windows.Controls
                 case ResultsItemType.Image:
                 case ResultsItemType.ImageAZ:
                 case ResultsItemType.ImageZA:
-                case ResultsItemType.JPEG:
-                case ResultsItemType.TIFF:
-                case ResultsItemType.PDF:
-                case ResultsItemType.TracePdfZtoA:
-                case ResultsItemType.upXml:
                     SettingsBase.SetItem("LastPath", tiSelected.RootFolder + "\\" + tiSelected.Display);
                     break;
                 case ResultsItemType.None:
-                case ResultsItemType.Unknown:
                 default:
                     break;
             }

@@ -233,7 +233,7 @@ namespace Jalvinor.CF.Instrument.Logic
             return LocationSettings.CreateFilename(
             this.ResultsFolder, 
             filename, 
-            ResultsItemType.upXml);              
+            ResultsItemType.OPM);              
         }
 
         /// <summary>

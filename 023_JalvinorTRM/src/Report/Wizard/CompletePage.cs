@@ -153,13 +153,13 @@ namespace Jalvinor.TRM.Report.Wizard
                     // last-selected item.
                     if ( page.Selection.Traces != null && page.Selection.Traces.Count > 0 )
                     {
-                        trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(page.Selection.Traces[0].Filename), page.Selection.Traces[0].Filename, "", ResultsItemType.Wavelength);
+                        trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(page.Selection.Traces[0].Filename), page.Selection.Traces[0].Filename, "", ResultsItemType.Trace);
                         trmPreview.Document.LastSelectedItem = trmPreview.Document.CurrentItem;
 
                         List<FileItem> list = new List<FileItem>();
                         for ( int i = 0; i < page.Selection.Traces.Count; ++i )
                         {
-                            FileItem item = new FileItem(ResultsItemType.Wavelength, page.Selection.Traces[i].Filename);
+                            FileItem item = new FileItem(ResultsItemType.Trace, page.Selection.Traces[i].Filename);
                             list.Add(item);
                         }
 
@@ -291,13 +291,13 @@ namespace Jalvinor.TRM.Report.Wizard
                     trmPreview.Document.LastSelectedItem = page.Selection.Results.ActiveItem;
                     if ( page.Selection.Traces != null && page.Selection.Traces.Count > 0 )
                     {
-                        trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(page.Selection.Traces[0].Filename), page.Selection.Traces[0].Filename, "", ResultsItemType.Wavelength);
+                        trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(page.Selection.Traces[0].Filename), page.Selection.Traces[0].Filename, "", ResultsItemType.Trace);
                         trmPreview.Document.LastSelectedItem = trmPreview.Document.CurrentItem;
 
                         List<FileItem> list = new List<FileItem>();
                         for ( int i = 0; i < page.Selection.Traces.Count; ++i )
                         {
-                            FileItem item = new FileItem(ResultsItemType.Wavelength, page.Selection.Traces[i].Filename);
+                            FileItem item = new FileItem(ResultsItemType.Trace, page.Selection.Traces[i].Filename);
                             list.Add(item);
                         }
 
@@ -442,13 +442,13 @@ namespace Jalvinor.TRM.Report.Wizard
             trmPreview.Document.LastSelectedItem = dataSelPage.Selection.Results.ActiveItem;
             if ( dataSelPage.Selection.Traces != null && dataSelPage.Selection.Traces.Count > 0 )
             {
-                trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(dataSelPage.Selection.Traces[0].Filename), dataSelPage.Selection.Traces[0].Filename, "", ResultsItemType.Wavelength);
+                trmPreview.Document.CurrentItem = new TreeItem(Path.GetFullPath(dataSelPage.Selection.Traces[0].Filename), dataSelPage.Selection.Traces[0].Filename, "", ResultsItemType.Trace);
                 trmPreview.Document.LastSelectedItem = trmPreview.Document.CurrentItem;
 
                 List<FileItem> list = new List<FileItem>();
                 for ( int i = 0; i < dataSelPage.Selection.Traces.Count; ++i )
                 {
-                    FileItem item = new FileItem(ResultsItemType.Wavelength, dataSelPage.Selection.Traces[i].Filename);
+                    FileItem item = new FileItem(ResultsItemType.Trace, dataSelPage.Selection.Traces[i].Filename);
                     list.Add(item);
                 }
 

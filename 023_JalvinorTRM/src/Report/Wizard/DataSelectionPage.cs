@@ -32,7 +32,7 @@ namespace Jalvinor.TRM.Report.Wizard
 	/// </summary>
 	public class DataSelectionPage : BaseInternalPage
 	{
-        private ResultsItemType nodeType = ResultsItemType.File;
+        private ResultsItemType nodeType = ResultsItemType.None;
 		/// <summary>
 		/// Keeps its default empty size until Load runs, so InitialSize read before the page has
 		/// loaded returns 0 by 0.
