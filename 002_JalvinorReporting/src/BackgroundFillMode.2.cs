@@ -20,7 +20,6 @@ namespace Jalvinor.Reporting
     {
         None,
         SingleColor,
-        DualColorGradient,
-        Fill = SingleColor
+        DualColorGradient
     };
 }

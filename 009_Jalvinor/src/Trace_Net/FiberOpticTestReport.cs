@@ -67,7 +67,7 @@ namespace Trace_Net
             TraceList.Sort(new TraceWavelengthComparer());
 
             SectionHeaderFlowElement sectionFOTest = new PassFailSectionHeaderElement(Properties.Resources.Print_OpticReport_Header, Constants.BigFont, bPassFail);
-            sectionFOTest.FillMode = BackgroundFillMode.Fill;
+            sectionFOTest.FillMode = BackgroundFillMode.SingleColor;
             vertReport.Elements.Add(sectionFOTest);
 
             vertReport.Elements.Add(new JobInfoSummaryElement(traces));
