@@ -40,7 +40,7 @@ namespace Jalvinor.Tests.P002
             throw new TimeoutException("no PDF with " + marker + " in " + Folder);
         }
 
-        /// <summary>The text of each page (pdftotext), or null while the file is incomplete.</summary>
+        /// <summary>The text of each page (pdftotext, with the font's ligatures such as "ff" spelled out), or null while the file is incomplete.</summary>
         public static string[] Pages(string pdf)
         {
             Match m = Regex.Match(Run("pdfinfo", "\"" + pdf + "\""), @"Pages:\s+(\d+)");
@@ -48,7 +48,8 @@ namespace Jalvinor.Tests.P002
                 return null;
             string[] pages = new string[int.Parse(m.Groups[1].Value)];
             for (int p = 1; p <= pages.Length; p++)
-                pages[p - 1] = Run("pdftotext", string.Format("-layout -f {0} -l {0} \"{1}\" -", p, pdf));
+                pages[p - 1] = Run("pdftotext", string.Format("-layout -f {0} -l {0} \"{1}\" -", p, pdf))
+                    .Replace("\uFB00", "ff").Replace("\uFB01", "fi").Replace("\uFB02", "fl").Replace("\uFB03", "ffi").Replace("\uFB04", "ffl");
             return pages;
         }
 
