@@ -2,6 +2,7 @@
 // Written from this project's callers only: it holds just the types and members the project uses,
 // built on the plain Windows Forms controls that do the same work.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -22,6 +23,17 @@ namespace Infragistics.Win
     public enum EmbeddableElementDisplayStyle { Default, Standard, Office2000, Office2003, VisualStudio2005, WindowsVista }
     public enum ToolTipDisplayStyle { Default, Standard, BalloonTip, Office2007, BeveledWithIcon }
     public enum ToolTipImage { Default, None, Error, Info, Information, Warning, Custom }
+
+    /// <summary>The part every collection here shares: a count, an index and foreach over its list.</summary>
+    public abstract class ListCollectionBase<T> : IEnumerable
+    {
+        protected readonly List<T> mList;
+        protected ListCollectionBase() : this(new List<T>()) { }
+        protected ListCollectionBase(List<T> list) { mList = list; }
+        public int Count { get { return mList.Count; } }
+        public T this[int index] { get { return mList[index]; } }
+        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
+    }
 
     /// <summary>Font settings an Appearance carries (resources may set them).</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]

@@ -30,14 +30,10 @@ namespace Infragistics.Win.UltraWinDock
         internal UltraDockManager Manager;
     }
 
-    public class DockablePanesCollection : IEnumerable
+    public class DockablePanesCollection : ListCollectionBase<DockablePaneBase>
     {
-        readonly List<DockablePaneBase> mList = new List<DockablePaneBase>();
-        public int Count { get { return mList.Count; } }
-        public DockablePaneBase this[int index] { get { return mList[index]; } }
         public void AddRange(DockablePaneBase[] panes) { mList.AddRange(panes); }
         public void Add(DockablePaneBase pane) { mList.Add(pane); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class DockAreaPane : DockablePaneBase
@@ -77,23 +73,15 @@ namespace Infragistics.Win.UltraWinDock
         void Raise(PropertyIds id) { if (Manager != null) Manager.RaisePropertyChanged(new PropChangeInfo(this, id, null)); }
     }
 
-    public class DockAreasCollection : IEnumerable
+    public class DockAreasCollection : ListCollectionBase<DockAreaPane>
     {
-        readonly List<DockAreaPane> mList = new List<DockAreaPane>();
-        public int Count { get { return mList.Count; } }
-        public DockAreaPane this[int index] { get { return mList[index]; } }
         public void AddRange(DockAreaPane[] areas) { mList.AddRange(areas); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
-    public class ControlPanesCollection : IEnumerable
+    public class ControlPanesCollection : ListCollectionBase<DockableControlPane>
     {
-        readonly List<DockableControlPane> mList;
-        internal ControlPanesCollection(List<DockableControlPane> list) { mList = list; }
-        public int Count { get { return mList.Count; } }
-        public DockableControlPane this[int index] { get { return mList[index]; } }
+        internal ControlPanesCollection(List<DockableControlPane> list) : base(list) { }
         public DockableControlPane this[string key] { get { foreach (DockableControlPane p in mList) if (p.Key == key) return p; return null; } }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class UltraDockManager : Component, ISupportInitialize

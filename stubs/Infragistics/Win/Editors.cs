@@ -132,13 +132,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
     public delegate void EditorButtonEventHandler(object sender, EditorButtonEventArgs e);
 
-    public class EditorButtonsCollection : System.Collections.IEnumerable
+    public class EditorButtonsCollection : ListCollectionBase<EditorButton>
     {
         readonly Control mOwner;
-        readonly System.Collections.Generic.List<EditorButton> mList = new System.Collections.Generic.List<EditorButton>();
         internal EditorButtonsCollection(Control owner) { mOwner = owner; }
-        public int Count { get { return mList.Count; } }
-        public EditorButton this[int i] { get { return mList[i]; } }
         public int Add(EditorButton b)
         {
             mList.Add(b);
@@ -151,7 +148,6 @@ namespace Infragistics.Win.UltraWinEditors
             mOwner.Controls.Add(btn);
             return mList.Count - 1;
         }
-        public System.Collections.IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class UltraTextEditor : TextBox, ISupportInitialize

@@ -77,13 +77,10 @@ namespace Infragistics.Win.UltraWinStatusBar
         }
     }
 
-    public class UltraStatusPanelsCollection : IEnumerable
+    public class UltraStatusPanelsCollection : ListCollectionBase<UltraStatusPanel>
     {
-        readonly List<UltraStatusPanel> mList = new List<UltraStatusPanel>();
         readonly UltraStatusBar mOwner;
         internal UltraStatusPanelsCollection(UltraStatusBar owner) { mOwner = owner; }
-        public int Count { get { return mList.Count; } }
-        public UltraStatusPanel this[int index] { get { return mList[index]; } }
         public UltraStatusPanel this[string key]
         {
             get { foreach (UltraStatusPanel p in mList) if (string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase)) return p; throw new ArgumentException("Key not found: " + key); }
@@ -92,7 +89,6 @@ namespace Infragistics.Win.UltraWinStatusBar
         public UltraStatusPanel Add(string key) { UltraStatusPanel p = new UltraStatusPanel(); p.Key = key; Add(p); return p; }
         public int Add(UltraStatusPanel panel) { panel.Owner = mOwner; mList.Add(panel); mOwner.Rebuild(); return mList.Count - 1; }
         public void AddRange(UltraStatusPanel[] panels) { foreach (UltraStatusPanel p in panels) { p.Owner = mOwner; mList.Add(p); } mOwner.Rebuild(); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class UltraStatusBar : StatusStrip
@@ -162,13 +158,10 @@ namespace Infragistics.Win.UltraWinListView
     }
     public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);
 
-    public class UltraListViewItemsCollection : IEnumerable
+    public class UltraListViewItemsCollection : ListCollectionBase<UltraListViewItem>
     {
         readonly UltraListView mOwner;
-        readonly List<UltraListViewItem> mList = new List<UltraListViewItem>();
         internal UltraListViewItemsCollection(UltraListView owner) { mOwner = owner; }
-        public int Count { get { return mList.Count; } }
-        public UltraListViewItem this[int index] { get { return mList[index]; } }
         public UltraListViewItem this[string key] { get { foreach (UltraListViewItem i in mList) if (i.Key == key) return i; return null; } }
         public UltraListViewItem Add(string key, object value) { UltraListViewItem i = new UltraListViewItem(value); i.Key = key; Add(i); return i; }
         public UltraListViewItem Add(UltraListViewItem item)
@@ -182,25 +175,16 @@ namespace Infragistics.Win.UltraWinListView
         }
         public void Remove(UltraListViewItem item) { if (mList.Remove(item)) mOwner.BaseItems.Remove(item.Item); }
         public void Clear() { mList.Clear(); mOwner.BaseItems.Clear(); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
-    public class UltraListViewCheckedItemsCollection : IEnumerable
+    public class UltraListViewCheckedItemsCollection : ListCollectionBase<UltraListViewItem>
     {
-        readonly List<UltraListViewItem> mList;
-        internal UltraListViewCheckedItemsCollection(List<UltraListViewItem> list) { mList = list; }
-        public int Count { get { return mList.Count; } }
-        public UltraListViewItem this[int index] { get { return mList[index]; } }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
+        internal UltraListViewCheckedItemsCollection(List<UltraListViewItem> list) : base(list) { }
     }
 
-    public class UltraListViewSelectedItemsCollection : IEnumerable
+    public class UltraListViewSelectedItemsCollection : ListCollectionBase<UltraListViewItem>
     {
-        readonly List<UltraListViewItem> mList;
-        internal UltraListViewSelectedItemsCollection(List<UltraListViewItem> list) { mList = list; }
-        public int Count { get { return mList.Count; } }
-        public UltraListViewItem this[int index] { get { return mList[index]; } }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
+        internal UltraListViewSelectedItemsCollection(List<UltraListViewItem> list) : base(list) { }
     }
 
     public class ViewSettingsList

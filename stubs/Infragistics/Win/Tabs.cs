@@ -57,13 +57,10 @@ namespace Infragistics.Win.UltraWinTabControl
         public override string ToString() { return mText; }
     }
 
-    public class UltraTabsCollection : IEnumerable
+    public class UltraTabsCollection : ListCollectionBase<UltraTab>
     {
-        readonly List<UltraTab> mList = new List<UltraTab>();
         readonly UltraTabControlBase mOwner;
         internal UltraTabsCollection(UltraTabControlBase owner) { mOwner = owner; }
-        public int Count { get { return mList.Count; } }
-        public UltraTab this[int index] { get { return mList[index]; } }
         public UltraTab this[string key]
         {
             get { int i = IndexOf(key); if (i < 0) throw new ArgumentException("Key not found: " + key); return mList[i]; }
@@ -100,7 +97,6 @@ namespace Infragistics.Win.UltraWinTabControl
             mOwner.TabRemoved(t);
         }
         public void Clear() { while (mList.Count > 0) RemoveAt(mList.Count - 1); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     /// <summary>Tab strip (a TabControl with empty pages) over a content area showing the selected tab's page.</summary>

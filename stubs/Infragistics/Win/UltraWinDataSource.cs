@@ -42,13 +42,10 @@ namespace Infragistics.Win.UltraWinDataSource
         public override string ToString() { return Key; }
     }
 
-    public class UltraDataBandsCollection : IEnumerable
+    public class UltraDataBandsCollection : ListCollectionBase<UltraDataBand>
     {
-        readonly List<UltraDataBand> mList = new List<UltraDataBand>();
         readonly UltraDataSource mOwner; readonly UltraDataBand mParent;
         internal UltraDataBandsCollection(UltraDataSource owner, UltraDataBand parent) { mOwner = owner; mParent = parent; }
-        public int Count { get { return mList.Count; } }
-        public UltraDataBand this[int index] { get { return mList[index]; } }
         public UltraDataBand this[string key]
         {
             get
@@ -63,7 +60,6 @@ namespace Infragistics.Win.UltraWinDataSource
             UltraDataBand b = new UltraDataBand(mOwner, key); b.ParentBand = mParent; mList.Add(b); mOwner.OnChanged(); return b;
         }
         public void Clear() { mList.Clear(); mOwner.OnChanged(); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class UltraDataColumn
@@ -80,13 +76,10 @@ namespace Infragistics.Win.UltraWinDataSource
         public override string ToString() { return Key; }
     }
 
-    public class UltraDataColumnsCollection : IEnumerable
+    public class UltraDataColumnsCollection : ListCollectionBase<UltraDataColumn>
     {
-        readonly List<UltraDataColumn> mList = new List<UltraDataColumn>();
         readonly UltraDataBand mBand;
         internal UltraDataColumnsCollection(UltraDataBand band) { mBand = band; }
-        public int Count { get { return mList.Count; } }
-        public UltraDataColumn this[int index] { get { return mList[index]; } }
         public UltraDataColumn this[string key]
         {
             get
@@ -118,7 +111,6 @@ namespace Infragistics.Win.UltraWinDataSource
         public void AddRange(object[] columns) { foreach (object o in columns) { UltraDataColumn c = (UltraDataColumn)o; c.Band = mBand; mList.Add(c); } mBand.Owner.OnChanged(); }
         public void Remove(string key) { int i = IndexOf(key); if (i >= 0) { mList.RemoveAt(i); mBand.Owner.OnChanged(); } }
         public void Clear() { mList.Clear(); mBand.Owner.OnChanged(); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     /// <summary>One row; values are kept by column key (unset values read as DBNull).</summary>
@@ -163,13 +155,10 @@ namespace Infragistics.Win.UltraWinDataSource
         }
     }
 
-    public class UltraDataRowsCollection : IEnumerable
+    public class UltraDataRowsCollection : ListCollectionBase<UltraDataRow>
     {
-        readonly List<UltraDataRow> mList = new List<UltraDataRow>();
         readonly UltraDataSource mOwner;
         internal UltraDataRowsCollection(UltraDataSource owner) { mOwner = owner; }
-        public int Count { get { return mList.Count; } }
-        public UltraDataRow this[int index] { get { return mList[index]; } }
         public int IndexOf(UltraDataRow row) { return mList.IndexOf(row); }
         public UltraDataRow Add() { UltraDataRow r = new UltraDataRow(mOwner); mList.Add(r); mOwner.OnChanged(); return r; }
         /// <summary>Adds a row whose values are given in column order.</summary>
@@ -186,6 +175,5 @@ namespace Infragistics.Win.UltraWinDataSource
         public void Remove(UltraDataRow row) { if (mList.Remove(row)) mOwner.OnChanged(); }
         public void RemoveAt(int index) { mList.RemoveAt(index); mOwner.OnChanged(); }
         public void Clear() { mList.Clear(); mOwner.OnChanged(); }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 }

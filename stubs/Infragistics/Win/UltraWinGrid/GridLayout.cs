@@ -205,13 +205,10 @@ namespace Infragistics.Win.UltraWinGrid
         public override string ToString() { return Key; }
     }
 
-    public class ColumnsCollection : IEnumerable
+    public class ColumnsCollection : ListCollectionBase<UltraGridColumn>
     {
-        readonly List<UltraGridColumn> mList = new List<UltraGridColumn>();
         readonly UltraGridBand mBand;
         internal ColumnsCollection(UltraGridBand band) { mBand = band; }
-        public int Count { get { return mList.Count; } }
-        public UltraGridColumn this[int index] { get { return mList[index]; } }
         public UltraGridColumn this[string key]
         {
             get { int i = IndexOf(key); if (i < 0) throw new ArgumentException("Key not found: " + key); return mList[i]; }
@@ -228,16 +225,12 @@ namespace Infragistics.Win.UltraWinGrid
         public void AddRange(object[] columns) { foreach (object o in columns) Add((UltraGridColumn)o); }
         internal void Clear() { mList.Clear(); }
         internal List<UltraGridColumn> List { get { return mList; } }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
-    public class SortedColumnsCollection : IEnumerable
+    public class SortedColumnsCollection : ListCollectionBase<UltraGridColumn>
     {
-        readonly List<UltraGridColumn> mList = new List<UltraGridColumn>();
         readonly UltraGridBand mBand;
         internal SortedColumnsCollection(UltraGridBand band) { mBand = band; }
-        public int Count { get { return mList.Count; } }
-        public UltraGridColumn this[int index] { get { return mList[index]; } }
         public int Add(UltraGridColumn column, bool descending) { return Add(column, descending, false); }
         public int Add(UltraGridColumn column, bool descending, bool groupBy)
         {
@@ -251,7 +244,6 @@ namespace Infragistics.Win.UltraWinGrid
         public void Clear() { foreach (UltraGridColumn c in mList) c.mSortIndicator = SortIndicator.None; mList.Clear(); Changed(); }
         void Changed() { if (mBand.Layout != null && mBand.Layout.Host != null) mBand.Layout.Host.OnRowChanged(null); }
         internal List<UltraGridColumn> List { get { return mList; } }
-        public IEnumerator GetEnumerator() { return mList.GetEnumerator(); }
     }
 
     public class ColumnHeader
