@@ -252,7 +252,7 @@ namespace Jalvinor.Reporting.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Tested With:.
+        ///   Looks up a localized string similar to Tested With: {0}.
         /// </summary>
         internal static string Cover_TestedWith {
             get {

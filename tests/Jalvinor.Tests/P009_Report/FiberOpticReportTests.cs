@@ -53,6 +53,8 @@ namespace Jalvinor.Tests.P009
             Assert.Contains("Tested Wavelengths / Loss Table", all); // fibre 3 of the power meter report
             Assert.Contains("3.13", all);
             Assert.Contains("3.16", all);
+            Assert.Contains("Pulse Width: 100 ns", pages[0]);         // captions formatted with their values, none left raw
+            Assert.DoesNotMatch("[{}]", all);
 
             string pdf = Path.Combine(mDir, "report.pdf");
             report.ExportPDF(pdf, new PrinterSettings());
@@ -75,6 +77,7 @@ namespace Jalvinor.Tests.P009
 
             string[] pages = PdfPrinterOutput.Print(() => report.Print(new PrinterSettings(), useSummary), mCable);
 
+            Assert.DoesNotMatch("[{}]", string.Join("\n", pages)); // every caption formatted or plain, no brace left
             int first = 0;
             if (withCover)
             {
@@ -91,7 +94,7 @@ namespace Jalvinor.Tests.P009
                     Assert.Contains(string.Format("#{0:000} Hub -> Pole9 - {1}", f, mCable), pages[first]);
                     Assert.Contains(f + ".13", pages[first + 1]);
                 }
-                Assert.Contains("Loss Test Set Results", pages[first + 1]);
+                Assert.Contains("Loss Test Set Results - " + mCable, pages[first + 1]);
             }
             else
             {

@@ -1127,7 +1127,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Backscatter.
+        ///   Looks up a localized string similar to Backscatter: {0} {1}.
         /// </summary>
         internal static string Print_Backscatter {
             get {
@@ -1154,7 +1154,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Comment.
+        ///   Looks up a localized string similar to Comment:.
         /// </summary>
         internal static string Print_Comment {
             get {
@@ -1190,7 +1190,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Device Location.
+        ///   Looks up a localized string similar to {0} Location.
         /// </summary>
         internal static string Print_Device_Location {
             get {
@@ -1262,7 +1262,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Group Index.
+        ///   Looks up a localized string similar to Group Index: {0}.
         /// </summary>
         internal static string Print_GroupIndex {
             get {
@@ -1271,7 +1271,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Launch Cable: {0}(m) Attenuation Coefficient: {1}(dB/km).
+        ///   Looks up a localized string similar to Launch Cable.
         /// </summary>
         internal static string Print_LaunchCable {
             get {
@@ -1289,7 +1289,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Link Length.
+        ///   Looks up a localized string similar to Link Length: {0} {1}.
         /// </summary>
         internal static string Print_LinkLength {
             get {
@@ -1298,7 +1298,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Link Loss.
+        ///   Looks up a localized string similar to Link Loss: {0} {1}.
         /// </summary>
         internal static string Print_LinkLoss {
             get {
@@ -1307,7 +1307,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Link ORL.
+        ///   Looks up a localized string similar to Link ORL: {0} {1}.
         /// </summary>
         internal static string Print_LinkORL {
             get {
@@ -1316,7 +1316,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Location.
+        ///   Looks up a localized string similar to Location ({0}).
         /// </summary>
         internal static string Print_Location {
             get {
@@ -1352,7 +1352,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Loss Test Set Results - Continued Page {0} of {1}.
+        ///   Looks up a localized string similar to  (Continued).
         /// </summary>
         internal static string Print_LossTestSet_Continued {
             get {
@@ -1361,7 +1361,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Loss Test Set Results.
+        ///   Looks up a localized string similar to Loss Test Set Results - {0}{1}.
         /// </summary>
         internal static string Print_LossTestSetResults {
             get {
@@ -1424,8 +1424,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Loss at:
-        ///From {0} to {1}.
+        ///   Looks up a localized string similar to Loss at: From {0} to {1}.
         /// </summary>
         internal static string Print_OLTS_Header_Loss {
             get {
@@ -1461,7 +1460,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} (#{1}, {2} x {3} nm, {4}, {5} km, {6} s).
+        ///   Looks up a localized string similar to Fiber Optic Test Report.
         /// </summary>
         internal static string Print_OpticReport_Header {
             get {
@@ -1479,7 +1478,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} x {1} nm.
+        ///   Looks up a localized string similar to OTDR Location.
         /// </summary>
         internal static string Print_OTDRLoc {
             get {
@@ -1524,7 +1523,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pulse Width 1.
+        ///   Looks up a localized string similar to Pulse Width: {0} {1}.
         /// </summary>
         internal static string Print_PulseWidth1 {
             get {
@@ -1542,7 +1541,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Range 1.
+        ///   Looks up a localized string similar to Range: {0} {1}.
         /// </summary>
         internal static string Print_Range1 {
             get {
