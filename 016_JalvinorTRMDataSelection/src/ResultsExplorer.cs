@@ -58,6 +58,9 @@ namespace Jalvinor.TRM.DataSelection
 		private void ResultsExplorer_Load(object sender, EventArgs e)
 		{
 			this.dataSelectionControl1.Results.ReloadTree(true);
+			// The preview lays the selection out with the results template, as the report
+			// wizard's data selection page does; without a template it has no page to draw.
+			this.dataSelectionControl1.Preview.Document.LoadTemplates(new string[] { "Results.xml" }, Jalvinor.TRM.TRMPreview.Document.CulturePath.Localization);
 			// Resize between 0, and the current "working area" which will be smaller than the screen area if the taskbar is active
 			//   this is just an antidote for the strange Windows behavior where you use SuggestedSize and it enlarges your dialog to be "too" big
 			if (this.Top + this.Height > Screen.PrimaryScreen.WorkingArea.Height)

@@ -19,6 +19,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Xml;
 
+using Jalvinor.CF;
 using Jalvinor.CF.IO;
 using Jalvinor.CF.IO.OTDR.M600;
 using Jalvinor.CF.IO.OTDR.SOR;
@@ -374,7 +375,7 @@ namespace Jalvinor.TRM.TRMPreview
             foreach (TraceItem item in mTraces)
             {
                 if (item.Trace == null) continue;
-                rows.Add(new string[] { Path.GetFileName(item.File.FileName), item.Trace.CableID, item.Trace.FiberNumber.ToString(), item.Trace.Wavelength.ToString(), FormatdB(item.Trace.Loss) });
+                rows.Add(new string[] { Path.GetFileName(item.File.FileName), item.Trace.CableID, item.Trace.FiberNumber.ToString(), item.Trace.Wavelength.ToString(), FormatLinkLoss(item.Trace) });
             }
             w.Heading("Totals");
             w.Field("Jobs", mOPMReports.Count.ToString());
@@ -429,12 +430,12 @@ namespace Jalvinor.TRM.TRMPreview
                 {
                     if (!cables.ContainsKey(item.CableID))
                         cables.Add(item.CableID, new List<string[]>());
-                    cables[item.CableID].Add(new string[] { item.FiberNumber.ToString(), item.WaveLength + " " + item.WaveLengthUnits, item.IsAZ ? "A->Z" : "Z->A", item.MeasurementType.ToString(), FormatdB(item.Value) });
+                    cables[item.CableID].Add(new string[] { item.FiberNumber.ToString(), item.WaveLength + " " + item.WaveLengthUnits, item.IsAZ ? "A->Z" : "Z->A", item.MeasurementType.ToString(), FormatValue(item) });
                 }
                 foreach (KeyValuePair<string, List<string[]>> cable in cables)
                 {
                     w.Heading("Cable " + cable.Key + " (job " + report.Job.Name + ")");
-                    w.Table(new string[] { "Fiber", "Wavelength", "Direction", "Type", "Value (dB)" }, new float[] { 100f, 140f, 130f, 200f, 160f }, cable.Value);
+                    w.Table(new string[] { "Fiber", "Wavelength", "Direction", "Type", "Value" }, new float[] { 100f, 140f, 130f, 200f, 160f }, cable.Value);
                 }
             }
             if (mTraces.Count > 0)
@@ -443,7 +444,7 @@ namespace Jalvinor.TRM.TRMPreview
                 List<string[]> rows = new List<string[]>();
                 foreach (TraceItem item in mTraces)
                     if (item.Trace != null)
-                        rows.Add(new string[] { item.Trace.CableID, item.Trace.FiberNumber.ToString(), item.Trace.Wavelength + " nm", FormatdB(item.Trace.Loss), item.Trace.Events.Count.ToString() });
+                        rows.Add(new string[] { item.Trace.CableID, item.Trace.FiberNumber.ToString(), item.Trace.Wavelength + " nm", FormatLinkLoss(item.Trace), item.Trace.Events.Count.ToString() });
                 w.Table(new string[] { "Cable", "Fiber", "Wavelength", "Loss (dB)", "Events" }, new float[] { 200f, 100f, 150f, 140f, 140f }, rows);
             }
         }
@@ -460,7 +461,7 @@ namespace Jalvinor.TRM.TRMPreview
                 w.Heading("Job " + report.Job.Name + " - " + Path.GetFileName(report.FileName));
                 List<string[]> rows = new List<string[]>();
                 foreach (OPMItem item in report.Items)
-                    rows.Add(new string[] { item.CableID, item.FiberNumber.ToString(), item.WaveLength.ToString(), item.IsAZ ? "A->Z" : "Z->A", FormatdB(item.Value), FormatdB(item.Reference), item.TimeStamp.ToString("g") });
+                    rows.Add(new string[] { item.CableID, item.FiberNumber.ToString(), item.WaveLength.ToString(), item.IsAZ ? "A->Z" : "Z->A", FormatValue(item), MeasurementBase.IsValidReading(item.Reference) ? FormatdB(item.Reference) : string.Empty, item.TimeStamp != DateTime.MinValue ? item.TimeStamp.ToString("g") : string.Empty });
                 w.Table(new string[] { "Cable", "Fiber", "nm", "Dir", "Value", "Reference", "Time" }, new float[] { 120f, 60f, 70f, 70f, 100f, 100f, 210f }, rows);
                 if (bFirstOnly) return;
             }
@@ -478,14 +479,16 @@ namespace Jalvinor.TRM.TRMPreview
                 w.Field("Wavelength", trace.Wavelength + " nm");
                 w.Field("Pulse width", trace.PulseWidth.ToString());
                 w.Field("Date", trace.TimeStamp.ToString("g"));
-                w.Field("Loss", FormatdB(trace.Loss) + " dB");
+                w.Field("Loss (dB)", FormatLinkLoss(trace));
                 w.Graph(trace.GetDataPointArray(), 220f);
                 List<string[]> rows = new List<string[]>();
                 int n = 1;
+                // Locations in the chosen distance unit, as the viewer sets its trace's unit.
+                trace.DistanceUnits = TRMRegistry.DistanceUnits;
                 foreach (CEvent ev in trace.Events)
-                    rows.Add(new string[] { (n++).ToString(), ev.ToString() });
+                    rows.Add(new string[] { (n++).ToString(), EventType(ev), ev.Location.InCurrentUnits.ToString("0.00"), ev.Reflectance.ToString("0.00"), ev.Loss.ToString("0.00") });
                 if (rows.Count > 0)
-                    w.Table(new string[] { "#", "Event" }, new float[] { 60f, 670f }, rows);
+                    w.Table(new string[] { "#", "Type", "Location (" + Distance.UnitsAbbrev(trace.DistanceUnits) + ")", "Reflectance (dB)", "Loss (dB)" }, new float[] { 60f, 170f, 170f, 170f, 160f }, rows);
                 if (bFirstOnly) return;
             }
             if (bFirst)
@@ -537,6 +540,35 @@ namespace Jalvinor.TRM.TRMPreview
         private static string FormatdB(double value)
         {
             return value.ToString("0.00");
+        }
+
+        /// <summary>The trace's end-to-end loss (kept in thousandths of a dB), blank without its two markers.</summary>
+        private static string FormatLinkLoss(CTrace trace)
+        {
+            return trace.LinkLossMark1 != trace.LinkLossMark2 ? FormatdB(trace.LinkLoss / 1000.0) : string.Empty;
+        }
+
+        /// <summary>A reading with its unit: a length in the chosen distance unit, otherwise dB; blank when invalid.</summary>
+        private static string FormatValue(OPMItem item)
+        {
+            if (!MeasurementBase.IsValidReading(item.Value))
+                return string.Empty;
+            if (item.MeasurementType == MeasurementType.LengthMeasurement)
+                return FormatdB(item.Value) + " " + Distance.UnitsAbbrev(TRMRegistry.DistanceUnits);
+            return FormatdB(item.Value) + " dB";
+        }
+
+        private static string EventType(CEvent ev)
+        {
+            switch (ev.Type)
+            {
+                case EventTypes.TwoPoint: return "1-Point";
+                case EventTypes.Start: return "Start";
+                case EventTypes.End: return "End";
+                case EventTypes.Single: return "Single";
+                case EventTypes.Multiple: return "Multiple";
+                default: return string.Empty;
+            }
         }
         #endregion Layout
 

@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using Jalvinor.CF;
 using Jalvinor.CF.IO.OPM.Fbx;
+using Jalvinor.CF.IO.OTDR.SOR;
+using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.CF.Settings;
 using Jalvinor.CF.TestData;
 using Jalvinor.TRM;
+using Jalvinor.TRM.AppSettings;
+using Jalvinor.TRM.TRMPreview;
 using Xunit;
 
 namespace Jalvinor.Tests.P011
@@ -71,6 +77,46 @@ namespace Jalvinor.Tests.P011
 			Assert.Equal(report.Items.Count, again.Items.Count);
 			Assert.Equal(-14.0, again.Items[1].Value, 3);
 			Assert.False(again.Items[1].IsAZ);
+		}
+
+		// The report of a picked job and trace, as the wizard's last page lays it out: the trace's
+		// end-to-end loss and each event's loss, the job's lengths in the chosen unit and no
+		// placeholder for the reference a length lacks.
+		[Fact]
+		public void ReportHoldsTheTraceLossAndItsEvents()
+		{
+			string job = WriteJob(Path.Combine(mDir, "Campus.atd"));
+			string sor = Path.Combine(mDir, "HQ-Lab-C7_001_S13.sor");
+			CTrace trace = new CTrace { Wavelength = 1310, CableID = "C7", FiberNumber = 1 };
+			trace.SetDataPointArray(new ushort[] { 1000, 1200, 1400, 9000 });
+			int[] times = { 0, 2000, 4000 };
+			double[] levels = { 5.0, 5.5, 6.25 };
+			EventTypes[] types = { EventTypes.Start, EventTypes.Single, EventTypes.End };
+			for (int i = 0; i < 3; i++)
+			{
+				CEvent ev = new CEvent(trace) { Type = types[i], Level = levels[i], Loss = i == 1 ? 0.75 : 0, Reflectance = -45 };
+				ev.Location.Time = times[i];
+				trace.Events.Add(ev);                           // link loss: 6.25 - 5.0 dB
+			}
+			using (Stream s = File.Create(sor))
+				new SORFormatProvider().Save(trace, s, false);
+
+			Document doc = new Document();
+			doc.LoadJobs(new List<FileItem> { new FileItem(ResultsItemType.OPM, job), new FileItem(ResultsItemType.TraceAZ, sor) });
+			string templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+			doc.LoadTemplates(new[] { Path.Combine(templates, "Summary", "Standard.xml"), Path.Combine(templates, "Detail", "Standard.xml") }, Document.CulturePath.None);
+			doc.PrintBounds = new System.Drawing.RectangleF(0f, 0f, 610f, 790f);     // points, as the wizard saves it
+			string pdf = Path.Combine(mDir, "report.pdf");
+			doc.SavePDF(pdf);
+			string text;
+			using (Process p = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+				text = p.StandardOutput.ReadToEnd();
+
+			Assert.Matches(@"HQ-Lab-C7_001_S13\.sor\s+C7\s+1\s+1310\s+1\.25", text);   // summary row
+			Assert.Matches(@"Loss \(dB\):\s+1\.25", text);                              // trace page
+			Assert.Matches(@"2\s+Single\s+\d+\.\d\d\s+-45\.00\s+0\.75", text);          // its event
+			Assert.Matches(@"\d\.\d\d " + Distance.UnitsAbbrev(TRMRegistry.DistanceUnits) + @"\s", text);  // a length, in the chosen unit
+			Assert.DoesNotContain("-9999", text);
 		}
 	}
 }
