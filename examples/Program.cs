@@ -7,12 +7,14 @@
  *   Examples ResultsExplorer <results folder>           results browser dialog
  *   Examples SaveAsDialog <result file>                 Save As dialog for one result
  *   Examples DataDownloadWizard <download folder> [<template> ...]  instrument download wizard
+ *   Examples BatchAutoEventParamEditor <trace> [...]   batch auto-event parameters (printed on close)
  */
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Jalvinor.CF.IO.Logic;
 using Jalvinor.CF.Settings;
 using Jalvinor.CF.TestData;
 using Jalvinor.TRM.DataSelection;
@@ -40,6 +42,7 @@ namespace Jalvinor.Examples
                 case "ResultsExplorer": return RunResultsExplorer(args[1]);
                 case "SaveAsDialog": return RunSaveAsDialog(args[1]);
                 case "DataDownloadWizard": return DataDownloadWizardExample.Run(args);
+                case "BatchAutoEventParamEditor": return BatchAutoEventParamEditorExample.Run(args);
             }
             Console.Error.WriteLine("unknown example: " + args[0]);
             return 1;
@@ -154,10 +157,13 @@ namespace Jalvinor.Examples
         {
             using (SaveAsDialog dialog = new SaveAsDialog(Path.GetFullPath(file), false))
             {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    Console.WriteLine(dialog.FileName);
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return 0;
+                // The host's part: save the result (with its other wavelengths) where the dialog's name says.
+                SUDSResult result = SUDS.SaveAs(Path.GetFullPath(file), dialog.SaveAsLocationData(), false);
+                Console.WriteLine("{0} {1}", result, dialog.FileName);
+                return result == SUDSResult.OK ? 0 : 1;
             }
-            return 0;
         }
     }
 }

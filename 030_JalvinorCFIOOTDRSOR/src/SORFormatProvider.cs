@@ -417,7 +417,9 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				trace.FrontPanelOffset.Time = oSORData.FixedParams.FrontPanelOffset;
 				trace.UserOffset.Time = oSORData.GenParams.UserOffset;
 				trace.Wavelength = oSORData.GenParams.Wavelength;
-				if (oSORData.GenParams.IsSupported("FiberType"))
+				// A number with no FiberTypes name (the ITU-T fiber number, e.g. 652, that version 2
+				// files hold) is judged by the wavelength like a file without the field.
+				if (oSORData.GenParams.IsSupported("FiberType") && Enum.IsDefined(typeof(FiberTypes), oSORData.GenParams.FiberType))
 					trace.FiberType = (FiberTypes)oSORData.GenParams.FiberType;
 				else if (trace.Wavelength <= 1305)
 					trace.FiberType = FiberTypes.Multimode;

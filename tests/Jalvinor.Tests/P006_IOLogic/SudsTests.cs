@@ -72,13 +72,16 @@ namespace Jalvinor.Tests.P006
             section.DataPointSpacing = 4;
             trace.PWSections.Add(section);
             trace.SetDataPointArray(new ushort[30]);
+            trace.FiberType = FiberTypes.Singlemode;
+            // A version 2 file, whose fiber type field holds the ITU-T number (652).
             using (FileStream fs = File.Create(src))
-                new SORFormatProvider().Save(trace, fs, true);
+                new SORFormatProvider { FileVersion = 200 }.Save(trace, fs, true);
             string target = Path.Combine(mDir, "out", "South.job", "A_B.rte", "K9.cbl", "A-B-K9_003_S13.sor");
 
             Assert.Equal(SUDSResult.OK, SUDS.SaveAs(src, new LocationData(target), true));
 
             Assert.True(File.Exists(src + "bak"));
+            Assert.True(File.Exists(target));
             LocationData saved = SUDS.LoadFile(target);
             Assert.Equal(new[] { "South", "A", "B", "K9" }, new[] { saved.Job, saved.Loc1, saved.Loc2, saved.CableID });
             Assert.Equal(3, saved.FiberNumber);

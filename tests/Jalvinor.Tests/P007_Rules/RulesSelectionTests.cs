@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Jalvinor.CF;
@@ -27,48 +29,64 @@ namespace Jalvinor.Tests.P007
 			return new PowerMeasurement(1310, -10.0 - loss, -10.0) { Direction = dir, TimeStamp = new DateTime(2020, 1, 2) };
 		}
 
-		[Fact]
-		public void GradesEachReadingAgainstTheStandardFromTheRulesFolder()
+		/// <summary>The standards the build ships in Rules beside the programs (and beside the tests).</summary>
+		static void LoadShippedRules()
 		{
-			// A singlemode cabling standard allowing 2 dB at 1310 nm, written to a Rules folder.
-			var rule = new Rule("TEST-SM", "Test cabling", new SortedList<int, LossData> { { 1310, new LossData(2.0f, 0f) } }, 10f)
-			{ FiberType = FiberTypes.Singlemode, StandardsType = ATStandardsTypes.Cabling, RuleType = ATRulesTypes.TIA, RuleLossType = RuleLossTypes.TotalLoss };
-			string rules = Path.Combine(mDir, "Rules");
-			Directory.CreateDirectory(rules);
-			using (Stream s = File.Create(Path.Combine(rules, ATStandards.CreateFilename(rule))))
-				new RuleFormatProvider().Save(rule, s, false);
 			ATStandards.SupportedStandards.Clear();
 			ATStandards.RuleCatKeys.Clear();
-			ATStandards.LoadRules(rules);
+			ATStandards.LoadRules(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rules"));
+		}
 
-			// Cable C7 graded against it: fibre 1 passes End1->End2 and fails back; fibre 2 passes.
+		/// <summary>A singlemode fibre of 250 m with the readings given.</summary>
+		static Fiber Fibre(int n, params MeasurementBase[] readings)
+		{
+			var f = new Fiber(n) { FiberType = FiberTypes.Singlemode };
+			foreach (MeasurementBase m in readings)
+				f.Measurements.Add(m);
+			f.Measurements.Add(new LengthMeasurement(1310, DistanceUnitTypes.Meters, 250));
+			return f;
+		}
+
+		/// <summary>Writes job Campus with cable C7 (HQ-Lab) of these fibres, graded by the rule if one is
+		/// given, and opens the cable in a RulesSelection on the form.</summary>
+		RulesSelection Open(Form form, string atd, Rule rule, params Fiber[] fibres)
+		{
 			var job = new JobClass("Campus") { IsCertificationData = true };
 			var route = new Route("HQ", "Lab");
 			job.Routes.Add(route);
 			var cable = new Cable("C7");
 			route.Cables.Add(cable);
-			cable.Rules.Add(new RuleInfo(rule));
-			job.Rules.Add(rule);
-			var losses = new[] { new[] { 1.0, 3.0 }, new[] { 1.5 } };
-			for (int n = 1; n <= 2; n++)
+			if (rule != null)
 			{
-				var f = new Fiber(n) { FiberType = FiberTypes.Singlemode };
-				f.Measurements.Add(Pwr(losses[n - 1][0], TestDirections.AToZ));
-				if (n == 1) f.Measurements.Add(Pwr(losses[0][1], TestDirections.ZToA));
-				f.Measurements.Add(new LengthMeasurement(1310, DistanceUnitTypes.Meters, 250));
-				cable.Fibers.Add(f);
+				cable.Rules.Add(new RuleInfo(rule));
+				job.Rules.Add(rule);
 			}
-			string atd = Path.Combine(mDir, "Campus.atd");
+			foreach (Fiber f in fibres)
+				cable.Fibers.Add(f);
 			using (Stream s = File.Create(atd))
 				new FbxJobFormatProvider().Save(job, s, false);
 
 			var report = new OPMReport(atd);
+			var selection = new RulesSelection();
+			form.Controls.Add(selection);
+			form.Show();
+			selection.LoadData(new CableItem(report.Job.Routes[0].Cables[0], report, new FileItem(ResultsItemType.AT, atd)));
+			return selection;
+		}
+
+		[Fact]
+		public void GradesEachReadingAgainstTheStandardFromTheRulesFolder()
+		{
+			// The shipped 10GBASE-LR standard allows 6.2 dB at 1310 nm over 10 km of singlemode.
+			LoadShippedRules();
+			Rule rule = ATStandards.GetRule(FiberTypes.Singlemode, "10GBASE-LR");
+
+			// Cable C7 graded against it: fibre 1 passes End1->End2 and fails back; fibre 2 passes.
+			string atd = Path.Combine(mDir, "Campus.atd");
 			using (var form = new Form())
 			{
-				var selection = new RulesSelection();
-				form.Controls.Add(selection);
-				form.Show();
-				selection.LoadData(new CableItem(report.Job.Routes[0].Cables[0], report, new FileItem(ResultsItemType.AT, atd)));
+				RulesSelection selection = Open(form, atd, rule,
+					Fibre(1, Pwr(1.0, TestDirections.AToZ), Pwr(7.0, TestDirections.ZToA)), Fibre(2, Pwr(1.5, TestDirections.AToZ)));
 
 				var grid = (UltraGrid)selection.Controls.Find("grdResults", true)[0];
 				DataSet ds = ((DataTable)grid.DataSource).DataSet;
@@ -88,6 +106,29 @@ namespace Jalvinor.Tests.P007
 				selection.SaveDataAs(atd, saved);
 				var again = new OPMReport(saved);
 				Assert.True(again.Job.Rules.ContainsKey(rule.Key));
+			}
+		}
+
+		[Fact]
+		public void PickingAShippedCablingStandardSavesItInTheJob()
+		{
+			LoadShippedRules();
+			string atd = Path.Combine(mDir, "Campus.atd");
+			using (var form = new Form())
+			{
+				RulesSelection selection = Open(form, atd, null, Fibre(1, Pwr(0.2, TestDirections.AToZ)));
+
+				// The singlemode cabling list offers the shipped standards; the user ticks TIA-568-C.
+				var list = (RulesListControl)selection.Controls.Find("CablingStandards", true)[0];
+				List<string> names = list.Items.ConvertAll(i => i.Rule.Name);
+				Assert.Equal(new[] { "ISO-11801", "TIA-568-C" }, names.OrderBy(n => n));
+				var grid = (DataGridView)list.Controls.Find("grid", true)[0];
+				typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] {
+					new DataGridViewCellMouseEventArgs(0, names.IndexOf("TIA-568-C"), 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+
+				string saved = Path.Combine(mDir, "Picked.atd");
+				selection.SaveDataAs(atd, saved);
+				Assert.Equal(new[] { "SinglemodeTIA-568-C" }, new OPMReport(saved).Job.Rules.Keys.Cast<string>());
 			}
 		}
 
