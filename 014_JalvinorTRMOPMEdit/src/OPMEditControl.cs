@@ -686,11 +686,13 @@ namespace Jalvinor.TRM.OPMEdit
                             if (item != null)
                             {
                                 // The first item found in a row creates its Fiber from the Fiber
-                                // cell and copies every non-power measurement of that item's
-                                // fibre, so only power results come from the grid cells.
+                                // cell with that item's fibre type and copies every non-power
+                                // measurement of that item's fibre, so only power results come
+                                // from the grid cells.
                                 if (fiber == null)
                                 {
                                     fiber = new Fiber(Convert.ToInt32(dr["Fiber"]));
+                                    fiber.FiberType = item.FiberItem.FiberType;
                                     for (int n = 0; n < item.FiberItem.Measurements.Count; n++)
                                     {
                                         if (!(item.FiberItem.Measurements[n] is PowerMeasurement))
@@ -701,7 +703,6 @@ namespace Jalvinor.TRM.OPMEdit
                                     }
                                     if (hasFibers)
                                     {
-                                        fiber.FiberType = item.FiberItem.FiberType;
                                         fiber.FiberTypeActualInfo = item.FiberItem.FiberTypeActualInfo;
                                         fiber.TestMethod = item.FiberItem.TestMethod;
                                     }

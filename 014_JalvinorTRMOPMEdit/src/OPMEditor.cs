@@ -754,6 +754,7 @@ namespace Jalvinor.TRM.OPMEdit
 			{
 				sourceEditors[count].ReadOnly = true;
 			}
+			this.SetTabText();
 		}
 		
 		/// <summary>

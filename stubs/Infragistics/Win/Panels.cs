@@ -135,9 +135,10 @@ namespace Infragistics.Win.UltraWinListView
             set
             {
                 if (mCheck == value) return;
-                mCheck = value;
+                // The list's ItemChecked records the state and raises ItemCheckStateChanged;
+                // an item off a list, or a change the list does not see, raises it here.
                 if (Item != null && Item.Checked != (value == CheckState.Checked)) Item.Checked = value == CheckState.Checked;
-                else if (Owner != null) Owner.RaiseCheck(this);
+                if (mCheck != value) { mCheck = value; if (Owner != null) Owner.RaiseCheck(this); }
             }
         }
         internal void SetFromList(bool check) { if (mCheck != (check ? CheckState.Checked : CheckState.Unchecked)) { mCheck = check ? CheckState.Checked : CheckState.Unchecked; if (Owner != null) Owner.RaiseCheck(this); } }

@@ -10,6 +10,7 @@ using Jalvinor.TRM.OPMEdit;
 using Jalvinor.TRM.RulesSelection;
 using Jalvinor.Tests.P005;
 using Jalvinor.Windows;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace Jalvinor.Tests.P014
@@ -68,6 +69,61 @@ namespace Jalvinor.Tests.P014
 				Assert.Equal(1, item.FiberNumber);              // dropped onto the first row
 				Assert.Equal(4, new OPMReport(c7).Items.Count); // the sources stay as they were
 			}
+		}
+
+		// Reorganising takes the active job C9 into the destination, whose tab then names it. In the
+		// file information a customer is typed, then a new Cable ID (the edit box shows C9) and Enter
+		// moves on to the Customer row. A reading of C9 is copied after a keystroke put its cell in
+		// edit mode (the editor ends it at once) and pasted into the destination; the saved C8 job
+		// keeps the customer, the reading and, in the file, the sources' fibre type.
+		[Fact]
+		public void EditsCableIdAndPastesCopiedReading()
+		{
+			string c7 = ResultsFolder.WriteJob(mDir, "C7", -12, ".fbx");
+			string c9 = ResultsFolder.WriteJob(mDir, "C9", -20, ".fbx");
+			using (var form = new Form())
+			{
+				var editor = new OPMEditor { Dock = DockStyle.Fill };
+				form.Controls.Add(editor);
+				form.Show();
+				editor.LoadFiles(new List<FileItem> { new FileItem(ResultsItemType.OPM, c7) });
+				editor.LoadFile(new TreeItem(Path.GetDirectoryName(c9), c9, "", ResultsItemType.OPM));
+				((Button)editor.Controls.Find("btnReorg", true)[0]).PerformClick();
+				OPMEdit2 dest = (OPMEdit2)editor.Controls.Find("opmDestination", true)[0];
+				OPMEdit2 source = Editors(editor, new List<OPMEdit2>()).Find(e => e.Report != null && e.Report.FileName == c9);
+				Assert.EndsWith("C9", ((Infragistics.Win.UltraWinTabControl.UltraTab)dest.Tag).Text);
+
+				UltraGrid info = dest.FileInfo;
+				Type(info, "Customer", "", "Acme");
+				Type(info, "Cable ID", "C9", "C8");
+				info.PerformAction(UltraGridAction.BelowCell);
+
+				UltraGrid grid = source.GridContainer.Grid;
+				grid.Focus();
+				grid.ActiveCell = grid.Rows[1].Cells["1310nm A->Z"];
+				grid.ActiveCell.Selected = true;
+				grid.PerformAction(UltraGridAction.EnterEditMode);
+				source.GridContainer.CopyItem.PerformClick();
+				dest.GridContainer.Grid.Focus();
+				dest.GridContainer.PasteItem.PerformClick();
+				editor.SaveFiles();
+
+				string saved = Path.Combine(ResultsFolder.Cable(mDir, "C8"), "HQ-Lab-C8.atd");
+				var report = new OPMReport(saved);
+				Assert.Equal("Acme", report.CustomerName);
+				Assert.Equal(-22.0, Assert.Single(report.Items).Value, 3);
+				Assert.Contains("FiberType=\"Singlemode\"", File.ReadAllText(saved));
+			}
+		}
+
+		static void Type(UltraGrid info, string parameter, string shown, string typed)
+		{
+			foreach (UltraGridRow row in info.Rows)
+				if (row.Cells["Parameter"].Value.ToString() == parameter) info.ActiveCell = row.Cells["Value"];
+			info.PerformAction(UltraGridAction.EnterEditMode);
+			Assert.Equal(shown, info.EditingControl.Text);
+			info.EditingControl.Text = typed;
+			info.PerformAction(UltraGridAction.ExitEditMode);
 		}
 
 		// The ATD editor opens a job (and lists it as recently used), the fibre dialog edits the

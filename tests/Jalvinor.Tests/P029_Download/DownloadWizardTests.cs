@@ -71,6 +71,14 @@ namespace Jalvinor.Tests.P029
             return wizard;
         }
 
+        /// <summary>Arriving at the file list the page ticks every file, which must enable Next; Next goes on.</summary>
+        static void NextFromFileList(WizardForm wizard)
+        {
+            Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
+            Assert.True(wizard.Controls.Find("nextButton", true)[0].Enabled);
+            NextCheckingNoDialog(wizard);
+        }
+
         /// <summary>Waits for the download, then Next on the job page saves the files and the complete page closes the wizard.</summary>
         static void SaveAndClose(WizardForm wizard, int downloadMs)
         {
@@ -92,8 +100,7 @@ namespace Jalvinor.Tests.P029
             using (StandInDevice dev = new StandInDevice("t400", data, "/dev/ttyUSB" + (900 + new Random().Next(99))))
             using (DataDownloadWizardForm wizard = Start(folder, "T400", dev.Pty))
             {
-                Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
-                NextCheckingNoDialog(wizard);
+                NextFromFileList(wizard);
                 SaveAndClose(wizard, 20000);
             }
             string[] saved = Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories);
@@ -109,8 +116,7 @@ namespace Jalvinor.Tests.P029
             using (StandInDevice dev = new StandInDevice("ofl200", dir, "/dev/ttyUSB" + (800 + new Random().Next(99))))
             using (DataDownloadWizardForm wizard = Start(folder, "OFL200", dev.Pty))
             {
-                Pump(() => Active(wizard) == "SelectDownloadFiles", 20000, "file list");
-                NextCheckingNoDialog(wizard);
+                NextFromFileList(wizard);
                 SaveAndClose(wizard, 20000);
             }
             string[] saved = Directory.GetFiles(folder, "*.sor", SearchOption.AllDirectories);

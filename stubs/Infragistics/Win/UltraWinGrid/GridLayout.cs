@@ -455,6 +455,14 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 IGridHost h = Row.Host;
                 if (h is UltraGrid && h.IsInEditMode(this) && ((UltraGrid)h).EditText != null) return ((UltraGrid)h).EditText;
+                return ValueText;
+            }
+        }
+        /// <summary>The value's text, whatever is being typed in the cell.</summary>
+        internal string ValueText
+        {
+            get
+            {
                 object v = Value;
                 if (v == null || v == DBNull.Value) return string.Empty;
                 if (!string.IsNullOrEmpty(Column.Format) && v is IFormattable) return ((IFormattable)v).ToString(Column.Format, null);
