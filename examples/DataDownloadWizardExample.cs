@@ -2,13 +2,14 @@
  * Example host for the instrument download wizard (029), whose tabbed host program is not part of
  * this code base. It does the host's part only: it shows DataDownloadWizardForm and, on DataReady,
  * either lists the saved results and their folder ("tabResultsExplorer") or hands the saved files
- * to the report wizard ("tabReportWizard").
+ * to the report wizard ("tabReportWizard"), which opens on its report definition page.
  *   Examples DataDownloadWizard <download folder> [<report template> ...]
  * Serial instruments: type the stand-in's pty path on the port page (see stubs/Devices).
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.CF.TestData;
@@ -40,10 +41,14 @@ namespace Jalvinor.Examples
                     List<FileItem> items = new List<FileItem>();
                     foreach (string file in files)
                         items.Add(new FileItem(TreeItem.GetTypeFromFile(file), file));
-                    if (templates.Count > 0)
-                        TRMWizardForm.ShowWizard("DataSelectionPage", templates, items);
-                    else
-                        TRMWizardForm.ShowWizard("WelcomePage", false);
+                    // The wizard gives the files to its data selection page and starts on a later
+                    // page. Without templates given: the first template of each report section
+                    // beside the program, the ones the report definition page offers first.
+                    if (templates.Count == 0)
+                        foreach (string sub in new string[] { TRMRegistry.Cover_SubDirectory, TRMRegistry.Summary_SubDirectory, TRMRegistry.Route_SubDirectory, TRMRegistry.Cable_SubDirectory, TRMRegistry.Detail_SubDirectory })
+                            if (Directory.Exists(Path.Combine(TRMRegistry.TemplatePath, sub)))
+                                templates.AddRange(Directory.GetFiles(Path.Combine(TRMRegistry.TemplatePath, sub), "*.xml").Take(1));
+                    TRMWizardForm.ShowWizard("ReportDefinitionPage", templates, items);
                 }
                 else
                 {

@@ -55,12 +55,24 @@ namespace Jalvinor.TRM.DataSelection
 		public TRMPreviewCtl Preview { get { return this.trmPreview; } }
 		public Jalvinor.Windows.Controls.ResultsManager.ResultsManager2 Results { get { return this.resultsManager; } }
 		public Jalvinor.CF.OTDR.Logic.CTraces Traces { get { return this.traces; } set { this.traces = value; } }
+		/// <summary>
+		/// Set while the enabled state changes: Mono repaints each control through Refresh() when
+		/// a modal dialog disables or re-enables its form, which must not reload the tree.
+		/// </summary>
+		private bool mbEnabledChanging;
+		protected override void OnEnabledChanged(EventArgs e)
+		{
+			this.mbEnabledChanging = true;
+			try { base.OnEnabledChanged(e); }
+			finally { this.mbEnabledChanging = false; }
+		}
 		public override void Refresh()
 		{
 			base.Refresh();
 			// The repaint is followed by a full tree reload, the same call the dialog makes on
 			// load.
-			this.resultsManager.ReloadTree(true);
+			if (!this.mbEnabledChanging)
+				this.resultsManager.ReloadTree(true);
 		}
 		private void DataSelectionControl_Load(object sender, EventArgs e)
 		{

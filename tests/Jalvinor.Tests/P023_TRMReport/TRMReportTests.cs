@@ -184,6 +184,63 @@ namespace Jalvinor.Tests.P023
 			}
 		}
 
+		// A job picked in the tree stays chosen through a modal dialog (under Mono the dialog
+		// disables the wizard, which calls Refresh on its controls) and is what the report holds.
+		[Fact]
+		public void PickedJobSurvivesADialogAndReachesTheReport()
+		{
+			string cable = P005.ResultsFolder.Cable(mDir, "C7");
+			P005.ResultsFolder.WriteJob(mDir, "C7", -12, ".fbx");
+			File.Copy(mFiles[1].FileName, Path.Combine(cable, Path.GetFileName(mFiles[1].FileName)));
+			SettingsBase.SetItem("LastPath", Path.Combine(mDir, "Results"));
+			TRMRegistry.DetailResultsTemplate = Path.Combine(SettingsBase.GetItem("TemplatePath"), "Detail", "Standard.xml");
+			TRMRegistry.DetailTemplateOpt = true;
+			using (TRMWizardForm w = Wizard())
+			{
+				w.SetActivePage("DataSelectionPage");
+				DataSelectionPage dsp = (DataSelectionPage)w.FindPage("DataSelectionPage");
+				TreeNode folder = dsp.Selection.Results.Tree.SelectedNode;
+				folder.Expand();
+				dsp.Selection.Results.Tree.SelectedNode = folder.Nodes[0];          // Campus.job
+				Assert.Equal(2, dsp.Selection.Files.Count);
+				using (Form dialog = new Form())
+				{
+					dialog.Shown += delegate { dialog.Close(); };
+					dialog.ShowDialog(w);
+				}
+				w.SetActivePage("CompletePage");
+
+				string text = PdfText(Find<TRMPreviewCtl>(w.FindPage("CompletePage"), "trmPreview").Document);
+				Assert.Contains("HQ-Lab-C7_001_S13.sor", text);
+				Assert.Matches(@"C7\s+1\s+1310", text);         // the job's first reading
+				w.Close();
+			}
+		}
+
+		// The download wizard's Create report: ShowWizard starting on the report definition page
+		// with the downloaded files gives a report of those files.
+		[Fact]
+		public void HandedOverFilesReachTheReport()
+		{
+			List<string> templates = new List<string> { Path.Combine(SettingsBase.GetItem("TemplatePath"), "Detail", "Standard.xml") };
+			string text = null;
+			Timer timer = new Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				TRMWizardForm w = (TRMWizardForm)Application.OpenForms[Application.OpenForms.Count - 1];
+				timer.Stop();
+				w.SetActivePage("CompletePage");
+				text = PdfText(Find<TRMPreviewCtl>(w.FindPage("CompletePage"), "trmPreview").Document);
+				w.Close();
+			};
+			timer.Start();
+			TRMWizardForm.ShowWizard("ReportDefinitionPage", templates, mFiles);
+			timer.Dispose();
+
+			Assert.Contains("HQ-Lab-C7_001_S13.sor", text);
+			Assert.Matches(@"C7\s+1\s+1310", text);
+		}
+
 		[Fact]
 		public void ChangeLanguageOffersEnglishAndStoresTheReportCulture()
 		{
