@@ -195,6 +195,7 @@ namespace Jalvinor.Devices.OFL200.Communications
                             try
                             {
                                 trace.FiberID = int.Parse(chunks[1]);
+                                trace.FiberNumber = uint.Parse(chunks[1]);
                             }
                             catch { }
                         }

@@ -346,7 +346,8 @@ namespace Jalvinor.Devices.OFL200.Communications
 
             oResults.NoiseFloorScaleFactor = 1000;
             oResults.Range.Time = (nSampleSpacing / 10000) * nNumOfSamples; //Number of Datapoints to picoseconds
-            oResults.PWSections[0].DataPointSpacing = nSampleSpacing;
+            oResults.PWSections[0].DataPointSpacing = nSampleSpacing / 500; //raw millimeters per point, as the range
+            oResults.PWSections[0].DataPointCount = nNumOfSamples;
             return oResults;
         }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -57,8 +59,9 @@ namespace Jalvinor.Tests.P033
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += delegate
 			{
-				foreach (Form f in Application.OpenForms)
+				for (int i = Application.OpenForms.Count - 1; i >= 0; i--)   // the topmost waits
 				{
+					Form f = Application.OpenForms[i];
 					if (f.Modal && f.Visible)
 					{
 						if (!bAll)
@@ -167,6 +170,40 @@ namespace Jalvinor.Tests.P033
 				Assert.Equal(h, trace.HZoomFactor);
 				Assert.Equal(v, trace.VZoomFactor);
 			}
+		}
+
+		[Fact]
+		public void ExportWritesTheGraphAsJpegAndBitmapAtTheChosenSize()
+		{
+			string dir = WriteFolder();
+			using (MainForm form = Open(Path.Combine(dir, "Cable_F001_s13.sor")))
+				foreach (string item in new[] { "exportToJpegToolStripMenuItem", "exportToBitmapToolStripMenuItem" })
+				{
+					string file = Path.Combine(dir, item + ".img");
+					using (Answer(f =>
+					{
+						if (!(f is ExportFileDialog))
+						{
+							// Mono's save dialog window: its owner's file name box, then Save
+							object save = f.GetType().GetField("owner", Any).GetValue(f);
+							((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(save)).Text = file;
+							((Button)f.AcceptButton).PerformClick();
+						}
+						else if (f.Tag == null)
+						{
+							f.Tag = file;
+							f.Controls["domainUpDown1"].Text = "600";
+							f.Controls["domainUpDown2"].Text = "300";
+							f.BeginInvoke((MethodInvoker)((Button)f.Controls["btnExport"]).PerformClick);   // after this tick: its save dialog needs the timer
+						}
+					}, true))
+						Call(form, "exportToImageToolStripMenuItem_Click", typeof(MainForm).GetField(item, Any).GetValue(form), EventArgs.Empty);
+					using (Image image = Image.FromFile(file))
+					{
+						Assert.Equal(new Size(600, 300), image.Size);
+						Assert.Equal(item.Contains("Jpeg") ? ImageFormat.Jpeg : ImageFormat.Bmp, image.RawFormat);
+					}
+				}
 		}
 
 		[Fact]

@@ -9,7 +9,7 @@ namespace Jalvinor.Tests.P035
 {
     public class OFL200TransferTests
     {
-        /// <summary>The viewer's "Transfer to OFL200" path: list the traces, fetch one, save it as .sor.</summary>
+        /// <summary>The viewer's "Transfer to OFL200" path: list the traces, fetch them (each with its own fiber number), save one as .sor.</summary>
         [Fact]
         public void ListsTransfersAndSavesTrace()
         {
@@ -26,12 +26,20 @@ namespace Jalvinor.Tests.P035
                 Assert.Equal(400, trace.DataPointCount);
                 Assert.Equal(1310, trace.Wavelength);
                 Assert.Equal(12, trace.FiberID);
+                Assert.Equal(13u, ofl.GetFile("RISER_013").FiberNumber);
                 ofl.Disconnect();
                 string file = Path.Combine(dir, trace.Filename);
                 using (Stream s = File.Create(file))
                     new SORFormatProvider().Save(trace, s, true);
                 using (Stream s = File.OpenRead(file))
-                    Assert.Equal(400, new SORFormatProvider().Load(s, true).DataPointCount);
+                {
+                    CTrace saved = new SORFormatProvider().Load(s, true);
+                    Assert.Equal(400, saved.DataPointCount);
+                    Assert.Equal(12u, saved.FiberNumber);
+                    // the points keep the instrument's spacing: range / points
+                    Assert.Equal(400, saved.PWSections[0].DataPointCount);
+                    Assert.Equal(saved.Range.RawMillimeters / 400, saved.PWSections[0].DataPointSpacing);
+                }
             }
         }
     }

@@ -5,7 +5,9 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
+using Jalvinor.Windows.Otdr.Controls;
 
 namespace Trace_Net.Forms
 {
@@ -24,14 +26,38 @@ namespace Trace_Net.Forms
 		private Label lblHSize;
 		private Label lblWidth;
 
+		private CTraceGraph mGraph;
+
 		public ExportFileDialog()
 		{
 			InitializeComponent();
 		}
 
+		/// <summary>Exports what graph shows; format indexes the format list (0 JPEG, 2 Bitmap).</summary>
+		public ExportFileDialog(CTraceGraph graph, int format) : this()
+		{
+			mGraph = graph;
+			comboBox1.SelectedIndex = format;
+			domainUpDown1.SelectedIndex = domainUpDown2.SelectedIndex = 7;
+		}
+
         private void btnExport_Click(object sender, EventArgs e)
         {
-
+            int nFormat = comboBox1.SelectedIndex;
+            SaveFileDialog dlgSave = new SaveFileDialog();
+            dlgSave.Filter = comboBox1.Text + "|*." + new string[] { "jpg", "gif", "bmp", "png" }[nFormat];
+            if (dlgSave.ShowDialog(this) != DialogResult.OK)
+                return;
+            // A graph of its own at the chosen size, so the window's graph keeps its size and zoom
+            CTraceGraph oGraph = new CTraceGraph(mGraph.Traces);
+            oGraph.DisplayMode = mGraph.DisplayMode;
+            oGraph.Size = new Size(int.Parse(domainUpDown1.Text), int.Parse(domainUpDown2.Text));
+            using (Bitmap oImage = new Bitmap(oGraph.Width, oGraph.Height))
+            {
+                oGraph.DrawToBitmap(oImage, oGraph.ClientRectangle);
+                oImage.Save(dlgSave.FileName, new ImageFormat[] { ImageFormat.Jpeg, ImageFormat.Gif, ImageFormat.Bmp, ImageFormat.Png }[nFormat]);
+            }
+            DialogResult = DialogResult.OK;
         }
 
 		protected override void Dispose(bool disposing)
@@ -67,6 +93,7 @@ namespace Trace_Net.Forms
 			// comboBox1
 			// 
 			this.comboBox1.FormattingEnabled = true;
+			this.comboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.comboBox1.Items.AddRange(new object[] {
 				"JPEG",
 				"GIF",
@@ -107,6 +134,7 @@ namespace Trace_Net.Forms
 			this.btnCancel.Size = new Size(75, 23);
 			this.btnCancel.TabIndex = 7;
 			this.btnCancel.Text = "Cancel";
+			this.btnCancel.DialogResult = DialogResult.Cancel;
 			this.btnCancel.UseVisualStyleBackColor = true;
 			// 
 			// domainUpDown2

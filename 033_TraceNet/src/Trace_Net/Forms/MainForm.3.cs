@@ -508,7 +508,7 @@ namespace Trace_Net.Forms
 								Trace_Net.Properties.Resources.Message_DistanceAndUnit,
 								oCurrentTrace.Range.InCurrentUnits.ToString("#0.00"),
 								oCurrentTrace.Range.DistanceUnitsAbbrev);
-						Distance oDataPoint = new Distance(oCurrentTrace.PWSections[0].DataPointSpacing);
+						IORDistance oDataPoint = new IORDistance(oCurrentTrace.PWSections[0].DataPointSpacing, oCurrentTrace.IOR);
 
 						switch (oCurrentTrace.DistanceUnits)
 						{

@@ -901,6 +901,13 @@ namespace Trace_Net.Forms
             DoBatchPrint();
         }
 
+        /// <summary>File > Export > To JPEG / To Bitmap: the export dialog, set to the item's format.</summary>
+        private void exportToImageToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (ExportFileDialog dlg = new ExportFileDialog(cTraceMainGraph, sender == exportToJpegToolStripMenuItem ? 0 : 2))
+                dlg.ShowDialog(this);
+        }
+
         /// <summary>
         /// Handles the Click event of the editTraceToolStripMenuItem control.
         /// </summary>

@@ -463,11 +463,13 @@ namespace Trace_Net.Forms
             // 
             this.exportToJpegToolStripMenuItem.Name = "exportToJpegToolStripMenuItem";
             resources.ApplyResources(this.exportToJpegToolStripMenuItem, "exportToJpegToolStripMenuItem");
+            this.exportToJpegToolStripMenuItem.Click += new System.EventHandler(this.exportToImageToolStripMenuItem_Click);
             // 
             // exportToBitmapToolStripMenuItem
             // 
             this.exportToBitmapToolStripMenuItem.Name = "exportToBitmapToolStripMenuItem";
             resources.ApplyResources(this.exportToBitmapToolStripMenuItem, "exportToBitmapToolStripMenuItem");
+            this.exportToBitmapToolStripMenuItem.Click += new System.EventHandler(this.exportToImageToolStripMenuItem_Click);
             // 
             // toolStripSeparator5
             // 

@@ -112,6 +112,12 @@ namespace Infragistics.Win.UltraWinGrid
         public override UIElement ElementFromPoint(Point point) { return mHost == null ? new UIElement() : (mHost.HitTest(point) ?? new UIElement()); }
     }
 
+    /// <summary>The part of the grid's drawing that shows one cell (contexts: the cell, its row and column).</summary>
+    public class CellUIElement : UIElement
+    {
+        internal CellUIElement(Rectangle rect, params object[] context) : base(rect, context) { }
+    }
+
     public class UltraGridLayout
     {
         internal IGridHost Host;
