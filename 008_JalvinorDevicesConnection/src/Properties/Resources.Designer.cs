@@ -50,7 +50,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Preparing to download file..
+        ///   Looks up a localized string similar to Downloading file {0} of {1} ({2}% done)..
         /// </summary>
         internal static string Progress_BeginDownloadingFile {
             get {
@@ -77,7 +77,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error receiving file...Process Terminated.
+        ///   Looks up a localized string similar to Error receiving file {0}...Process Terminated..
         /// </summary>
         internal static string Progress_Error_File {
             get {
@@ -95,7 +95,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} Received.  Clearing in buffer.
+        ///   Looks up a localized string similar to File {0}: {1} of {2} received ({3}%)..
         /// </summary>
         internal static string Progress_FileReceived2 {
             get {
@@ -104,7 +104,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reading Data. Please wait..
+        ///   Looks up a localized string similar to Reading {0} (fibers {1}). Please wait..
         /// </summary>
         internal static string Progress_Reading {
             get {
@@ -113,7 +113,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Retrieving Memory Off {0} for {1} KB.
+        ///   Looks up a localized string similar to Retrieving the results from memory..
         /// </summary>
         internal static string Progress_Retrieving {
             get {
@@ -122,7 +122,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Download from instrument successful.
+        ///   Looks up a localized string similar to Download from instrument successful: {0} file(s)..
         /// </summary>
         internal static string Progress_SuccessfulDownload {
             get {
@@ -131,7 +131,7 @@ namespace Jalvinor.Devices.Connection.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Download of {0} successful.
+        ///   Looks up a localized string similar to Download of {0} file(s) successful ({1}%)..
         /// </summary>
         internal static string Progress_SuccessfulDownloadingFile {
             get {

@@ -555,7 +555,7 @@ namespace Jalvinor.CF.TestData.LocalizationFiles {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The value has changed.
+        ///   Looks up a localized string similar to Changed from {0} to {1}.
         /// </summary>
         internal static string msgValueChangeFormat {
             get {

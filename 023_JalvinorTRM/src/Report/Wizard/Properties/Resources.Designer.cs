@@ -222,7 +222,7 @@ namespace Jalvinor.TRM.Report.Wizard.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The logo image file is not found - the report will print without the logo..
+        ///   Looks up a localized string similar to The logo image file {0} is not found - the report will print without the logo..
         /// </summary>
         internal static string Logo_image_not_found {
             get {
@@ -294,7 +294,7 @@ namespace Jalvinor.TRM.Report.Wizard.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Your report settings have been recalled..
+        ///   Looks up a localized string similar to Recall Settings.
         /// </summary>
         internal static string Recall_Settings {
             get {
@@ -366,7 +366,7 @@ namespace Jalvinor.TRM.Report.Wizard.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Your report settings have not been saved..
+        ///   Looks up a localized string similar to Save Settings.
         /// </summary>
         internal static string Save_Settings {
             get {
@@ -375,7 +375,7 @@ namespace Jalvinor.TRM.Report.Wizard.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _Load....
+        ///   Looks up a localized string similar to &amp;Load....
         /// </summary>
         internal static string SaveLoadText_Load {
             get {
