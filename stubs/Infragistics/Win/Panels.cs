@@ -138,10 +138,11 @@ namespace Infragistics.Win.UltraWinListView
                 // The list's ItemChecked records the state and raises ItemCheckStateChanged;
                 // an item off a list, or a change the list does not see, raises it here.
                 if (Item != null && Item.Checked != (value == CheckState.Checked)) Item.Checked = value == CheckState.Checked;
-                if (mCheck != value) { mCheck = value; if (Owner != null) Owner.RaiseCheck(this); }
+                SetState(value);
             }
         }
-        internal void SetFromList(bool check) { if (mCheck != (check ? CheckState.Checked : CheckState.Unchecked)) { mCheck = check ? CheckState.Checked : CheckState.Unchecked; if (Owner != null) Owner.RaiseCheck(this); } }
+        internal void SetFromList(bool check) { SetState(check ? CheckState.Checked : CheckState.Unchecked); }
+        void SetState(CheckState value) { if (mCheck != value) { mCheck = value; if (Owner != null) Owner.RaiseCheck(this); } }
         public override string ToString() { return Text; }
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using Jalvinor.CF;
 using Jalvinor.CF.IO.OPM.Fbx;
@@ -108,9 +107,7 @@ namespace Jalvinor.Tests.P011
 			doc.PrintBounds = new System.Drawing.RectangleF(0f, 0f, 610f, 790f);     // points, as the wizard saves it
 			string pdf = Path.Combine(mDir, "report.pdf");
 			doc.SavePDF(pdf);
-			string text;
-			using (Process p = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
-				text = p.StandardOutput.ReadToEnd();
+			string text = string.Join("\n", P002.PdfPrinterOutput.Pages(pdf));
 
 			Assert.Matches(@"HQ-Lab-C7_001_S13\.sor\s+C7\s+1\s+1310\s+1\.25", text);   // summary row
 			Assert.Matches(@"Loss \(dB\):\s+1\.25", text);                              // trace page

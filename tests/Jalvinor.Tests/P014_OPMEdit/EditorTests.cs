@@ -31,6 +31,20 @@ namespace Jalvinor.Tests.P014
 			return list;
 		}
 
+		// Opens job c7, then c9 (the active job) and reorganises: the destination and c9's source editor.
+		static OPMEditor Reorganize(Form form, string c7, string c9, out OPMEdit2 dest, out OPMEdit2 source)
+		{
+			var editor = new OPMEditor { Dock = DockStyle.Fill };
+			form.Controls.Add(editor);
+			form.Show();
+			editor.LoadFiles(new List<FileItem> { new FileItem(ResultsItemType.OPM, c7) });
+			editor.LoadFile(new TreeItem(Path.GetDirectoryName(c9), c9, "", ResultsItemType.OPM));
+			((Button)editor.Controls.Find("btnReorg", true)[0]).PerformClick();
+			dest = (OPMEdit2)editor.Controls.Find("opmDestination", true)[0];
+			source = Editors(editor, new List<OPMEdit2>()).Find(e => e.Report != null && e.Report.FileName == c9);
+			return editor;
+		}
+
 		// Two jobs are opened as sources, the reorganiser's destination is named cable C8, a
 		// reading of job C9 is copied into it, and saving writes the C8 job with that reading.
 		[Fact]
@@ -40,15 +54,8 @@ namespace Jalvinor.Tests.P014
 			string c9 = ResultsFolder.WriteJob(mDir, "C9", -20, ".fbx");
 			using (var form = new Form())
 			{
-				var editor = new OPMEditor { Dock = DockStyle.Fill };
-				form.Controls.Add(editor);
-				form.Show();
-				editor.LoadFiles(new List<FileItem> { new FileItem(ResultsItemType.OPM, c7) });
-				editor.LoadFile(new TreeItem(Path.GetDirectoryName(c9), c9, "", ResultsItemType.OPM));
-				((Button)editor.Controls.Find("btnReorg", true)[0]).PerformClick();
-
-				OPMEdit2 dest = (OPMEdit2)editor.Controls.Find("opmDestination", true)[0];
-				OPMEdit2 source = Editors(editor, new List<OPMEdit2>()).Find(e => e.Report != null && e.Report.FileName == c9);
+				OPMEdit2 dest, source;
+				OPMEditor editor = Reorganize(form, c7, c9, out dest, out source);
 				Assert.True(source.ReadOnly);
 				foreach (DataRow row in ((DataTable)dest.FileInfo.DataSource).Rows)
 					if (row["Parameter"].ToString() == "Cable ID") row["Value"] = "C8";
@@ -83,14 +90,8 @@ namespace Jalvinor.Tests.P014
 			string c9 = ResultsFolder.WriteJob(mDir, "C9", -20, ".fbx");
 			using (var form = new Form())
 			{
-				var editor = new OPMEditor { Dock = DockStyle.Fill };
-				form.Controls.Add(editor);
-				form.Show();
-				editor.LoadFiles(new List<FileItem> { new FileItem(ResultsItemType.OPM, c7) });
-				editor.LoadFile(new TreeItem(Path.GetDirectoryName(c9), c9, "", ResultsItemType.OPM));
-				((Button)editor.Controls.Find("btnReorg", true)[0]).PerformClick();
-				OPMEdit2 dest = (OPMEdit2)editor.Controls.Find("opmDestination", true)[0];
-				OPMEdit2 source = Editors(editor, new List<OPMEdit2>()).Find(e => e.Report != null && e.Report.FileName == c9);
+				OPMEdit2 dest, source;
+				OPMEditor editor = Reorganize(form, c7, c9, out dest, out source);
 				Assert.EndsWith("C9", ((Infragistics.Win.UltraWinTabControl.UltraTab)dest.Tag).Text);
 
 				UltraGrid info = dest.FileInfo;

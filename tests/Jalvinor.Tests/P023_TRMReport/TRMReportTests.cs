@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Jalvinor.CF.IO.OTDR.SOR;
@@ -73,12 +72,7 @@ namespace Jalvinor.Tests.P023
 			string pdf = Path.Combine(mDir, "report.pdf");
 			doc.PrintBounds = new System.Drawing.RectangleF(0f, 0f, 610f, 790f);
 			doc.SavePDF(pdf);
-			using (Process p = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
-			{
-				string text = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				return text;
-			}
+			return string.Join("\n", P002.PdfPrinterOutput.Pages(pdf));
 		}
 
 		[Fact]
