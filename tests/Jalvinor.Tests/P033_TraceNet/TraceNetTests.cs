@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Jalvinor.CF.IO.OTDR.SOR;
@@ -230,6 +231,25 @@ namespace Jalvinor.Tests.P033
 				Assert.Equal(ThresholdStates.Fail, trace.LinkLossThresholdState);
 				Assert.Equal(ThresholdStates.Fail, trace.Events[1].LossThresholdState);   // 0.7 dB connector
 				Assert.Equal(ThresholdStates.Pass, trace.Events[2].LossThresholdState);   // 0.5 dB splice
+			}
+		}
+
+		[Fact]
+		public void UserGuideShipsAndTransferCancelIsCaptioned()
+		{
+			// Help lists the guide only when its file ships beside the program (the test's folder gets the same copy)
+			string bin = AppDomain.CurrentDomain.BaseDirectory;
+			Jalvinor.Windows.Weblink guide = Assert.Single(Jalvinor.Windows.Weblink.LoadFromXML(Path.Combine(bin, "Trace_UserGuides.xml"), bin, false));
+			Assert.Equal("Trace Viewer User Guide", guide.ToString());
+			Assert.True(File.Exists((string)guide.GetType().GetField("msURL", Any).GetValue(guide)));
+
+			using (OFL200TransferDialog dialog = new OFL200TransferDialog())
+			{
+				ToolStrip bar = (ToolStrip)typeof(OFL200TransferDialog).GetField("ultraStatusBar1", Any).GetValue(dialog);
+				ToolStripItem cancel = Assert.Single(bar.Items.OfType<ToolStripButton>());
+				Assert.Equal("Cancel", cancel.Text);
+				cancel.PerformClick();
+				Assert.True((bool)typeof(OFL200TransferDialog).GetField("mbCanceled", Any).GetValue(dialog));
 			}
 		}
 	}
