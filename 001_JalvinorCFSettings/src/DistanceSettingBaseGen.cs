@@ -230,11 +230,11 @@ namespace Jalvinor.CF.Settings
 
         bool mValue_Validate(object sender, Distance.ValidateEventArgs e)
         {
-            if (MinVal != null)
+            if (MinVal != null && e.Value < MinVal.RawMillimeters)
             {
-                return e.Value >= MinVal.RawMillimeters;
+                return false;
             }
-            else if (MaxVal != null)
+            if (MaxVal != null)
                 return e.Value <= MaxVal.RawMillimeters;
 
             return true;
@@ -243,16 +243,16 @@ namespace Jalvinor.CF.Settings
         bool mMin_Validate(object sender, Distance.ValidateEventArgs e)
         {
             // ok to use e.Value since the event isn't cancelable
-            if (e.Value < MinVal.RawMillimeters)
-                RawValue.RawMillimeters = MinVal.RawMillimeters;
+            if (RawValue.RawMillimeters < e.Value)
+                RawValue.RawMillimeters = e.Value;
             return true;
         }
 
         bool mMax_Validate(object sender, Distance.ValidateEventArgs e)
         {
             // ok to use e.Value since the event isn't cancelable
-            if (e.Value > MaxVal.RawMillimeters)
-                RawValue.RawMillimeters = MaxVal.RawMillimeters;
+            if (RawValue.RawMillimeters > e.Value)
+                RawValue.RawMillimeters = e.Value;
             return true;
         }
     }
