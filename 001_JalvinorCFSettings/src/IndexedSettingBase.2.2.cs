@@ -56,7 +56,7 @@ namespace Jalvinor.CF.Settings
         {
             // do inits
             mValues = newValues;
-			mnIndex = mValues != null ? 0 : -1; 
+			mnIndex = mValues != null && mValues.Length > 0 ? 0 : -1; 
             mWrapMode = wrapMode;
         } 
         #endregion
@@ -364,7 +364,7 @@ namespace Jalvinor.CF.Settings
 
 			if(newValues.Length <= 0)
 			{
-				SelectedIndex = -1;
+				// the base constructor has already set the index to -1
 				// else no exception - so that this object can be 'filled in' later
 				return;
 			}
