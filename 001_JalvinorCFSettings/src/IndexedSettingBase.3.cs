@@ -201,7 +201,7 @@ namespace Jalvinor.CF.Settings
 		public string DefaultValue { get { return msDefaultValue; } }
 		int mMaxValues = 99;
 		public int MaxValues { get { return mMaxValues; } }
-		public int		MaxLength { get { return mnMaxLength; } set { if( mnMaxLength < 0 ) throw new ArgumentException( Localizer.GetString( "MaxLengthZero." ) ); mnMaxLength = value; } }
+		public int		MaxLength { get { return mnMaxLength; } set { if( value < 0 ) throw new ArgumentException( Localizer.GetString( "MaxLengthZero." ) ); mnMaxLength = value; } }
 		public bool		Editable { get { return mbEditable; } set { mbEditable = value; } }
 		public bool		AllowBlank { get { return mbAllowBlank; } set { mbAllowBlank = value; } }
 		public bool		AllowDuplicates { get { return mbAllowDuplicates; } }
@@ -249,7 +249,7 @@ namespace Jalvinor.CF.Settings
 				{
 					if( AllowBlank || item != string.Empty )
 						if( AllowDuplicates || InList( item ) == -1 )
-							if( item.Length <= MaxLength )
+							if( MaxLength <= 0 || item.Length <= MaxLength )
 								List.Add( item );
 				}
 			}
@@ -450,7 +450,7 @@ namespace Jalvinor.CF.Settings
 			else
 			{
 				// remove to first seperated name
-				int lastSep = newDrive.IndexOf( "\\" );
+				int lastSep = newDrive.IndexOf( "\\", 1 );
 				if( lastSep > 0 )
 					newDrive = newDrive.Substring( 0, lastSep );
 			}
@@ -652,11 +652,12 @@ namespace Jalvinor.CF.Settings
         {
             if( !type.IsEnum )
                 throw new System.ArgumentException( string.Format( "Supplied type must be an Enum.  Type was {0}", type.ToString() ) );
-            // See if our entry values has the Name of the enum
-            if( mStringValues.ContainsKey( type ) )
+            // See if our entry values hold the string for a value of this enum
+            foreach( System.Collections.DictionaryEntry entry in mStringValues )
             {
-                string retName = mStringValues[type] as string;
-                return retName;
+                if( entry.Key.GetType() == type &&
+                    string.Compare( entry.Value as string, stringValue, ignoreCase ) == 0 )
+                    return entry.Key;
             }
             return null;
         }
@@ -903,7 +904,7 @@ namespace Jalvinor.CF.Settings
 			}
 			set
 			{
-				if (mValues[SelectedIndex] == value) return;
+				if (SelectedIndex != -1 && mValues[SelectedIndex] == value) return;
 				for (int i = 0; i < Count; i++)
 					if (mValues[i] == value)
 					{
