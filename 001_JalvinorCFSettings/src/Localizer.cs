@@ -109,13 +109,13 @@ namespace Jalvinor.CF.Settings
         {
             foreach (CFSettingSection section in userSettings.Sections)
             {
-                // Only section names with exactly one underscore are used, and the part after it
+                // Only FormatSettings_ section names with exactly one underscore are used, and the part after it
                 // becomes the language key, so FormatSettings_de gives de, matching what
                 // StoreOverrideFormats writes; Dictionary.Add throws if that language already has
                 // a provider.
                 string[] langSplit = section.SectionName.Split('_');
                 if (langSplit.Length == 2)
-                    if (section.SectionName.StartsWith(langSplit[0]))
+                    if (section.SectionName.StartsWith(string.Format(FormatSection, string.Empty)))
                         mFormatProviders.Add(langSplit[1], new LocalizedFormatProvider(LoadFormat(userSettings, section.SectionName)));
             }
         }
