@@ -145,21 +145,27 @@ namespace Jalvinor.CF.Settings
 		{
 			if(IgnoreEvents) { return; }
 			IgnoreEvents = true;
-			List.Clear();
-			List.Add(ShowOnBlank);
-			msRoot = sRoot;
-			LoadFolder(sRoot, sRoot);
-			// Uses the default comparer, not the alphabetical one, and leaves the state dictionary
-			// untouched, so loaded folders are untagged and SaveValues omits them.
-			List.Sort();
-			IgnoreEvents = false;
+			try
+			{
+				List.Clear();
+				List.Add(ShowOnBlank);
+				msRoot = sRoot;
+				LoadFolder(sRoot, sRoot);
+				// Uses the default comparer, not the alphabetical one, and leaves the state dictionary
+				// untouched, so loaded folders are untagged and SaveValues omits them.
+				List.Sort();
+			}
+			finally
+			{
+				IgnoreEvents = false;
+			}
 		}
 
 		public override void SetListToDefault()
         {
 			if(List.Count != 0) { List.Clear(); }
-			Add(msDefaultValue, SettingState.StaticListItem);
-			Add(Localizer.GetString("strFolder1"), SettingState.StaticListItem);
+			base.Add(msDefaultValue, SettingState.StaticListItem);
+			base.Add(Localizer.GetString("strFolder1"), SettingState.StaticListItem);
 		}
 
 		public override int Add(string sSetting, SettingState state)
@@ -181,7 +187,7 @@ namespace Jalvinor.CF.Settings
 		public override bool RemoveAt(int nIndex)
 		{
 			//Can only remove if directory exists and has no sub folders
-			string sPath = Path.Combine(msRoot, Value);
+			string sPath = msRoot + Value;
             try
             {
                 if (Directory.Exists(sPath))
