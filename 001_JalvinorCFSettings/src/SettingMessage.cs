@@ -64,13 +64,11 @@ namespace Jalvinor.CF.Settings
             msDefaultValue = Localizer.GetString("msgOK");
             int t_iDefault = 1;
 
-            // Supplied values become the list only when none exists yet; in that case the
-            // non-editable set is emptied and no defaults are added, so every supplied message
-            // reports as editable.
+            // Supplied values become the list only when none exists yet; in that case no defaults
+            // are added, and the shared non-editable set keeps the defaults of other instances.
             if (List == null)
             {
                 List = initVals == null ? new ArrayList() : new ArrayList(initVals);
-                mNonEditableMsgs.Clear();
             }
 
             if (List.Count <= 0) // add default messages
