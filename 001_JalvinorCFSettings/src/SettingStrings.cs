@@ -1,8 +1,8 @@
 /*
  * Keeps SettingString objects by key, along with a label for the group. Adding by key replaces the
- * stored setting, except when a plain name list is added for a key already present; then the
- * existing setting is reused. CopyTo rebuilds the destination from independent copies made through
- * SettingString.CopyTo.
+ * stored setting, except when a plain name list is added for a key already present that holds the
+ * same names; then the existing setting is reused. CopyTo rebuilds the destination from independent
+ * copies made through SettingString.CopyTo.
  */
 using System;
 using System.Collections.Generic;
@@ -22,17 +22,17 @@ namespace Jalvinor.CF.Settings
         public Dictionary<string, SettingString> Values { get { return mdictValues; } }
 
         /// <summary>
-        /// For an existing key, the same SettingString object is returned and newList is written
-        /// into its Values by List.CopyTo, so references already held to it stay valid. A new key
-        /// gets a setting built from the names with its own, non-shared list.
+        /// For an existing key that already holds these names, the same SettingString object is
+        /// returned, so references already held to it stay valid. A new key, or one whose names
+        /// differ, gets a setting built from the names with its own, non-shared list.
         /// </summary>
         public SettingString Add(string key, List<string> newList)
         {
-            if (mdictValues.ContainsKey(key))
+            // Values is a fresh copy of the names, so it can be compared but not written into.
+            if (mdictValues.ContainsKey(key) &&
+                string.Join("\n", mdictValues[key].Values) == string.Join("\n", newList.ToArray()))
             {
-                SettingString setting = mdictValues[key];
-                newList.CopyTo(setting.Values);
-                return setting;
+                return mdictValues[key];
             }
             else
                 return Add(key, new SettingString(newList.ToArray()));
