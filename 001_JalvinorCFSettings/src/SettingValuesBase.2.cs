@@ -111,7 +111,7 @@ namespace Jalvinor.CF.Settings
           {   //first check if this is a special case
               string strCurVal = mCurVal.ToString(mStrFormat, Localizer.FormatProvider);
 
-              if (mbSpecialFormat)
+              if (mbSpecialFormat && mhtSpecialValues != null)
               {
                    /* -- this is for the case where we want to display two special values, if one special value is 0 then the other cannot be 0
                     * and vice versa.
@@ -492,9 +492,9 @@ namespace Jalvinor.CF.Settings
 
         protected virtual bool Inc2()
         {
-            // When Validate() fails the value is left alone, but true is still returned.
+            // When Validate() fails the value is left alone and false is returned.
             if (!Validate())
-                return true;
+                return false;
             // Works on a separate Distance built from the millimetres, so the step is added and
             // range checked before RawValue changes.
             Distance temp = new Distance(RawValue.RawMillimeters);
@@ -509,7 +509,7 @@ namespace Jalvinor.CF.Settings
         protected virtual bool Dec2()
         {
             if (!Validate())
-                return true;
+                return false;
             Distance temp = new Distance(RawValue.RawMillimeters);
             //make sure the new Distance is set to be displayed in the correct units before decrementing
             temp.DistanceUnits = RawValue.DistanceUnits; 
@@ -630,37 +630,37 @@ namespace Jalvinor.CF.Settings
         }
 
         /// <summary>
-        /// Compares e.Value with MinVal's millimetres whenever MinVal is not null; the MaxVal test
-        /// runs only when MinVal is null, and with neither the value is accepted.
+        /// Refuses e.Value when it is below MinVal's or above MaxVal's millimetres; a null limit
+        /// is not checked, and with neither the value is accepted.
         /// </summary>
         private bool mValue_Validate(object sender, Distance.ValidateEventArgs e)
         {
-            if (MinVal != null)
-                return e.Value >= MinVal.RawMillimeters;
+            if (MinVal != null && e.Value < MinVal.RawMillimeters)
+                return false;
             if (MaxVal != null)
                 return e.Value <= MaxVal.RawMillimeters;
             return true;
         }
 
         /// <summary>
-        /// Moves RawValue up to MinVal's millimetres when e.Value is below that minimum. It always
-        /// returns true, so the change is never refused.
+        /// Moves RawValue up to the new minimum e.Value when it is below it. It always returns
+        /// true, so the change is never refused.
         /// </summary>
         private bool mMin_Validate(object sender, Distance.ValidateEventArgs e)
         {
-            if (e.Value < MinVal.RawMillimeters)
-                RawValue.RawMillimeters = MinVal.RawMillimeters;
+            if (RawValue.RawMillimeters < e.Value)
+                RawValue.RawMillimeters = e.Value;
             return true;
         }
 
         /// <summary>
-        /// Moves RawValue down to MaxVal's millimetres when e.Value is above that maximum, and
-        /// always returns true.
+        /// Moves RawValue down to the new maximum e.Value when it is above it, and always returns
+        /// true.
         /// </summary>
         private bool mMax_Validate(object sender, Distance.ValidateEventArgs e)
         {
-            if (e.Value > MaxVal.RawMillimeters)
-                RawValue.RawMillimeters = MaxVal.RawMillimeters;
+            if (RawValue.RawMillimeters > e.Value)
+                RawValue.RawMillimeters = e.Value;
             return true;
         }  //end private bool mMax_Validate
   }  //end public class DistanceSettingBaseGen
