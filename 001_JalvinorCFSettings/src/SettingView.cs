@@ -64,7 +64,7 @@ namespace Jalvinor.CF.Settings
             {
                 // Setting the current view again is a no-op, so PrevView keeps the older view; a
                 // view not in the list also changes nothing.
-                if (mValues[SelectedIndex] == value)
+                if (SelectedIndex != -1 && mValues[SelectedIndex] == value)
                     return;
 
                 for (int view = 0; view < Count; view++)
