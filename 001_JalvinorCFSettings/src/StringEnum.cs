@@ -362,8 +362,8 @@ namespace Jalvinor.CF.Settings
         }
 
         /// <summary>
-        /// Throws for non-enum types; otherwise returns the string cached under the enum's Type as
-        /// key, or null.
+        /// Throws for non-enum types; otherwise returns the cached member of that type whose text
+        /// matches stringValue, or null.
         /// </summary>
         public static object Parse(Type type, string stringValue, bool ignoreCase)
         {
@@ -372,10 +372,12 @@ namespace Jalvinor.CF.Settings
                 throw new ArgumentException(String.Format("Supplied type must be an Enum.  Type was {0}", type.ToString()));
             }
 
-            if (mStringValues.ContainsKey(type))
+            foreach (DictionaryEntry entry in mStringValues)
             {
-                string output = mStringValues[type] as string;
-                return output;
+                if (entry.Key.GetType() == type && string.Compare(entry.Value as string, stringValue, ignoreCase) == 0)
+                {
+                    return entry.Key;
+                }
             }
             return null;
         }
