@@ -87,7 +87,7 @@ namespace Jalvinor.CF.Settings
             }
             set
             {
-                if (mnMaxLength < 0) { throw new ArgumentException(Localizer.GetString("MaxLengthZero.")); }
+                if (value < 0) { throw new ArgumentException(Localizer.GetString("MaxLengthZero.")); }
                 mnMaxLength = value;
             }
         }
@@ -239,7 +239,10 @@ namespace Jalvinor.CF.Settings
                 if (mbUseStaticList)
                     SetSelected(value);
                 else
+                {
                     List[SelectedIndex] = value;
+                    SettingStateCollection[value] = SettingState.StaticListItem;
+                }
             }
         }
 
@@ -381,7 +384,7 @@ namespace Jalvinor.CF.Settings
             for (int n = 0; n < List.Count; n++)
             {
                 if (List[n] as string != null)
-                    SettingStateCollection.Add(List[n] as string, SettingState.StaticListItem);
+                    SettingStateCollection[List[n] as string] = SettingState.StaticListItem;
             }
             OnSettingChanged(this, EventArgs.Empty);
         }
@@ -444,7 +447,9 @@ namespace Jalvinor.CF.Settings
 			List.RemoveAt(nIndex);
             // Keeps the selection inside the list: for example, removing index 2 of three entries
             // while it is selected moves the selection to 1.
-            if (SelectedIndex >= List.Count)
+            if (nIndex < SelectedIndex)
+                SelectedIndex = SelectedIndex - 1;
+            else if (SelectedIndex >= List.Count)
                 SelectedIndex = nIndex == 0 ? 0 : nIndex - 1;
             OnSettingChanged(this, new EventArgs());
             return true;
