@@ -623,7 +623,7 @@ namespace Jalvinor.Reporting
 								rect.Height = PreparerLogo.Height;
 							}
 
-							loc.X = e.MarginBounds.Right - rect.Width + Buffer;
+							loc.X = e.MarginBounds.Right - rect.Width;
 							rect.X = loc.X;
 							rect.Y = loc.Y;
 							infoLoc.X = e.MarginBounds.Left;
@@ -827,7 +827,7 @@ namespace Jalvinor.Reporting
 								rect.Height = CustomerLogo.Height;
 							}
 
-							loc.X = e.MarginBounds.Right - rect.Width + Buffer;
+							loc.X = e.MarginBounds.Right - rect.Width;
 							rect.X = loc.X;
 							rect.Y = loc.Y;
 							infoLoc.X = e.MarginBounds.Left;
@@ -877,6 +877,8 @@ namespace Jalvinor.Reporting
 				{
 					loc.Y = infoLoc.Y + custInfoTable.Height + Buffer;
 				}
+
+				loc.X = e.MarginBounds.X;
 				#endregion
 			} //end if(mbIncludeCustomer)
 			#endregion //end customer section
@@ -1048,26 +1050,30 @@ namespace Jalvinor.Reporting
 			if (mbJalvinorSection)
 			{
 				string report = string.Format(Resources.Cover_TestedWith, Module);
+				Image talroLogo = Resources.TalroVel_Logo;
+				Image jalvinorLogo = Resources.Jalvinor_Logo_0_3;
 				SizeF RptSz = e.Graphics.MeasureString(report, SmallFont);
 				e.Graphics.DrawString(	report, 
 					SmallFont, Brushes.Black,
 					new PointF(e.MarginBounds.X,
-					e.MarginBounds.Bottom - Resources.TalroVel_Logo.Height - RptSz.Height - 4));
-				e.Graphics.DrawImageUnscaled(Resources.TalroVel_Logo,
+					e.MarginBounds.Bottom - talroLogo.Height - RptSz.Height - 4));
+				e.Graphics.DrawImageUnscaled(talroLogo,
 					new Rectangle(e.MarginBounds.X,
-					e.MarginBounds.Bottom - Resources.TalroVel_Logo.Height,
-					Resources.TalroVel_Logo.Width,
-					Resources.TalroVel_Logo.Height));
+					e.MarginBounds.Bottom - talroLogo.Height,
+					talroLogo.Width,
+					talroLogo.Height));
 
-				e.Graphics.DrawImageUnscaled(Resources.Jalvinor_Logo_0_3,
-					new Rectangle(e.MarginBounds.Right - Resources.Jalvinor_Logo_0_3.Width,
-					e.MarginBounds.Bottom - Resources.Jalvinor_Logo_0_3.Height,
-					Resources.Jalvinor_Logo_0_3.Width,
-					Resources.Jalvinor_Logo_0_3.Height));
+				e.Graphics.DrawImageUnscaled(jalvinorLogo,
+					new Rectangle(e.MarginBounds.Right - jalvinorLogo.Width,
+					e.MarginBounds.Bottom - jalvinorLogo.Height,
+					jalvinorLogo.Width,
+					jalvinorLogo.Height));
 
 				loc.X = e.MarginBounds.X;
-				loc.Y = (int)(e.MarginBounds.Bottom - RptSz.Height - Resources.TalroVel_Logo.Height
+				loc.Y = (int)(e.MarginBounds.Bottom - RptSz.Height - talroLogo.Height
 					- Buffer);
+				talroLogo.Dispose();
+				jalvinorLogo.Dispose();
 				//horizotal line above siganture
 				e.Graphics.DrawLine(Pens.Black, loc.X, loc.Y, loc.X + e.MarginBounds.Width, loc.Y);
 
