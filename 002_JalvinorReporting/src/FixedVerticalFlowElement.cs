@@ -140,6 +140,7 @@ namespace Jalvinor.Reporting
 			if (!preRender)
 				gfx.DrawString (msHeaderText, this.BigFont, shadowBrush, 
 					(float)(location.X + mnDropShadowDist ), (float)(location.Y + mnDropShadowDist));
+			shadowBrush.Dispose();
 		}
 		
 		private void FillBackground(Point location, float MaxWidth, Graphics gfx, SizeF headerHeight)
