@@ -136,6 +136,11 @@ namespace Jalvinor.Reporting
             {
 
                 int row_max_height = 0;
+                for (int c = 0; c < data.GetLength(1); c++)
+                {
+                    if (data[r, c] != null && data[r, c].Font.Height > row_max_height)
+                        row_max_height = data[r, c].Font.Height;
+                }
                 if (Mode == Modes.Lines)
                     e.Graphics.DrawLine(Pens.Black, pt.X, pt.Y, pt.X + ttlWidth, pt.Y);
 
@@ -148,13 +153,13 @@ namespace Jalvinor.Reporting
                         // draw cell string
                         e.Graphics.DrawString(data[r, c].Text, data[r, c].Font, Brushes.Black, pt);
                         if (Mode == Modes.Lines)
-                            e.Graphics.DrawLine(Pens.Black, pt.X, pt.Y, pt.X, pt.Y + NormalFont.Height); // vertical line at left end of cell
+                            e.Graphics.DrawLine(Pens.Black, pt.X, pt.Y, pt.X, pt.Y + row_max_height); // vertical line at left end of cell
                     }
                     pt.X += colWidth[c];
                 }
                 if (Mode == Modes.Lines)
                     // cap off table with vert line
-                    e.Graphics.DrawLine(Pens.Black, pt.X, pt.Y, pt.X, pt.Y + NormalFont.Height);
+                    e.Graphics.DrawLine(Pens.Black, pt.X, pt.Y, pt.X, pt.Y + row_max_height);
 
                 //otherwise draw the next row by increasing the y position of the next line
                 pt.Y += row_max_height;
