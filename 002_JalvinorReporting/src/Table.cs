@@ -143,6 +143,9 @@ namespace Jalvinor.Reporting
                 // A row is as tall as its largest cell font; a row of only null cells has height 0
                 // and adds no vertical space.
                 int nRowHeight = 0;
+                for (int c = 0; c < data.GetLength(1); c++)
+                    if (data[nRows, c] != null && data[nRows, c].Font.Height > nRowHeight)
+                        nRowHeight = data[nRows, c].Font.Height;
                 if (Mode == Modes.Lines)
                     e.Graphics.DrawLine(Pens.Black, point.X, point.Y, point.X + totalWidth, point.Y);
                 for (int nCols = 0; nCols < data.GetLength(1); nCols++)
@@ -154,13 +157,13 @@ namespace Jalvinor.Reporting
                         e.Graphics.DrawString(data[nRows, nCols].Text, data[nRows, nCols].Font, Brushes.Black,
                                               point);
                         if (Mode == Modes.Lines)
-                            e.Graphics.DrawLine(Pens.Black, point.X, point.Y, point.X, point.Y + NormalFont.Height);
+                            e.Graphics.DrawLine(Pens.Black, point.X, point.Y, point.X, point.Y + nRowHeight);
                     }
                     // Advances even for null cells so that later cells stay in their columns.
                     point.X += colWidth[nCols];
                 }
                 if (Mode == Modes.Lines)
-                    e.Graphics.DrawLine(Pens.Black, point.X, point.Y, point.X, point.Y + NormalFont.Height);
+                    e.Graphics.DrawLine(Pens.Black, point.X, point.Y, point.X, point.Y + nRowHeight);
 
                 point.Y += nRowHeight;
 
