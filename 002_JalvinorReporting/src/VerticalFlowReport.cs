@@ -68,12 +68,14 @@ namespace Jalvinor.Reporting
 			rect.X = mPrintVerticalFlowReport.DefaultPageSettings.Margins.Right;
 			rect.Y = mPrintVerticalFlowReport.DefaultPageSettings.Margins.Top;
 
-			Graphics measureGraphics = mPrintVerticalFlowReport.PrinterSettings.CreateMeasurementGraphics();
 			XSize size = new XSize(rect.Width, rect.Height);
-			XGraphics g = XGraphics.FromGraphics(measureGraphics, size);
-			// Uses a measurement graphics so heights are computed without putting anything on
-			// paper.
-			PreRender(rect, g);
+			using (Graphics measureGraphics = mPrintVerticalFlowReport.PrinterSettings.CreateMeasurementGraphics())
+			using (XGraphics g = XGraphics.FromGraphics(measureGraphics, size))
+			{
+				// Uses a measurement graphics so heights are computed without putting anything on
+				// paper.
+				PreRender(rect, g);
+			}
 		}
 
 		public void Print()
@@ -100,7 +102,7 @@ namespace Jalvinor.Reporting
 			// that measured them.
 			XGraphics g = XGraphics.FromGraphics(e.Graphics, size);
 
-			Render(e.MarginBounds, g);
+			e.HasMorePages = Render(e.MarginBounds, g);
 		}
 
 		private void mPrintVerticalFlowReport_BeginPrint(object sender, PrintEventArgs e)
