@@ -137,6 +137,7 @@ namespace Jalvinor.Reporting
 			{
 				gfx.DrawString(msHeaderText, BigFont, dropBrush, location.X + mnDropShadowDist, location.Y + mnDropShadowDist);
 			}
+			dropBrush.Dispose();
 		}
 
 		private void FillBackground(Point location, float MaxWidth, XGraphics gfx, SizeF headerHeight)
