@@ -139,6 +139,11 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
             this.txtLaunchCable.Value = aeGenParams.LaunchCableLen;
             this.txtReceiveCable.Value = aeGenParams.ReceiveCableLen;
 
+            if (this.comboLaunch.Items.IndexOf(aeGenParams.LaunchCableType) < 0)
+                this.comboLaunch.Items.Add(new FiberTestCableDisplayType(aeGenParams.LaunchCableType));
+            if (this.comboReceive.Items.IndexOf(aeGenParams.ReceiveCableType) < 0)
+                this.comboReceive.Items.Add(new FiberTestCableDisplayType(aeGenParams.ReceiveCableType));
+
             this.comboLaunch.SelectedIndex = this.comboLaunch.Items.IndexOf(aeGenParams.LaunchCableType);
             this.comboReceive.SelectedIndex = this.comboReceive.Items.IndexOf(aeGenParams.ReceiveCableType);
 
