@@ -154,7 +154,7 @@ namespace Jalvinor.Windows
         /// the MRU menu item.
         /// </summary>
         [Description("Specifies the style of the MRU list.")]
-        [DefaultValue(MRUFiles.MRUStyle.Popup)]
+        [DefaultValue(MRUFiles.MRUStyle.InlineWithSeparator)]
         public MRUStyle MRUStyle
         {
             get { return _style; }
@@ -215,7 +215,7 @@ namespace Jalvinor.Windows
         /// element in the list is dropped.
         /// </summary>
         [Description("Specifies the length of the MRU history file.")]
-        [DefaultValue(4)]
+        [DefaultValue(10)]
         public int MaxFiles
         {
             get { return _maxFiles; }
@@ -346,7 +346,8 @@ namespace Jalvinor.Windows
         {
             // The store is scoped to the user and the assembly, so each user keeps a separate
             // history.
-            IsolatedStorageFile isoStorage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+            using (IsolatedStorageFile isoStorage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null))
+            {
             // GetFileNames with the exact file name serves as an existence test. No stored file
             // gives an empty list.
             if (isoStorage.GetFileNames(MRUFile()).Length == 0) return new ArrayList();
@@ -374,6 +375,7 @@ namespace Jalvinor.Windows
                 }
             }
             return new ArrayList();
+            }
         }
 
         /// <summary>
@@ -382,7 +384,8 @@ namespace Jalvinor.Windows
         /// </summary>
         private void SaveToStorage()
         {
-            IsolatedStorageFile isoStorage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+            using (IsolatedStorageFile isoStorage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null))
+            {
             // FileMode.Create replaces any earlier history file completely.
             Stream isoStream = new IsolatedStorageFileStream(MRUFile(), FileMode.Create, isoStorage);
             if (isoStream != null)
@@ -394,6 +397,7 @@ namespace Jalvinor.Windows
                     // LoadFromStorage deserializes.
                     serializer.Serialize(isoStream, (string[])GetMRUList().ToArray(typeof(string)));
                 }
+            }
             }
         }
 
@@ -453,6 +457,7 @@ namespace Jalvinor.Windows
             // application's per-user registry key.
             RegistryKey mruKey = key.OpenSubKey(_fileName, true);
             if (mruKey != null)
+            using (mruKey)
             {
                 object valCount = mruKey.GetValue("mru_count");
                 // mru_count says how many numbered values to read. A count of 3 reads mru_entry_0
@@ -478,8 +483,11 @@ namespace Jalvinor.Windows
             // linger. Saving a list of 5 and then a list of 3 would otherwise leave mru_entry_3
             // and mru_entry_4 behind.
             if (mruKey != null)
+            {
+                mruKey.Close();
                 // delete whatever was there before.
                 key.DeleteSubKeyTree(_fileName);
+            }
             mruKey = key.CreateSubKey(_fileName);
 
             int k = 0;
@@ -493,6 +501,7 @@ namespace Jalvinor.Windows
                 buffer.Append(REGISTRY_VALUE_NAME_BASE).Append(k++);
                 mruKey.SetValue(buffer.ToString(), item);
             }
+            mruKey.Close();
 
         }
         #endregion
@@ -574,9 +583,10 @@ namespace Jalvinor.Windows
             formatStyle |= AutoEllipsis.EllipsisFormat.Start;
             formatStyle |= AutoEllipsis.EllipsisFormat.Path;
 
-            // The menu text shows the path as returned by AutoEllipsis.Ellipsis.Compact, while
+            // The menu text shows the path shortened to DisplayLength when ShowShortItem is set,
+            // otherwise as returned by AutoEllipsis.Ellipsis.Compact, while
             // _itemMap keeps the full path for the click handler.
-            buffer.Append(AutoEllipsis.Ellipsis.Compact(text, 250, formatStyle));
+            buffer.Append(_showShortItem ? GetShortDisplayName(text, _displayLength) : AutoEllipsis.Ellipsis.Compact(text, 250, formatStyle));
             ToolStripMenuItem item = new ToolStripMenuItem(buffer.ToString());
             item.Click += new EventHandler(this.onMenuItemClick);
             return item;
@@ -590,6 +600,14 @@ namespace Jalvinor.Windows
         /// <returns></returns>
         private static string GetShortDisplayName(string longName, int maxLen)
         {
+            // shlwapi.dll exists only on Windows. Elsewhere (Mono) the folder part is cut to fit
+            // the same maxLen - 1 characters, keeping the file name whole.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                if (longName.Length < maxLen) return longName;
+                string name = Path.GetFileName(longName);
+                return longName.Substring(0, Math.Max(0, maxLen - 4 - name.Length)) + "..." + name;
+            }
             // PathCompactPathEx counts maxLen including the terminating null, and the buffer
             // leaves room beyond that. On failure the original path is returned unchanged.
             StringBuilder buffer = new StringBuilder(maxLen + maxLen + 2);
