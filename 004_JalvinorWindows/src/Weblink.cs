@@ -34,9 +34,11 @@ namespace Jalvinor.Windows
             // an http address.
             if (msURL == string.Empty)
                 throw new ApplicationException( "URL Must be defined before launching");
-            Process process = new Process();
-            process.StartInfo.FileName = msURL;
-            process.Start();
+            using (Process process = new Process())
+            {
+                process.StartInfo.FileName = msURL;
+                process.Start();
+            }
         }
 
         /// <summary>
