@@ -412,7 +412,7 @@ namespace Jalvinor.Windows.Controls.ResultsManager
 			// The snapshot's FileName holds the destination display string set by
 			// txtField_Validated.
 			this.msDestinationDisplay = this.txtDestination.Text = this.mlUndo[this.mlUndo.Count - 2].FileName;
-			TRMRegistry.FileWatchersEnabled = true;
+			TRMRegistry.FileWatchersEnabled = false;
 			this.tree.InitialPath = this.mlUndo[this.mlUndo.Count - 2].ResultsFolder;
 			this.btnOK.Enabled = false;
 			this.tree.ReloadTree(true);
