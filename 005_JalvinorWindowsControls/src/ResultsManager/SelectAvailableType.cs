@@ -78,7 +78,9 @@ namespace Jalvinor.Windows.Controls.ResultsManager
             // None.
             if (prompt.ShowDialog() == DialogResult.OK)
             {
-                return prompt.SelctedType;
+                DDOpenType selected = prompt.SelctedType;
+                prompt.Dispose();
+                return selected;
             }
             else
             {
