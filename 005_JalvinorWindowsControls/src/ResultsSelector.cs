@@ -509,12 +509,16 @@ namespace Jalvinor.Windows.Controls
                     break;
             }
             // Runs after the switch, so a highlighted file overrides the type-based LastPath; for
-            // example, position 2 stores Files[1].FileName. Unlike the double-click path, LastItem
-            // is left as it was when nothing is highlighted.
+            // example, position 2 stores Files[1].FileName. As in the double-click path, LastItem
+            // is set to -1 when nothing is highlighted.
             if (tiSelected.HighlightedItem > 0)
             {
                 SettingsBase.SetItem("LastPath", tiSelected.Files[(int)tiSelected.HighlightedItem - 1].FileName);
                 SettingsBase.SetItem("LastItem", tiSelected.HighlightedItem.ToString());
+            }
+            else
+            {
+                SettingsBase.SetItem("LastItem", "-1");
             }
             #endregion
 
