@@ -157,7 +157,7 @@ namespace Jalvinor.CF.IO.Logic
         {
             // A ResultsDirectionIdx of 0 means the OTDR is at end one, which puts EndOneSite first
             // in the name.
-            return GenFilename(oTrace.ResultsDirectionIdx == 0, oTrace.EndOneSite, oTrace.EndTwoSite, oTrace.FiberType, oTrace.FiberNumber, oTrace.CableID, oTrace.Wavelength);
+            return GenFilename(oTrace.ResultsDirectionIdx == 0, oTrace.EndOneSite, oTrace.EndTwoSite, oTrace.FiberType, nFiberNum, oTrace.CableID, oTrace.Wavelength);
         }
 
         internal static string GenLegacyFilename(CTrace oTrace, string sFiberName, uint nFiberNum)
