@@ -612,9 +612,8 @@ public class RulesSelection : System.Windows.Forms.UserControl {
                         alFiberRules.Add(item.Rules[j].Key);
                     }
                     // An editable rule attached to the item is looked up in the job's rule table
-                    // by key; this indexer runs without a ContainsKey check, unlike the block
-                    // below.
-                    if (item.Rules[j].IsEditable && !mlUserRules.ContainsKey(item.Rules[j].Key)) {
+                    // by key, when that table holds the key.
+                    if (item.Rules[j].IsEditable && !mlUserRules.ContainsKey(item.Rules[j].Key) && mCI.Report.Job.Rules.ContainsKey(item.Rules[j].Key)) {
                         mlUserRules.Add(item.Rules[j].Key, mCI.Report.Job.Rules[item.Rules[j].Key]);
                     }
                     // Need to do this so we can save user edited rule to disk and include in cabling standards
