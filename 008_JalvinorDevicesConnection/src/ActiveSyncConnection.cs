@@ -52,7 +52,10 @@ namespace Jalvinor.Devices.Connection
 				try
 				{
 					rapi.Connect(true);
-					SearchPath(rapi, BasePath);
+					string path = BasePath;
+					if (!path.EndsWith("\\"))
+						path += "\\";
+					SearchPath(rapi, path);
 				}
 				catch (Exception ex)
 				{
