@@ -28,6 +28,7 @@ namespace Jalvinor.Devices.Connection
         #endregion // Constants
         #region Variables
         private List<CTrace> mlFiles = new List<CTrace>();
+        private static bool mbSorProviderAdded = false;
         #endregion // Variables
         #region Constructors
         /// <summary>
@@ -59,7 +60,14 @@ namespace Jalvinor.Devices.Connection
             IsUpgraded = false;
             // SaveFile picks its provider by file extension from this static registry, so an
             // instance must be constructed before SaveFile can find a provider for .sor files.
-            OFL200Device.mProviders.FormatProviders.Add(new SORFormatProvider());
+            lock (OFL200Device.mProviders)
+            {
+                if (!mbSorProviderAdded)
+                {
+                    OFL200Device.mProviders.FormatProviders.Add(new SORFormatProvider());
+                    mbSorProviderAdded = true;
+                }
+            }
         }
         #endregion // Constructors
 
@@ -172,7 +180,7 @@ namespace Jalvinor.Devices.Connection
             catch
             {
             }
-            if (trace.CalDate < DateTime.MinValue)
+            if (trace.CalDate <= DateTime.MinValue)
             {
                 trace.CalDate = new DateTime(1970, 1, 1);
             }
