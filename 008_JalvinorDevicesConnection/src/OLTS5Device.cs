@@ -251,6 +251,7 @@ namespace Jalvinor.Devices.Connection
 				{
 					mtReadFirstRecordThread = new Thread(new ParameterizedThreadStart(ReadFirstRecordProc));
 					mtReadFirstRecordThread.Name = "ReadFirstRecordProc";
+					mbThreadShouldStop = false;
 					DataReceivedEvent += new FirstRecordReceivedHandler(OnFirstRecordReceived);
 					ReadErrorEvent += new FirstRecordExceptionHandler(OnFirstRecordExceptionReceived);
 					// The worker gets this instance as its argument and reads through it.
@@ -343,7 +344,7 @@ namespace Jalvinor.Devices.Connection
 					// Jobs with an empty Filename are skipped.
 					if (currentJob.Filename.Length > 0)
 					{
-						Stream stream = File.OpenWrite(currentJob.Filename);
+						Stream stream = File.Create(currentJob.Filename);
 						FbxJobFormatProvider fbxProvider = new FbxJobFormatProvider();
 						fbxProvider.Save(currentJob, stream, true);
 						stream.Close();
@@ -432,6 +433,14 @@ namespace Jalvinor.Devices.Connection
 					{
 						ReadErrorEvent(ex);
 					}
+				}
+			}
+			if (!mbThreadShouldStop)
+			{
+				ReadErrorEvent -= new FirstRecordExceptionHandler(OnFirstRecordExceptionReceived);
+				if (DataReceivedEvent != null)
+				{
+					DataReceivedEvent(string.Empty);
 				}
 			}
 		}
@@ -710,6 +719,8 @@ namespace Jalvinor.Devices.Connection
 
 			try
 			{
+				if (mlBufferList.Count > 1)
+					mlBufferList.RemoveRange(1, mlBufferList.Count - 1);
 				// Reading ends at the END REPORT line or after three timeouts in total.
 				while (!bIsFinished && iAttempt < MAX_DATA_READ_ATTEMPTS)
 				{
@@ -721,6 +732,8 @@ namespace Jalvinor.Devices.Connection
 							// Any non-empty line counts as good data, including lines that are not
 							// part of the report.
 							bIsGoodData = true;
+							if (ParseFirstItem(readVal).CompareTo(JalvinorModelTypes.OLTS5.ToString()) == 0)
+								mlBufferList.Clear();
 							mlBufferList.Add(readVal);
 
 							if (ParseFirstItem(readVal).Contains(OLTSENDREPORT))
