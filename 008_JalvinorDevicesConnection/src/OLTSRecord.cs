@@ -312,11 +312,13 @@ namespace Jalvinor.Devices.Connection
                 ++iCount;
             }
             // The parts join as "day month year hour:minutes" and are parsed with the current
-            // culture; if the date fields are absent the string holds only a zero day, blanks and
+            // culture, read day before month; if the date fields are absent the string holds only a zero day, blanks and
             // a colon, and DateTime.Parse throws out of Init after every other field is already
             // stored.
             string sDateTime = miDay + " " + msMonth + " " + msYear + " " + msHour + ":" + msMinutes;
-            mdTimeStamp = DateTime.Parse(sDateTime);
+            CultureInfo oDayFirstCulture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+            oDayFirstCulture.DateTimeFormat.ShortDatePattern = "dd/MM/yyyy";
+            mdTimeStamp = DateTime.Parse(sDateTime, oDayFirstCulture);
 
             // A positive fiber 1 with fiber 2 zero or negative marks a single-unit record, and any
             // positive fiber 2 marks dual whatever fiber 1 is: 3 and 0 gives single, 3 and 4 gives
