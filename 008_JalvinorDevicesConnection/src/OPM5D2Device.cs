@@ -187,7 +187,7 @@ namespace Jalvinor.Devices.Connection
 				catch { }
 			}
 
-			Stream saveStream = File.OpenWrite(job.Filename);
+			Stream saveStream = File.Create(job.Filename);
 			provider.Save(job, saveStream, true);
 			saveStream.Close();
 		}
