@@ -308,7 +308,7 @@ namespace Jalvinor.Devices.Connection {
 		/// </summary>
 		private void SaveJob(JobClass job) {
 			//Open the stream to output data to...
-			Stream stream=File.OpenWrite(job.Filename);
+			Stream stream=File.Create(job.Filename);
 			FbxJobFormatProvider provider = new FbxJobFormatProvider();
 			provider.Save(job,stream,true);
 			stream.Close();
