@@ -162,7 +162,9 @@ namespace Jalvinor.Devices.Connection
                 String sDateTime = miDay + " " + msMonth
                     + " " + msYear + " " + msHour + ":" + msMinutes;
                 // Save it as local variable and just reference it in the property
-                mdTimeStamp = DateTime.Parse(sDateTime);
+                CultureInfo dayFirst = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+                dayFirst.DateTimeFormat.ShortDatePattern = "dd/MM/yyyy";
+                mdTimeStamp = DateTime.Parse(sDateTime, dayFirst);
                 Console.WriteLine("Rec date/time = " + mdTimeStamp);
             }
         }
