@@ -75,6 +75,7 @@ namespace Jalvinor.Devices.Connection
 			byte[] bytes = new byte[BUF_SIZE];
 			int offset = 0;
 			int length = bytes.Length;
+			iInBufferCount = offset;
 			try
 			{
 				// The loop repeats until the running count exceeds one byte, reading up to
@@ -83,9 +84,9 @@ namespace Jalvinor.Devices.Connection
 				{
 					try
 					{
-						iInBufferCount += moPort.Read(bytes, offset, length);
+						iInBufferCount += moPort.Read(bytes, iInBufferCount, length - iInBufferCount);
 						ASCIIEncoding encoder = new ASCIIEncoding();
-						retStr = encoder.GetString(bytes);
+						retStr = encoder.GetString(bytes, 0, iInBufferCount);
 					}
 					catch (TimeoutException)
 					{
