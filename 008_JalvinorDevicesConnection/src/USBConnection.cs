@@ -200,16 +200,25 @@ namespace Jalvinor.Devices.Connection
             CheckError(FT_Open(DeviceNum, out mHandle));
             // Settings are applied one by one after the handle exists. If any call fails, it
             // throws, the later settings are not applied, IsConnected stays false, and the handle
-            // is already held in mHandle.
-            CheckError(FT_SetBaudRate(mHandle, Baud));
-            // No flow control is used, so the Xon and Xoff arguments are zero.
-            CheckError(FT_SetFlowControl(mHandle, FlowControl.None, 0, 0));
-            CheckError(FT_SetDataCharacteristics(mHandle, Data, Stop, Par));
-            CheckError(FT_SetBreakOff(mHandle));
-            // DTR and RTS are both raised after break is cleared, so those lines are asserted
-            // while the device is open.
-            CheckError(FT_SetDtr(mHandle));
-            CheckError(FT_SetRts(mHandle));
+            // is closed and cleared.
+            try
+            {
+                CheckError(FT_SetBaudRate(mHandle, Baud));
+                // No flow control is used, so the Xon and Xoff arguments are zero.
+                CheckError(FT_SetFlowControl(mHandle, FlowControl.None, 0, 0));
+                CheckError(FT_SetDataCharacteristics(mHandle, Data, Stop, Par));
+                CheckError(FT_SetBreakOff(mHandle));
+                // DTR and RTS are both raised after break is cleared, so those lines are asserted
+                // while the device is open.
+                CheckError(FT_SetDtr(mHandle));
+                CheckError(FT_SetRts(mHandle));
+            }
+            catch
+            {
+                FT_Close(mHandle);
+                mHandle = System.IntPtr.Zero;
+                throw;
+            }
 
             // IsConnected is set before OnDeviceConnected runs, so handlers see the connection as
             // open.
@@ -637,8 +646,8 @@ namespace Jalvinor.Devices.Connection
         /// </summary>
         public int Handle
         {
-            // Zero means no device is open, which is the test IsOpen uses.
-            get { return mHandle.ToInt32(); }
+            // Zero means no device is open; a wider handle value keeps only its low 32 bits.
+            get { return unchecked((int)mHandle.ToInt64()); }
         }
 
         /// <summary>
@@ -646,7 +655,7 @@ namespace Jalvinor.Devices.Connection
         /// </summary>
         public bool IsOpen
         {
-            get { return (Handle != 0); }
+            get { return (mHandle != System.IntPtr.Zero); }
         }
         #endregion
 
