@@ -60,7 +60,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary
                 if (bUseSummary)
                 {
                     GenerateCableReport(vertReport, cables[i]);
-                    if (i < cables.Length)
+                    if (i < cables.Length - 1)
                         vertReport.Elements.Add(new PageBreakVerticalFlowElement());//force page break
                 }
                 else
