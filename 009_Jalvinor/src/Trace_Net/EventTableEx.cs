@@ -161,6 +161,7 @@ namespace Trace_Net
       nPos += mnEventEventReflWidth;
       SizeF loss = gfx.MeasureString(Resources.Print_Loss, arial9);
       gfx.DrawString(Resources.Print_Loss, arial9, Brushes.Black, new PointF(nPos + mnEventLossWidth / 2 - loss.Width / 2, nOffsetY + dataOutlineArea.Height / 2 - loss.Height / 2));
+      arial9.Dispose();
 
     }
 
@@ -243,11 +244,11 @@ namespace Trace_Net
 
       //Set up for the Reflectance
       string sReflectance;
-      sReflectance = (oEvent.Reflectance).ToString("0.00");
+      sReflectance = oEvent.IsReflective ? (oEvent.Reflectance).ToString("0.00") : "--";
 
       //Set up for the loss
       string strLoss;
-      strLoss = oEvent.Loss.ToString("0.00");
+      strLoss = (oEvent.Type != Jalvinor.CF.OTDR.Logic.EventTypes.End) ? oEvent.Loss.ToString("0.00") : "--";
 
       //Print the outline for the row
       {
@@ -347,6 +348,7 @@ namespace Trace_Net
       gfx.DrawLine(Pens.Black, upper, lower);
 
       gfx.DrawRectangle(Pens.Black, oBoundries);
+      arial9.Dispose();
     }
 
     public void PrintEventRow(Graphics gfx, Rectangle oBoundries, int nIndex, Jalvinor.CF.OTDR.Logic.CEvent oEvent)
@@ -468,6 +470,8 @@ namespace Trace_Net
       gfx.DrawString(strLoss, arial9, Brushes.Black, new PointF(nPosX + mnEventLossWidth - loss.Width - 20, (oBoundries.Y + oBoundries.Height / 2 - loss.Height / 2)));
 
       gfx.DrawRectangle(Pens.Black, oBoundries);
+      arial9.Dispose();
+      wingdings.Dispose();
     }
 
 
