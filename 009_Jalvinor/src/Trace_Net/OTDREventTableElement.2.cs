@@ -36,7 +36,7 @@ namespace Trace_Net {
 				/ rcBounds.Height / moTraceToPrint.VZoomFactor;
 
 			foreach(CDrawnTrace Trace in mTraces) {
-				if(moTraceToPrint.Events.Count > 0) {
+				if(Trace.Events.Count > 0) {
 					EventTableEx tblEvents = new EventTableEx(Trace);
 					int nNewHeight = tblEvents.Print(gfx, rcBounds.X, location.Y, tableWidth);
 					if(nNewHeight > mnRenderedHeight)
