@@ -110,9 +110,9 @@ namespace Trace_Net
             // table prints from the first event.
             foreach( CDrawnTrace trace in mTraces )
             {
-                // Tables are built only while the active trace has events; with none, no table is
-                // drawn for any trace.
-                if( moTraceToPrint.Events.Count > 0 )
+                // A table is built only for a trace that has events; a trace with none gets no
+                // table.
+                if( trace.Events.Count > 0 )
                 {
                     EventTableEx eTable = new EventTableEx((CDrawnTrace)trace, this.Scale, this.ShowPassFail);
                     // Every table starts at the same top, location.Y, and at traceRect.X, which
@@ -356,6 +356,7 @@ namespace Trace_Net
 
             szMeas = gfx.MeasureString(Properties.Resources.Print_Loss, font);
             gfx.DrawString(Properties.Resources.Print_Loss, font, Brushes.Black, new PointF((nNextX + mnEventLossWidth / 2) - szMeas.Width / 2, nOffsetY + (outerRect.Height / 2 - szMeas.Height / 2)));
+            font.Dispose();
 
         }
 
@@ -545,6 +546,7 @@ namespace Trace_Net
 
             // The outline is drawn last so it stays over the cell backgrounds.
             gfx.DrawRectangle(Pens.Black, oBoundries);
+            font.Dispose();
 
         }
 
@@ -638,6 +640,8 @@ namespace Trace_Net
 
             gfx.DrawRectangle(bgColor, X + 16, oBoundries.Y + 1, oBoundries.Right - X - 16, 20 * this.Scale);
             gfx.DrawString(sLoss, font, Brushes.Black, new PointF((X + mnEventLossWidth - szTotal.Width) - 20.0f, (oBoundries.Y + oBoundries.Height / 2) - szTotal.Height / 2));
+            font.Dispose();
+            symbolFont.Dispose();
 
             gfx.DrawRectangle(Pens.Black, oBoundries);
 
