@@ -95,7 +95,8 @@ namespace Trace_Net
                     using (Graphics g = Graphics.FromImage(bitmap))
                     {
                         Color clrWavelength = Color.Black;
-                        ColorHelper.primaryWavelengthColors.TryGetValue(nSortedWavelengths[nWavelength], out clrWavelength);
+                        if (!ColorHelper.primaryWavelengthColors.TryGetValue(nSortedWavelengths[nWavelength], out clrWavelength))
+                            clrWavelength = Color.Black;
                         using (Brush brush = new SolidBrush(clrWavelength))
                         {
                             g.FillRectangle(brush, 0, 0, 9, 9);
@@ -111,6 +112,7 @@ namespace Trace_Net
                     nLegendRightEdge -= bitmap.Width;
 
                     gfx.DrawImage(bitmap, nLegendRightEdge, mLocation.Y + (size.Height / 2) - (bitmap.Height /2));
+                    bitmap.Dispose();
                 }
                 gfx.DrawRectangle(Pens.Black, mLocation.X, mLocation.Y, nTraceSize, NormalFont.Height);
                 mLocation.X += nTraceSize + 12;
@@ -167,18 +169,24 @@ namespace Trace_Net
 
                 string strPulseWidth = string.Format(Properties.Resources.Format_DistAndUnit, Traces.ActiveTrace.PulseWidth, Properties.Resources.Unit_Nanosecond);
                 SizeF pwidthSize = gfx.MeasureString(strPulseWidth, NormalFont);
-                gfx.DrawImage(Properties.Resources.PulseWidth, mLocation.X, mLocation.Y);
-                gfx.DrawString(strPulseWidth, NormalFont, Brushes.Black, Properties.Resources.PulseWidth.Width + mLocation.X, mLocation.Y);
+                Image imgPulseWidth = Properties.Resources.PulseWidth;
+                gfx.DrawImage(imgPulseWidth, mLocation.X, mLocation.Y);
+                gfx.DrawString(strPulseWidth, NormalFont, Brushes.Black, imgPulseWidth.Width + mLocation.X, mLocation.Y);
+                imgPulseWidth.Dispose();
                 
                 string strAverages = Traces.ActiveTrace.NumberOfAverages.ToString("#,##0");
                 SizeF averagesSize = gfx.MeasureString(strAverages, NormalFont);
-                gfx.DrawImage(Properties.Resources.Averages, mLocation.X + (nTraceSize / 2) - (averagesSize.Width / 2) - (Properties.Resources.Averages.Width / 2), mLocation.Y);
-                gfx.DrawString(strAverages, NormalFont, Brushes.Black, mLocation.X + (nTraceSize / 2) - (averagesSize.Width / 2) + (Properties.Resources.Averages.Width / 2), mLocation.Y);
+                Image imgAverages = Properties.Resources.Averages;
+                gfx.DrawImage(imgAverages, mLocation.X + (nTraceSize / 2) - (averagesSize.Width / 2) - (imgAverages.Width / 2), mLocation.Y);
+                gfx.DrawString(strAverages, NormalFont, Brushes.Black, mLocation.X + (nTraceSize / 2) - (averagesSize.Width / 2) + (imgAverages.Width / 2), mLocation.Y);
+                imgAverages.Dispose();
 
                 Jalvinor.CF.SmartDistanceFormat format = new Jalvinor.CF.SmartDistanceFormat(trace.Range, 3);
                 string strRange = string.Format(Properties.Resources.Format_DistAndUnit, format.Value, format.Abbreviation);
                 SizeF rangeSize = gfx.MeasureString(strRange, NormalFont);
-                gfx.DrawImage(Properties.Resources.Range, mLocation.X + nTraceSize - rangeSize.Width - (Properties.Resources.Range.Width), mLocation.Y);
+                Image imgRange = Properties.Resources.Range;
+                gfx.DrawImage(imgRange, mLocation.X + nTraceSize - rangeSize.Width - (imgRange.Width), mLocation.Y);
+                imgRange.Dispose();
                 gfx.DrawString(strRange, NormalFont, Brushes.Black, mLocation.X + nTraceSize - rangeSize.Width, mLocation.Y);
 
                 mLocation.X += nTraceSize + 12;
