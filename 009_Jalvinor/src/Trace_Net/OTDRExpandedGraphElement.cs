@@ -146,8 +146,9 @@ namespace Trace_Net
 					using (Graphics wavelengthGraph = Graphics.FromImage(wavelengthBitmap))
 					{
 						Color waveColor = System.Drawing.Color.Black;
-						Jalvinor.Reporting.FiberOpticSummary.ColorHelper.primaryWavelengthColors.TryGetValue(
-							wavelengths[index], out waveColor);
+						if (!Jalvinor.Reporting.FiberOpticSummary.ColorHelper.primaryWavelengthColors.TryGetValue(
+							wavelengths[index], out waveColor))
+							waveColor = System.Drawing.Color.Black;
 
 						using (Brush waveBrush = new SolidBrush(waveColor))
 						{
@@ -166,6 +167,7 @@ namespace Trace_Net
 
 					rightmost -= bitmapwidth;
 					gfx.DrawImage(wavelengthBitmap, rightmost, ulpos.Y + szWavelength.Height / 2 - bitmapheight / 2);
+					wavelengthBitmap.Dispose();
 				}
 
 				gfx.DrawRectangle(Pens.Black, ulpos.X, ulpos.Y, eachcellwidth, OTDRExpandedGraphElement.NormalFont.Height);
