@@ -126,6 +126,8 @@ namespace Trace_Net
                 else
                     mnRenderedHeight  = MaximumHeight;
             }
+            else
+                mnRenderedHeight  = MinimumHeight;
 		}
 
 		public override bool Render(
@@ -136,7 +138,7 @@ namespace Trace_Net
 			{
 				Rectangle		oGraphBounds	=	new Rectangle(location.X, location.Y, nGraphWidth, mnRenderedHeight);
 			
-				if(nTraces == null) return true;
+				if(nTraces == null) continue;
 	#region Calculate measurement and unit of measurements
 				TraceDistance						oLeft;
 				TraceDistance						oRight;
@@ -187,6 +189,8 @@ namespace Trace_Net
 					if(mbDrawRange)
 					{
 						oGraphBounds.Height				-= DrawHRange(oGraphBounds, gfx, fMetersPerPixel, oLeft, oRight, nTraces.ActiveTrace as CDrawnTrace, nHorizStepSize, nTileWidth, nTileHeight, oCentered, oInvisibleSpace, fdBLabelWidth, nTraces.ActiveTrace.DistanceUnits);
+						fdBPerPixel						=	(((nTraces.ActiveTrace as CDrawnTrace).FindMaximumPowerLevel(((CDrawnTrace)(nTraces.ActiveTrace as CDrawnTrace)).GetDataPointArray()) / oGraphBounds.Height) / ((nTraces.ActiveTrace as CDrawnTrace).VZoomFactor));
+						nVertOffset						=	(nTraces.ActiveTrace as CDrawnTrace).CalcVertOffset(oGraphBounds, fdBPerPixel);
 					}
 
 		#region Loop through traces and draw them
@@ -194,7 +198,7 @@ namespace Trace_Net
 					{
                         if(oTrace.TraceMode == TraceModes.Baseline)
                         {
-                            DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, oTrace, bDrawVertGrid, false);
+                            DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, oTrace, bDrawVertGrid, (oTrace == nTraces.ActiveTrace));
                             bDrawVertGrid           = false;
                         }
                         else lRefraactionTraces.Add(oTrace);
@@ -353,7 +357,7 @@ namespace Trace_Net
 
 				TraceSpan			oCursorDistance	=	moTraceToPrint.Cursors[1].Location - moTraceToPrint.Cursors[0].Location;
 
-				if(oCursorDistance <= oZoomAmount)
+				if(Math.Abs(oCursorDistance.RawMillimeters) <= oZoomAmount.RawMillimeters)
 				{
 					oLeft.RawMillimeters		=	moTraceToPrint.Cursors[0].Location.RawMillimeters + (oCursorDistance.RawMillimeters / 2) - (oZoomAmount.RawMillimeters / 2);
 				}
@@ -438,7 +442,7 @@ namespace Trace_Net
 			const string		DEFAULT_FORMAT_INIT		= "0.0";
             const string        DEFAULT_FORMAT_NORM     = ",0";
 			Font				oHorizLabelFont			= new Font("Arial", 8);
-			Pen					oHorizDivsPen			= new Pen(new SolidBrush(Color.LightGray));
+			Pen					oHorizDivsPen			= new Pen(Color.LightGray);
 			string				format;
 
 			if (dHorizStepSize < .001)
@@ -533,7 +537,7 @@ namespace Trace_Net
 			double								dBRangeMax				=	(oTrace.FindMaximumPowerLevel(((CDrawnTrace)(oTrace)).GetDataPointArray()) / 1000f);
 			float								fPointsPerPixel			=	oTrace.PointsPerPixel(fMetersPerPixel, oBounds);
 
-			Pen										oVertDivsPen			=	new Pen(new SolidBrush(Color.LightGray));
+			Pen										oVertDivsPen			=	new Pen(Color.LightGray);
 			float									fdBLabelWidth			=	oBounds.Width / (((oTrace.Range.InCurrentUnits) / oTrace.HZoomFactor));
 
 			double									fdBPixelsPerDb			=	oBounds.Height / dBRangeMax;
@@ -568,7 +572,7 @@ namespace Trace_Net
 			double				dBRangeMax				=	(oTrace.FindMaximumPowerLevel(((CDrawnTrace)(oTrace)).GetDataPointArray()) / 1000f);
 			float				fPointsPerPixel			=	oTrace.PointsPerPixel(fMetersPerPixel, oBounds);
 
-			Pen					oVertDivsPen			=	new Pen(new SolidBrush(Color.LightGray));
+			Pen					oVertDivsPen			=	new Pen(Color.LightGray);
 			float				fdBLabelWidth			=	oBounds.Width / (((oTrace.Range.InCurrentUnits) / oTrace.HZoomFactor));
 
 			double				fdBPixelsPerDb			=	oBounds.Height / dBRangeMax;
