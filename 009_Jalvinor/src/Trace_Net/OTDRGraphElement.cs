@@ -344,16 +344,20 @@ namespace Trace_Net
                         // The height of the label strip comes off the bottom, so the grid and
                         // traces are drawn only above the labels.
                         if (mbDrawRange == true)
+                        {
                             oGraphBounds.Height -= DrawHRange(oGraphBounds, gfx, fMetersPerPixel, oLeft, oRight,
                                                              (collection.ActiveTrace as CDrawnTrace), horizStepSize, horizPerDiv,
                                                              vertPerDiv, oMinimumUserStart, oStart, pixelsPerUnit, collection.ActiveTrace.DistanceUnits, Scale);
+                            fdBPerPixel = (collection.ActiveTrace as CDrawnTrace).FindMaximumPowerLevel((collection.ActiveTrace as CDrawnTrace).GetDataPointArray()) / oGraphBounds.Height / (collection.ActiveTrace as CDrawnTrace).VZoomFactorEffective;
+                            nVertOffset = (collection.ActiveTrace as CDrawnTrace).CalcVertOffset(oGraphBounds, fdBPerPixel);
+                        }
                         // Normal-mode traces are drawn first. Whichever trace is drawn first also
                         // draws the grid, so later curves lie over it.
                         foreach (CDrawnTrace currentTrace in collection)
                         {
                             if (currentTrace.TraceMode == TraceModes.Normal)
                             {
-                                DrawTrace(gfx, preRender, GraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, pixelsPerPoint, currentTrace, firstDraw, false);
+                                DrawTrace(gfx, preRender, GraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, pixelsPerPoint, currentTrace, firstDraw, currentTrace == collection.ActiveTrace);
                                 firstDraw = false;
                             }
                             else
@@ -429,7 +433,7 @@ namespace Trace_Net
                         // moves to the left edge and its width is reduced.
                         if (X < oGraphBounds.X && X + nReceiveWidth > oGraphBounds.X)
                         {
-                            nReceiveWidth -= Math.Abs(X);
+                            nReceiveWidth += X;
                             nReceiveWidth -= oGraphBounds.X;
                             X = oGraphBounds.X;
                         }
@@ -526,7 +530,7 @@ namespace Trace_Net
                 // half the difference is still the midpoint.
                 TraceSpan cursorDifference = moTraceToPrint.Cursors[1].Location - moTraceToPrint.Cursors[0].Location;
 
-                if (cursorDifference <= portion)
+                if (Math.Abs(cursorDifference.RawMillimeters) <= portion.RawMillimeters)
                 {
                     oLeft.RawMillimeters = (moTraceToPrint.Cursors[0].Location).RawMillimeters + cursorDifference.RawMillimeters / 2 - portion.RawMillimeters / 2;
                 }
@@ -564,7 +568,7 @@ namespace Trace_Net
             int nMaxStringWidth = 0;
             double fMaximumReading = (oTraces.ActiveTrace as CDrawnTrace).FindMaximumPowerLevel((oTraces.ActiveTrace as CDrawnTrace).GetDataPointArray()) / 1000;
             (oTraces.ActiveTrace as CDrawnTrace).PointsPerPixel(fMetersPerPixel, oBounds);
-            Pen p = new Pen(new SolidBrush(Color.LightGray));
+            Pen p = new Pen(Color.LightGray);
 
             float pixelsPerUnit = (float)oBounds.Width / (float)((oTraces.ActiveTrace as CDrawnTrace).Range.InCurrentUnits / (oTraces.ActiveTrace as CDrawnTrace).HZoomFactorEffective);
             double pixelsPerDBm = oBounds.Height / fMaximumReading;
@@ -629,7 +633,7 @@ namespace Trace_Net
         private static int DrawHRange(Rectangle oBounds, XGraphics oGraphics, float fMetersPerPixel, TraceDistance oLeft, TraceDistance oRight, CDrawnTrace oTrace, double dHorizStepSize, double dTileWidth, double dTileHeight, TraceDistance oStart, TraceSpan oInvisibleSpace, float fPixelsPerCurrentUnit, DistanceUnitTypes eDistanceUnits, float fScale)
         {
             Font f = new Font("Arial", 8 * fScale);
-            Pen p = new Pen(new SolidBrush(Color.LightGray));
+            Pen p = new Pen(Color.LightGray);
 
             string distanceFormat;
             // The number of decimals follows the step size, so neighbouring labels differ. A step
@@ -721,7 +725,7 @@ namespace Trace_Net
         {
             double fMaximumReading = oTrace.FindMaximumPowerLevel(oTrace.GetDataPointArray()) / 1000;
             float fMaximumReading1 = oTrace.PointsPerPixel(fMetersPerPixel, oBounds);
-            Pen p = new Pen(new SolidBrush(Color.LightGray));
+            Pen p = new Pen(Color.LightGray);
 
             float pixelsPerUnit = (float)oBounds.Width / (float)(oTrace.Range.InCurrentUnits / oTrace.HZoomFactorEffective);
             double pixelsPerDBm = oBounds.Height / fMaximumReading;
@@ -767,7 +771,7 @@ namespace Trace_Net
         {
             double fMaximumReading = oTrace.FindMaximumPowerLevel(oTrace.GetDataPointArray()) / 1000;
             float fMaximumReading1 = oTrace.PointsPerPixel(fMetersPerPixel, oBounds);
-            Pen p = new Pen(new SolidBrush(Color.LightGray));
+            Pen p = new Pen(Color.LightGray);
 
             float pixelsPerUnit = (float)oBounds.Width / (float)(oTrace.Range.InCurrentUnits / oTrace.HZoomFactorEffective);
             double pixelsPerDBm = oBounds.Height / fMaximumReading;
