@@ -311,7 +311,7 @@ namespace Jalvinor.CF.IO
             // The destination is removed first, recursively if it is a directory; if that delete
             // fails, it logs and returns false and nothing is moved or copied. A destination that
             // does not exist counts as a successful delete.
-            if (!Delete(newName, true))
+            if ((!Directory.Exists(origName) && !File.Exists(origName)) || !Delete(newName, true))
                 return;
             try
             {
@@ -346,16 +346,17 @@ namespace Jalvinor.CF.IO
                         return;
                     }
                 }
-                // If origName is neither a file nor a directory, no branch runs and the call ends
-                // silently after deleting the destination.
+                // If origName is neither a file nor a directory, the call has already returned
+                // silently above without deleting the destination.
                 if (isDir)
                 {
                     // A directory move is a full recursive copy followed by a recursive delete of
-                    // the source.
+                    // the source once every file is found in the target.
                     if (move)
                     {
                         CopyDirectory(origName, newName);
-                        Delete(origName, true);
+                        if (AllFilesCopied(origName, newName))
+                            Delete(origName, true);
                     }
                     else
                         CopyDirectory(origName, newName);
@@ -453,6 +454,22 @@ namespace Jalvinor.CF.IO
                 // files copied before subfolders at every level.
                 CopyDirectory(dirs[i].FullName, s);
             }
+        }
+        private static bool AllFilesCopied(string sourceDir, string targetDir)
+        {
+            DirectoryInfo source = new DirectoryInfo(sourceDir);
+            foreach (FileInfo f in source.GetFiles())
+            {
+                FileInfo copy = new FileInfo(Path.Combine(targetDir, f.Name));
+                if (!copy.Exists || copy.Length != f.Length)
+                    return false;
+            }
+            foreach (DirectoryInfo d in source.GetDirectories())
+            {
+                if (!AllFilesCopied(d.FullName, Path.Combine(targetDir, d.Name)))
+                    return false;
+            }
+            return true;
         }
         /// <summary>
         /// Checks a directory to see if it exists, and if not and if requested, it creates it.
