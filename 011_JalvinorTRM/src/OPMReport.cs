@@ -142,14 +142,14 @@ namespace Jalvinor.TRM
         }
 
         /// <summary>
-        /// Reads the main model's date and returns DateTime.MinValue when that date is marked
-        /// invalid; both getter and setter index Models by MainKey directly.
+        /// Reads the main model's date and returns DateTime.MinValue when no main model is recorded
+        /// or that date is marked invalid; the setter indexes Models by MainKey directly.
         /// </summary>
         public DateTime MainCalDate
         {
             get
             {
-                if(this.Job.Models[this.MainKey].IsCalDateValid)
+                if(this.Job.Models.ContainsKey(this.MainKey) && this.Job.Models[this.MainKey].IsCalDateValid)
                     return this.Job.Models[this.MainKey].CalDate;
                 else
                     return DateTime.MinValue;
@@ -867,14 +867,14 @@ namespace Jalvinor.TRM
             // Setting Fiber Length Field on DataTable
             foreach(OPMItem item in Items)
             {
-                // Length items carry the fiber length; every row of the same fiber number gets
-                // it, including rows for each wavelength.
+                // Length items carry the fiber length; every row of the same fiber and record
+                // gets it, including rows for each wavelength.
                 if(item.MeasurementType == MeasurementType.LengthMeasurement)
                 {
                     for(int r = 0; r < DataTable.Rows.Count; r++)
                     {
                         DataRow row = DataTable.Rows[r];
-                        if(Convert.ToInt32(row["Fiber"]) == item.FiberNumber)
+                        if(Convert.ToInt32(row["Fiber"]) == item.FiberNumber && Convert.ToInt32(row["ID"]) == item.Record)
                         {
                             row["Length"] = item.Value;
                         }
@@ -926,8 +926,8 @@ namespace Jalvinor.TRM
         }
 
         /// <summary>
-        /// Matches on fiber number and the WaveLength column, which the reflection loop in LoadGrid
-        /// fills after the row is created. A new row gets only ID and Fiber here.
+        /// Matches on fiber number, record and the WaveLength column, which the reflection loop in
+        /// LoadGrid fills after the row is created. A new row gets only ID and Fiber here.
         /// </summary>
         private DataRow FindRow2(OPMItem item)
         {
@@ -935,7 +935,7 @@ namespace Jalvinor.TRM
             for(int i= 0; i < this.DataTable.Rows.Count; i++)
             {
                 dr = this.DataTable.Rows[i];
-                if(Convert.ToInt32(dr["Fiber"]) == item.FiberNumber && Convert.ToInt32(dr["WaveLength"]) == item.WaveLength)
+                if(Convert.ToInt32(dr["Fiber"]) == item.FiberNumber && Convert.ToInt32(dr["ID"]) == item.Record && Convert.ToInt32(dr["WaveLength"]) == item.WaveLength)
                 {
                     return dr;
                 }
@@ -948,7 +948,7 @@ namespace Jalvinor.TRM
         }
 
         /// <summary>
-        /// Matches on fiber number only, so all wavelengths and directions of one fiber share a
+        /// Matches on fiber number and record, so all wavelengths and directions of one fiber share a
         /// row.
         /// </summary>
         private DataRow FindRow3(OPMItem item)
@@ -957,7 +957,7 @@ namespace Jalvinor.TRM
             for(int i= 0; i < this.DataTable.Rows.Count; i++)
             {
                 dr = this.DataTable.Rows[i];
-                if(Convert.ToInt32(dr["Fiber"]) == item.FiberNumber)
+                if(Convert.ToInt32(dr["Fiber"]) == item.FiberNumber && Convert.ToInt32(dr["ID"]) == item.Record)
                 {
                     return dr;
                 }
@@ -1029,11 +1029,6 @@ namespace Jalvinor.TRM
         {
             if(Job != null)
             {
-                // The old file is removed first because File.OpenWrite does not truncate, so a
-                // shorter save would otherwise keep trailing bytes of the old file.
-                if(File.Exists(sFileName))
-                    File.Delete(sFileName);
-
                 Job.Comment = this.Comment;
                 Job.Customer.CompanyName = CustomerName;
                 Job.Contractor.CompanyName = ContractorName;
@@ -1059,15 +1054,27 @@ namespace Jalvinor.TRM
                 // The job is always written in Fbx format, whatever the extension of the target
                 // path.
                 FbxJobFormatProvider format = new FbxJobFormatProvider();
-                Stream stream = File.OpenWrite(sFileName);
+                string sTempFileName = sFileName + ".tmp";
+                Stream stream = File.Create(sTempFileName);
                 Job.Filename = sFileName;
                 if (Items.Count > 0)
                 {
                     //Report could be erroneously set as OLTS if coming from an RTU at a later time (01/08/2010)
                     Job.IsCertificationData = Items[0].FiberItem.LengthMeasurement != null && Items[0].FiberItem.LengthMeasurement.IsValid;
                 }
-                format.Save(Job, stream, false);
-                stream.Close();
+                try
+                {
+                    format.Save(Job, stream, false);
+                }
+                finally
+                {
+                    stream.Close();
+                }
+                // The old file is removed only once the new content is written, and the written
+                // file then takes its place.
+                if(File.Exists(sFileName))
+                    File.Delete(sFileName);
+                File.Move(sTempFileName, sFileName);
                 // Replaces or adds the cache entry so later loads of this path get the saved job.
                 TRMRegistry.CachedItems[sFileName] = Job;
             }
