@@ -404,9 +404,9 @@ namespace Jalvinor.CF.IO.OPM.fb1
             // is columns 27 to 31 and the rule text columns 32 to 48.
             PassFail = GetString(PASS_FAIL_LOC,RULE_LOC);
 			Rule = GetString(RULE_LOC, DATE_LOC);
-			// DateTime.Parse uses the current culture and throws FormatException when the field is
-			// empty or unreadable.
-			TimeStamp = DateTime.Parse(GetString(DATE_LOC, LossWave1_R_M_1_LOC));
+			// DateTime.Parse uses the invariant culture and throws FormatException when the field
+			// is empty or unreadable.
+			TimeStamp = DateTime.Parse(GetString(DATE_LOC, LossWave1_R_M_1_LOC), System.Globalization.CultureInfo.InvariantCulture);
 
             LossWave1_RM_1 = GetDouble(LossWave1_R_M_1_LOC, LossWave2_R_M_1_LOC);
             LossWave2_RM_1 = GetDouble(LossWave2_R_M_1_LOC, LossWave1_M_R_2_LOC);
@@ -765,9 +765,9 @@ namespace Jalvinor.CF.IO.OPM.fb1
             {
 				nEnd = sLine.Length + 1;
             }
-            // A start column at or beyond the line length returns an empty string, which GetInt
+            // A start column beyond the line length returns an empty string, which GetInt
             // and GetDouble turn into 0.
-            if(nStart >= sLine.Length)
+            if(nStart > sLine.Length)
             {
                 return "";
             }
