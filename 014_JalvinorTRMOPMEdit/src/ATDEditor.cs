@@ -155,13 +155,19 @@ namespace Jalvinor.TRM.OPMEdit
 		}
 
 		/// <summary>
-		/// Adds or updates the grid row whose Parameter equals key. A null value skips the key
-		/// entirely and leaves any existing row as it is.
+		/// Adds or updates the grid row whose Parameter equals key. A null value removes any
+		/// existing row for the key.
 		/// </summary>
 		private void AddRow( string key, string sValue, bool bReadOnly )
 		{
 			if ( sValue == null )
 			{
+				System.Data.DataView stale = new System.Data.DataView( this.mDataset.Tables[ FILEINFO_TABLE ] );
+				stale.RowFilter = PARAM_COL + " LIKE '" + key.Replace( "'", "''" ) + "'";
+				while ( stale.Count > 0 )
+				{
+					stale[ 0 ].Delete();
+				}
 				return;
 			}
 
@@ -188,7 +194,7 @@ namespace Jalvinor.TRM.OPMEdit
 		}
 
 		/// <summary>
-		/// Asks about unsaved edits to the ticked cable: Yes saves, No clears this control's flag,
+		/// Asks about unsaved edits to the ticked cable: Yes saves, No clears both change flags,
 		/// and Cancel returns false so the caller drops its action. Returns true when nothing
 		/// changed, no cable is ticked, or the user chose Yes or No.
 		/// </summary>
@@ -221,7 +227,7 @@ namespace Jalvinor.TRM.OPMEdit
 						}
 						case System.Windows.Forms.DialogResult.No:
 						{
-							this.mbDataChanged = false;
+							this.DataChanged = false;
 							break;
 						}
 					}
@@ -374,11 +380,15 @@ namespace Jalvinor.TRM.OPMEdit
 					this.AddRow( OPMEdit.Properties.Resources.Info_Remote_SoftwareRev, report.RemoteSoftwareRev, true );
 					this.AddRow( OPMEdit.Properties.Resources.Info_Remote_SerialNumber, report.RemoteSerialNumber, true );
 					this.AddRow( OPMEdit.Properties.Resources.Info_Fiber_Type, report.FiberType, true );
-					// The actual fiber type is read from the first result item, so that row is
-					// added only when the report has at least one item.
+					// The actual fiber type is read from the first result item, so a report
+					// without items removes that row.
 					if ( report.Items.Count > 0 )
 					{
 						this.AddRow( OPMEdit.Properties.Resources.Info_Fiber_Type_Actual, report.Items[ 0 ].FiberItem.FiberTypeActualInfo.Name, true );
+					}
+					else
+					{
+						this.AddRow( OPMEdit.Properties.Resources.Info_Fiber_Type_Actual, null, true );
 					}
 
 					if ( this.opmInfoGrid != null )
@@ -635,7 +645,7 @@ namespace Jalvinor.TRM.OPMEdit
 			}
 			if ( !CheckChangedData() )
 			{
-				e.NewValue = System.Windows.Forms.CheckState.Unchecked;
+				e.NewValue = e.CurrentValue;
 				return;
 			}
 			// The SetItemChecked calls below raise this handler again, and this flag makes those
