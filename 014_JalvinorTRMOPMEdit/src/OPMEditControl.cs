@@ -216,6 +216,8 @@ namespace Jalvinor.TRM.OPMEdit
                     // up by its row index.
                     ht = (Hashtable)di.SourceOPMEditControl.Data.Rows[loc.Row].Band.ChildBands["Locations"].Columns[loc.Key].Tag;
                     item = (OPMItem)ht[loc.Row];
+                    if (item == null)
+                        continue;
                     foreach (UltraDataRow dr in Data.Rows)
                     {
                         foreach (UltraDataColumn col in Data.Band.Columns)
@@ -257,9 +259,11 @@ namespace Jalvinor.TRM.OPMEdit
 			if (cell != null)
 			{
 				SelectedCellsCollection cells = (SelectedCellsCollection)e.Data.GetData(typeof(SelectedCellsCollection));
+				if (cells == null || cells.Count == 0)
+					return true;
 				string sKey = cells[0].Column.Key;
 				int nSuffix = sKey.IndexOf("nm");
-				string sWavelength = sKey.Substring(0, nSuffix);
+				string sWavelength = (nSuffix < 0) ? sKey : sKey.Substring(0, nSuffix);
 
 				if (cell.Column.Key.StartsWith(sWavelength))
 					return true;
@@ -278,7 +282,7 @@ namespace Jalvinor.TRM.OPMEdit
             if (di.Locations.Count > 0 && di.ElementOver != null)
             {
                 int nSuffix = di.Locations[0].Key.IndexOf("nm");
-                string sWavelength = di.Locations[0].Key.Substring(0, nSuffix);
+                string sWavelength = (nSuffix < 0) ? di.Locations[0].Key : di.Locations[0].Key.Substring(0, nSuffix);
                 if (!di.ElementOver.Column.Key.StartsWith(sWavelength))
                     return false;
             }
@@ -567,7 +571,7 @@ namespace Jalvinor.TRM.OPMEdit
                         nCurrentRow = source.Row.Index;
                     }
                     int nSuffix = key.IndexOf("nm");
-                    string sWavelength = key.Substring(0, nSuffix);
+                    string sWavelength = (nSuffix < 0) ? key : key.Substring(0, nSuffix);
                     // A missing wavelength column is created with its sort tag, and with
                     // bi-directional on, its opposite direction is created too, e.g. dropping into
                     // "1310nm A->Z" also adds "1310nm Z->A".
@@ -641,15 +645,17 @@ namespace Jalvinor.TRM.OPMEdit
 
         /// <summary>
         /// Orders band columns from index 2 on by their integer Tag and places them after the first
-        /// two positions, e.g. tags 15500, 13101, 13100 end up as 13100, 13101, 15500. Each such
-        /// column needs a distinct int Tag, or the cast or SortedList.Add throws.
+        /// two positions, e.g. tags 15500, 13101, 13100 end up as 13100, 13101, 15500. Columns
+        /// without an int Tag, such as layout 0's WaveLength, AZ and ZA, are left in place; tagged
+        /// columns need distinct Tags, or SortedList.Add throws.
         /// </summary>
         private void SortColumns()
         {
             SortedList<int, string> list = new SortedList<int, string>();
             for (int n = 2; n < Data.Band.Columns.Count; n++)
             {
-                list.Add((int)Data.Band.Columns[n].Tag, Data.Band.Columns[n].Key);
+                if (Data.Band.Columns[n].Tag is int)
+                    list.Add((int)Data.Band.Columns[n].Tag, Data.Band.Columns[n].Key);
             }
             for (int n = 0; n < list.Values.Count; n++)
             {
@@ -734,22 +740,23 @@ namespace Jalvinor.TRM.OPMEdit
 
                 // ensure directory exists
                 string directory = System.IO.Path.GetDirectoryName(opmReport.FileName);
-                // Creates the folder when missing so OpenWrite can create the file on a new path.
+                // Creates the folder when missing so the file can be created on a new path.
                 if (!System.IO.Directory.Exists(directory))
                     System.IO.Directory.CreateDirectory(directory);
 
-                // before overwriting an existing file, delete the existing file
-                if (System.IO.File.Exists(opmReport.FileName))
-                    System.IO.File.Delete(opmReport.FileName);
-                // File.OpenWrite does not truncate, which is why the old file is deleted first;
-                // otherwise a shorter save would keep the old file's trailing bytes.
-                using (System.IO.Stream stream = System.IO.File.OpenWrite(opmReport.FileName))
+                // The job is written to a .tmp file beside the target first, and the existing file
+                // is replaced only once that write has finished, so a failed save keeps it.
+                string sTempFileName = opmReport.FileName + ".tmp";
+                using (System.IO.Stream stream = System.IO.File.Create(sTempFileName))
                 {
                     FbxJobFormatProvider fbx = new FbxJobFormatProvider();
                     opmReport.Job.Filename = opmReport.FileName;
                     fbx.Save(opmReport.Job, stream, true);
                     stream.Close();
                 }
+                if (System.IO.File.Exists(opmReport.FileName))
+                    System.IO.File.Delete(opmReport.FileName);
+                System.IO.File.Move(sTempFileName, opmReport.FileName);
             }
         }
 
