@@ -170,6 +170,8 @@ namespace Jalvinor.TRM.OPMEdit
 			}
 			sourceEditors[0].Clear();
 			destinationEditors[0].Clear();
+			this.mlHistory.Clear();
+			mCopiedItems = null;
 			// With only the first source tab and the add tab left, the count is 2, so the add tab
 			// and button become visible again.
 			sourceTabs.Tabs["AddSource"].Visible = sourceTabs.Tabs.Count <= 2;
@@ -588,7 +590,7 @@ namespace Jalvinor.TRM.OPMEdit
 			for (int count = 0; count < sourceEditors.Count; count++)
 			{
 				// A source editor whose report has no file name is not treated as active.
-				if (sourceEditors[count].Tag == sourceTabs.ActiveTab && sourceEditors[count].Report.FileName.Length > 0)
+				if (sourceEditors[count].Tag == sourceTabs.ActiveTab && sourceEditors[count].Report != null && sourceEditors[count].Report.FileName.Length > 0)
 				{
 					return sourceEditors[count];
 				}
