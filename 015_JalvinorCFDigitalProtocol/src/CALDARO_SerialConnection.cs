@@ -41,6 +41,7 @@ namespace Jalvinor.CF.DigitalProtocol
         bool m_TimerFired = false;
         byte[] m_last_rx_msg;
         byte m_at_device_id;
+        private readonly object m_tx_lock = new object();
 
         /// <summary>
         /// Constructor for the CALDARO_SerialConnection Connection Class. Initiates all internal
@@ -557,6 +558,7 @@ namespace Jalvinor.CF.DigitalProtocol
             int num_bytes_sent;
             int i = 4;
 
+            lock (m_tx_lock)
             try
             {
                 m_buffer1[0] = this.m_at_device_id;
@@ -614,6 +616,7 @@ namespace Jalvinor.CF.DigitalProtocol
         {
             int num_bytes_sent;
 
+            lock (m_tx_lock)
             try
             {
                 ASCIIEncoding converter = new ASCIIEncoding();
@@ -816,7 +819,6 @@ namespace Jalvinor.CF.DigitalProtocol
         /// <param name="data">Internal data sent with this event</param>
         protected virtual void OnMessageTransmitReady(byte[] data)
         {
-            this.m_lNum_Frames_So_Far++;
             if (g != null)
             {
                 g(this, data);		//Call any event receivers.
@@ -900,9 +902,9 @@ namespace Jalvinor.CF.DigitalProtocol
 
         private void My_Wait_Routine(int iMillisecondInterval, bool boolQuitEarlyIfPacketReceived)
         {
-            timer_RX.Change(iMillisecondInterval, 0);
-
             m_TimerFired = false;
+
+            timer_RX.Change(iMillisecondInterval, 0);
 
             while (m_TimerFired == false)
             {
