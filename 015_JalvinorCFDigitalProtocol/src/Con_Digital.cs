@@ -141,7 +141,7 @@ namespace Jalvinor.CF.DigitalProtocol {
 				}
 				if (mCalDateTicks != 0) {
 					DateTime localCalDateTime = new DateTime(mCalDateTicks, DateTimeKind.Utc);
-					localCalDateTime.ToLocalTime();
+					localCalDateTime = localCalDateTime.ToLocalTime();
 					return localCalDateTime;
 				}
 				else return DateTime.MinValue;
@@ -153,9 +153,9 @@ namespace Jalvinor.CF.DigitalProtocol {
 					// re-read; on failure it is reset to 0 below, so the next get asks the device
 					// again. Callers then see a plain Exception that carries only the original
 					// message.
-					mCalDateTicks = currentTime.Ticks;
+					mCalDateTicks = currentTime.ToUniversalTime().Ticks;
 					byte[] buf = new byte[sizeof(Int64)];
-					mLittleEndian.CopyBytes(mCalDateTicks, buf, 0);
+					GetEndianBitConverter().CopyBytes(mCalDateTicks, buf, 0);
 					mSerCon.WriteField(ProtoDefs.FLD_GEN_CALDATE, buf, sizeof(Int64));
 				} catch (Exception exc) {
 					mCalDateTicks = 0;
