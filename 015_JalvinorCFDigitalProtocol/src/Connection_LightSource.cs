@@ -197,6 +197,7 @@ namespace Jalvinor.CF.DigitalProtocol
             if (IsOpen)
                 base.Close();
             m_active = false;
+            m_initialized = false;
         }
         
         
@@ -221,7 +222,10 @@ namespace Jalvinor.CF.DigitalProtocol
         /// </summary>
         public void SetUserDac (ushort uiValue, byte fiber_type, byte index)
         {
-            little_endian.CopyBytes(uiValue, m_con_write_buf, 0);
+            if (m_target_big_endian)
+                big_endian.CopyBytes(uiValue, m_con_write_buf, 0);
+            else
+                little_endian.CopyBytes(uiValue, m_con_write_buf, 0);
             m_con_write_buf[2] = fiber_type;
             m_con_write_buf[3] = index;
 
@@ -267,7 +271,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 if (! m_initialized)
                 {
                     RawConnection.ReadField(TAG_TARGET_ENDIAN_TYPE, ref data);
-                    if (data[0] == 00)      // 0 is for big endian target, 1 is for little
+                    if (data[4] == 00)      // 0 is for big endian target, 1 is for little
                         m_target_big_endian = true;
                     else
                         m_target_big_endian = false;
@@ -461,7 +465,6 @@ namespace Jalvinor.CF.DigitalProtocol
             }
             catch (Exception e)
             {
-                m_set_factory.SetDefault();
                 throw new Exception("LS TargetWriteSettings failed: " + e.Message);
             }
             
@@ -500,6 +503,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 }
                 catch (Exception e)
                 {
+                    m_active = false;
                     string msg = e.Message;
                     throw new ArgumentException(msg);
                 }
@@ -572,7 +576,10 @@ namespace Jalvinor.CF.DigitalProtocol
             get {  return m_light_source_output_tone; }
             set 
             {
-                little_endian.CopyBytes(value, m_con_write_buf, 0);
+                if (m_target_big_endian)
+                    big_endian.CopyBytes(value, m_con_write_buf, 0);
+                else
+                    little_endian.CopyBytes(value, m_con_write_buf, 0);
                 m_connection.WriteField(TAG_LS_OUT_HZ, m_con_write_buf, 2);
                 m_light_source_output_tone = value;
             }
