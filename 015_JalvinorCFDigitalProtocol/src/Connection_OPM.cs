@@ -241,6 +241,7 @@ namespace Jalvinor.CF.DigitalProtocol
             }
 
             m_active = false;
+            m_initialized = false;
         }
 
         public void TargetInit()
@@ -262,7 +263,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 if (!m_initialized)
                 {
                     RawConnection.ReadField(14, ref buffer);
-                    if (buffer[0] == 0)
+                    if (buffer[4] == 0)
                     {
                         m_target_big_endian = true;
                     }
@@ -471,7 +472,6 @@ namespace Jalvinor.CF.DigitalProtocol
             }
             catch (Exception e)
             {
-                m_set_factory.SetDefault();
                 throw new Exception("OPM TargetWriteSettings failed: " + e.Message);
             }
 
@@ -520,6 +520,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 }
                 catch (Exception e)
                 {
+                    m_active = false;
                     string message = e.Message;
                     throw new ArgumentException(message);
                 }
