@@ -80,6 +80,7 @@ namespace Jalvinor.CF.DigitalProtocol
       m_dbm = source.PowerReading_dBm;
       m_wave_id = source.WaveId;
       m_status_bit_field = source.StatusBitField;
+      UpdateWaveIdModeString();
     }
     //
     // Load Item To Byte Array
