@@ -157,7 +157,7 @@ namespace Jalvinor.CF.DigitalProtocol
 				byte src_byte = source [src_index++]; 
 				if (src_byte == F_START_FRAMING_CHAR || src_byte == F_BYTE_STUFF_CHAR || src_byte == F_END_FRAMING_CHAR) 
 				{
-					if (dest_index < dest_max + 1) 
+					if (dest_index < dest_max) 
 					{ 
 						dest [dest_index++] = F_BYTE_STUFF_CHAR; 
 						src_byte ^= F_BYTE_STUFF_MASK;
@@ -184,6 +184,10 @@ namespace Jalvinor.CF.DigitalProtocol
 			{
 				dest [dest_index++] = F_END_FRAMING_CHAR; 
 			} 
+			else 
+			{
+				return F_RET_ENCODE_FAIL;
+			}
 
 			// Returns the frame length including both framing characters, or F_RET_ENCODE_FAIL
 			// when dest runs out of room; source 0x01 0x7E gives 7E 01 7C 5E 7D and 5. No checksum
