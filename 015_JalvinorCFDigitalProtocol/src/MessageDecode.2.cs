@@ -505,7 +505,7 @@ namespace Jalvinor.CF.DigitalProtocol
               return "OPM Load Fact Defaults";
 
             case 22005:
-              return "LS ReInit";
+              return "OPM ReInit";
 
             default:
               return "Unknown";
