@@ -70,10 +70,11 @@ namespace Jalvinor.CF.DigitalProtocol
         /// </summary>
         protected int SerializeToFile(object derivedClass, string file)
         {
+            XmlTextWriter myWriter = null;
             try
             {
                 XmlSerializer mySerializer = new XmlSerializer(derivedClass.GetType());
-                XmlTextWriter myWriter = new XmlTextWriter(file, new UTF8Encoding());
+                myWriter = new XmlTextWriter(file, new UTF8Encoding());
                 myWriter.Formatting = Formatting.Indented;
                 mySerializer.Serialize(myWriter, derivedClass);
                 myWriter.Close();
@@ -81,6 +82,10 @@ namespace Jalvinor.CF.DigitalProtocol
             }
             catch (Exception e)
             {
+                if (myWriter != null)
+                {
+                    myWriter.Close();
+                }
                 string errMessage = e.Message;
                 if (e.InnerException != null)
                 {
