@@ -725,6 +725,10 @@ namespace Jalvinor.CF.DigitalProtocol
 				case 0x6F:
 					m_wave_string = "1490 Tri  2";
 					break;
+
+				default:
+					m_wave_string = "unused";
+					break;
 			}
 
 		}
