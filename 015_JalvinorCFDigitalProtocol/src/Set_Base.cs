@@ -37,7 +37,7 @@ namespace Jalvinor.CF.DigitalProtocol
 				XmlSerializer ser = new XmlSerializer(derivedClass.GetType());
 				ser.UnknownAttribute += new XmlAttributeEventHandler(Serializer_UnknownAttribute);
 				ser.UnknownElement += new XmlElementEventHandler(Serializer_UnknownElement);
-				fs = new FileStream(file, FileMode.Open);
+				fs = new FileStream(file, FileMode.Open, FileAccess.Read);
 				XmlReaderSettings settings = new XmlReaderSettings();
 				settings.DtdProcessing = DtdProcessing.Prohibit;
 				settings.XmlResolver = null;
@@ -63,9 +63,11 @@ namespace Jalvinor.CF.DigitalProtocol
 			try
 			{
 				XmlSerializer ser = new XmlSerializer(derivedClass.GetType());
-				StreamWriter fs = new StreamWriter(@file);
-				ser.Serialize(fs, derivedClass);
-				fs.Close();
+				using (StreamWriter fs = new StreamWriter(@file))
+				{
+					ser.Serialize(fs, derivedClass);
+					fs.Close();
+				}
 				return 1;
 			}
 			catch (Exception ex)
@@ -110,7 +112,10 @@ namespace Jalvinor.CF.DigitalProtocol
 		{ return SerializeFromFile(this, file); }
 
 		public virtual void SaveToFile(string file)
-		{ SerializeToFile(this, file); }
+		{
+			if (SerializeToFile(this, file) < 0)
+				throw new IOException(string.Format("Configuration file \"{0}\" could not be written", file));
+		}
 
 		public override void Copy(object sourceObj)
 		{
