@@ -104,6 +104,7 @@ namespace Jalvinor.CF.DigitalProtocol
         }
         public int LoadFromByteArray(int nOffset, ref byte[] buffer, bool bigendian)
         {
+            int nStart = nOffset;
             nOffset += m_waveids_0.LoadFromByteArray(nOffset,ref buffer,bigendian);
             nOffset += m_waveids_1.LoadFromByteArray(nOffset,ref buffer,bigendian);
             nOffset += m_waveids_2.LoadFromByteArray(nOffset,ref buffer,bigendian);
@@ -129,10 +130,11 @@ namespace Jalvinor.CF.DigitalProtocol
             nOffset += m_waveids_22.LoadFromByteArray(nOffset,ref buffer,bigendian);
             nOffset += m_waveids_23.LoadFromByteArray(nOffset,ref buffer,bigendian);
 
-            return this.MySizeInBytes;
+            return nOffset - nStart;
         }
         public int LoadToByteArray(int nOffset, ref byte[] buffer, bool bigendian)
         {
+            int nStart = nOffset;
             nOffset += m_waveids_0.LoadToByteArray(nOffset, ref buffer, bigendian);
             nOffset += m_waveids_1.LoadToByteArray(nOffset, ref buffer, bigendian);
             nOffset += m_waveids_2.LoadToByteArray(nOffset, ref buffer, bigendian);
@@ -158,7 +160,7 @@ namespace Jalvinor.CF.DigitalProtocol
             nOffset += m_waveids_22.LoadToByteArray(nOffset, ref buffer, bigendian);
             nOffset += m_waveids_23.LoadToByteArray(nOffset, ref buffer, bigendian);
 
-            return this.MySizeInBytes;
+            return nOffset - nStart;
         }
 
         #region Properties
