@@ -84,10 +84,14 @@ namespace Jalvinor.TRM.DataSelection
 		}
 		private void dataSelectionControl1_NodeDoubleClicked(object sender, Jalvinor.CF.TestData.TreeItem item)
 		{
-			// Only file items close the dialog; double-clicking a folder leaves it open. Setting
-			// DialogResult on a modal form ends ShowDialog.
+			// Only file items close the dialog; double-clicking a folder leaves it open. The open
+			// type is the first action the open button offers for the item, or None when it
+			// offers none. Setting DialogResult on a modal form ends ShowDialog.
 			if (item.IsFile)
+			{
+				this.OpenType = this.btnOpenEdit.VisibleItems.Count > 0 ? this.btnOpenEdit.VisibleItems[0].OpenType : DDOpenType.None;
 				this.DialogResult = DialogResult.OK;
+			}
 		}
 		private void dataSelectionControl1_NodeSelected(object sender, Jalvinor.CF.TestData.TreeItem item)
 		{
