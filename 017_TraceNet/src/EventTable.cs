@@ -240,6 +240,8 @@ namespace Trace_Net {
             // If the footnotes would overrun the bottom margin, another page is requested and the
             // footnotes are left for a later call.
             if (nOffsetY + nLines * footerFont.Height > e.MarginBounds.Bottom) {
+                mnCurrentEvent = mTrace.Events.Count;
+                footerFont.Dispose();
                 return true;
             }
 
@@ -511,6 +513,7 @@ namespace Trace_Net {
                 new PointF(nOriginalLeft + mnEventLossWidth / 2 - sizeLoss.Width / 2,
                     nOffsetY + rectHeader.Height / 2 - sizeLoss.Height / 2));
             nOriginalLeft += mnEventLossWidth;
+            oHeaderFont.Dispose();
         }
 
  
@@ -797,9 +800,11 @@ namespace Trace_Net {
             // The failure glyph is drawn right after the centered reflectance text, since its x is
             // the text's left edge plus its measured width.
             if (oEvent.IsReflFail) {
-                e.Graphics.DrawString(WARN_FAIL.ToString(), new Font("Wingdings", 9), Brushes.Black,
-                    new PointF(sizeRefl.Width + nOffsetX + mnEventEventReflWidth / 2 - sizeRefl.Width / 2,
-                        oBoundries.Y + oBoundries.Height * EventTypeWidth - sizeRefl.Height / 2));
+                using (Font oWingdingsFont = new Font("Wingdings", 9)) {
+                    e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingsFont, Brushes.Black,
+                        new PointF(sizeRefl.Width + nOffsetX + mnEventEventReflWidth / 2 - sizeRefl.Width / 2,
+                            oBoundries.Y + oBoundries.Height * EventTypeWidth - sizeRefl.Height / 2));
+                }
             }
 
             nOffsetX += mnEventEventReflWidth;
@@ -828,10 +833,12 @@ namespace Trace_Net {
                 new PointF(nOffsetX + mnEventLossWidth - sizeLoss.Width - 20,
                     oBoundries.Y + oBoundries.Height * EventTypeWidth - sizeLoss.Height / 2));
             if (oEvent.IsLossFail) {
-                e.Graphics.DrawString(WARN_FAIL.ToString(), new Font("Wingdings", 9), Brushes.Black,
-                    new PointF(
-                        nOffsetX + 20 + sizeLoss.Width,
-                        oBoundries.Y + oBoundries.Height * EventTypeWidth - sizeLoss.Height / 2));
+                using (Font oWingdingsFont = new Font("Wingdings", 9)) {
+                    e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingsFont, Brushes.Black,
+                        new PointF(
+                            nOffsetX + mnEventLossWidth - 20,
+                            oBoundries.Y + oBoundries.Height * EventTypeWidth - sizeLoss.Height / 2));
+                }
             }
 
             // This line divides the value half from the comment half across every column after the
@@ -840,6 +847,7 @@ namespace Trace_Net {
             Point ptCommentCellRight = new Point(oBoundries.Right, oBoundries.Y + oBoundries.Height / 2);
             e.Graphics.DrawLine(Pens.Black, ptCommentCellLeft, ptCommentCellRight);
             e.Graphics.DrawRectangle(Pens.Black, oBoundries);
+            oFont.Dispose();
         }
 
         /// <summary>
@@ -1003,10 +1011,12 @@ namespace Trace_Net {
             new PointF(nOffsetX + mnEventEventReflWidth / 2 - sizeRefl.Width / 2,
                 oBoundries.Y + oBoundries.Height / 2 - sizeRefl.Height / 2));
             if (oEvent.IsReflFail) {
-                e.Graphics.DrawString(WARN_FAIL.ToString(), new Font("Wingdings", 9), Brushes.Black,
-                    new PointF(
-                        sizeRefl.Width + nOffsetX + mnEventEventReflWidth / 2 - sizeRefl.Width / 2,
-                        oBoundries.Y + oBoundries.Height / 2 - sizeRefl.Height / 2));
+                using (Font oWingdingsFont = new Font("Wingdings", 9)) {
+                    e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingsFont, Brushes.Black,
+                        new PointF(
+                            sizeRefl.Width + nOffsetX + mnEventEventReflWidth / 2 - sizeRefl.Width / 2,
+                            oBoundries.Y + oBoundries.Height / 2 - sizeRefl.Height / 2));
+                }
             }
 
             nOffsetX += mnEventEventReflWidth;
@@ -1031,14 +1041,17 @@ namespace Trace_Net {
                 new PointF(nOffsetX + mnEventLossWidth - sizeLoss.Width - 20,
                     oBoundries.Y + oBoundries.Height / 2 - sizeLoss.Height / 2));
             if (oEvent.IsLossFail) {
-                e.Graphics.DrawString(WARN_FAIL.ToString(), new Font("Wingdings", 9), Brushes.Black,
-                    new PointF(
-                        nOffsetX + 20 + sizeLoss.Width,
-                        oBoundries.Y + oBoundries.Height / 2 - sizeLoss.Height / 2));
+                using (Font oWingdingsFont = new Font("Wingdings", 9)) {
+                    e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingsFont, Brushes.Black,
+                        new PointF(
+                            nOffsetX + mnEventLossWidth - 20,
+                            oBoundries.Y + oBoundries.Height / 2 - sizeLoss.Height / 2));
+                }
             }
 
             // The outer border is drawn last, over the cell shading, so the fills never cover it.
             e.Graphics.DrawRectangle(Pens.Black, oBoundries);
+            oFont.Dispose();
         }
     }//EventDisplay
 }
