@@ -102,8 +102,9 @@ namespace Trace_Net.Forms {
                 }
             }
 
-            // j counts every sorted trace, normal or not, and sets the X position; with traces at
-            // 1310, 1550 and 1625 where 1550 is not normal, the 1625 control sits at 2 × Width.
+            // j counts every sorted trace, normal or not, while nCount sets the X position; with
+            // traces at 1310, 1550 and 1625 where 1550 is not normal, the 1625 control sits at 1 ×
+            // Width.
             for (int j = 0; j < this.sortedList.Keys.Count; j++) {
 
                 CDrawnTrace t = this.sortedList[this.sortedList.Keys[j]];
@@ -123,7 +124,7 @@ namespace Trace_Net.Forms {
                     // Shows the trace's ToString() value as a file name with the path and
                     // extension removed.
                     ach.FileName.Text = System.IO.Path.GetFileNameWithoutExtension(t.ToString());
-                    ach.Location = new System.Drawing.Point(ach.Width * j, 0);
+                    ach.Location = new System.Drawing.Point(ach.Width * (nCount - 1), 0);
 
                     this.pnlAEControls.Controls.Add(ach);
                 }
@@ -491,7 +492,7 @@ namespace Trace_Net.Forms {
             }
 
             try {
-                nRefl = float.Parse(this.txtEventReflectance.MaskedTextProvider.ToString(0, 4));
+                nRefl = float.Parse(this.txtEventReflectance.MaskedTextProvider.ToString(0, 5));
             }
             catch (FormatException ex) {
 
