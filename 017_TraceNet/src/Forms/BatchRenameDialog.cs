@@ -137,6 +137,7 @@ namespace Trace_Net.Forms
                         // the save pass afterwards.
                         if (eResult == DialogResult.No)
                         {
+                            oResultDialog.Dispose();
                             break;
                         }
 
@@ -213,6 +214,7 @@ namespace Trace_Net.Forms
 
                     if (mbCanceled)
                     {
+                        RestoreUnsaved();
                         return;
                     }
                 }
@@ -228,12 +230,32 @@ namespace Trace_Net.Forms
 
                     if (eResult == DialogResult.No)
                     {
+                        RestoreUnsaved();
                         return;
                     }
                 }
             }
 
             statusBar.Panels["btnCancel"].Visible = false;
+        }
+
+        /// <summary>
+        /// Writes back every trace that was not saved and whose file is missing, under its current Filename.
+        /// </summary>
+        private void RestoreUnsaved()
+        {
+            foreach (var oTrace in mFiles)
+            {
+                try
+                {
+                    if (!mOutput.Contains(oTrace) && !File.Exists(oTrace.Filename))
+                        General.SaveFile(oTrace, oTrace.Filename, ref mbIgnoreFurtherErrors);
+                }
+                catch (Exception ex)
+                {
+                    ExceptionHandler.Log(ex);
+                }
+            }
         }
 
         private void PreviewRename()
