@@ -200,6 +200,12 @@ namespace Trace_Net.Forms
             txtTestPhase.Text = Settings.Default.CoverTestPhase;
             txtTestSite.Text = Settings.Default.CoverTestSite;
 
+            // The award date is stored as long-date text; an empty or unreadable value leaves the
+            // picker at its default.
+            DateTime awardDate;
+            if (DateTime.TryParse(Settings.Default.CoverAwardDate, out awardDate))
+                dateAwardDate.Value = awardDate;
+
             // Only the three top alignments that SetSettings can store are handled. Any other
             // saved value matches no case and leaves the designer default in place, which is Left
             // for both logos.
