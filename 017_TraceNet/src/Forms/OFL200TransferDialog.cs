@@ -296,10 +296,10 @@ namespace Trace_Net.Forms
       uint iLastBaseFiberNum = 0;
       try
       {
-        // The start number is parsed even when renaming is off, so an empty or non-numeric value
+        // The start number is parsed only when renaming is on, where an empty or non-numeric value
         // aborts the whole transfer with the parse error. Negative or too large values land in the
         // OverflowException branch.
-        iLastBaseFiberNum = Convert.ToUInt32( inputFiberNum.Text );
+        iLastBaseFiberNum = checkFiberName.Checked ? Convert.ToUInt32( inputFiberNum.Text ) : 0;
       }
       catch ( FormatException )
       {
@@ -639,11 +639,11 @@ namespace Trace_Net.Forms
       this.ultraStatusBar1.Panels[ "TransferProgress" ].Visible = false;
       this.ultraStatusBar1.Panels[ "Cancel" ].Visible = false;
 
-      this.grpOFL200Files.Enabled = true;
+      this.grpOFL200Files.Enabled = ( this.lstFiles.Items.Count > 0 );
       this.btnExit.Enabled = true;
       this.grpSettings.Enabled = true;
       this.grpRenameOptions.Enabled = true;
-      this.btnTransfer.Enabled = true;
+      this.btnTransfer.Enabled = ( this.lstFiles.Items.Count > 0 );
     }
 
     private void UpdateUI( string sFileName )
