@@ -447,6 +447,7 @@ namespace Trace_Net.Forms
 
                     // The index returned by Add is used below to activate this trace if it is the
                     // chosen file.
+                    oTrace.TraceMode = eOpenMode;
                     int iTemp = mTraces.Add(oTrace);
 
                     // The filter is derived from the first opened path only. Later opens keep it
@@ -507,7 +508,7 @@ namespace Trace_Net.Forms
                         // z, passed through feet so the differing DistanceUnits do not matter. For
                         // example, an active cursor at 1000 ft puts each trace's matching cursor
                         // at 1000 ft.
-                        for (int z = 0; z < oTrace.Cursors.Count; z++)
+                        for (int z = 0; z < oTrace.Cursors.Count && z < mTraces.ActiveTrace.Cursors.Count; z++)
                         {
                             oTrace.Cursors[z].Location.SetInUnits(DistanceUnitTypes.Feet,
                                     mTraces.ActiveTrace.Cursors[z].Location.GetInUnits(DistanceUnitTypes.Feet));
