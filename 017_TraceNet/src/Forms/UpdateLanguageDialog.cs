@@ -48,8 +48,8 @@ namespace Trace_Net.Forms
                 e.DrawBackground();
                 // The item's own foreground colour keeps selected text readable against the
                 // highlight background drawn just before.
-                Brush myBrush = new SolidBrush(e.ForeColor);
-                e.Graphics.DrawString(sText, e.Font, myBrush, new PointF(e.Bounds.X, e.Bounds.Y));
+                using (Brush myBrush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(sText, e.Font, myBrush, new PointF(e.Bounds.X, e.Bounds.Y));
             }
         }
 
