@@ -47,6 +47,10 @@ namespace Trace_Net
             chkUseMarginalLink.Checked = trace.UseMarginalLinkThreshold;
             chkUsePassFailEvent.Checked = trace.UsePassEventThreshold;
             chkUsePassFailLink.Checked = trace.UsePassLinkThreshold;
+            if (!chkUsePassFailEvent.Checked)
+                chkUseMarginalEvent.Checked = false;
+            if (!chkUsePassFailLink.Checked)
+                chkUseMarginalLink.Checked = false;
             // Values go in as current-culture text, and the masked edits then apply their own
             // masks to them.
             txtPassEventRefl.Text = trace.PassReflThreshold.ToString();
