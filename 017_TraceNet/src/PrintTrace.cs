@@ -37,8 +37,8 @@ namespace Trace_Net
 		private readonly Font NormalFont = new Font("Arial", 9);
 		/// <summary>
 		/// The counter starts at 1 and is post-incremented on each page. Like mbCoverPrinted, it is
-		/// never reset here, so both carry over across Print and PrintPreview calls on one
-		/// instance.
+		/// reset when each print job begins, so Print and PrintPreview calls on one instance each
+		/// start afresh.
 		/// </summary>
 		private int mnPageNumber = 1;
 		private CoverPageInfo mCover;
@@ -89,6 +89,7 @@ namespace Trace_Net
 			// The document is named after the first trace, so an empty or null array throws here.
 			moPrintDocument.DocumentName = traces[0].ToString();
 			moPrintDocument.PrintPage += document_PrintPage;
+			moPrintDocument.BeginPrint += document_BeginPrint;
 			// Both zones use the same translucent black (alpha 25 of 255), so the grid and labels
 			// stay visible through the shading.
 			Color recColor = Color.FromArgb(25, Color.Black);
@@ -116,6 +117,12 @@ namespace Trace_Net
 				new PointF(e.MarginBounds.Right - size.Width, (e.MarginBounds.Bottom + 5));
 			e.Graphics.DrawString(strPageNo, NormalFont, Brushes.Black, loc);
 		}
+
+        private void document_BeginPrint(object sender, PrintEventArgs e)
+        {
+            mnPageNumber = 1;
+            mbCoverPrinted = false;
+        }
 
         private void document_PrintPage(object sender, PrintPageEventArgs e)
         {
@@ -209,8 +216,8 @@ namespace Trace_Net
 		{
 			double powerMax = (moTraceToPrint.FindMaximumPowerLevel(moTraceToPrint.GetDataPointArray())) / 1000.0f;
 			float metersPerPoint = moTraceToPrint.PointsPerPixel(fMetersPerPixel, oBounds);
-			Pen gridPen = new Pen(new SolidBrush(Color.LightGray));
-			Pen gridDottedPen = new Pen(new SolidBrush(Color.LightGray));
+			Pen gridPen = new Pen(Color.LightGray);
+			Pen gridDottedPen = new Pen(Color.LightGray);
 			// meterGrid is pixels per distance unit across the zoomed span, and dbGrid is pixels
 			// per unit of powerMax. The step values below are scaled by them to give pixel
 			// spacings.
@@ -257,7 +264,10 @@ namespace Trace_Net
 					if (iStart + iWidth > oBounds.Right)
 						iWidth = oBounds.Right - iStart;
 					if ((iStart < oBounds.X) && (iStart + iWidth > oBounds.X))
+					{
+						iWidth -= oBounds.X - iStart;
 						iStart = oBounds.X;
+					}
 					if (iWidth > 0)
 						oGraphics.FillRectangle(brushReceive, new Rectangle(iStart, oBounds.Y, iWidth, oBounds.Height));
 				}
@@ -451,6 +461,7 @@ namespace Trace_Net
 			oGraphics.DrawString(moTraceToPrint.Range.DistanceUnitsAbbrev, NormalFont, Brushes.Black, new PointF(oBounds.Right + 10, oBounds.Bottom + 5));
 			gridPen.Dispose();
 			gridDottedPen.Dispose();
+			gridFont.Dispose();
 		}
 
 		#endregion drawing
@@ -482,8 +493,9 @@ namespace Trace_Net
 			};
 
 			// Shows the preview modally. The preview renders the pages through the same PrintPage
-			// handler, so it advances the shared page counter and cover flag.
+			// handler; BeginPrint resets the page counter and cover flag first.
 			oPrintPreviewDlg.ShowDialog();
+			oPrintPreviewDlg.Dispose();
 		}
 	}
 }
