@@ -33,7 +33,7 @@ namespace Trace_Net
 
         public int Compare(FileInfo x, FileInfo y)
         {
-            // Each list holds the runs of one name, in order: strings for text runs and Int32
+            // Each list holds the runs of one name, in order: strings for text runs and Decimal
             // values for digit runs.
             ArrayList axFileData = new ArrayList();
             ArrayList ayFileData = new ArrayList();
@@ -44,8 +44,8 @@ namespace Trace_Net
             {
                 if (Char.IsDigit(tmp[i]))
                 {
-                    // A run is added only when a run of the other kind begins, so the run still
-                    // being built when the loop ends is not stored.
+                    // A run is added when a run of the other kind begins; the run still being
+                    // built when the loop ends is added after the loop.
                     if (strFileData.Length > 0)
                         axFileData.Add(strFileData);
                     strFileData = String.Empty;
@@ -54,13 +54,17 @@ namespace Trace_Net
                 else
                 {
                     // Leading zeros vanish here, so "07" is stored as 7. A digit run larger than
-                    // Int32.MaxValue makes Convert.ToInt32 throw OverflowException.
+                    // Decimal.MaxValue makes Convert.ToDecimal throw OverflowException.
                     if (strNumber.Length > 0)
-                        axFileData.Add(Convert.ToInt32(strNumber));
+                        axFileData.Add(Convert.ToDecimal(strNumber));
                     strNumber = String.Empty;   
                     strFileData += tmp[i];
                 }
             }
+            if (strFileData.Length > 0)
+                axFileData.Add(strFileData);
+            if (strNumber.Length > 0)
+                axFileData.Add(Convert.ToDecimal(strNumber));
             tmp = y.Name;
             strFileData = String.Empty;
             strNumber = String.Empty;
@@ -76,11 +80,15 @@ namespace Trace_Net
                 else
                 {
                     if (strNumber.Length > 0)
-                        ayFileData.Add(Convert.ToInt32(strNumber));
+                        ayFileData.Add(Convert.ToDecimal(strNumber));
                     strNumber = String.Empty;
                     strFileData += tmp[i];
                 }
             }
+            if (strFileData.Length > 0)
+                ayFileData.Add(strFileData);
+            if (strNumber.Length > 0)
+                ayFileData.Add(Convert.ToDecimal(strNumber));
             // Only runs present in both lists are compared. For "run9x" against "run10x" the lists
             // are ["run", 9] and ["run", 10], so 9 against 10 decides.
             int j = Math.Min(axFileData.Count, ayFileData.Count);
@@ -89,8 +97,8 @@ namespace Trace_Net
                 if (axFileData[i].ToString().ToLower() != ayFileData[i].ToString().ToLower())
                 {
                     // When a number meets text, the lowercased strings are compared instead.
-                    if (axFileData[i].GetType() == System.Type.GetType("System.Int32") && ayFileData[i].GetType() == System.Type.GetType("System.Int32"))
-                        return ((int)axFileData[i]).CompareTo((int)ayFileData[i]);
+                    if (axFileData[i].GetType() == System.Type.GetType("System.Decimal") && ayFileData[i].GetType() == System.Type.GetType("System.Decimal"))
+                        return ((decimal)axFileData[i]).CompareTo((decimal)ayFileData[i]);
                     return axFileData[i].ToString().ToLower().CompareTo(ayFileData[i].ToString().ToLower());
                 }
             }
