@@ -28,7 +28,7 @@ namespace Jalvinor.CF.TestData {
         private string msInstrumentLocation = string.Empty;
         /// <summary>
         /// Both connector defaults come from the "ConType_SC" resource key through Localizer.
-        /// Neither Init nor the copy constructor reassigns them.
+        /// Init does not reassign them; the copy constructor takes them from the source.
         /// </summary>
         private string msFiberConnector1 = Localizer.GetString("ConType_SC");
         private string msFiberConnector2 = Localizer.GetString("ConType_SC");
@@ -79,6 +79,8 @@ namespace Jalvinor.CF.TestData {
                     // the number changes. With an unchanged number the copied measurements are
                     // kept.
                     mMeasurements.Clear();
+                    mMandrelMeasurement = null;
+                    mMarginalMeasurement = null;
                 }
             }
         }
@@ -101,6 +103,9 @@ namespace Jalvinor.CF.TestData {
             mnNumberOfConnections = fiber.mnNumberOfConnections;
             mnNumberOfSplices = fiber.mnNumberOfSplices;
             msInstrumentLocation = fiber.msInstrumentLocation;
+            msFiberConnector1 = fiber.msFiberConnector1;
+            msFiberConnector2 = fiber.msFiberConnector2;
+            mThresholdState = fiber.mThresholdState;
             msOperator1 = fiber.Operator1;
             msOperator2 = fiber.Operator2;
             // Lists and measurement objects are rebuilt through their own copy constructors, so
@@ -113,9 +118,24 @@ namespace Jalvinor.CF.TestData {
             }
             if(fiber.MandrelMeasurement != null) {
                 mMandrelMeasurement = new MandrelMeasurement(fiber.MandrelMeasurement);
+                if(fiber.mMeasurements != null && mMeasurements != null) {
+                    for(int nIndex = 0; nIndex < fiber.mMeasurements.Count && nIndex < mMeasurements.Count; nIndex++) {
+                        if(ReferenceEquals(fiber.mMeasurements[nIndex], fiber.mMandrelMeasurement)) {
+                            MandrelMeasurement listed = mMeasurements[nIndex] as MandrelMeasurement;
+                            if(listed != null) {
+                                mMandrelMeasurement = listed;
+                            }
+                            break;
+                        }
+                    }
+                }
             }
             if(fiber.mMarginalMeasurement != null) {
                 mMarginalMeasurement = new MarginalMeasurement(fiber.MarginalMeasurement);
+                MarginalMeasurement listedMarginal = mMeasurements == null ? null : mMeasurements.GetItem(mMarginalMeasurement.Key) as MarginalMeasurement;
+                if(listedMarginal != null) {
+                    mMarginalMeasurement = listedMarginal;
+                }
             }
             if(fiber.mTestMethod != null) {
                 mTestMethod = new TestMethod(fiber.mTestMethod);
