@@ -126,7 +126,7 @@ namespace Jalvinor.CF.TestData
             // The fiber is made active only if it already exists; a missing or loop-back fiber
             // yields null.
             Fiber fiber1 = SetActiveFiber(fibernumber1, false);
-            if (fiber1 == null || fiber1.IsLoopBack)
+            if (fiber1 == null || fiber1.IsLoopBack || (fibernumber1 != 0 && fiber1.FiberNumber != fibernumber1))
                 return null;
 
             Fiber fiber2 = DetermineMatedFiber(fiber1, createIfNonFiber);
