@@ -16,9 +16,11 @@ namespace Jalvinor.CF.TestData
             dest.Clear();
             for (int i = 0, iMax = Count; i < iMax; i++)
             {
-                // Passes each existing GIRInfo to dest.Add rather than building a new one as the
-                // other list copies do; the destination is cleared first.
-                dest.Add(this[i]);
+                // Builds a new GIRInfo for each item, as the other list copies do; the destination
+                // is cleared first.
+                GIRInfo info = new GIRInfo();
+                this[i].CopyTo(info);
+                dest.Add(info);
             }
         }
     }
