@@ -552,8 +552,8 @@ namespace Jalvinor.CF.TestData
                       sb.Append(ModelDict[name].ModelName);
                       break;
                     }
-                    sb.Append(",");
                   }
+                  sb.Append(",");
                 }
                 // Verdict cells: each local rule whose length threshold type is Application first
                 // gets its LengthThreshold set to the minimum application length of the global
@@ -879,10 +879,9 @@ namespace Jalvinor.CF.TestData
           degenerates.Add(f.FiberNumber);
       }
 
-      // RemoveFiber drops that fibre number from every cable of every route, not only from the
-      // active cable where the missing readings were found.
+      // Only the active cable, where the missing readings were found, loses the fibre.
       for (int i = 0; i < degenerates.Count; i++)
-        RemoveFiber(degenerates[i]);
+        ActiveFibers.Remove(ActiveFibers.GetFiber(degenerates[i]));
     }
 
     /// <summary>
@@ -913,7 +912,10 @@ namespace Jalvinor.CF.TestData
       if (iRouteCount <= 0)
         return;
 
-      RemoveFiber(fiberNumber);
+      Cable cable = mRoutes.GetCable(routeName, cableId);
+      if (cable == null)
+        return;
+      cable.Fibers.Remove(cable.Fibers.GetFiber(fiberNumber));
     }
 
     /// <summary>
@@ -1243,7 +1245,7 @@ namespace Jalvinor.CF.TestData
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return FileName.ToLower().GetHashCode();
     }
 
     /// <summary>
