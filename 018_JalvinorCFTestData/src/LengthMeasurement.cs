@@ -66,6 +66,7 @@ namespace Jalvinor.CF.TestData
 			: base(meas)
 		{
 			mLength = new ATDistance(meas.mLength);
+			mOriginalLength = meas.mOriginalLength != null ? new ATDistance(meas.mOriginalLength) : null;
 			mdThresholdDiff = meas.mdThresholdDiff;
 			mThresholdState = meas.mThresholdState;
 		}
@@ -102,6 +103,7 @@ namespace Jalvinor.CF.TestData
 			if (meas != null)
 			{
 				meas.mLength = new ATDistance(mLength);
+				meas.mOriginalLength = mOriginalLength != null ? new ATDistance(mOriginalLength) : null;
 				meas.mThresholdState = this.mThresholdState;
 				meas.mdThresholdDiff = this.mdThresholdDiff;
 			}
