@@ -136,7 +136,7 @@ namespace Jalvinor.CF.TestData
                 LocationData ldCurrent = new LocationData(fileItem.FileName);
                 LocationData ldNewPath = new LocationData(sNewRoot);
                 string sFolder = string.Empty;
-                LocationSettings.CreateResultsPathJob(ldCurrent.Job, ldCurrent.Route, ldCurrent.CableID);
+                sFolder = LocationSettings.CreateResultsPathJob(ldCurrent.Job, ldCurrent.Route, ldCurrent.CableID);
                 bool bFile = tiCurrent.IsFile;
                 // Only a file keeps its name; for a folder the new path is the new root itself.
                 string sFilename = bFile ? Path.GetFileName(fileItem.FileName) : "";
