@@ -567,7 +567,7 @@ namespace Jalvinor.CF.TestData
             if (item.StandardsType == ATStandardsTypes.Cabling)
             {
                 RuleInfo remove = item.RulesType == ATRulesTypes.User ? GetUserStandard() : GetCablingStandard();
-                if (remove != null)
+                if (remove != null && ((remove.RulesType == ATRulesTypes.User) == (item.RulesType == ATRulesTypes.User)))
                 {
                     RemoveByKey(remove.Key);
                 }
