@@ -311,7 +311,7 @@ namespace Jalvinor.CF.TestData
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode() ^ (Display == null ? 0 : Display.GetHashCode());
         }
         /// <summary>
         /// Counts the folder depth of the first file: "C:\Jobs\J1\a.sor" has directory
