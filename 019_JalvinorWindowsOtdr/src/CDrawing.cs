@@ -35,7 +35,7 @@ namespace Jalvinor.Windows.Otdr
         {
             float fMaxPowerLevel = 0;
 
-            for (int nIndex = 0; nIndex < nPoints.Length - 1; nIndex++)
+            for (int nIndex = 0; nIndex < nPoints.Length; nIndex++)
             {
                 if (nPoints[nIndex] > fMaxPowerLevel)
                 {
@@ -69,6 +69,7 @@ namespace Jalvinor.Windows.Otdr
 
             oGraphics.FillPath(Brushes.LightGray, oPath);
             oGraphics.DrawPath(Pens.Black, oPath);
+            oPath.Dispose();
         }
 
         #endregion
