@@ -130,52 +130,60 @@ namespace Jalvinor.Windows.Otdr
         {
             // For each column i, draws a vertical stroke from min[i] to max[i], then a segment
             // from min[i] to min[i+1], so dense data shows its full spread per pixel.
-            Pen oPen = new Pen(new SolidBrush(TraceColor));
-
-            TraceDistance oDisplayRange = new TraceDistance(this);
-            // Rebuilds the offset as a distance on this trace via meters, so its point index
-            // follows this trace's own sampling.
-            oDisplayRange.SetInUnits(DistanceUnitTypes.Meters, oHorizOffset.GetInUnits(DistanceUnitTypes.Meters));
-            
-            // A negative offset is clamped to point 0, so the first column never indexes before
-            // the start of the data.
-            if (oDisplayRange.Points < 0) 
-                oDisplayRange.Points = 0;
-
-            Point[] oMaxPoints =
-                FindMax(oBoundries, fMetersPerPixel, fdBPerPixel, oDisplayRange, nVertOffset, false, true) ;
-            Point[] oMinPoints =
-                FindMin(oBoundries, fMetersPerPixel, fdBPerPixel, oDisplayRange, nVertOffset, false, true) ;
-
-            for (int nPoint = 0; nPoint < oMinPoints.Length - 1; nPoint++)
+            Pen oPen = new Pen(TraceColor);
+            try
             {
-                oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMaxPoints[nPoint]);
-                oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMinPoints[nPoint + 1]);
-            }
+                TraceDistance oDisplayRange = new TraceDistance(this);
+                // Rebuilds the offset as a distance on this trace via meters, so its point index
+                // follows this trace's own sampling.
+                oDisplayRange.SetInUnits(DistanceUnitTypes.Meters, oHorizOffset.GetInUnits(DistanceUnitTypes.Meters));
+                
+                // A negative offset is clamped to point 0, so the first column never indexes before
+                // the start of the data.
+                if (oDisplayRange.Points < 0) 
+                    oDisplayRange.Points = 0;
 
-            oPen.Dispose() ;
+                Point[] oMaxPoints =
+                    FindMax(oBoundries, fMetersPerPixel, fdBPerPixel, oDisplayRange, nVertOffset, false, true) ;
+                Point[] oMinPoints =
+                    FindMin(oBoundries, fMetersPerPixel, fdBPerPixel, oDisplayRange, nVertOffset, false, true) ;
+
+                for (int nPoint = 0; nPoint < oMinPoints.Length - 1; nPoint++)
+                {
+                    oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMaxPoints[nPoint]);
+                    oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMinPoints[nPoint + 1]);
+                }
+            }
+            finally
+            {
+                oPen.Dispose() ;
+            }
         }
 
         public void Draw(Graphics oGraphics, Rectangle oBoundries,
             float fdBPerPixel, float fMetersPerPixel)
         {
-            Pen oPen = new Pen(new SolidBrush(TraceColor));
-
-            // A default distance acts as a zero offset; with zoom ignored and the full Range used,
-            // this overload draws the whole trace across the bounds.
-            TraceDistance distHOffset = new TraceDistance(this);
-            Point[] oMaxPoints =
-                FindMax(oBoundries, fMetersPerPixel, fdBPerPixel, distHOffset, 0, true, false) ;
-            Point[] oMinPoints =
-                FindMin(oBoundries, fMetersPerPixel, fdBPerPixel, distHOffset, 0, true, false) ;
-
-            for (int nPoint = 0; nPoint < oMinPoints.Length - 1; nPoint++)
+            Pen oPen = new Pen(TraceColor);
+            try
             {
-                oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMaxPoints[nPoint]);
-                oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMinPoints[nPoint + 1]);
-            }
+                // A default distance acts as a zero offset; with zoom ignored and the full Range used,
+                // this overload draws the whole trace across the bounds.
+                TraceDistance distHOffset = new TraceDistance(this);
+                Point[] oMaxPoints =
+                    FindMax(oBoundries, fMetersPerPixel, fdBPerPixel, distHOffset, 0, true, false) ;
+                Point[] oMinPoints =
+                    FindMin(oBoundries, fMetersPerPixel, fdBPerPixel, distHOffset, 0, true, false) ;
 
-            oPen.Dispose() ;
+                for (int nPoint = 0; nPoint < oMinPoints.Length - 1; nPoint++)
+                {
+                    oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMaxPoints[nPoint]);
+                    oGraphics.DrawLine(oPen, oMinPoints[nPoint], oMinPoints[nPoint + 1]);
+                }
+            }
+            finally
+            {
+                oPen.Dispose() ;
+            }
         }
         
         // Draws the event indicators along the lower edge of this control's rectangle.
@@ -229,12 +237,14 @@ namespace Jalvinor.Windows.Otdr
 
             if (bDrawText)
             {
-                Font font = new Font("Arial", 9);
-                SizeF szTextSize = oGraphics.MeasureString(nEventNumber.ToString(), font);
-                // The number is centred horizontally on the apex and drawn half a text height
-                // below it, inside the flag.
-                oGraphics.DrawString(nEventNumber.ToString (), font, 
-                    Brushes.Black, new PointF((float)(oFlagPos.X - szTextSize.Width / 2), (float)(oFlagPos.Y + szTextSize.Height / 2)));
+                using (Font font = new Font("Arial", 9))
+                {
+                    SizeF szTextSize = oGraphics.MeasureString(nEventNumber.ToString(), font);
+                    // The number is centred horizontally on the apex and drawn half a text height
+                    // below it, inside the flag.
+                    oGraphics.DrawString(nEventNumber.ToString (), font, 
+                        Brushes.Black, new PointF((float)(oFlagPos.X - szTextSize.Width / 2), (float)(oFlagPos.Y + szTextSize.Height / 2)));
+                }
             }
         }
 
@@ -320,7 +330,7 @@ namespace Jalvinor.Windows.Otdr
         {
             float fMax = 0;
 
-            for (int i = 0; i < usnPoints.Length - 1; i++)
+            for (int i = 0; i < usnPoints.Length; i++)
             {
                 if (usnPoints[i] > fMax)
                     fMax = usnPoints[i];
