@@ -44,7 +44,7 @@ namespace Jalvinor.Windows.Otdr
                                   int nVertOffset, TraceDistance oLeft, TraceDistance oRight)
         {
             float fPointsPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
-            Pen pen = new Pen(new SolidBrush(clrLSA), 5);
+            Pen pen = new Pen(clrLSA, 5);
 
 
 
