@@ -38,7 +38,9 @@ namespace Jalvinor.Windows.Otdr
 		{
 			float fPointsPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
 
-			Pen oPen = new Pen(new SolidBrush(clrLSA), 5);
+			Pen oPen = new Pen(clrLSA, 5);
+			try
+			{
 			TraceIntegerCollection oData = new TraceIntegerCollection(mTraces.ActiveTrace.DataPointCount);
 			mTraces.ActiveTrace.GetDataPointArray().CopyTo(oData.Array, 0);
 
@@ -78,7 +80,11 @@ namespace Jalvinor.Windows.Otdr
 				oGraphics.DrawLine(oPen, new Point(nXPos1, nYPos1), new Point(nXPos2, nYPos2));
 			}
 
-			oPen.Dispose();
+			}
+			finally
+			{
+				oPen.Dispose();
+			}
 		}
 		
 		#region CLSALine Members
