@@ -302,7 +302,7 @@ namespace Jalvinor.Windows.Otdr
             int nStartPrevLSADefault = GetLSADefault(nX1, eLSAMode, eLSAHandle);
             int nEndPrevLSADefault = GetLSADefault(nX2, eLSAMode, eLSAHandle);
 
-			return nStartPrevLSADefault + (nPulseWidth - nX1) * (nEndPrevLSADefault - nStartPrevLSADefault) / (nX2 - nX1);
+			return nStartPrevLSADefault + (int)((long)(nPulseWidth - nX1) * (nEndPrevLSADefault - nStartPrevLSADefault) / (nX2 - nX1));
 		}
 	}
 }
