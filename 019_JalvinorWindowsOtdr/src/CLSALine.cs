@@ -57,7 +57,7 @@ namespace Jalvinor.Windows.Otdr
 		/// <summary>
 		/// Writes the shared table for all instances, not just this one's handles.
 		/// </summary>
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			mSettings.Save();
 		}
@@ -298,7 +298,7 @@ namespace Jalvinor.Windows.Otdr
 
 			// Integer arithmetic truncates. Example: End/FarLeft at width 200 has bracket
 			// 100→34000 and 400→88000, giving 34000 + 100 * 54000 / 300 = 52000.
-			return nY1 + (nPulseWidth - nX1) * (nY2 - nY1) / (nX2 - nX1);
+			return (int)(nY1 + (long)(nPulseWidth - nX1) * (nY2 - nY1) / (nX2 - nX1));
 		}
 		#endregion
 
@@ -440,7 +440,7 @@ namespace Jalvinor.Windows.Otdr
 			// Requires the active trace to be a CDrawnTrace; any other trace type throws here.
 			float fPointsPerPixel = ((CDrawnTrace)this.mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
 
-			Pen oLSAPen = new Pen(new SolidBrush(clrLSA), 5);
+			Pen oLSAPen = new Pen(clrLSA, 5);
 
 			// The samples are copied into a local array before fitting.
 			int[] nSample = new int[this.mTraces.ActiveTrace.DataPointCount];
@@ -668,10 +668,21 @@ namespace Jalvinor.Windows.Otdr
 			{
 				// Assigning traces subscribes to active-trace changes and builds handles at once,
 				// so the handles always match the current active trace's pulse width.
+				if (null != mTraces)
+					mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
 				mTraces = value;
 				mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
 				CreateLSAHandles();
 			}
+		}
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			if (null != mTraces)
+				mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
+			LSARight.Dispose();
+			LSALeft.Dispose();
 		}
 
 		private void mTraces_ActiveTraceChanged(object sender, ObjectChangedEventArgs e)
