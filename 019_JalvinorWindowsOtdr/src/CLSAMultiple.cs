@@ -108,7 +108,7 @@ namespace Jalvinor.Windows.Otdr
 			if (mTraces.ActiveTrace != null)
 			{
                 float fPointsPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
-                Pen oLSAPen = new Pen(new SolidBrush(base.clrLSA),5);
+                Pen oLSAPen = new Pen(base.clrLSA,5);
 
                 //if we got here we should not be null...
                 int[] nPointData = new int[mTraces.ActiveTrace.DataPointCount];
@@ -384,12 +384,14 @@ namespace Jalvinor.Windows.Otdr
 
         /// <summary>
         /// Stores the trace collection, subscribes to active-trace changes and loads the handle
-        /// offsets at once. Each assignment adds one more subscription.
+        /// offsets at once. The previous collection is unsubscribed first.
         /// </summary>
         public override CTraces Traces
         {
             set 
             {
+                if (null != mTraces)
+                    mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
                 // store
                 mTraces = value;
 
@@ -398,6 +400,15 @@ namespace Jalvinor.Windows.Otdr
 
                 CreateLSAHandles();
             }
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            if (null != mTraces)
+                mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
+            LSARight.Dispose();
+            LSALeft.Dispose();
         }
 
         private void mTraces_ActiveTraceChanged(object sender, ObjectChangedEventArgs e)
