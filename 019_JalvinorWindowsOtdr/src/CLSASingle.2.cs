@@ -60,7 +60,9 @@ namespace Jalvinor.Windows.Otdr
       {
         float fPointsPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
         
-				Pen oPen = new Pen(new SolidBrush(clrLSA), 5.0f);
+				Pen oPen = new Pen(clrLSA, 5.0f);
+				try
+				{
 				
 				int[] PointArray = new int[mTraces.ActiveTrace.DataPointCount];
 				mTraces.ActiveTrace.GetDataPointArray().CopyTo(PointArray, 0);
@@ -162,7 +164,11 @@ namespace Jalvinor.Windows.Otdr
           if (bDrawVertical1)
 						oGraphics.DrawLine(Pens.Black, new Point(x2, y2 - 40), new Point(x2, y2 + 40));
 				}
-				oPen.Dispose();
+				}
+				finally
+				{
+					oPen.Dispose();
+				}
       }
 		}
 
