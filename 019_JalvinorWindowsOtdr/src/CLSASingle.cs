@@ -92,7 +92,7 @@ namespace Jalvinor.Windows.Otdr
 			// 1100 with offset 1000 at 2 points per pixel lands 50 pixels right of oBounds.X.
 			float fMilesPerPixel = ((CDrawnTrace)mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
 
-			Pen aPen = new Pen(new SolidBrush(this.clrLSA), 5);
+			Pen aPen = new Pen(this.clrLSA, 5);
 
 			int[] nDataArray = new int[mTraces.ActiveTrace.DataPointCount];
 			mTraces.ActiveTrace.GetDataPointArray().CopyTo(nDataArray, 0);
@@ -429,10 +429,19 @@ namespace Jalvinor.Windows.Otdr
 
 		/// <summary>
 		/// Setting the collection rebuilds the handles from saved defaults and subscribes to
-		/// ActiveTraceChanged, so the handles are rebuilt whenever the active trace changes; each
-		/// assignment adds one more subscription.
+		/// ActiveTraceChanged, so the handles are rebuilt whenever the active trace changes; the
+		/// previous collection is unsubscribed first.
 		/// </summary>
-		public override CTraces Traces { set { mTraces = value; CreateLSAHandles(); mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(mTraces_ActiveTraceChanged); } }
+		public override CTraces Traces { set { if (null != mTraces) mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged); mTraces = value; CreateLSAHandles(); mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(mTraces_ActiveTraceChanged); } }
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			if (null != mTraces)
+				mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
+			LSARight.Dispose();
+			LSALeft.Dispose();
+		}
 
 		private void mTraces_ActiveTraceChanged(object sender, ObjectChangedEventArgs e)
 		{
