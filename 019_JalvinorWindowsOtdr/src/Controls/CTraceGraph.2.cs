@@ -176,6 +176,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 			{
 				if (value != null)
 				{
+					if (mTraces != null)
+						mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(traces_ActiveTraceChanged);
 					mTraces = value;
 					mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(traces_ActiveTraceChanged);
 				}
@@ -528,7 +530,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 				else
 				{
 					if (SizeMode != GraphSizeModes.Mini)
-						DrawMessageWLogo(this.Bounds, this.Text, this.Font, e, Jalvinor.Windows.Otdr.Properties.Resources.MedJalvinorLogo);
+						using (System.Drawing.Image oLogo = Jalvinor.Windows.Otdr.Properties.Resources.MedJalvinorLogo)
+							DrawMessageWLogo(this.Bounds, this.Text, this.Font, e, oLogo);
 					else
 						DrawCenteredMessage(this.Bounds, this.Text, this.Font, e);
 				}
@@ -597,6 +600,9 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			// Determine bounds
 			double dMaxPower = ((CDrawnTrace)Traces.ActiveTrace).FindMaximumPowerLevel(mTraces.ActiveTrace.GetDataPointArray()) / 1000;
+			if (SizeMode != GraphSizeModes.Mini)
+				foreach (CDrawnTrace oCTrace in this.mTraces)
+					dMaxPower = Math.Max(dMaxPower, oCTrace.FindMaximumPowerLevel(oCTrace.GetDataPointArray()) / 1000);
 			float fAccuracy = ((CDrawnTrace)Traces.ActiveTrace).PointsPerPixel(mfMetersPerPixel, moGraphBounds);
 			float fHorizScaling = oBounds.Width / (((Distance)((CDrawnTrace)Traces.ActiveTrace).DisplayRange).InCurrentUnits / Traces.ActiveTrace.HZoomFactor);
 			double dVertScaling = oBounds.Height / (dMaxPower / Traces.ActiveTrace.VZoomFactor);
@@ -654,7 +660,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					float fLeft = (int)((oEot.Location.Points - moLeft.Points) / fAccuracy) + moGraphBounds.X;
 					if (fLeft < moGraphBounds.X && fLeft + fWidth > moGraphBounds.X)
 					{
-						fWidth -= Math.Abs(fLeft);
+						fWidth += fLeft;
 						fWidth -= moGraphBounds.X;
 						fLeft = moGraphBounds.X;
 					}
@@ -807,7 +813,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 			Pen penHoriz = new Pen(GridColor);
 			Pen penVert = new Pen(Color.FromArgb(242, 242, 242));
 			SolidBrush penDots = new SolidBrush(GridColor);
-			Pen penLines = new Pen(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent50, GridColor, Color.White));
+			System.Drawing.Drawing2D.HatchBrush brushHatch = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent50, GridColor, Color.White);
+			Pen penLines = new Pen(brushHatch);
 
 			// Draw Horizontal dashes
 			if (arrHcoord.Count > 0)
@@ -944,6 +951,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 			penLines.Dispose();
 			penVert.Dispose();
 			penDots.Dispose();
+			brushHatch.Dispose();
+			oTextFont.Dispose();
 		}
 
 		private static void DrawCenteredMessage(Rectangle oBounds, string sMessage, Font oOutputFont, PaintEventArgs e)
@@ -973,7 +982,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 
 				TraceSpan oDistToCursorSpan = new TraceSpan(Traces.ActiveTrace);
 				oDistToCursorSpan = Traces.ActiveTrace.Cursors[1].Location - Traces.ActiveTrace.Cursors[0].Location;
-				if (oDistToCursorSpan <= oDispRange)
+				if (Math.Abs(oDistToCursorSpan.RawMillimeters) <= oDispRange.RawMillimeters)
 					oLeft.RawMillimeters = Traces.ActiveTrace.Cursors[0].Location.RawMillimeters
 						+ oDistToCursorSpan.RawMillimeters / 2
 						- oDispRange.RawMillimeters / 2;
@@ -1005,7 +1014,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 				float x = oBounds.Width - oLogoImage.Width; //Width
 				float y = oBounds.Height - oLogoImage.Height; //Height
 
-				e.Graphics.DrawImage(Resources.MedJalvinorLogo,
+				e.Graphics.DrawImage(oLogoImage,
 					new PointF(x, y));
 			}
 			catch
@@ -1117,6 +1126,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			if (this.Child != null)
 				this.Child.Reset();
+			if (mimgStored != null)
+				mimgStored.Dispose();
 			mimgStored = null;
 			Refresh();
 		}
@@ -1179,8 +1190,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 						mnLeftRightMargin = (int)dbSzF.Width + 4;
 					if (mnBottomMargin < dbSzF.Height)
 						this.mnBottomMargin = (int)mSzF.Height + 4;
-					moGraphBounds = DrawBounds;
 				}
+				moGraphBounds = DrawBounds;
 			}
 		}
 
@@ -1201,7 +1212,6 @@ namespace Jalvinor.Windows.Otdr.Controls
 				}
 				else
 				{
-					mnVertOffset = ((CDrawnTrace)Traces.ActiveTrace).CalcVertOffset(moGraphBounds, mfdBPerPixel);
 					mfdBPerPixel = ((CDrawnTrace)Traces.ActiveTrace).FindMaximumPowerLevel(Traces.ActiveTrace.GetDataPointArray()) / moGraphBounds.Height / Traces.ActiveTrace.VZoomFactor;
 					foreach (CDrawnTrace oCTrace in this.mTraces)
 					{
@@ -1209,6 +1219,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 						if (fBPerPixel > mfdBPerPixel)
 							mfdBPerPixel = fBPerPixel;
 					}
+					mnVertOffset = ((CDrawnTrace)Traces.ActiveTrace).CalcVertOffset(moGraphBounds, mfdBPerPixel);
 				}
 			}
 			catch
@@ -1277,6 +1288,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 
 		public void ResetLSA()
 		{
+			if (mLSALine != null)
+				mLSALine.Dispose();
 			mLSALine = null;
 			CLSALine.CreateLSADefaultTable();
 			Init();
