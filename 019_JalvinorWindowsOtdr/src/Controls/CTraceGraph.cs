@@ -189,6 +189,10 @@ namespace Jalvinor.Windows.Otdr.Controls
 				// A null assignment is ignored and the current collection is kept.
 				if (value != null)
 				{
+					if (this.mTraces != null)
+					{
+						this.mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(this.traces_ActiveTraceChanged);
+					}
 					this.mTraces = value;
 					// Subscribing lets a change of active trace rerun Init and re-audit the
 					// cursors through traces_ActiveTraceChanged.
@@ -276,8 +280,9 @@ namespace Jalvinor.Windows.Otdr.Controls
 			set
 			{
 				// Mini and Disabled remove all margins, while FullSize leaves room for the scale
-				// labels. SetMargins runs its full size recompute before moCurrentSizeMode is
-				// stored, so that recompute still sees the previous mode.
+				// labels. moCurrentSizeMode is stored first, so the full size recompute in
+				// SetMargins sees the new mode.
+				this.moCurrentSizeMode = value;
 				switch (value)
 				{
 					case GraphSizeModes.Disabled:
@@ -290,7 +295,6 @@ namespace Jalvinor.Windows.Otdr.Controls
 						this.SetMargins(30, 16, 24);
 						break;
 				}
-				this.moCurrentSizeMode = value;
 			}
 		}
 
@@ -860,6 +864,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 						CDrawing.DrawBorder(oStoreG, this.moGraphBounds);
 					}
 				}
+				tempGraphics.Dispose();
 			}
 		}
 
@@ -904,9 +909,16 @@ namespace Jalvinor.Windows.Otdr.Controls
 		/// </summary>
 		private void DrawRange(Rectangle oBounds, XGraphics oGraphics, float fMetersPerPixel, float fdBPerPixel)
 		{
-			// Peak power of the active trace divided by 1000 sets the full vertical span; every
-			// vertical scale below derives from it.
+			// Highest peak power divided by 1000 (active trace only in Mini mode, as in
+			// ResetVertical) sets the full vertical span; every vertical scale below derives from it.
 			double dMaxPowerLev = ((CDrawnTrace)this.Traces.ActiveTrace).FindMaximumPowerLevel(this.mTraces.ActiveTrace.GetDataPointArray()) / 1000d;
+			if (this.SizeMode != GraphSizeModes.Mini)
+			{
+				foreach (CDrawnTrace oTempTrace in this.Traces)
+				{
+					dMaxPowerLev = Math.Max(dMaxPowerLev, oTempTrace.FindMaximumPowerLevel(oTempTrace.GetDataPointArray()) / 1000d);
+				}
+			}
 
 			// Despite its name, this holds data points per pixel; the shaded regions are
 			// positioned in points, not meters.
@@ -998,7 +1010,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					//keep the receive cable shading proportional if its left side is not in the visible area
 					if (fLocation < moGraphBounds.X && fLocation + fWidth > moGraphBounds.X)
 					{
-						fWidth -= Math.Abs(fLocation);
+						fWidth += fLocation;
 						fWidth -= moGraphBounds.X;
 						fLocation = moGraphBounds.X;
 					}
@@ -1194,7 +1206,8 @@ namespace Jalvinor.Windows.Otdr.Controls
             // Major lines use GridColor; minor lines use a fixed very light grey.
             Pen oLightGridPen = new Pen(Color.FromArgb(242, 242, 242));
 			SolidBrush oDarkGridBrush = new SolidBrush(this.GridColor);
-			Pen oGridPen = new Pen(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent50, GridColor, Color.White));
+			System.Drawing.Drawing2D.HatchBrush oGridHatchBrush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent50, GridColor, Color.White);
+			Pen oGridPen = new Pen(oGridHatchBrush);
 			// Row grid: Solid draws only the major lines, Grid adds four light lines at fifths of
 			// the major step, and Dotted draws 1-pixel dots where these fifths cross the column
 			// positions.
@@ -1344,6 +1357,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 			}
 			oDarkGridPen.Dispose();
 			oGridPen.Dispose();
+			oGridHatchBrush.Dispose();
 			oLightGridPen.Dispose();
 			oDarkGridBrush.Dispose();
 			oFont.Dispose();
@@ -1573,6 +1587,10 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			if (this.Child != null)
 				this.Child.Reset();
+			if (this.mimgStored != null)
+			{
+				this.mimgStored.Dispose();
+			}
 			this.mimgStored = null;
 			this.Refresh();
 		}
@@ -1624,10 +1642,14 @@ namespace Jalvinor.Windows.Otdr.Controls
 					}
 				}
 				catch (ArgumentException) { return; } //no active trace available; for the time being, just return
-				// Mini mode sets the existing offset's point count to zero, while other modes set
-				// the offset to the left edge measured from zero meters.
+				// Mini mode sets the offset's point count to zero, creating the offset if there is
+				// none yet, while other modes set the offset to the left edge measured from zero meters.
 				if (this.SizeMode == GraphSizeModes.Mini)
 				{
+					if (this.moHorizOffset == null)
+					{
+						this.moHorizOffset = new TraceSpan(this.mTraces.ActiveTrace);
+					}
 					this.moHorizOffset.Points = 0;
 				}
 				else
@@ -1646,7 +1668,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 		private void ResetGraphBounds()
 		{
 			// Only with the grid shown, the margins grow to fit sample dB and distance labels plus
-			// 4 pixels of padding, and the plot rectangle is recomputed. Margins are never shrunk
+			// 4 pixels of padding; the plot rectangle is always recomputed. Margins are never shrunk
 			// here, so wider margins from SetMargins stay.
 			using (Graphics g = this.CreateGraphics())
 			{
@@ -1662,8 +1684,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 					{
 						this.mnBottomMargin = (int)oBottom.Height + 4;
 					}
-					this.moGraphBounds = this.DrawBounds;
 				}
+				this.moGraphBounds = this.DrawBounds;
 			}
 		}
 
@@ -1688,9 +1710,6 @@ namespace Jalvinor.Windows.Otdr.Controls
 				}
 				else
 				{
-					// CalcVertOffset runs before dB per pixel is recomputed, so it receives the
-					// value left by the previous call.
-					this.mnVertOffset = ((CDrawnTrace)this.Traces.ActiveTrace).CalcVertOffset(this.moGraphBounds, this.mfdBPerPixel);
 					this.mfdBPerPixel = ((CDrawnTrace)this.Traces.ActiveTrace).FindMaximumPowerLevel(this.Traces.ActiveTrace.GetDataPointArray()) / this.moGraphBounds.Height / this.Traces.ActiveTrace.VZoomFactorEffective;
 					foreach (CDrawnTrace oTempTrace in this.mTraces)
 					{
@@ -1702,6 +1721,9 @@ namespace Jalvinor.Windows.Otdr.Controls
 							this.mfdBPerPixel = dTemp;
 						}
 					}
+					// CalcVertOffset runs after dB per pixel is recomputed, so it receives the
+					// current value.
+					this.mnVertOffset = ((CDrawnTrace)this.Traces.ActiveTrace).CalcVertOffset(this.moGraphBounds, this.mfdBPerPixel);
 				}
 			}
 			catch
@@ -1792,6 +1814,10 @@ namespace Jalvinor.Windows.Otdr.Controls
 		/// </summary>
 		public void ResetLSA()
 		{
+			if (mLSALine != null)
+			{
+				mLSALine.Dispose();
+			}
 			mLSALine = null;
 			CLSALine.CreateLSADefaultTable();
 			this.Init();
