@@ -19,7 +19,7 @@ namespace Jalvinor.Reporting.FiberOpticSummary
                 Dictionary<short, Color> dictToUse = null;
                 switch (trace.TraceMode)
                 {
-                    case TraceModes.Reference:
+                    case TraceModes.Primary:
                         dictToUse = primaryWavelengthColors;
                         break;
                     default:
