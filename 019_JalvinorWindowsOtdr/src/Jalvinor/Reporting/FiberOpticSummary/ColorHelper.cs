@@ -56,9 +56,11 @@ namespace Jalvinor.Reporting.FiberOpticSummary
                 }
                 
             }
-            // The palette index starts at the number of known primary wavelengths beyond five;
-            // with five or fewer it starts at 0, e.g. 7 known gives 2.
-            int traceCount = Math.Max(0, primaryWavelengthColors.Count - 5);
+            // The palette index starts at the first palette colour no known wavelength has yet, so
+            // colours set up front (other than palette colours) leave the palette free.
+            int traceCount = 0;
+            while (traceCount < lColors.Count && primaryWavelengthColors.ContainsValue(lColors[traceCount]))
+                traceCount++;
             foreach (CDrawnTrace trace in traceList)
             {
                 //Try to use a color from our pre-defined trace colors
@@ -71,8 +73,9 @@ namespace Jalvinor.Reporting.FiberOpticSummary
                     color = lColors[traceCount];
                     baseColor = lBaseColors[traceCount];
                 }
-                //Increment our trace count
-                traceCount++;
+                //Increment our trace count for each new wavelength
+                if (!primaryWavelengthColors.ContainsKey(trace.Wavelength))
+                    traceCount++;
                 // A wavelength already added earlier in this pass reuses its stored colour, so two
                 // new traces of one wavelength match.
                 if (!primaryWavelengthColors.ContainsKey(trace.Wavelength))
