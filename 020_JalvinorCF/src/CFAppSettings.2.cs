@@ -496,7 +496,7 @@ namespace Jalvinor.CF
 		/// <param name="sFilename">Specifies the name of the file to deserialize</param>
 		public void Deserialize(string sFilename)
 		{
-			if (msFilename.Length == 0) throw new ApplicationException("Filename not specified");
+			if (sFilename.Length == 0) throw new ApplicationException("Filename not specified");
 			Deserialize(mType, sFilename);
 		}
 		/// <summary>
@@ -595,10 +595,10 @@ namespace Jalvinor.CF
 			// Reads the file line by line; section and key/value tests are applied to each line
 			// independently.
 			StreamReader oIn = new StreamReader(sFilename);
-			// The group matches any character greedily, so a match runs from the first '[' to the
-			// last ']' on the line and needs at least one character between them; "[]" alone
+			// A header line must start with '[' and end with ']', apart from surrounding
+			// whitespace, and needs at least one character between them; "[]" alone
 			// starts no section.
-			Regex re = new Regex(@"\x5b+(\s|\w|\W)+\x5d"); //regular expression for [Section name]
+			Regex re = new Regex(@"^\s*\x5b+[\s\S]+\x5d\s*$"); //regular expression for [Section name]
 			string strBuff = oIn.ReadLine();
 			string sectName = null, keyBuff = null, valBuff = null;
 			while (strBuff != null)
@@ -613,7 +613,7 @@ namespace Jalvinor.CF
 					sectName = sectName.Trim();
 				}
 				// Greedy as well, so the match ends at the last '=' on the line.
-				Regex keyValueRegex = new Regex(@"(\s|\w|\W)+\x3d");
+				Regex keyValueRegex = new Regex(@"^[\s\S]+\x3d");
 				Match keyValueMatch = keyValueRegex.Match(strBuff);
 				if (keyValueMatch.Success)
 				{
