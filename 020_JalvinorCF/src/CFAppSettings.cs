@@ -72,10 +72,10 @@ namespace Jalvinor.CF
         {
             mType = type;
             this.Filename = filename;
-            // The pattern matches one or more '[' followed by any characters up to the last ']' on
-            // the line, so "[General]" and "[[x]]" both match; DeserializeIni strips the brackets
-            // afterwards.
-            mFindSection = new Regex(@"\x5b+(\s|\w|\W)+\x5d", RegexOptions.Compiled  | RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            // The pattern matches, at the start of the line after any blanks, one or more '['
+            // followed by any characters up to the last ']' on the line, so "[General]" and "[[x]]"
+            // both match; DeserializeIni strips the brackets afterwards.
+            mFindSection = new Regex(@"^\s*\x5b+[\s\S]+\x5d", RegexOptions.Compiled  | RegexOptions.IgnoreCase | RegexOptions.Singleline);
             // Loading only when the file exists lets a new path start with no sections instead of
             // throwing FileNotFoundException from Deserialize.
             if (deserialize && File.Exists(Filename))
@@ -138,7 +138,7 @@ namespace Jalvinor.CF
             {
                 // When the lookup falls back, Default's text comes back and is parsed again to
                 // give the result.
-                return Double.Parse(this.GetSetting(Section, Key, Default.ToString()), CultureInfo.InvariantCulture);
+                return Double.Parse(this.GetSetting(Section, Key, Default.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             }
             catch (Exception exc)
             {
@@ -151,7 +151,7 @@ namespace Jalvinor.CF
         {
             try
             {
-                return float.Parse(this.GetSetting(Section, Key, Default.ToString()), CultureInfo.InvariantCulture);
+                return float.Parse(this.GetSetting(Section, Key, Default.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             }
             catch (Exception exc)
             {
@@ -254,7 +254,7 @@ namespace Jalvinor.CF
         {
             try
             {
-                return DateTime.Parse(this.GetSetting(Section, Key, Default.ToString()), CultureInfo.InvariantCulture);
+                return DateTime.Parse(this.GetSetting(Section, Key, Default.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             }
             catch (Exception exc)
             {
@@ -528,33 +528,39 @@ namespace Jalvinor.CF
         private void SerializeXML(string sFilename)
         {
             XmlTextWriter sw = new XmlTextWriter(sFilename, Encoding.UTF8);
-            // Set the formatting.
-            sw.Formatting = Formatting.Indented;
-            // Start the document.
-            sw.WriteStartDocument();
-            sw.WriteStartElement("appSettings");
-            foreach(CFSettingSection s in this.moSections)
+            try
             {
-                sw.WriteStartElement("section");
-                sw.WriteStartAttribute("name", string.Empty);
-                sw.WriteString(s.SectionName);
-                sw.WriteEndAttribute();
-                string[,] values = s.GetAllSettingsWithKeys();
-                for(int ii = 0; ii < values.GetLength(1); ii++)
+                // Set the formatting.
+                sw.Formatting = Formatting.Indented;
+                // Start the document.
+                sw.WriteStartDocument();
+                sw.WriteStartElement("appSettings");
+                foreach(CFSettingSection s in this.moSections)
                 {
-                    sw.WriteStartElement("setting");
-                    sw.WriteStartAttribute("key", string.Empty);
-                    sw.WriteString(values[0, ii]);
+                    sw.WriteStartElement("section");
+                    sw.WriteStartAttribute("name", string.Empty);
+                    sw.WriteString(s.SectionName);
                     sw.WriteEndAttribute();
-                    sw.WriteStartAttribute("value", string.Empty);
-                    sw.WriteString(values[1, ii]);
-                    sw.WriteEndAttribute();
+                    string[,] values = s.GetAllSettingsWithKeys();
+                    for(int ii = 0; ii < values.GetLength(1); ii++)
+                    {
+                        sw.WriteStartElement("setting");
+                        sw.WriteStartAttribute("key", string.Empty);
+                        sw.WriteString(values[0, ii]);
+                        sw.WriteEndAttribute();
+                        sw.WriteStartAttribute("value", string.Empty);
+                        sw.WriteString(values[1, ii]);
+                        sw.WriteEndAttribute();
+                        sw.WriteEndElement();
+                    }
                     sw.WriteEndElement();
                 }
                 sw.WriteEndElement();
             }
-            sw.WriteEndElement();
-            sw.Close();
+            finally
+            {
+                sw.Close();
+            }
         }
         /// <summary>
         /// Reads line by line, tracking the current section name; settings that appear before any
@@ -653,13 +659,13 @@ namespace Jalvinor.CF
             XmlElement oElement1 = oDocument.DocumentElement;
             XmlNodeList oSections = oElement1.ChildNodes;
             // Each child of the root is read as a section element with a name attribute, and each
-            // child of a section as a setting with key and value attributes; a new section object
-            // is added for every element, without looking up an existing one of the same name.
+            // child of a section as a setting with key and value attributes; settings are merged
+            // into an existing section of the same name, or a new section object is added.
             foreach (XmlNode node in oSections)
             {
                 //get all the settings for this section and save to the dictionary
                 string sSectionName = node.Attributes["name"].Value;
-                CFSettingSection s = new CFSettingSection(sSectionName);
+                CFSettingSection s = this.moSections.FindSection(sSectionName) ?? new CFSettingSection(sSectionName);
 
                 XmlNodeList keys = node.ChildNodes;
                 for (int ii = 0; ii < keys.Count; ii++)
@@ -668,7 +674,8 @@ namespace Jalvinor.CF
                     string sValue = keys.Item(ii).Attributes["value"].Value;
                     s.SetSetting(sKey, sValue);
                 }
-                this.moSections.Add(s);
+                if (this.moSections.FindSection(sSectionName) == null)
+                    this.moSections.Add(s);
             }
         }
         #endregion
