@@ -312,7 +312,7 @@ namespace Jalvinor.CF {
 
 		public override int GetHashCode()
 		{
-			return ToString().GetHashCode();
+			return RawMillimeters.GetHashCode();
 		}
 
         /// <summary>
