@@ -173,12 +173,14 @@ namespace Jalvinor.CF
         #region System.Object Methods
 
         /// <summary>
-        /// True only when a is a BASE_TYPE, for example a boxed int for GenericInt, and the helper
-        /// reports the two values equal; a null a fails the type test and gives false.
+        /// True only when a is a BASE_TYPE, for example a boxed int for GenericInt, or a boxed
+        /// GenericValue of the same type, and the helper reports the two values equal; a null a
+        /// fails the type test and gives false.
         /// </summary>
         public override bool Equals(object a)
         {
-            return (a is BASE_TYPE && genValue.Equals(this.value, (BASE_TYPE)a));
+            return (a is BASE_TYPE && genValue.Equals(this.value, (BASE_TYPE)a))
+                || (a is GenericValue<BASE_TYPE, GENERIC_HELPER> && genValue.Equals(this.value, ((GenericValue<BASE_TYPE, GENERIC_HELPER>)a).value));
         }
 
         /// <summary>
