@@ -64,6 +64,13 @@ namespace Jalvinor.CF
 			base.Insert(index, (int)val);
 		}
 		/// <summary>
+		/// Insert the specified value into this collection
+		/// </summary>
+		public void Insert(int index, int val)
+		{
+			base.Insert(index, val);
+		}
+		/// <summary>
 		/// Returns the type of the elements contained in this collection
 		/// </summary>
 		public override Type GetElementType()
