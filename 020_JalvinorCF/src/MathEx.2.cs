@@ -327,12 +327,12 @@ namespace Jalvinor.CF {
 			long sumXY = 0;
 
 			//  sum terms
-			for (int i = index1; i < index2; i++) {
+			for (int i = index1; i <= index2; i++) {
 				sumX		+= i;
 				sumY		+= data[i];
-				sumXSq		+= i * i;
-				sumYSq		+= data[i] * data[i];
-				sumXY		+= i * data[i];
+				sumXSq		+= (long)i * i;
+				sumYSq		+= (long)data[i] * data[i];
+				sumXY		+= (long)i * data[i];
 			}
 
 			// calculate terms
@@ -463,12 +463,12 @@ namespace Jalvinor.CF {
             bool adjusted = false;
             while (!adjusted)
             {
-                if ((Math.Abs(value) > maxValue) && (power >= 0))
+                if ((Math.Abs(value) > maxValue) && (power >= 0) && (power < 4))
                 {
                     value = value / 1000.0;
                     power++;
                 }
-                else if ((Math.Abs(value) < minValue) && (power <= 0))
+                else if ((Math.Abs(value) < minValue) && (power <= 0) && (power > -4) && (value != 0))
                 {
                     value = value * 1000.0;
                     power--;
