@@ -1,7 +1,7 @@
 /*
  * Static numeric helpers in an abstract class, called without an instance. The statistics helpers
  * clamp start and end indexes to the array first and truncate results to int; StandardDeviation
- * builds on Average and SafeDivide, and CalcYValue feeds clamped neighbours to
+ * builds on Average, and CalcYValue feeds clamped neighbours to
  * CalculateInterpolatedValue. AutoRangeValueString scales through AutoRangeValue before printing,
  * and the two least-squares fits differ mainly in the width of their running sums.
  */
@@ -111,7 +111,7 @@ namespace Jalvinor.CF
 			int nRet = 0;
 			int nAvg = 0;
 			int nTotal = 0;
-			int nVarianceSum = 0;
+			long nVarianceSum = 0;
 
 			nStartIndex = System.Math.Max(nStartIndex, 0);
 			nEndIndex = System.Math.Min(nEndIndex, data.Length - 1);
@@ -124,13 +124,13 @@ namespace Jalvinor.CF
 
 			// Calc the squared Variance of each data point
 			for(int i = nStartIndex; i <= nEndIndex; i++)
-				nVarianceSum += (int)System.Math.Pow((double)(data[i] - nAvg), 2.0);
+				nVarianceSum += (long)System.Math.Pow((double)(data[i] - nAvg), 2.0);
 			
 			// Get the Average squared variance
-			nRet = (int)System.Math.Sqrt((double)System.Math.Abs(SafeDivide(nVarianceSum, nTotal)));
+			nRet = (int)System.Math.Sqrt(System.Math.Abs((double)nVarianceSum / nTotal));
 
 			// Population deviation, dividing by the count: {1,2,3,4} has mean 2, squares 1+0+1+4 =
-			// 6, 6 / 4 = 1, square root 1.
+			// 6, 6 / 4 = 1.5, square root 1.22, truncated to 1.
 			return nRet;
 		}
 
@@ -387,12 +387,12 @@ namespace Jalvinor.CF
 			long sum_xx = 0;
 			long sum_yy = 0;
 			long sum_xy = 0;
-			for(int i=index1; i<index2; i++){
+			for(int i=index1; i<=index2; i++){
 				sum_x += i;
 				sum_y += data[i];
-				sum_xx += i*i;
-				sum_yy += data[i]*data[i];
-				sum_xy += i*data[i];
+				sum_xx += (long)i*i;
+				sum_yy += (long)data[i]*data[i];
+				sum_xy += (long)i*data[i];
 			}
 
 			double N = index2 - index1 + 1;
@@ -541,13 +541,14 @@ namespace Jalvinor.CF
 			while (!done)
 			{
 				// Dividing raises index, which blocks the multiply branch, and vice versa, so a
-				// narrow band cannot make the loop alternate.
-				if (Math.Abs(value) > maxValue && index >= 0)
+				// narrow band cannot make the loop alternate; index stops at T (4) and p (-4), the
+				// last prefixes below.
+				if (Math.Abs(value) > maxValue && index >= 0 && index < 4)
 				{
 					value = value / 1000.0;
 					index += 1;
 				}
-				else if (value != 0.0 && Math.Abs(value) < minValue && index <= 0)
+				else if (value != 0.0 && Math.Abs(value) < minValue && index <= 0 && index > -4)
 				{
 					// Zero is excluded above because multiplying it never reaches minValue; e.g.
 					// 0.0025 becomes 2.5 with prefix "m".
