@@ -140,10 +140,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 			// Set default size for remote Top and Bottom screen as two,
 			// so the top one will be default visible when not using Main.
-			UnitScreenSizes.Add(false, 2);
+			UnitScreenSizes[false] = 2;
 
 			// Set main size
-			UnitScreenSizes.Add(true, 1);
+			UnitScreenSizes[true] = 1;
 
 			// Need this directory and filename before we try to load up settings parameters
 			msPathToSetupFiles = Path.Combine(LocationSettings.AppDir, "Settings");
@@ -452,9 +452,9 @@ namespace Jalvinor.CF.AutoTest.Logic
 				else
 				{
 					SelectedCablingRuleName = value;
-					// The user rule is tried only when the cabling name reads back empty after the
+					// The user rule is tried only when no cabling rule is selected after the
 					// standard lookup.
-					if (SelectedCablingRuleName == string.Empty)
+					if (SelectedCablingRule == null)
 						SelectedUserRuleName = value;
 				}
 			}
@@ -1354,7 +1354,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 				this.SelectedTestMethod.UpdateFTA(this.FTAInfo.FTA);
 
 			if (this.SelectedTestMethod == null)
-				this.SelectedTestMethod = new TestMethod();
+				mSelectedTestMethod = new TestMethod();
 		}
 
 		#endregion OpRules
@@ -2097,8 +2097,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 						{
 							for (int i = rawLine.GetUpperBound(1), j = 0; j <= i; ++j)
 							{
-								int key = Convert.ToInt32(rawLine[0, j]);
-								var value = Convert.ToSingle(rawLine[1, j]);
+								int key = Convert.ToInt32(rawLine[0, j], CultureInfo.InvariantCulture);
+								var value = Convert.ToSingle(rawLine[1, j], CultureInfo.InvariantCulture);
 								if (item.GIRValues.ContainsKey(key))
 									item.GIRValues[key] = value;
 							}
@@ -2886,7 +2886,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 if (this.mbIgnoreRefOutOfDate)
                     return false;
 
-                TimeSpan refElapsedTime = DateTime.Now - this.RefForCurrentFiberType.DateOfTest;
+                TimeSpan refElapsedTime = DateTime.Now - (this.IsMain ? this.RefForCurrentFiberType.DateOfTest : mdtDateRefRemoteCopy);
                 return this.ReferenceIsOK && refElapsedTime.TotalHours > mRefTimeLimit.TotalHours;
             }
         }
