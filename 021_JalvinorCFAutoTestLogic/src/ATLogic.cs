@@ -508,6 +508,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             if (! mLastUpdateReport.IsDetected)
             {
                 ResetConnectingState();
+                mLastUpdateReport.LinkStatus = linkByte;
             }
             OnConnectionStatus(status);
         }
@@ -743,6 +744,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             mSFiberTypeActual[FiberTypes.Singlemode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
             mSFiberTypeActual[FiberTypes.Multimode].SettingChanged -= new EventHandler(FiberType_SettingChanged);
             TestMethodsSetting.SettingChanged -= new EventHandler(TestMethodsSetting_SettingChanged);
+            ResultsSettings.FiberNumberSetting.SettingChanged -= new EventHandler(FiberNumberSetting_SettingChanged);
         }
         #endregion
 
@@ -1594,6 +1596,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 return;
             }
             
+            mSkipItCounter = 0;
             mbTimerEventIsProcessing = true;
             ProcessUpdateReport(stateInfo);
             mbTimerEventIsProcessing = false;
@@ -2221,10 +2224,11 @@ namespace Jalvinor.CF.AutoTest.Logic
                     rVal = true;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 string msg = "ATLogic.SendTextMessage: ";
                 msg += GetTestErrorDebugMsg();
+                ExceptionLogger.AddToDefLog(e, msg, true);
             }
             return rVal;
         }
@@ -2290,6 +2294,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 if (!ConnectionToAT.Active)
                 {
                     OnNonCriticalError(new Exception("AutoTest TargetInit blocked.  Not currently Active."));
+                    return;
                 }
                 m_con_at.MainOperatingMode = (byte)ATMainMode.AutoTest;
                 MainOrRemoteOrIdle = UnitModes.Idle;
