@@ -103,7 +103,7 @@ namespace Jalvinor.CF.AutoTest.Logic
         /// deadline stays zero and SentIt reads false again. Example: the default 1000 ms wait adds
         /// 10,000,000 ticks to the current time. Setting false turns SendIt back on.
         /// </summary>
-        public bool SentIt { get { return (this.mlTimeToResend > 0); } set { this.mbSendIt = !value; this.mlTimeToResend = 0L; if (this.WaitForReply) { this.mlTimeToResend = DateTime.Now.Ticks + mTimeToWaitTimeSpan.Ticks; this.mbSendIt = false; } } }
+        public bool SentIt { get { return (this.mlTimeToResend > 0); } set { this.mbSendIt = !value; this.mlTimeToResend = 0L; if (value && this.WaitForReply) { this.mlTimeToResend = DateTime.Now.Ticks + mTimeToWaitTimeSpan.Ticks; this.mbSendIt = false; } } }
         public bool WaitForReply { get { return mbWaitForReply; } set { mbWaitForReply = value; } }
         public bool ReadIt { get { return mbReadIt; } set { mbReadIt = value; mbDone = !mbReadIt; } }
         public bool Reply { get { return mbReplyMessage; } set { mbReplyMessage = value; } }
