@@ -170,8 +170,15 @@ namespace Jalvinor.CF.AutoTest.Logic
             Data_AT_TestResults m = new Data_AT_TestResults();
 
             // 3027 -- Final Set of AT Results
-            ConDig.Con.ReadField(3027, ref tbt, 250);
-            m.LoadFromByteArray(4, ref tbt, base.IsBigEndian);
+            int n = ConDig.Con.ReadField(3027, ref tbt, 250);
+            if (n == 4 + m.MySizeInBytes)
+            {
+                m.LoadFromByteArray(4, ref tbt, base.IsBigEndian);
+            }
+            else
+            {
+                throw new Exception("Test Results returned length bad.  Length was " + n);
+            }
 
             return m;
         }
@@ -464,12 +471,12 @@ namespace Jalvinor.CF.AutoTest.Logic
         {
             get
             {
-                // Divides the request count by the actual count from the last successful
-                // GetStatusReport; returns 0 when the actual count is zero, to avoid dividing by
+                // Divides the actual count by the request count from the last successful
+                // GetStatusReport; returns 0 when the request count is zero, to avoid dividing by
                 // zero.
-                if (StatsRemoteActualCount != 0)
+                if (StatsRemoteRequestCount != 0)
                 {
-                    return (float)StatsRemoteRequestCount / (float)StatsRemoteActualCount;
+                    return (float)StatsRemoteActualCount / (float)StatsRemoteRequestCount;
                 }
                 return 0;
             }
