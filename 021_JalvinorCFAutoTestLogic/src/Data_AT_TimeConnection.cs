@@ -197,9 +197,9 @@ namespace Jalvinor.CF.AutoTest.Logic
         // Elapsed Times
         public ushort ElapsedPing
         {
-            // Returns the ping response value as read, with no subtraction of PingSent, unlike the
-            // other elapsed properties.
-            get { return m_ping_resp; }
+            // Returns the ping response value minus PingSent, like the other elapsed
+            // properties.
+            get { return (ushort)(m_ping_resp - m_ping_sent); }
         }
 
         public ushort ElapsedMainSerNum
