@@ -150,7 +150,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             mbMainIsReady = newSource.MainIsReady;
             mbMainLocatedAtEnd1 = newSource.MainLocatedAtEnd1;
             mDistanceUnitType = newSource.mDistanceUnitType;
-			m_filler = newSource.Filler;
+			m_filler = (byte[])newSource.Filler.Clone();
 		}
 
         /// <summary>
