@@ -120,7 +120,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             mVersionsShouldBeRead = newSource.RemVerStrShouldBeReadByMain;
             mRemVersion = newSource.RemoteVersion;
             mCalDateTicks = newSource.CalDateTicks;
-            m_filler = newSource.Filler;
+            m_filler = (byte[])newSource.Filler.Clone();
 		}
 
 		/// <summary>
@@ -266,11 +266,11 @@ namespace Jalvinor.CF.AutoTest.Logic
             get
             {
                 // Zero ticks mean no calibration date and map to DateTime.MinValue, whose own tick
-                // count is also zero. Other tick counts become a DateTime whose Kind is Utc.
+                // count is also zero. Other tick counts are read as UTC and returned as local time.
                 if (mCalDateTicks != 0)
                 {
                     DateTime dt = new DateTime(mCalDateTicks, DateTimeKind.Utc);
-                    dt.ToLocalTime();
+                    dt = dt.ToLocalTime();
                     return dt;
                 }
                 else 
@@ -280,7 +280,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 try
                 {
-                    value.ToUniversalTime();
+                    value = value.ToUniversalTime();
                     mCalDateTicks = value.Ticks;
                 }
                 catch (Exception ex)
