@@ -67,8 +67,14 @@ namespace Jalvinor.Windows.Forms
 				// store holds an empty document: the getters find nothing, and SaveSettingBase
 				// seeds it with a root element.
 				this.moXmlDoc = new XmlDocument();
-				this.moXmlDoc.Load(read);
-				read.Close();
+				try
+				{
+					this.moXmlDoc.Load(read);
+				}
+				finally
+				{
+					read.Close();
+				}
 			}
 			catch(Exception Exc)
 			{
