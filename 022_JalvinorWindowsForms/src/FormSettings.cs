@@ -267,7 +267,7 @@ namespace Jalvinor.Windows.Forms
 					{
 						// Only move the window; don't set the height 
 						// or width of the form if its size is fixed.
-						this.SetDesktopLocation( this.Settings.FormStates.X, 
+						this.Location = new Point( this.Settings.FormStates.X, 
 							this.Settings.FormStates.Y );
 					}
 					else
