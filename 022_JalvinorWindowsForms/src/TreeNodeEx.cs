@@ -2,8 +2,8 @@
  * Extends a tree node with a key/value DictionaryEntry and an integer index, which together
  * identify the node in TreeViewEx. Through IDictionaryEnumerator it offers two views at once.
  * Entry, Key and Value always return this node's own entry. Current, MoveNext and Reset walk the
- * child Nodes collection through an enumerator taken once in the constructor. As a result, Key and
- * Value do not change as MoveNext advances.
+ * child Nodes collection through an enumerator taken on the first MoveNext after construction or
+ * Reset. As a result, Key and Value do not change as MoveNext advances.
  */
 using System.Windows.Forms;
 using System.Collections;
@@ -40,7 +40,7 @@ namespace Jalvinor.Windows.Forms
 		public TreeNodeEx() 
 		{
 			
-			enumerator = this.Nodes.GetEnumerator();
+			enumerator = null;
 			// The entry starts with a null Key, so NodeKey must be assigned before it is read,
 			// because its getter calls ToString on the key.
 			nodeEntry = new DictionaryEntry();
@@ -94,7 +94,7 @@ namespace Jalvinor.Windows.Forms
 			/// <summary>
 			/// Gets the current element in the child node collection.
 			/// </summary>
-			get { return this.enumerator.Current; }
+			get { if (this.enumerator == null) { return this.Nodes.GetEnumerator().Current; } return this.enumerator.Current; }
 		}
 
 		public object Key
@@ -118,7 +118,7 @@ namespace Jalvinor.Windows.Forms
 			/// <summary>
 			/// Resets the enumerator over the child nodes.
 			/// </summary>
-			this.enumerator.Reset();
+			this.enumerator = null;
 		}
 
 		public bool MoveNext()
@@ -127,6 +127,7 @@ namespace Jalvinor.Windows.Forms
 			///  Advances the enumerator to the next element in the TreeNodeEx
 			///  collection. 
 			/// </summary>
+			if (this.enumerator == null) { this.enumerator = this.Nodes.GetEnumerator(); }
 			bool bRet = this.enumerator.MoveNext();
 
 
