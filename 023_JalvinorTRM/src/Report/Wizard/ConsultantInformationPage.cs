@@ -75,8 +75,15 @@ namespace Jalvinor.TRM.Report.Wizard
             else {
                 this.IncludeConsultantLogoOpt.Checked = false;
             }
-            // An empty stored path skips loading, leaving the picture box and label as they were.
+            // The logo shown before and its name are cleared first, so an empty stored path or a
+            // failed load leaves no logo.
             this.logoFullFilename = SettingsBase.GetItem("ConsultantLogo");
+            Image oldImage = this.ConsultantLogoPictureBox.Image as Image;
+            this.ConsultantLogoPictureBox.Image = null;
+            if (oldImage != null) {
+                oldImage.Dispose();
+            }
+            this.ConsultantLogoDisplayName.Text = string.Empty;
             if (this.logoFullFilename != "") {
                 // new Bitmap throws if the file is missing or is not a readable image; the catch
                 // warns the user, forgets the path and turns the logo option off.
@@ -92,8 +99,8 @@ namespace Jalvinor.TRM.Report.Wizard
                     this.IncludeConsultantLogoOpt.Checked = false;
                 }
             }
-            // An empty label means no logo name was ever shown, so the label reads "none selected"
-            // and the option is forced off, since there is nothing to include.
+            // An empty label means no logo was loaded, so the label reads "none selected" and the
+            // option is forced off, since there is nothing to include.
             if (this.ConsultantLogoDisplayName.Text.Length <= 0) {
                 this.ConsultantLogoDisplayName.Text = global::Jalvinor.TRM.Report.Wizard.Properties.Resources.None_selected;
                 this.IncludeConsultantLogoOpt.Checked = false;
@@ -275,10 +282,21 @@ namespace Jalvinor.TRM.Report.Wizard
             fileDlg.Filter = "Image Files(*.BMP;*.JPG;*.GIF;*.PNG)|*.BMP;*.JPG;*.JPEG;*.PNG;*.GIF|All files (*.*)|*.*";
             if (fileDlg.ShowDialog() == DialogResult.OK) {
                 if (fileDlg.FileName != "") {
-                    this.ConsultantLogoPictureBox.Image = new Bitmap(fileDlg.FileName);
-                    this.logoFullFilename = fileDlg.FileName;
-                    this.ConsultantLogoDisplayName.Text = System.IO.Path.GetFileNameWithoutExtension(fileDlg.FileName);
-                    this.IncludeConsultantLogoOpt.Checked = true;
+                    try {
+                        Image oldImage = this.ConsultantLogoPictureBox.Image as Image;
+                        this.ConsultantLogoPictureBox.Image = new Bitmap(fileDlg.FileName);
+                        if (oldImage != null) {
+                            oldImage.Dispose();
+                        }
+                        this.logoFullFilename = fileDlg.FileName;
+                        this.ConsultantLogoDisplayName.Text = System.IO.Path.GetFileNameWithoutExtension(fileDlg.FileName);
+                        this.IncludeConsultantLogoOpt.Checked = true;
+                    }
+                    catch {
+                        MessageBox.Show(string.Format(global::Jalvinor.TRM.Report.Wizard.Properties.Resources.Logo_image_not_found, fileDlg.FileName),
+                            global::Jalvinor.TRM.Report.Wizard.Properties.Resources.Error,
+                            MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    }
                 }
             }
             this.ResumeLayout();
