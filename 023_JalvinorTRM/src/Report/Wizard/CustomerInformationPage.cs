@@ -81,8 +81,14 @@ namespace Jalvinor.TRM.Report.Wizard
 
             // show filename of logo
             logoFullFilename = SettingsBase.GetItem("CustomerLogo");
-            // A stored path is loaded into the picture box and its name without extension is
-            // shown, so "C:\Images\logo1.png" shows as "logo1".
+            // The logo shown before and its name are cleared first. A stored path is loaded into
+            // the picture box and its name without extension is shown, so "C:\Images\logo1.png"
+            // shows as "logo1".
+            Image oldImage = CustomerLogoPictureBox.Image as Image;
+            CustomerLogoPictureBox.Image = null;
+            if (oldImage != null)
+                oldImage.Dispose();
+            CustomerLogoDisplayName.Text = String.Empty;
             if (logoFullFilename != String.Empty)
             {
                 try
@@ -295,7 +301,23 @@ namespace Jalvinor.TRM.Report.Wizard
                     // The image is loaded before the path is stored, so if the load throws, the
                     // previous path and picture stay in place. Checking the option afterwards
                     // enables the logo controls through CheckedChanged.
-                    this.CustomerLogoPictureBox.Image = new Bitmap(openFileDialog.FileName);
+                    Image oldImage = this.CustomerLogoPictureBox.Image as Image;
+                    try
+                    {
+                        this.CustomerLogoPictureBox.Image = new Bitmap(openFileDialog.FileName);
+                    }
+                    catch
+                    {
+                        MessageBox.Show(string.Format(Resources.Logo_image_not_found,
+                                                      openFileDialog.FileName),
+                                        Resources.Error,
+                                        MessageBoxButtons.OK,
+                                        MessageBoxIcon.Warning);
+                        this.ResumeLayout();
+                        return;
+                    }
+                    if (oldImage != null)
+                        oldImage.Dispose();
                     this.logoFullFilename = openFileDialog.FileName;
                     this.CustomerLogoDisplayName.Text = IO.Path.GetFileNameWithoutExtension(openFileDialog.FileName);
                     //you've added a file, check the box
