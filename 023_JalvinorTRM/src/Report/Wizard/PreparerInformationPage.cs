@@ -28,6 +28,14 @@ namespace Jalvinor.TRM.Report.Wizard
         {
             InitializeComponent();
         }
+
+        private void SetLogoImage(System.Drawing.Image image)
+        {
+            System.Drawing.Image oldImage = PreparerLogoPictureBox.Image as System.Drawing.Image;
+            PreparerLogoPictureBox.Image = image;
+            if (oldImage != null && oldImage != image)
+                oldImage.Dispose();
+        }
         /// <summary>
         /// Replaces every entry on the page with the stored settings. It runs on each activation
         /// and after a recall, so any unsaved edits on the page are discarded.
@@ -72,11 +80,13 @@ namespace Jalvinor.TRM.Report.Wizard
             // cleared and the logo is left out, so a missing file cannot be saved back as an
             // included logo.
             logoFullFilename = SettingsBase.GetItem("PreparerLogo");
+            SetLogoImage(null);
+            PreparerLogoDisplayName.Text = string.Empty;
             if (logoFullFilename.Length > 0)
             {
                 try
                 {
-                    PreparerLogoPictureBox.Image = new System.Drawing.Bitmap(logoFullFilename);
+                    SetLogoImage(new System.Drawing.Bitmap(logoFullFilename));
                     PreparerLogoDisplayName.Text = Path.GetFileNameWithoutExtension(logoFullFilename);
                 }
                 catch
@@ -274,7 +284,18 @@ namespace Jalvinor.TRM.Report.Wizard
             dlg.Filter = "Image Files(*.BMP;*.JPG;*.GIF;*.PNG)|*.BMP;*.JPG;*.JPEG;*.PNG;*.GIF|All files (*.*)|*.*";
             if (dlg.ShowDialog() == DialogResult.OK && dlg.FileName != "")
             {
-                PreparerLogoPictureBox.Image = new System.Drawing.Bitmap(dlg.FileName);
+                System.Drawing.Bitmap logo;
+                try
+                {
+                    logo = new System.Drawing.Bitmap(dlg.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, Properties.Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    this.ResumeLayout();
+                    return;
+                }
+                SetLogoImage(logo);
                 logoFullFilename = dlg.FileName;
                 PreparerLogoDisplayName.Text = Path.GetFileNameWithoutExtension(dlg.FileName);
                 // Checking the option fires IncludePreparerLogoOpt_CheckedChanged, which enables
