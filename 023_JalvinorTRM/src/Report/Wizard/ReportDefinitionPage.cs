@@ -450,10 +450,10 @@ namespace Jalvinor.TRM.Report.Wizard {
 				{
 					msCoverFilename = sNewTemplate;
 					this.selectedCoverTemplate.Text = GetTemplateDisplayName(msCoverFilename);
-                    // The checkbox follows the new choice: the No_template_selected text unchecks
-                    // it, and any other display name checks it. When checked, a count of 0 is
-                    // raised to 1, so a freshly enabled cover prints one page.
-                    CoverTemplateOpt.Checked = this.selectedCoverTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
+                    // The checkbox follows the new choice: an empty name or the No_template_selected
+                    // text unchecks it, and any other display name checks it. When checked, a count
+                    // of 0 is raised to 1, so a freshly enabled cover prints one page.
+                    CoverTemplateOpt.Checked = this.selectedCoverTemplate.Text.Length > 0 && this.selectedCoverTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
                     if (CoverTemplateOpt.Checked)
                     {
                         NumberCoverPagesOpt.Enabled = true;
@@ -501,7 +501,7 @@ namespace Jalvinor.TRM.Report.Wizard {
 				{
 					msReportSummaryFilename = sNewTemplate;
 					selectedReportSummaryTemplate.Text = GetTemplateDisplayName(msReportSummaryFilename);
-                    this.ReportSummaryOpt.Checked = this.selectedReportSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
+                    this.ReportSummaryOpt.Checked = this.selectedReportSummaryTemplate.Text.Length > 0 && this.selectedReportSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
                 }
 			} 
 			finally 
@@ -539,7 +539,7 @@ namespace Jalvinor.TRM.Report.Wizard {
                 {
                     msRouteSummaryFilename = sNewTemplate;
                     selectedRouteSummaryTemplate.Text = GetTemplateDisplayName(msRouteSummaryFilename);
-                    this.RouteSummaryOpt.Checked = this.selectedRouteSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
+                    this.RouteSummaryOpt.Checked = this.selectedRouteSummaryTemplate.Text.Length > 0 && this.selectedRouteSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
                 }
 			} 
 			finally 
@@ -577,7 +577,7 @@ namespace Jalvinor.TRM.Report.Wizard {
 				{
 					msCableSummaryFilename = sNewTemplate;
 					selectedCableSummaryTemplate.Text = GetTemplateDisplayName(msCableSummaryFilename);
-                    this.CableSummaryOpt.Checked = this.selectedCableSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
+                    this.CableSummaryOpt.Checked = this.selectedCableSummaryTemplate.Text.Length > 0 && this.selectedCableSummaryTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
                 }
 			} 
 			finally 
@@ -615,7 +615,7 @@ namespace Jalvinor.TRM.Report.Wizard {
 				{
 					msReportDetailFilename = sNewTemplate;
 					selectedReportDetailTemplate.Text = GetTemplateDisplayName(msReportDetailFilename);
-                    this.ReportDetailOpt.Checked = this.selectedReportDetailTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
+                    this.ReportDetailOpt.Checked = this.selectedReportDetailTemplate.Text.Length > 0 && this.selectedReportDetailTemplate.Text != Jalvinor.TRM.Report.Wizard.Properties.Resources.No_template_selected;
                 }
             } 
 			finally 
