@@ -114,6 +114,7 @@ namespace Jalvinor.TRM.Report.Wizard
 				for ( int index = 0; index < lTemplates.Count; index++ )
 				{
 					this.TemplatePanel.Controls.Remove(lTemplates[index]);
+					lTemplates[index].Dispose();
 				}
 				lTemplates.Clear();
 				for(int index = 0; index < templates.Length; index++)
