@@ -232,6 +232,10 @@ namespace Jalvinor.TRM.Report.Wizard
 					trmWizard.Dispose();
 				}
 			}
+			else
+			{
+				trmWizard.Dispose();
+			}
 			return;
 		}
 
@@ -287,6 +291,10 @@ namespace Jalvinor.TRM.Report.Wizard
 					}
 					trmWizard.Dispose();
 				}
+			}
+			else
+			{
+				trmWizard.Dispose();
 			}
 			return;
 		}
