@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using Jalvinor.CF;
 using Jalvinor.CF.TestData;
 
@@ -61,10 +62,10 @@ namespace Jalvinor.CF.IO.OPM.Fbx
 			for (int i = 0; i < listToCalculateCRCwith.Count; i++)
 			{
                 if (listToCalculateCRCwith[i] != 0)
-				    sb.Append(listToCalculateCRCwith[i].ToString());
+				    sb.Append(listToCalculateCRCwith[i].ToString(CultureInfo.InvariantCulture));
 			}
 			// The values are joined with no separator, e.g. 1.25 and 3.5 become one string such as
-			// 1.253.5 where the culture uses a dot, so the checksum covers their text form.
+			// 1.253.5, so the checksum covers their text form.
 			UInt16 crc = ByteArrayUtil.CRCUpdate((UInt16)0, sb.ToString());
 			return crc;
         }
