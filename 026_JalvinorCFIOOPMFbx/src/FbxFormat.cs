@@ -203,9 +203,9 @@ namespace Jalvinor.CF.IO.OPM.Fbx
         /// </summary>
         internal static double GetPower(string value)
         {
-            if (value.ToUpper().StartsWith(HI_TAG))
+            if (value.ToUpperInvariant().StartsWith(HI_TAG, StringComparison.Ordinal))
                 return MeasurementBase.HIGH_READING;
-            if (value.ToUpper().StartsWith(LO_TAG))
+            if (value.ToUpperInvariant().StartsWith(LO_TAG, StringComparison.Ordinal))
                 return MeasurementBase.LOW_READING;
             return double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
