@@ -83,7 +83,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx {
 
         public static void SaveFile(JobClass job, string fileName)
         {
-            // This overload logs and swallows every exception, so a failed save never reaches the
+            // This overload logs every exception and passes it on, so a failed save reaches the
             // caller.
             try
             { 
@@ -92,6 +92,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx {
             catch(Exception ex)
             {
                 ExceptionLogger.AddToDefLog(ex);
+                throw;
             }
         }
 
