@@ -919,7 +919,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 			if( nRetVal == 0 && fSlope >= 0.14f )
 			{
-				return retVal;
+				return true;
 			}
 
 			return false;
@@ -1003,9 +1003,10 @@ namespace Jalvinor.CF.OTDR.Logic
 			}
 			else if( nNearRight == 0 )
 			{
-				// No LSA lines. The level is taken from the point just past nBackScatterPoint and
-				// the loss is 0; MatchOrAddEvent relies on this path.
-				nEventStartLevel = TraceData[nBackScatterPoint + 1];
+				// No LSA lines. The level is taken from the point just past nBackScatterPoint, or
+				// from that point itself when it is the last one, and the loss is 0;
+				// MatchOrAddEvent relies on this path.
+				nEventStartLevel = TraceData[Math.Min(nBackScatterPoint + 1, TraceData.Length - 1)];
 			}
 			else
 			{
@@ -2119,7 +2120,8 @@ namespace Jalvinor.CF.OTDR.Logic
 
 			if( mnLogLevel > 0 )
 			{
-				mnTabLevel--;
+				if( mnLogLevel > 1 )
+					mnTabLevel--;
 				mFileLogger.WriteLine();
 				mFileLogger.WriteLine("Event Start Level:    " + DbStr(EventStartLevel),mnTabLevel);
 				mFileLogger.WriteLine("Event End Level:      " + DbStr(nRightLevel),mnTabLevel);
@@ -2426,6 +2428,9 @@ namespace Jalvinor.CF.OTDR.Logic
             if (windowLength < iMinWindow)
                 windowLength = iMinWindow;
 
+            // Work from a copy so that output may be the same array as input.
+            input = (int[])input.Clone();
+
             // Set window up to WindowLen points
             int fwin = startPoint + windowLength;
             int rwin = endPoint - windowLength;
@@ -2440,15 +2445,15 @@ namespace Jalvinor.CF.OTDR.Logic
 				output[index] = avg;
 
 			int ftemp = fwin;
-			int btemp = ftemp + windowLength;
+			int btemp = ftemp - windowLength;
 
-			// Each step writes the current average, drops input[ftemp] from the sum and adds
-			// input[btemp]. The loop stops windowLength points before endPoint.
+			// Each step writes the current average, drops input[btemp] from the sum and adds
+			// input[ftemp]. The loop stops windowLength points before endPoint.
 			while( ftemp < rwin )
 			{
 				output[ftemp] = sum/windowLength;
-				sum -= input[ftemp];
-				sum += input[btemp];
+				sum -= input[btemp];
+				sum += input[ftemp];
 				++ftemp;
 				++btemp;
 			}
