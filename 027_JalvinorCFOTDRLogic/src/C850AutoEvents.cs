@@ -584,6 +584,8 @@ namespace Jalvinor.CF.OTDR.Logic
                     // so each run starts a fresh log.
                     string sPath = System.IO.Path.Combine(sDirName, sFilenameNoExt + "_AEDump") + "\\AutoEvents.log";
 
+                    if (mFileLogger != null)
+                        mFileLogger.Close();
                     mFileLogger = new FileLogger(sPath, true);
                 }
 
@@ -917,7 +919,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			// Copies the fitted slopes for sorting, so FilteredTrace keeps its point order while
 			// the copy is sorted to find the middle value.
 			System.Array.Copy(FilteredTrace, nStartPoint, filt, 0, nEndPt - nStartPoint + 1);
-			MathEx.QuickSort(filt, nStartPoint, nEndPt);
+			MathEx.QuickSort(filt, 0, nEndPt - nStartPoint);
 			// The value at the middle offset of the sorted copy is taken as the reference slope.
 			// Subtracting it below makes normal fiber attenuation read near zero, so thresholds
 			// measure deviation from it.
@@ -1762,7 +1764,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 }
 				// Falling edges use three quarters of the threshold, so smaller downward steps are
 				// caught. Their spans are zeroed without the end-of-range check.
-				if (TraceDx[i] > nThresholds2[i] * 3 / 4) // FALLING
+				if (i < TraceDx.Length && TraceDx[i] > nThresholds2[i] * 3 / 4) // FALLING
 				{
 					Feature f = new Feature();
 					f.Start = i;
@@ -2339,7 +2341,7 @@ namespace Jalvinor.CF.OTDR.Logic
                         // and on the test against the next feature.
                         if (f.End - f.Start >= nLSAWindow - 2 || 
                             count < 5 &&
-                            (features[i + 1].FeatureType != FeatureTypes.Reflective ||
+                            (features[i + 1].FeatureType != FeatureTypes.Reflective &&
                             features[i + 1].FeatureType != FeatureTypes.MultipleReflective ||
                             f.End < features[i + 1].Start)) 
                         {
@@ -2552,6 +2554,8 @@ namespace Jalvinor.CF.OTDR.Logic
             {
                 WindowLength = 2;
             }
+            // Work from a copy so that OutputArray may be the same array as InputArray.
+            InputArray = (int[])InputArray.Clone();
             int nEnd = (WindowLength * 2 - 2) / 4;
             int nStart = StartPoint + nEnd;
             int nStop = EndPoint - nEnd - 1;
