@@ -93,7 +93,7 @@ namespace Jalvinor.CF.OTDR.Logic
             get
             {
                 // TR Marker event is always second to last 
-                if (Trace.IsTRType == true && Trace.Events.Count > 0 && Trace.Events.IndexOf(this) == (Trace.Events.Count - 2))
+                if (Trace.IsTRType == true && Trace.Events.Count > 1 && Trace.Events.IndexOf(this) == (Trace.Events.Count - 2))
                 {
                     return true;
                 }
@@ -305,7 +305,7 @@ namespace Jalvinor.CF.OTDR.Logic
                     value = short.MaxValue / 1000.0;
                 }
                 
-                mnLoss = (Int16)(value * 1000);
+                mnLoss = (Int16)Math.Round(value * 1000);
 
                 if(mnLoss != oldLoss)
                 {
@@ -493,6 +493,8 @@ namespace Jalvinor.CF.OTDR.Logic
             oNewEvent.LossThresholdState = this.LossThresholdState;
             oNewEvent.Reflectance = this.Reflectance;
             oNewEvent.Type = this.Type;
+            oNewEvent.SoftwareCreated = this.SoftwareCreated;
+            oNewEvent.UserEdited = this.UserEdited;
         }
 
         /// <summary>
