@@ -104,7 +104,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			get 
 			{
 				return (moTrace.IsTRType && 
-						moTrace.Events.Count > 0 &&
+						moTrace.Events.Count > 1 &&
 						moTrace.Events.IndexOf(this) == moTrace.Events.Count - 2);
 			}
 		}
@@ -273,10 +273,10 @@ namespace Jalvinor.CF.OTDR.Logic
 			{ 
 				short nOldLoss = msnLoss;
 				// Only the upper end is clamped, so value * 1000 fits the short maximum of 32767.
-				// The cast then truncates, so 0.1234 is stored as 123.
+				// The value is then rounded to the nearest thousandth, so 0.1234 is stored as 123.
 				if (value >= 32.767)
 					value = 32.767;
-				msnLoss = (short)(value * 1000.0);  
+				msnLoss = (short)Convert.ToInt32(value * 1000.0);  
 				if (msnLoss != nOldLoss)
 					IsDirty = true;
 			}
@@ -438,6 +438,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			oNewEvent.LossThresholdState = this.LossThresholdState;
 			oNewEvent.Reflectance = this.Reflectance;
 			oNewEvent.Type = this.Type;
+			oNewEvent.SoftwareCreated = this.SoftwareCreated;
+			oNewEvent.UserEdited = this.UserEdited;
 		}
 
 		public override string ToString()
@@ -451,8 +453,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		public bool IsEquivalentTo(CEvent inEvent)
 		{
 			// Locations are compared in current units rather than raw values, and markers are not
-			// compared. Because SoftwareCreated and UserEdited are included, a CopyTo target can
-			// still differ from its source.
+			// compared. SoftwareCreated and UserEdited are included; CopyTo copies them too.
 			if( 
 				this.AttenuationCoef		== inEvent.AttenuationCoef && 
 				this.Comment				== inEvent.Comment && 
