@@ -223,6 +223,12 @@ namespace Jalvinor.CF.OTDR.Logic
 			}
 		}
 
+		protected override void OnInsertComplete(int index, object value)
+		{
+			base.OnInsertComplete(index, value);
+			OnValidate((CEvent) value);
+		}
+
         public void CopyTo(CEvents oNewEvents)
 		{
 			for (int i=0; i<List.Count; i++)
