@@ -131,6 +131,9 @@ namespace Jalvinor.CF.OTDR.Logic
             if (Count <= 0)
                 OnClearComplete();
 
+            else if (index < ActiveEventIndex)
+                ActiveEventIndex = ActiveEventIndex - 1;
+
             else if (ActiveEventIndex >= Count)
                 ActiveEventIndex = Count - 1;
 
