@@ -59,7 +59,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		/// Default graph color until another is assigned. CLaserInfoList.GetGraphColors reports it
 		/// per wavelength.
 		/// </summary>
-		public System.Drawing.Color mGraphColor = System.Drawing.Color.FromArgb(Int32.Parse("66FF00", System.Globalization.NumberStyles.HexNumber));
+		public System.Drawing.Color mGraphColor = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(Int32.Parse("66FF00", System.Globalization.NumberStyles.HexNumber)));
 
 		#endregion
 
