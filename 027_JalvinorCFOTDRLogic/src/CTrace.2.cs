@@ -1819,7 +1819,7 @@ namespace Jalvinor.CF.OTDR.Logic
 						else
 						{
 							float xi = curEv.Location.GetInUnits(DistanceUnitTypes.Meter);
-							curEv.AttenuationCoef = (short)(curEv.Level / xi * 1000.0);
+							curEv.AttenuationCoef = (xi == 0) ? (short)0 : (short)(curEv.Level / xi * 1000.0);
 						}
 					}
 				}
@@ -1910,6 +1910,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			destTrace.TestMode = this.TestMode;
 			destTrace.FPGroupIdx = this.FPGroupIdx;
 			destTrace.ETGroupIdx = this.ETGroupIdx;
+			destTrace.PTGroupIdx = this.PTGroupIdx;
 			destTrace.LaunchCableType = this.LaunchCableType;
 			destTrace.ReceiveCableType = this.ReceiveCableType;
 			destTrace.VZoomFactor = this.VZoomFactor;
