@@ -445,7 +445,9 @@ namespace Jalvinor.CF.OTDR.Logic
 		/// <param name="oTrace">A <see cref="Jalvinor.CF.OTDR.CTrace">CTrace</see>.</param>
 		public int Add( CTrace oTrace )
 		{
-			return base.Add( oTrace );
+			int nIndex = base.Add( oTrace );
+			OnValidate( oTrace );
+			return nIndex;
 		}
 
 		/// <summary>
@@ -456,6 +458,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		public void Insert( int index, CTrace oTrace )
 		{
 			base.Insert( index, oTrace );
+			OnValidate( oTrace );
 		}
 
 		/// <summary>
@@ -465,6 +468,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		public void Remove(CTrace oTrace)
 		{
 			base.Remove(oTrace);
+			OnValidate( oTrace );
 		}
 
 		/// <summary>
