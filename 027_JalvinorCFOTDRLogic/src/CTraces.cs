@@ -384,7 +384,7 @@ namespace Jalvinor.CF.OTDR.Logic
             {
                 if (this[i].DataPointCount > 0)
                 {
-                    ActiveTraceIndex = (i > 0) ? i - 1 : 0;
+                    ActiveTraceIndex = i;
                     break;
                 }
             }
