@@ -128,12 +128,17 @@ namespace Jalvinor.CF.OTDR.Logic
 		protected override void OnInsertComplete(int index, object value)
 		{
 			base.OnInsertComplete (index, value);
+			if (mnActiveCursorIndex >= 0 && index <= mnActiveCursorIndex)
+			{
+				mnActiveCursorIndex ++;//keep the same CCursor active
+			}
 			OnValidate((CCursor) value);
 		}
 		
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			base.OnRemoveComplete (index, value);
+			bool bActiveRemoved = (index == mnActiveCursorIndex);
 
 			//if we don't have any CCursors left, then
 			//there's no ActiveCursor.
@@ -141,16 +146,19 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
 				mnActiveCursorIndex = -1;
 			}
-			else if (mnActiveCursorIndex >= Count)
+			else if (bActiveRemoved && mnActiveCursorIndex >= Count)
 			{
                 mnActiveCursorIndex = 0;
 			}
-			else
+			else if (index < mnActiveCursorIndex)
 			{
-				mnActiveCursorIndex ++;//add the CCursor that got removed
+				mnActiveCursorIndex --;//account for the CCursor that got removed
 			}
 
-            OnActiveCursorChanged(this, new ObjectChangedEventArgs(value, ActiveCursor));
+            if (bActiveRemoved)
+            {
+                OnActiveCursorChanged(this, new ObjectChangedEventArgs(value, ActiveCursor));
+            }
 		}
         
 		protected void OnValidate(CCursor oCursor)
