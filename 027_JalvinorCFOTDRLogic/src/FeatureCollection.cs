@@ -12,7 +12,7 @@ namespace Jalvinor.CF.OTDR.Logic
 	public class FeatureCollection : CollectionBase
 	{
 		/// <summary>
-		/// Checked before every add or insert; when the count is already above it,
+		/// Checked before every add or insert; when the count has already reached it,
 		/// MaxCountExceededException is thrown.
 		/// </summary>
 		static readonly int MAX_COUNT = 300;
@@ -32,7 +32,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 		public int Add(Feature oFeature)
 		{
-			if (  base.List.Count > MAX_COUNT )
+			if (  base.List.Count >= MAX_COUNT )
 			{
 				throw new MaxCountExceededException( EXCEPTION_MSG );
 			}
@@ -57,7 +57,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 		public void Insert(int index, Feature feature)
 		{
-			if (  base.List.Count > MAX_COUNT )
+			if (  base.List.Count >= MAX_COUNT )
 			{
 				throw new MaxCountExceededException( EXCEPTION_MSG );
 			}
