@@ -455,6 +455,7 @@ namespace Jalvinor.CF.OTDR.Logic
                         if (++countInProbeOuter >= inProbeCount)
                         {
                             nLimitPoint = valOuterConsecStart - 1;
+                            countInProbeOuter = 0;
                             i = dataLength; // triggers break out of loop
                             break;
                         }
@@ -552,7 +553,7 @@ namespace Jalvinor.CF.OTDR.Logic
             }
             int[] sortSlope = new int[TraceSlope.Length];
             Array.Copy(TraceSlope, nStartPoint, sortSlope, 0, endPoint - nStartPoint + 1);
-            MathEx.QuickSort(sortSlope, nStartPoint, endPoint);
+            MathEx.QuickSort(sortSlope, 0, endPoint - nStartPoint);
 
             ArrayList parms = new ArrayList();
             parms.Add(UseAltMethod);
@@ -735,6 +736,8 @@ namespace Jalvinor.CF.OTDR.Logic
             {
                 WindowLength = 20;
             }
+            // Work from a copy so that OutputArray may be the same array as InputArray.
+            InputArray = (int[])InputArray.Clone();
 
             int halfCount = (WindowLength * 2 - 2) / 4;
             int adjStart = StartPoint + halfCount;
@@ -1972,9 +1975,10 @@ namespace Jalvinor.CF.OTDR.Logic
                     {
                         end = Math.Min(nextFeat.Start, end);
                     }
+                    int priorEndLocation = curFeature.EndLocation;
                     curFeature.EndLocation = curFeature.End = Math.Min(nEndPoint, end);
 
-                    if (curFeature.End - curFeature.EndLocation > mnPulseWidthInPointsX6 && curFeature.Start > mnPulseWidthInPointsX3)
+                    if (curFeature.End - priorEndLocation > mnPulseWidthInPointsX6 && curFeature.Start > mnPulseWidthInPointsX3)
                     {
                         if (curFeature.EndLocation > LONG_TAIL_FRACTION * mnLimitPoint || curFeature.End >= maxEnd - 2)
                         {
