@@ -518,7 +518,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			int[] nTraceSortSlope   = new int[nTraceSlope.Length];
 
 			Array.Copy(nTraceSlope, nStartPoint, nTraceSortSlope, 0, arrayEnd - nStartPoint + 1);
-			MathEx.QuickSort(nTraceSortSlope, nStartPoint, arrayEnd);
+			MathEx.QuickSort(nTraceSortSlope, 0, arrayEnd - nStartPoint);
 
 			// The reference value sits at index (arrayEnd - nStartPoint) / 2 of the sorted buffer
 			// in the original mode and at / 3 otherwise. With nStartPoint 100 and arrayEnd 4000,
@@ -979,7 +979,7 @@ namespace Jalvinor.CF.OTDR.Logic
 								pointCount++;
 							}
 
-							int localAverageStart = pointSum / pointCount;
+							int localAverageStart = (pointCount > 0) ? pointSum / pointCount : nTraceCopy[newFeature.Start];
 
 							pointSum = 0;
 							pointCount = 0;
@@ -2074,7 +2074,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 						bool tooWideForSingle = (feature2.Start - feature1.Start > mnPulseWidthInPointsX5);
 						feature1.FeatureType = ( tooWideForSingle ) ? FeatureTypes.MultipleReflective :
-							FeatureTypes.MultipleNonReflective;
+							FeatureTypes.Reflective;
 
 						lastReflectiveIndex = i;
 						feature1.EndLocation = feature1.End = feature2.End;
@@ -2672,6 +2672,7 @@ namespace Jalvinor.CF.OTDR.Logic
 									+ j + "): " + trace.Events[j].ToString(), 2);
 
 							trace.Events.RemoveAt(j);
+							--j;
 						}
 
 						nFiberID = FindFiberID(trace);
