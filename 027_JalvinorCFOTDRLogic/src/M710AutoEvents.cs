@@ -1302,7 +1302,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 			// The baseline is the value one third of the way into sortSlope. Subtracting it leaves
 			// the typical backscatter slope near zero, so later thresholds act on the departure
 			// from it.
-			MathEx.QuickSort( sortSlope, nStartPoint, nLSAEnd );
+			MathEx.QuickSort( sortSlope, 0, nLSAEnd - nStartPoint );
 			// subtract the lower third value of the sorted slope
             int nCurIntVal = sortSlope[(nLSAEnd - nStartPoint) / 3];
 			for ( int i = nStartPoint; i <= nLSAEnd; i++ )
@@ -1569,6 +1569,8 @@ namespace Jalvinor.CF.OTDR.Logic {
 		void LowPassFilter ( int[] InputArray, int[] OutputArray, int StartPoint, int EndPoint, int WindowLength ) {
 			if ( WindowLength < 20 )
 				WindowLength = 20;
+			// Work from a copy so that OutputArray may be the same array as InputArray.
+			InputArray = (int[])InputArray.Clone();
 
 			int nNoShift = ( WindowLength * 2 - 2 )/ 4;
 			int nStartOffset = StartPoint + nNoShift;
@@ -1653,7 +1655,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 		/// </summary>
 		int MatchOrAddEvent ( int[] TraceData, CEvents events, TraceDistance dist, TraceSpan window, string comment ) {
 			int nCount = events.Count;
-			if ( mnTabLevel > 0 ) {
+			if ( mnLogLevel > 0 ) {
 				mFileLogger.WriteLine();
 				mFileLogger.WriteLine( "MatchOrAddEvent - event count: " + nCount, mnTabLevel++ );
 				mFileLogger.WriteLine( "Search for comment: " + comment, mnTabLevel );
@@ -2548,9 +2550,9 @@ namespace Jalvinor.CF.OTDR.Logic {
 						feature2.Start - feature1.Start > MINFEATWIDTH ) {
 						bFODBump = true;
 						// Wider than five pulse widths between edges makes it a multiple
-						// non-reflective event rather than a single loss.
+						// non-reflective event rather than a single reflective one.
 						bool bTooWideForSingle = feature2.Start - feature1.Start > PW4;
-						feature1.FeatureType = bTooWideForSingle ? FeatureTypes.MultipleNonReflective : FeatureTypes.NonReflectiveLoss;
+						feature1.FeatureType = bTooWideForSingle ? FeatureTypes.MultipleNonReflective : FeatureTypes.Reflective;
 						nLastReflFeatureIndex = nFeature;
 						feature1.EndLocation = feature1.End = features[nFeature + 1].End;
 						features.RemoveAt( nFeature + 1 );
@@ -3050,6 +3052,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 				}
 				// A user offset shorter than one pulse width only adds a message to Errors; the
 				// analysis still runs.
+				mnPulseWidthInPoints = AutoEvents.CalcPulseWidthInPoints( mTrace );
 				if ( mTrace.UserOffset.Points > 0 && mTrace.UserOffset.Points < mnPulseWidthInPoints ) {
 					Errors.Add(
 						"Pulse width is greater than launch cable length. Start of fiber cannot be seen. For best results, use a launch cable > " +
@@ -3234,8 +3237,9 @@ namespace Jalvinor.CF.OTDR.Logic {
 
 		#region Checking for saturation
 		/// <summary>
-		/// Returns true only when the trace value at endIdx exceeds the one at startIdx by more
-		/// than 750, in the trace's thousandths of a dB.
+		/// Returns true when the trace value at endIdx exceeds the one at startIdx by more than
+		/// 750, in the trace's thousandths of a dB, or when the least-squares slope from startIdx
+		/// to endIdx is at least 0.14.
 		/// </summary>
 		bool CheckValue ( int[] tData, int startIdx, int endIdx ) {
             const float SLOPE_RATIO = 0.14f;
@@ -3254,9 +3258,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 			// if there is no error in computation and the slope exceeds the ratio
 			if ( retVal == 0 &&
 				 ( lsaSlope >= SLOPE_RATIO ) ) {
-				if ( bLargeDiff ) {
-					return true;
-				}
+				return true;
 			}
 
 			return false;
@@ -3265,8 +3267,8 @@ namespace Jalvinor.CF.OTDR.Logic {
         /// <summary>
         /// Returns the index where saturation ends, or -1. It smooths a copy of the points over 20
         /// points and takes a 4-point derivative. Saturation is taken to start at the first point
-        /// where that derivative is at least 1. It then returns the first later point whose value
-        /// exceeds the value at that start by more than 750. bFoundSOS is never set true here, so
+        /// where that derivative is at least 1. It then returns the first later point CheckValue
+        /// accepts from that start. bFoundSOS is never set true here, so
         /// usedAltMethod is always true and the result always comes from this search.
         /// </summary>
         public int FindEndOfSaturation ( out bool usedAltMethod ) {
