@@ -768,7 +768,7 @@ namespace Jalvinor.CF.OTDR.Logic
                                 format = "{0} invalid values for {1} AND {2} tags.\n\r{3}";
                                 message = string.Format(format, RANGE_ARRAY_NODE, VALUE_ATTRIBUTE_NAME, PW_ATTR, message);
                                 LogError(message, true, false);
-                                continue;
+                                return false;
                             }
 
 
@@ -1098,13 +1098,13 @@ namespace Jalvinor.CF.OTDR.Logic
         /// <returns></returns>
         private static Exception LogError(string errMsg, bool verbose, bool createException)
         {
-            // Only the createException path writes to the log: the details go to the default log
-            // under a new exception carrying ErrorMsgHeader, which the caller throws. With
-            // createException false, nothing is logged and null is returned.
+            // The details always go to the default log under a new exception carrying
+            // ErrorMsgHeader, which the caller throws. With createException false, null is
+            // returned.
+            Exception newError = new Exception(ErrorMsgHeader);
+            ExceptionLogger.AddToDefLog(newError, errMsg, true);
             if (createException)
             {
-                Exception newError = new Exception(ErrorMsgHeader);
-                ExceptionLogger.AddToDefLog(newError, errMsg, true);
                 return newError;
             }
             return null;
