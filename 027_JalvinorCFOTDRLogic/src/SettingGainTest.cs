@@ -210,18 +210,18 @@ namespace Jalvinor.CF.OTDR.Logic
 		}
 
 		/// <summary>
-		/// Sub-settings are copied as references, so both tests then share the same setting
-		/// objects. APDGain, AvgTime and NumBlocks keep the target's own values.
+		/// Sub-setting values are copied into the target's own setting objects. APDGain, AvgTime
+		/// and NumBlocks keep the target's own values.
 		/// </summary>
 		public void CopyTo(SettingGainTest oTest)
 		{
 			oTest.Status = this.Status;
 			oTest.TestWave = this.TestWave;
 			oTest.TestType = this.TestType;
-			for (int i = 0; i < SubSettings.Length; i++)
-			{
-				oTest.SubSettings[i] = this.SubSettings[i];
-			}
+			oTest.RcvGainCtl = this.RcvGainCtl;
+			oTest.RcvCtl = this.RcvCtl;
+			oTest.RcvCtl2 = this.RcvCtl2;
+			oTest.RcvCtl3 = this.RcvCtl3;
 		}
 		#endregion
 	}
