@@ -140,9 +140,9 @@ namespace Jalvinor.CF.OTDR.Logic
 		{
 			get
 			{
-				// Same formula as Points but in floating point, so the fraction is kept; only the
+				// Same conversion as Points but in floating point without rounding, so the fraction is kept; only the
 				// upper end is clamped, so a negative distance gives a negative result.
-				float fPoints = (Convert.ToInt64(RawMillimeters) * Convert.ToInt64(moTrace.DataPointCount - 1) + moTrace.Range.RawMillimetersDiv2F) / moTrace.Range.RawMillimeters;
+				float fPoints = (float)(Convert.ToInt64(RawMillimeters) * Convert.ToInt64(moTrace.DataPointCount - 1)) / moTrace.Range.RawMillimeters;
 				if (fPoints >= moTrace.DataPointCount)
 					fPoints = moTrace.DataPointCount - 1;
 				return fPoints;
