@@ -95,11 +95,11 @@ namespace Jalvinor.CF.OTDR.Logic
 		{
 			get
 			{
-				return InCurrentUnits - moTrace.UserOffset.InCurrentUnits;
+				return InCurrentUnits;
 			}
 			set
 			{
-				InCurrentUnits =  value + moTrace.UserOffset.InCurrentUnits;
+				InCurrentUnits =  value;
 			}
 		}
 
