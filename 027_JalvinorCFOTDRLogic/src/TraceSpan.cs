@@ -120,7 +120,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		{
 			get
 			{
-				return (((long)base.RawMillimeters * (long)(moTrace.DataPointCount - 1) + moTrace.Range.RawMillimetersDiv2F) / moTrace.Range.RawMillimeters);
+				return ((float)((long)base.RawMillimeters * (long)(moTrace.DataPointCount - 1)) / moTrace.Range.RawMillimeters);
 			}
 		}
 
