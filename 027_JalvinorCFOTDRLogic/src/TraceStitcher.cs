@@ -198,7 +198,7 @@ namespace Jalvinor.CF.OTDR.Logic
 		 *********************************************************************/
 		private void CheckTraceValidity()
 		{
-			if (mLowGainTrace == null && mHighGainTrace == null)
+			if (mLowGainTrace == null)
 			{
 				throw new ApplicationException("You must specify a Low Gain trace before stitching.");
 			}
@@ -1187,7 +1187,7 @@ namespace Jalvinor.CF.OTDR.Logic
 										CTrace curTrace)
 		{
 			int startVal	= startPt.Points;
-			int endVal	= endPt.Points - 1;
+			int endVal	= endPt.Points;
 			int minDb		= int.MaxValue;
 			int minDbPt		= 0;
 			int val = 0;
@@ -1200,7 +1200,7 @@ namespace Jalvinor.CF.OTDR.Logic
 				if(val < minDb)
 				{
 					minDb	= val;
-					minDbPt	= i;
+					minDbPt	= i + 1;
 				}
 			}
 			TraceDistance td = new TraceDistance(curTrace);
@@ -1346,7 +1346,7 @@ namespace Jalvinor.CF.OTDR.Logic
 				for (int i = 0; i < evtCnt; i++)
 				{
 					CEvent curEvent = mReflEventsOrig[i];
-					if (i != 1)
+					if (i != 0)
 					{
 						nStart = mReflEventsOrig[i].Location.Points;
 					}
@@ -1424,7 +1424,9 @@ namespace Jalvinor.CF.OTDR.Logic
 							curData = mLowDataPoints[nStart];
 							stitchData = mStitchedPoints[nStart];
 							CrossedLow = (curData - stitchData) >= 0;
-							if (CheckReflEvent(curEvent, j + 1, evtCnt))
+							FindMinDataValues(nStart, nEnd);
+							mbUseVeryLowData = false;
+							if (CheckReflEvent(mReflEventsOrig[j], j + 1, evtCnt))
 							{
 								bool hadNext = j + 1 < evtCnt;
 								if (mnLogLevel > 0)
@@ -1578,7 +1580,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			int endPt = regionStartIdx;
 			int syVal = regionStartDataStitched;
 			mtdCrossPoints.Clear();
-			float m = Math.Abs((regionEndDataStitched - regionStartDataStitched) / (ptOffsetSum * mnStitchPtsPerSect));
+			float m = Math.Abs((float)(regionEndDataStitched - regionStartDataStitched) / (ptOffsetSum * mnStitchPtsPerSect));
 
 			if (Logging)
 			{
@@ -1601,7 +1603,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
 				startPt = endPt;
 				endPt += mnStitchPtsPerSect;
-				int curSlope = i * (int)m;
+				int curSlope = (int)(i * m);
 
 				if(Logging)
 				{
@@ -1622,7 +1624,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 				for (int j = startPt; j < endPt; j++)
 				{
-					syVal += i * (int)m;
+					syVal += (int)(i * m);
 					mStitchedPoints[j] = (ushort)syVal;
 					if(Logging)
 					{
