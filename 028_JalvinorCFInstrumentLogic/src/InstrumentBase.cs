@@ -294,7 +294,7 @@ namespace Jalvinor.CF.Instrument.Logic
         /// <param name="payloadReturnedString">Returned data from the instrument cast as a string (if string operation used only)</param>
         public bool ParseDigitalCommand(JalvinorScriptCommand Command, ref byte[] payloadReturned, ref string payloadReturnedString)
         {
-            if (Command.ArgumentList[0].ToUpper() != this.Key)
+            if (Command.ArgumentList[0].ToUpper() != this.Key.ToUpper())
                 return false;
 
             if (Command.ArgumentList.Count < 3)
@@ -371,7 +371,7 @@ namespace Jalvinor.CF.Instrument.Logic
                     break;
                 case "WRITEFIELD":
                     this.mBasicDigitalConnection.SerialConnection.WriteField(
-                    fieldIdOrCmdId, payloadArray, payloadArray.Length);
+                    fieldIdOrCmdId, payloadArray, payloadArray != null ? payloadArray.Length : 0);
                     break;
                 case "WRITEFIELDSTRING":
                     if (Command.ArgumentList.Count < 4)
@@ -579,6 +579,7 @@ namespace Jalvinor.CF.Instrument.Logic
             }
             catch (Exception exc)
             {
+                OnError(exc);
             }
         }
         #endregion IInstrumentLogic Members
