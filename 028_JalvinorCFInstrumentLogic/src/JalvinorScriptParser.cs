@@ -54,6 +54,8 @@ namespace Jalvinor.CF.Instrument.Logic
 	  public void OpenFile(string FileLocation)
 	  {
 		  XmlTextReader reader = new XmlTextReader(FileLocation);
+		  try
+		  {
 		  // With no resolver, external DTDs or entities named in the file are not fetched while
 		  // loading.
 		  reader.XmlResolver = null;
@@ -140,7 +142,11 @@ namespace Jalvinor.CF.Instrument.Logic
 			  }
 		  }
 
-		  reader.Close();
+		  }
+		  finally
+		  {
+			  reader.Close();
+		  }
 	  }
 
 
