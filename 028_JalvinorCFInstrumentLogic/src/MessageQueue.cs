@@ -87,9 +87,11 @@ namespace Jalvinor.CF.Instrument.Logic
       {
         while (!mbDone)
         {
+          mbThreadsRunning = true;
           MessageQueueItem Message = Dequeue();
           if (Message == null)
           {
+            mbThreadsRunning = false;
             // When nothing is queued, the monitor blocks until AddItem, Done or Stop signals the
             // event.
             mWaitForWork.WaitOne();
@@ -192,7 +194,7 @@ namespace Jalvinor.CF.Instrument.Logic
         // A restart first stops any existing monitor, giving it two seconds before aborting it.
         if (mMonitorThread != null)
         {
-          mbDone = true;
+          Done = true;
           if (!mMonitorThread.Join(2000))
             mMonitorThread.Abort();
           mMonitorThread = null;
@@ -229,7 +231,7 @@ namespace Jalvinor.CF.Instrument.Logic
         }
         if (mMonitorThread != null)
         {
-          mbDone = true;
+          Done = true;
           if (!mMonitorThread.Join(2000))
             mMonitorThread.Abort();
           mMonitorThread = null;
@@ -246,7 +248,10 @@ namespace Jalvinor.CF.Instrument.Logic
     public void StopNow()
     {
       // Drops every queued item first, so Stop only waits for the call already running.
-      mQueue.Clear();
+      lock (mQueue)
+      {
+        mQueue.Clear();
+      }
       mWaitForWork.Set();
       Stop();
 
