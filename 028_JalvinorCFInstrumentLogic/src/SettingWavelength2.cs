@@ -69,10 +69,10 @@ namespace Jalvinor.CF.Instrument.Logic {
             set {
                 if ( value ) {
                     mDisplayMulti = true;
-                    mnIndex = Count + 1;
+                    mnIndex = Count - 1;
                 }
                 else {
-                    if ( mnIndex == Count + 1 ) {
+                    if ( mDisplayMulti && mnIndex == Count - 1 ) {
                         mnIndex--;
                     }
                 }
