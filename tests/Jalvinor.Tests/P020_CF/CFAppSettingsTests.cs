@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Jalvinor.CF;
 using Xunit;
 
@@ -51,6 +53,29 @@ namespace Jalvinor.Tests.P020
             Assert.Equal("Meters", settings.GetSetting("Display", "Units", ""));
             settings.RemoveSetting("Display", "Units");
             Assert.Equal("none", settings.GetSetting("Display", "Units", "none"));
+
+            // Brackets inside a value start no section.
+            File.WriteAllText(file, "[Display]\nTitle = Route [A]\nUnits = Feet\n");
+            settings = new CFAppSettings(CFAppSettings.FileTypes.INI, file);
+            Assert.Equal("Route [A]", settings.GetSetting("Display", "Title", ""));
+            Assert.Equal("Feet", settings.GetSetting("Display", "Units", ""));
+        }
+
+        [Fact]
+        public void MissingNumberGivesTheDefaultInACommaDecimalCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                CFAppSettings settings = new CFAppSettings(CFAppSettings.FileTypes.INI, Path.Combine(mDir, "none.ini"));
+                Assert.Equal(1.5, settings.GetSetting("General", "Gain", 1.5));
+                Assert.Equal(2.5f, settings.GetSetting("General", "Level", 2.5f));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
