@@ -1759,8 +1759,9 @@ namespace Jalvinor.CF.OTDR.Logic
 						{
 							float fEventLocationEnglish = loEvent.Location.GetInUnits(DistanceUnitTypes.Kilometers);
 							// The first event's coefficient is its level per unit distance from
-							// the start, scaled by 1000, with the fraction truncated by the cast.
-							loEvent.AttenuationCoef = (short)(loEvent.Level / fEventLocationEnglish * 1000);
+							// the start, scaled by 1000, with the fraction truncated by the cast; an
+							// event at the start itself gets 0.
+							loEvent.AttenuationCoef = (fEventLocationEnglish == 0) ? (short)0 : (short)(loEvent.Level / fEventLocationEnglish * 1000);
 						}
 					}
 				}
@@ -1892,6 +1893,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			destTrace.TestMode = TestMode;
 			destTrace.FPGroupIdx = this.FPGroupIdx;
 			destTrace.ETGroupIdx = this.ETGroupIdx;
+			destTrace.PTGroupIdx = this.PTGroupIdx;
 			destTrace.LaunchCableType = this.LaunchCableType;
 			destTrace.ReceiveCableType = this.ReceiveCableType;
 			destTrace.VZoomFactor = this.VZoomFactor;
