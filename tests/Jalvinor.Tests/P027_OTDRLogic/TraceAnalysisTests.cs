@@ -34,6 +34,9 @@ namespace Jalvinor.Tests.P027
 			Assert.Equal(EventTypes.End, t.Events[3].Type);
 			Assert.InRange(t.Events[1].Loss, 0.65, 0.75);
 			Assert.InRange(t.Events[2].Loss, 0.45, 0.55);
+			// The connector is one reflective event with its reflectance (-55 dB)
+			Assert.Equal(EventTypes.Single, t.Events[1].Type);
+			Assert.InRange(t.Events[1].Reflectance, -60, -50);
 			// Changed after the run: link loss from the launch level to the end (2.4 dB fibre + 1.2 dB events)
 			Assert.InRange(t.LinkLoss, 3500, 3700);
 		}
@@ -129,6 +132,13 @@ namespace Jalvinor.Tests.P027
 			t.Events.Remove(t.Events[3]);
 			Assert.Equal(2, t.Events.ActiveEventIndex);
 			Assert.InRange(t.LinkLoss, 2799, 2800);                // 7.3 - 5.0 + 0.5
+
+			// Removing an event before the active one keeps the same event active
+			t = TraceMaker.WithEvents();
+			CEvent splice = t.Events[2];
+			t.Events.ActiveEventIndex = 2;
+			t.Events.Remove(t.Events[1]);
+			Assert.Same(splice, t.Events.ActiveEvent);
 		}
 
 		[Fact]
