@@ -64,7 +64,7 @@ namespace Jalvinor.Windows.Otdr
 		{
 			float fPointsPerPixel = ((CDrawnTrace)this.mTraces.ActiveTrace).PointsPerPixel(fMetersToPixel, oBounds);
 
-			Pen oLSAPen = new Pen(new SolidBrush(clrLSA), 5);
+			Pen oLSAPen = new Pen(clrLSA, 5);
 
 			int[] nSample = new int[this.mTraces.ActiveTrace.DataPointCount];
 			this.mTraces.ActiveTrace.GetDataPointArray().CopyTo(nSample, 0);
@@ -191,10 +191,21 @@ namespace Jalvinor.Windows.Otdr
 		{
 			set
 			{
+				if (null != mTraces)
+					mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
 				mTraces = value;
 				mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
 				CreateLSAHandles();
 			}
+		}
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			if (null != mTraces)
+				mTraces.ActiveTraceChanged -= new ObjectChangedEventHandler(mTraces_ActiveTraceChanged);
+			LSARight.Dispose();
+			LSALeft.Dispose();
 		}
 
 		private void mTraces_ActiveTraceChanged(object sender, ObjectChangedEventArgs e)
