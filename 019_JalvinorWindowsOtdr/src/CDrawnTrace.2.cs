@@ -107,7 +107,7 @@ namespace Jalvinor.Windows.Otdr
         public void Draw(Graphics oGraphics, Rectangle oBoundries, float fdBPerPixel, float fMetersPerPixel, TraceDistance oHorizOffset, int nVertOffset)
         {
             // Create a pen to draw with.
-            Pen pen = new Pen(new SolidBrush(TraceColor));
+            Pen pen = new Pen(TraceColor);
             // Make sure this doesn't change what was passed in by cloning first.
             TraceDistance displayOffset = new TraceDistance(this);
             displayOffset.SetInUnits(DistanceUnitTypes.Meters, oHorizOffset.GetInUnits(DistanceUnitTypes.Meters));
@@ -155,7 +155,7 @@ namespace Jalvinor.Windows.Otdr
         public void Draw(Graphics oGraphics, Rectangle oBoundries, float fdBPerPixel, float fMetersPerPixel)
         {
             // Create a pen to draw with.
-            Pen pen = new Pen(new SolidBrush(TraceColor));
+            Pen pen = new Pen(TraceColor);
 
             // Make sure this doesn't change what was passed in by cloning first.
             TraceDistance displayOffset = new TraceDistance(this);
@@ -186,6 +186,7 @@ namespace Jalvinor.Windows.Otdr
                 oGraphics.DrawLine(pen, minPoints[i], maxPoints[i]);
                 oGraphics.DrawLine(pen, minPoints[i], minPoints[i + 1]);
             }
+            pen.Dispose();
         }
 
 
@@ -232,9 +233,11 @@ namespace Jalvinor.Windows.Otdr
                 DrawTriangle(oPosition, nEventFlagHeight, nEventFlagWidth, oGraphics);
                 if (bDrawText)
                 {
-                    Font oFont = new Font("Arial", 8);
-                    SizeF oSize = oGraphics.MeasureString(nEventNumber.ToString(), oFont);
-                    oGraphics.DrawString(nEventNumber.ToString(), oFont, Brushes.Black, new PointF(oPosition.X - oSize.Width / 2, oPosition.Y + oSize.Height / 2));
+                    using (Font oFont = new Font("Arial", 8))
+                    {
+                        SizeF oSize = oGraphics.MeasureString(nEventNumber.ToString(), oFont);
+                        oGraphics.DrawString(nEventNumber.ToString(), oFont, Brushes.Black, new PointF(oPosition.X - oSize.Width / 2, oPosition.Y + oSize.Height / 2));
+                    }
                 }
             }
         }
@@ -255,6 +258,7 @@ namespace Jalvinor.Windows.Otdr
 
             oGraphics.FillPath(Brushes.LightGray, oPath);
             oGraphics.DrawPath(Pens.Black, oPath);
+            oPath.Dispose();
         }
 
         public float MetersPerPixel(Rectangle oBoundries)
@@ -313,7 +317,7 @@ namespace Jalvinor.Windows.Otdr
         public float FindMaximumPowerLevel(ushort[] usnPoints)
         {
             float fMax = 0;
-            for (int i = 0; i < usnPoints.Length - 1; ++i)
+            for (int i = 0; i < usnPoints.Length; ++i)
             {
                 if (usnPoints[i] > fMax)
                     fMax = usnPoints[i];
