@@ -236,6 +236,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 				//This happens on the first load because some of the properties have not been updated yet.
 			}
 
+			if (mimgStored != null)
+				mimgStored.Dispose();
 			mimgStored = null;
 			Refresh();
 		}
