@@ -61,6 +61,22 @@ namespace Jalvinor.Tests.P009
             Assert.Equal(pages.Length, PdfPrinterOutput.Pages(pdf).Length);
         }
 
+        [Fact]
+        public void EventTableOfEachTraceIsPrintedThoughTheActiveTraceHasNoEvents()
+        {
+            CTraces traces = new CTraces();
+            traces.Add(ReportData.Trace(mDir, mCable, 3, 1310));
+            traces.Add(ReportData.Trace(mDir, mCable, 3, 1550));
+            traces[0].Events.Clear();
+            traces.ActiveTraceIndex = 0;
+
+            FiberOpticTestReport report = new FiberOpticTestReport(traces, null);
+
+            string[] pages = PdfPrinterOutput.Print(() => report.Print(new PrinterSettings()), mCable);
+
+            Assert.Contains("-55.00", string.Join("\n", pages)); // the 1550 nm trace's event table
+        }
+
         [Theory]
         [InlineData(true, true)]
         [InlineData(false, false)]
