@@ -52,8 +52,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		//stats
 		private Int64 m_lNum_Bytes_So_Far;
 		/// <summary>
-		/// Incremented by both OnMessageReady and OnTransmitReady, so it counts frames received
-		/// plus payloads sent.
+		/// Incremented by OnMessageReady, so it counts frames received.
 		/// </summary>
 		private Int64 m_lNum_Frames_So_Far;
 		private Int64 m_lNum_BadChecksum_So_Far;
@@ -97,6 +96,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		/// First byte of every outgoing message; defaults to 16.
 		/// </summary>
 		private byte m_at_device_id;
+		private readonly object m_tx_lock = new object();
 
 		//stats
 		private SerialStats m_stats;
@@ -1041,6 +1041,7 @@ namespace Jalvinor.CF.DigitalProtocol
 			int iStartVal_Bytes = 4;
 			String msg = String.Empty;
 
+			lock (m_tx_lock)
 			try
 			{
 
@@ -1152,6 +1153,7 @@ namespace Jalvinor.CF.DigitalProtocol
 			int ret = 0;
 			String msg = String.Empty;
 
+			lock (m_tx_lock)
 			try
 			{
 				System.Text.ASCIIEncoding code = new System.Text.ASCIIEncoding();
@@ -1290,8 +1292,8 @@ namespace Jalvinor.CF.DigitalProtocol
         /// </summary>
         private void My_Wait_Routine(int iMillisecondInterval, bool boolQuitEarlyIfPacketReceived)
 		{
-			timer_RX.Change(iMillisecondInterval, Timeout.Infinite);
 			m_TimerFired = false;
+			timer_RX.Change(iMillisecondInterval, Timeout.Infinite);
 			while (m_TimerFired == false)
 			{
 				if (!IsOpen)
@@ -1438,7 +1440,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		{
 			try
 			{
-				// Counts every received frame; OnTransmitReady adds to the same counter.
+				// Counts every received frame.
 				m_lNum_Frames_So_Far++;
 				if (this.MessageReady != null)
 				{
@@ -1455,7 +1457,6 @@ namespace Jalvinor.CF.DigitalProtocol
 		{
 			try
 			{
-				m_lNum_Frames_So_Far++;
 				if (this.TransmitReady != null)
 				{
 					TransmitReady(this, data);
@@ -1532,7 +1533,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		}
 
 		/// <summary>
-		/// Counts frames in both directions, since sends also increment it.
+		/// Counts frames received.
 		/// </summary>
 		public Int64 NumMessagesIn
 		{
