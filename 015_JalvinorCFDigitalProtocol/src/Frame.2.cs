@@ -155,6 +155,10 @@ namespace Jalvinor.CF.DigitalProtocol
             {
                 dest[dest_count++] = F_END_FRAMING_CHAR;
             }
+            else
+            {
+                return F_RET_ENCODE_FAIL;
+            }
 	
 		    // return the size of the framed message
 		    return dest_count;
