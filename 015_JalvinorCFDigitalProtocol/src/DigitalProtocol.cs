@@ -46,11 +46,12 @@ namespace Jalvinor.CF.DigitalProtocol {
         }
 
         /// <summary>
-        /// Passes this instance and the path to the inherited SerializeToFile; no result comes
-        /// back, so a failure can only surface through whatever that method does.
+        /// Passes this instance and the path to the inherited SerializeToFile, and throws
+        /// IOException when that reports a failed write.
         /// </summary>
         public virtual void SaveToFile(string file) {
-            SerializeToFile(this, file);
+            if (SerializeToFile(this, file) < 0)
+                throw new System.IO.IOException(string.Format("Configuration file \"{0}\" could not be written", file));
         }
 
         /// <summary>
