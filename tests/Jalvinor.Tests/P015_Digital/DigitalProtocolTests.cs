@@ -45,6 +45,8 @@ namespace Jalvinor.Tests.P015
             int sum = 0;
             foreach (byte b in message) sum += b;
             Assert.Equal(0, (sum + wire[wire.Length - 2]) & 0xFF);
+            // a frame whose end character has no room is refused, not reported as sent
+            Assert.Equal(Frame.F_RET_ENCODE_FAIL, frame.EncodeData(message, 1, new byte[2], 2));
 
             int bad = 0;
             List<byte[]> frames = Receive(new Frame(), wire, ref bad);
