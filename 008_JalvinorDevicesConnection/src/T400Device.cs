@@ -308,7 +308,7 @@ namespace Jalvinor.Devices.Connection {
 					// whichever provider read them.
 					if(job.Filename.Length>0) {
 						//Open the stream to output data to...
-						System.IO.Stream stream=System.IO.File.OpenWrite(job.Filename);
+						System.IO.Stream stream=System.IO.File.Create(job.Filename);
 						CFIOOPM.Fbx.FbxJobFormatProvider provider = new CFIOOPM.Fbx.FbxJobFormatProvider();
 	
 						provider.Save(job,stream,true);
