@@ -1056,7 +1056,7 @@ namespace Jalvinor.Devices.Connection
                     JobClass job = (JobClass)((Dictionary<int, object>)Data)[key];
                     if (job.Filename.Length > 0 && IsInsideFolder(job.Filename, FileSavePath.Length > 0 ? FileSavePath : Directory.GetCurrentDirectory()))
                     {
-                        Stream fileStream = File.OpenWrite(job.Filename);
+                        Stream fileStream = File.Create(job.Filename);
                         FbxJobFormatProvider fbx = new FbxJobFormatProvider();
                         fbx.Save(job, fileStream, true);
                         fileStream.Close();
