@@ -2518,8 +2518,15 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // path names.
             FbxJobFormatProvider formatProvider = new FbxJobFormatProvider(origFilename);
             Stream reader = new StreamReader(origFilename).BaseStream;
-            JobClass origJob = formatProvider.Load(reader, false);
-            reader.Close();
+            JobClass origJob;
+            try
+            {
+                origJob = formatProvider.Load(reader, false);
+            }
+            finally
+            {
+                reader.Close();
+            }
             reader = null;
             string root = null, dir = null;
             // The route and cable names from the source path are used both to find them in the
