@@ -163,6 +163,7 @@ namespace Jalvinor.Tests.P008
                 Assert.Equal(2, job.ActiveCable.Fibers.GetFiber(1).Measurements.Count);
                 Assert.Single(job.ActiveCable.Fibers.GetFiber(2).Measurements);
                 job.Filename = Path.Combine(dir, "opm5d2.atd");
+                File.WriteAllText(job.Filename, new string('x', 100000)); // an older, longer file of that name
                 Assert.True(opm.SaveData());
                 opm.Disconnect();
             }
