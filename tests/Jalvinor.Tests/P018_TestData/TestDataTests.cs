@@ -48,6 +48,25 @@ namespace Jalvinor.Tests.P018
         }
 
         [Fact]
+        public void CopiedJobKeepsFiberConnectors()
+        {
+            JobClass job = new JobClass("North");
+            job.ActiveRoute = new Route("Hub", "Pole7");
+            job.ActiveCable = new Cable("C12");
+            Fiber fiber = MakeFiber(1.2, 1.7);
+            fiber.FiberConnector1 = "LC";
+            fiber.FiberConnector2 = "ST";
+            job.ActiveCable.Fibers.Add(fiber);
+
+            JobClass copy = new JobClass();
+            job.CopyTo(copy);
+
+            Fiber copied = copy.ActiveCable.Fibers.GetFiber(1);
+            Assert.Equal("LC", copied.FiberConnector1);
+            Assert.Equal("ST", copied.FiberConnector2);
+        }
+
+        [Fact]
         public void ExportToCSVWritesJobToGivenPath()
         {
             Rule rule = MakeRule();
@@ -73,6 +92,9 @@ namespace Jalvinor.Tests.P018
                 Assert.Contains(lines, l => l.Contains(",5.0,") && l.EndsWith(",R1"));
                 Assert.Contains(lines, l => l.Contains(",5.1,1,1310nm,-11.2,-10,1.2,AToZ,") && l.EndsWith(",Pass"));
                 Assert.Contains(lines, l => l.Contains(",5.1,1,1310nm,-12.5,-10,2.5,ZToA,") && l.EndsWith(",Fail"));
+                // Without instruments or models, each reading row still has the header's cells (empty Main and Remote).
+                int cells = Array.Find(lines, l => l.Contains(",5.0,")).Split(',').Length;
+                Assert.All(Array.FindAll(lines, l => l.Contains(",5.1,")), l => Assert.Equal(cells, l.Split(',').Length));
             }
             finally
             {
