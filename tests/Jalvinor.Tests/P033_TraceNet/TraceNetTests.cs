@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -251,6 +252,17 @@ namespace Jalvinor.Tests.P033
 				cancel.PerformClick();
 				Assert.True((bool)typeof(OFL200TransferDialog).GetField("mbCanceled", Any).GetValue(dialog));
 			}
+		}
+
+		[Fact]
+		public void CoverSetupOkKeepsTheSavedAwardDate()
+		{
+			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(CoverSetupDialog).Assembly.GetType("Trace_Net.Properties.Settings").GetProperty("Default").GetValue(null);
+			string saved = new DateTime(2019, 3, 5).ToLongDateString();
+			settings["CoverAwardDate"] = saved;
+			using (CoverSetupDialog dialog = new CoverSetupDialog())
+				Call(dialog, "btnOK_Click", null, EventArgs.Empty);
+			Assert.Equal(saved, settings["CoverAwardDate"]);
 		}
 	}
 }
