@@ -78,7 +78,8 @@ namespace Jalvinor.Reporting
             Graphics measureGraphics;
             try { measureGraphics = mPrintVerticalFlowReport.PrinterSettings.CreateMeasurementGraphics(); }
             catch (NotImplementedException) { measureGraphics = Graphics.FromImage(new Bitmap(1, 1)); } // Mono lacks it; a bitmap measures text the same way
-            this.PreRender(rectToBePrinted, measureGraphics);
+            using (measureGraphics)
+                this.PreRender(rectToBePrinted, measureGraphics);
         }
 
         /// <summary>
