@@ -58,6 +58,10 @@ namespace Jalvinor.Tests.P003
                 Assert.Equal(500f, general.LaunchCableLen);
                 Assert.Equal(TestCableTypes.User, general.ReceiveCableType);
                 Assert.Equal(320f, general.ReceiveCableLen);
+
+                // a stored cable type the combo does not list (test reel) loads and comes back unchanged
+                editor.SetWavelengths(new AutoEventWaveParams[0], new AutoEventParams { LaunchCableType = TestCableTypes.TRType1 });
+                Assert.Equal(TestCableTypes.TRType1, editor.GetGeneralParamValues().LaunchCableType);
             }
         }
     }
