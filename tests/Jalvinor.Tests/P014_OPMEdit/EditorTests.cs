@@ -117,6 +117,25 @@ namespace Jalvinor.Tests.P014
 			}
 		}
 
+		// With "By wavelength" chosen, a reading dropped into the empty destination lands in its
+		// first row.
+		[Fact]
+		public void DropsReadingIntoTheByWavelengthLayout()
+		{
+			string c7 = ResultsFolder.WriteJob(mDir, "C7", -12, ".fbx");
+			string c9 = ResultsFolder.WriteJob(mDir, "C9", -20, ".fbx");
+			using (var form = new Form())
+			{
+				OPMEdit2 dest, source;
+				Reorganize(form, c7, c9, out dest, out source);
+				((RadioButton)dest.GridContainer.Controls.Find("radioButton1", true)[0]).PerformClick();
+				source.GridContainer.Grid.Rows[1].Cells["1310nm A->Z"].Selected = true;
+				dest.GridContainer.DropItem(new DroppedItem(source.Key, dest.Key, source.GridContainer, null,
+					DroppedItem.Actions.Copy, DroppedItem.GetLocations(source.GridContainer.Grid.Selected.Cells)));
+				Assert.Equal("-22.00", dest.GridContainer.Grid.Rows[0].Cells["1310nm A->Z"].Text);
+			}
+		}
+
 		static void Type(UltraGrid info, string parameter, string shown, string typed)
 		{
 			foreach (UltraGridRow row in info.Rows)
