@@ -147,7 +147,8 @@ namespace Jalvinor.Tests.P014
 		}
 
 		// The ATD editor opens a job (and lists it as recently used), the fibre dialog edits the
-		// connections of every fibre, and the job saved under a new .atd name holds the edit.
+		// connections of every fibre, the cable stays chosen when the unsaved-edit prompt is
+		// cancelled, and the job saved under a new .atd name holds the edit.
 		[Fact]
 		public void EditsFibreAndSavesAsAtd()
 		{
@@ -184,6 +185,23 @@ namespace Jalvinor.Tests.P014
 				timer.Start();
 				editor.EditFiberUnderTest();
 				Assert.True(editor.DataChanged);
+
+				// Unticking the cable asks about the unsaved edit; Cancel keeps it ticked.
+				var cancel = new Timer { Interval = 50 };
+				cancel.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						foreach (Control c in f.Controls)
+							if (c is Button && c.Text == "Cancel" && f.GetType().Name.Contains("MessageBox"))
+							{
+								cancel.Stop();
+								((Button)c).PerformClick();
+								return;
+							}
+				};
+				cancel.Start();
+				((CheckedListBox)editor.Controls.Find("CablesListBox", true)[0]).SetItemChecked(0, false);
+				Assert.Equal(atd, editor.CurrentFile);
 
 				string saved = Path.Combine(ResultsFolder.Cable(mDir, "C5"), "Edited.atd");
 				editor.SaveData(saved);
