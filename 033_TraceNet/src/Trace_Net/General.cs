@@ -157,10 +157,10 @@ namespace Trace_Net
         /// <returns></returns>
         internal static string GenFilename(CTrace oTrace, uint nFiberNum)
         {
-            // A ResultsDirectionIdx of 0 means the OTDR sat at end one. Every other name part is
-            // read from the trace itself.
+            // A ResultsDirectionIdx of 0 means the OTDR sat at end one. The fiber number is the
+            // one passed in; every other name part is read from the trace itself.
             return General.GenFilename(oTrace.ResultsDirectionIdx == 0, oTrace.EndOneSite, oTrace.EndTwoSite,
-                oTrace.FiberType, oTrace.FiberNumber, oTrace.CableID, oTrace.Wavelength);
+                oTrace.FiberType, nFiberNum, oTrace.CableID, oTrace.Wavelength);
         }
 
         /// <summary>
