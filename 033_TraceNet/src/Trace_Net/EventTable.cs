@@ -194,6 +194,8 @@ namespace Trace_Net
 			nNumItems += mbPrintMissingConnectorWarning ? 1 : 0;
 			if (nOffsetY + (nNumItems) * oFooterFont.Height > e.MarginBounds.Bottom)
 			{
+				mnCurrentEvent = mTrace.Events.Count;
+				oFooterFont.Dispose();
 				return true;
 			}
 			DrawWarningSection(e, oFooterFont, nOffsetY);
@@ -348,6 +350,7 @@ namespace Trace_Net
 			// Event Loss column header
 			SizeF oEventLossSize = e.Graphics.MeasureString(Trace_Net.Properties.Resources.Print_Loss, oPrintFont);
 			e.Graphics.DrawString(Trace_Net.Properties.Resources.Print_Loss, oPrintFont, Brushes.Black, new PointF(X + mnEventLossWidth / 2 - oEventLossSize.Width / 2, nOffsetY + oHeaders.Height / 2 - oEventLossSize.Height / 2));
+			oPrintFont.Dispose();
 		}
 
 		private void CreateWidths(Rectangle rectangle)
@@ -643,7 +646,7 @@ namespace Trace_Net
 			if (oEvent.IsLossFail)
 			{
 				e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingFont, Brushes.Black,
-					new PointF(X + 20 + oLossSize.Width,  oBoundries.Y + oBoundries.Height * EventTypeWidth - oLossSize.Height / 2));
+					new PointF(X + mnEventLossWidth - 20,  oBoundries.Y + oBoundries.Height * EventTypeWidth - oLossSize.Height / 2));
 			}
 
 			// Draw the line between the event data and the comment
@@ -652,6 +655,8 @@ namespace Trace_Net
 			e.Graphics.DrawLine(Pens.Black, oDashedLineStart, oDashedLineEnd);
 			// Draw the row boundry
 			e.Graphics.DrawRectangle(Pens.Black, oBoundries);
+			oPrintFont.Dispose();
+			oWingdingFont.Dispose();
 		}
 
 		/// <summary>
@@ -853,10 +858,12 @@ namespace Trace_Net
 			if (oEvent.IsLossFail)
 			{
                 e.Graphics.DrawString(WARN_FAIL.ToString(), oWingdingFont, Brushes.Black,
-                    new PointF(X + 20 + oLossSize.Width, oBoundries.Y + oBoundries.Height / 2 - oLossSize.Height / 2));
+                    new PointF(X + mnEventLossWidth - 20, oBoundries.Y + oBoundries.Height / 2 - oLossSize.Height / 2));
 			}
 			// Draw the row boundry
 			e.Graphics.DrawRectangle(Pens.Black, oBoundries);
+			oPrintFont.Dispose();
+			oWingdingFont.Dispose();
 		}
 		#endregion
 
