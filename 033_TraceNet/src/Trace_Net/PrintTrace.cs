@@ -55,6 +55,7 @@ namespace Trace_Net
             moPrintDocument = new PrintDocument();
             moPrintDocument.DocumentName = traces[0].ToString();
             moPrintDocument.PrintPage += document_PrintPage;
+            moPrintDocument.BeginPrint += document_BeginPrint;
         }
 
         ~PrintTrace()
@@ -120,6 +121,7 @@ namespace Trace_Net
         {
             var modialPrintPreview = new PrintPreviewDialog { ShowIcon = false, Document = moPrintDocument };
             modialPrintPreview.ShowDialog();
+            modialPrintPreview.Dispose();
         }
 
         // Private Methods (6) 
@@ -407,6 +409,18 @@ namespace Trace_Net
             e.Graphics.DrawString(loPageMessage, NormalFont, Brushes.Black, loPoint);
         }
 
+        private void document_BeginPrint(object sender, PrintEventArgs e)
+        {
+            mnPageNumber = 1;
+            mbCoverPrinted = false;
+            nCurrentTrace = 0;
+            mbHasToFinishEvents = false;
+            mnNextEventToPrint = 0;
+            mbRequireEventLeadin = true;
+            mbRequiresAttenuationWarning = false;
+            mbRequiresConnectorWarning = false;
+        }
+
         private void document_PrintPage(object sender, PrintPageEventArgs e)
         {
             Utilities.UsePrinterUnits(moPrintDocument, e.Graphics);
@@ -484,8 +498,8 @@ namespace Trace_Net
         {
             double lfMaxPower = moTraceToPrint.FindMaximumPowerLevel(moTraceToPrint.GetDataPointArray()) / 1000;
             float lfPPP = moTraceToPrint.PointsPerPixel(fMetersPerPixel, oBounds);
-            Pen loFaintPen = new Pen(new SolidBrush(Color.LightGray));
-            Pen loFaintDashed = new Pen(new SolidBrush(Color.LightGray));
+            Pen loFaintPen = new Pen(Color.LightGray);
+            Pen loFaintDashed = new Pen(Color.LightGray);
             /*
              * Calculating horizontal centimemters per meters, vertical decibels per pixel, and then bestFit values for them.
              */
@@ -540,7 +554,10 @@ namespace Trace_Net
                         lnCPM = oBounds.Right - lnEvent;
 
                     if ((lnEvent < oBounds.X) && (lnEvent + lnCPM > oBounds.X))
+                    {
+                        lnCPM -= oBounds.X - lnEvent;
                         lnEvent = oBounds.X;
+                    }
 
                     if (lnCPM > 0)
                         oGraphics.FillRectangle(brushRecieve, new Rectangle(lnEvent, oBounds.Y, lnCPM, oBounds.Height));
@@ -717,6 +734,7 @@ namespace Trace_Net
 
             loFaintPen.Dispose();
             loFaintDashed.Dispose();
+            loFont.Dispose();
         }
 
         #endregion Methods
