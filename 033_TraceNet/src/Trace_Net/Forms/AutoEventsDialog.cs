@@ -558,8 +558,8 @@ namespace Trace_Net.Forms
             float refl;
             try
             {
-                // Reflectance is also cut to its first four characters before parsing.
-                refl = float.Parse(txtEventReflectance.MaskedTextProvider.ToString(0, 4));
+                // Reflectance takes all five characters of its mask, so -65.5 dB gives -65.5.
+                refl = float.Parse(txtEventReflectance.MaskedTextProvider.ToString(0, 5));
             }
             catch (FormatException f)
             {
