@@ -684,7 +684,6 @@ namespace Trace_Net.Forms
                     try
                     {
                         oTrace = General.OpenFile(aoFileNames[i], false);
-                        oTrace.TraceMode = eOpenMode;
                     }
                     catch (FileWarningsException exc)
                     {
@@ -730,6 +729,7 @@ namespace Trace_Net.Forms
                             break;
                         }
                     }
+                    oTrace.TraceMode = eOpenMode;
                     int nIndex = mTraces.Add(oTrace);
 
                     if (!mbFiltered)
@@ -757,7 +757,7 @@ namespace Trace_Net.Forms
                         oTrace.HZoomFactor = mTraces.ActiveTrace.HZoomFactor;
                         // copy active cursor from active trace to any thats loaded with it
                         oTrace.Cursors.ActiveCursorIndex = mTraces.ActiveTrace.Cursors.ActiveCursorIndex;
-                        for (int k = 0; k < oTrace.Cursors.Count; k++)
+                        for (int k = 0; k < oTrace.Cursors.Count && k < mTraces.ActiveTrace.Cursors.Count; k++)
                         {
                             oTrace.Cursors[k].Location.SetInUnits(DistanceUnitTypes.Meters,
                                                                   mTraces.ActiveTrace.Cursors[k].Location.GetInUnits(DistanceUnitTypes.Meters));
