@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Reflection;
 using Jalvinor.CF.IO.OTDR.SOR;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.Tests.P002;
@@ -40,6 +42,47 @@ namespace Jalvinor.Tests.P033
 			int note = page.IndexOf("Launch Cable");
 			int number = page.IndexOf("Page 1");
 			Assert.True(title >= 0 && title < date && date < settings && settings < events && events < note && note < number, page);
+		}
+
+		[Fact]
+		public void PrintoutAfterThePreviewStartsAgainAtPageOne()
+		{
+			string marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			CTrace made = TraceMaker.WithEvents();
+			made.CableID = marker;
+			string file = Path.Combine(Path.GetTempPath(), marker + ".sor");
+			using (FileStream fs = File.Create(file))
+				new SORFormatProvider().Save(made, fs, true);
+			CDrawnTrace trace = new CDrawnTrace();
+			using (FileStream fs = File.OpenRead(file))
+				new SORFormatProvider().Load(fs, trace, true);
+			trace.Filename = file;
+			PrintTrace print = new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+
+			// The preview renders every page through the document first; its Print button then prints that same document.
+			PrintDocument document = (PrintDocument)typeof(PrintTrace).GetField("moPrintDocument", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(print);
+			PrintController printer = document.PrintController;
+			document.PrintController = new PreviewPrintController();
+			document.Print();
+			document.PrintController = printer;
+			string page = PdfPrinterOutput.Print(document.Print, marker)[0];
+			Assert.True(page.Contains("Trace Viewer") && page.Contains("Page 1"), page);
+		}
+
+		[Fact]
+		public void FootnotesMovedToTheNextPageDoNotRepeatTheLastEventRow()
+		{
+			CTrace trace = TraceMaker.WithEvents();
+			trace.UsePassEventThreshold = true;   // one footnote line
+			EventTable table = new EventTable(trace);
+			using (Bitmap bitmap = new Bitmap(900, 300))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				// Lead-in 40, header 60 and four rows of 20 fit above the bottom margin at 186; the footnote does not.
+				PrintPageEventArgs e = new PrintPageEventArgs(graphics, new Rectangle(50, 0, 800, 186), new Rectangle(0, 0, 900, 300), new PageSettings());
+				Assert.True(table.Print(e, 0));
+			}
+			Assert.Equal(trace.Events.Count, table.CurrentEvent);   // where the next page resumes
 		}
 	}
 }

@@ -151,9 +151,14 @@ namespace Jalvinor.Tests.P033
 					Click(form, "deleteAllEventsToolStripMenuItem_Click");
 				Assert.Empty(trace.Events);
 
-				using (Answer(f => ((Button)f.AcceptButton).PerformClick()))
+				using (Answer(f =>
+				{
+					f.Controls.Find("txtEventReflectance", true)[0].Text = "-65.5";
+					((Button)f.AcceptButton).PerformClick();
+				}))
 					Click(form, "autoEventsToolStripMenuItem_Click");
 				Assert.Equal(4, trace.Events.Count);
+				Assert.Equal(-65.5f, trace.ReflThreshold);   // the tenths of the reflectance box are kept
 			}
 		}
 
