@@ -148,8 +148,6 @@ namespace Jalvinor.Reporting
                 {
                     if (data[r, c] != null)
                     {
-                        if (data[r, c].Font.Height > row_max_height)
-                            row_max_height = data[r, c].Font.Height;
                         // draw cell string
                         e.Graphics.DrawString(data[r, c].Text, data[r, c].Font, Brushes.Black, pt);
                         if (Mode == Modes.Lines)

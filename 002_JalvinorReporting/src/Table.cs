@@ -152,8 +152,6 @@ namespace Jalvinor.Reporting
                 {
                     if (data[nRows, nCols] != null)
                     {
-                        if (data[nRows, nCols].Font.Height > nRowHeight)
-                            nRowHeight = data[nRows, nCols].Font.Height;
                         e.Graphics.DrawString(data[nRows, nCols].Text, data[nRows, nCols].Font, Brushes.Black,
                                               point);
                         if (Mode == Modes.Lines)

@@ -665,7 +665,12 @@ namespace Jalvinor.CF
             {
                 //get all the settings for this section and save to the dictionary
                 string sSectionName = node.Attributes["name"].Value;
-                CFSettingSection s = this.moSections.FindSection(sSectionName) ?? new CFSettingSection(sSectionName);
+                CFSettingSection s = this.moSections.FindSection(sSectionName);
+                if (s == null)
+                {
+                    s = new CFSettingSection(sSectionName);
+                    this.moSections.Add(s);
+                }
 
                 XmlNodeList keys = node.ChildNodes;
                 for (int ii = 0; ii < keys.Count; ii++)
@@ -674,8 +679,6 @@ namespace Jalvinor.CF
                     string sValue = keys.Item(ii).Attributes["value"].Value;
                     s.SetSetting(sKey, sValue);
                 }
-                if (this.moSections.FindSection(sSectionName) == null)
-                    this.moSections.Add(s);
             }
         }
         #endregion

@@ -392,11 +392,7 @@ namespace Trace_Net
             if ((nCurrentTrace < mTraces.Length) && (!mbPrintAsGroup))
             {
                 e.HasMorePages = true;
-                mbRequiresAttenuationWarning = false;
-                mbRequiresConnectorWarning = false;
-                mbHasToFinishEvents = false;
-                mnNextEventToPrint = 0;
-                mbRequireEventLeadin = true;
+                ResetEventProgress();
             }
         }
 
@@ -414,11 +410,17 @@ namespace Trace_Net
             mnPageNumber = 1;
             mbCoverPrinted = false;
             nCurrentTrace = 0;
+            ResetEventProgress();
+        }
+
+        /// <summary>A trace's event table starts again from its first event, with the lead-in and no warnings.</summary>
+        private void ResetEventProgress()
+        {
+            mbRequiresAttenuationWarning = false;
+            mbRequiresConnectorWarning = false;
             mbHasToFinishEvents = false;
             mnNextEventToPrint = 0;
             mbRequireEventLeadin = true;
-            mbRequiresAttenuationWarning = false;
-            mbRequiresConnectorWarning = false;
         }
 
         private void document_PrintPage(object sender, PrintPageEventArgs e)

@@ -16,10 +16,10 @@ namespace Jalvinor.Tests.P033
 	/// <summary>The classic printout (File > Print, classic style) to the default CUPS "PDF" printer.</summary>
 	public class PrintTraceTests
 	{
-		[Fact]
-		public void ClassicPrintoutKeepsHeaderSettingsAndEventTableOnThePage()
+		/// <summary>A trace with events saved as a .sor under a unique cable ID and read back, in a classic one-trace printout.</summary>
+		static PrintTrace SavedTracePrint(out string marker)
 		{
-			string marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			CTrace made = TraceMaker.WithEvents();
 			made.CableID = marker;
 			string file = Path.Combine(Path.GetTempPath(), marker + ".sor");
@@ -29,8 +29,14 @@ namespace Jalvinor.Tests.P033
 			using (FileStream fs = File.OpenRead(file))
 				new SORFormatProvider().Load(fs, trace, true);
 			trace.Filename = file;
+			return new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+		}
 
-			PrintTrace print = new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+		[Fact]
+		public void ClassicPrintoutKeepsHeaderSettingsAndEventTableOnThePage()
+		{
+			string marker;
+			PrintTrace print = SavedTracePrint(out marker);
 			string page = PdfPrinterOutput.Print(() => print.Print(new PrinterSettings()), marker)[0];
 
 			// Text placed in the same units as the lines and margins: the right-aligned date and the
@@ -47,17 +53,8 @@ namespace Jalvinor.Tests.P033
 		[Fact]
 		public void PrintoutAfterThePreviewStartsAgainAtPageOne()
 		{
-			string marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			CTrace made = TraceMaker.WithEvents();
-			made.CableID = marker;
-			string file = Path.Combine(Path.GetTempPath(), marker + ".sor");
-			using (FileStream fs = File.Create(file))
-				new SORFormatProvider().Save(made, fs, true);
-			CDrawnTrace trace = new CDrawnTrace();
-			using (FileStream fs = File.OpenRead(file))
-				new SORFormatProvider().Load(fs, trace, true);
-			trace.Filename = file;
-			PrintTrace print = new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+			string marker;
+			PrintTrace print = SavedTracePrint(out marker);
 
 			// The preview renders every page through the document first; its Print button then prints that same document.
 			PrintDocument document = (PrintDocument)typeof(PrintTrace).GetField("moPrintDocument", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(print);

@@ -34,6 +34,17 @@ namespace Jalvinor.TRM.Report.Wizard
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// Shows image in a logo box and disposes the logo it replaces, which frees that logo's file.
+        /// </summary>
+        protected static void SetLogoImage(Infragistics.Win.UltraWinEditors.UltraPictureBox logoBox, Image image)
+        {
+            Image oldImage = logoBox.Image as Image;
+            logoBox.Image = image;
+            if (oldImage != null && oldImage != image)
+                oldImage.Dispose();
+        }
+
         private void InitializeComponent()
         {
             this.SuspendLayout();

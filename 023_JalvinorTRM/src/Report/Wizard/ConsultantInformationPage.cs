@@ -78,11 +78,7 @@ namespace Jalvinor.TRM.Report.Wizard
             // The logo shown before and its name are cleared first, so an empty stored path or a
             // failed load leaves no logo.
             this.logoFullFilename = SettingsBase.GetItem("ConsultantLogo");
-            Image oldImage = this.ConsultantLogoPictureBox.Image as Image;
-            this.ConsultantLogoPictureBox.Image = null;
-            if (oldImage != null) {
-                oldImage.Dispose();
-            }
+            SetLogoImage(this.ConsultantLogoPictureBox, null);
             this.ConsultantLogoDisplayName.Text = string.Empty;
             if (this.logoFullFilename != "") {
                 // new Bitmap throws if the file is missing or is not a readable image; the catch
@@ -283,11 +279,7 @@ namespace Jalvinor.TRM.Report.Wizard
             if (fileDlg.ShowDialog() == DialogResult.OK) {
                 if (fileDlg.FileName != "") {
                     try {
-                        Image oldImage = this.ConsultantLogoPictureBox.Image as Image;
-                        this.ConsultantLogoPictureBox.Image = new Bitmap(fileDlg.FileName);
-                        if (oldImage != null) {
-                            oldImage.Dispose();
-                        }
+                        SetLogoImage(this.ConsultantLogoPictureBox, new Bitmap(fileDlg.FileName));
                         this.logoFullFilename = fileDlg.FileName;
                         this.ConsultantLogoDisplayName.Text = System.IO.Path.GetFileNameWithoutExtension(fileDlg.FileName);
                         this.IncludeConsultantLogoOpt.Checked = true;

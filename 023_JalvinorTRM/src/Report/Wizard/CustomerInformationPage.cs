@@ -84,10 +84,7 @@ namespace Jalvinor.TRM.Report.Wizard
             // The logo shown before and its name are cleared first. A stored path is loaded into
             // the picture box and its name without extension is shown, so "C:\Images\logo1.png"
             // shows as "logo1".
-            Image oldImage = CustomerLogoPictureBox.Image as Image;
-            CustomerLogoPictureBox.Image = null;
-            if (oldImage != null)
-                oldImage.Dispose();
+            SetLogoImage(CustomerLogoPictureBox, null);
             CustomerLogoDisplayName.Text = String.Empty;
             if (logoFullFilename != String.Empty)
             {
@@ -301,10 +298,9 @@ namespace Jalvinor.TRM.Report.Wizard
                     // The image is loaded before the path is stored, so if the load throws, the
                     // previous path and picture stay in place. Checking the option afterwards
                     // enables the logo controls through CheckedChanged.
-                    Image oldImage = this.CustomerLogoPictureBox.Image as Image;
                     try
                     {
-                        this.CustomerLogoPictureBox.Image = new Bitmap(openFileDialog.FileName);
+                        SetLogoImage(this.CustomerLogoPictureBox, new Bitmap(openFileDialog.FileName));
                     }
                     catch
                     {
@@ -316,8 +312,6 @@ namespace Jalvinor.TRM.Report.Wizard
                         this.ResumeLayout();
                         return;
                     }
-                    if (oldImage != null)
-                        oldImage.Dispose();
                     this.logoFullFilename = openFileDialog.FileName;
                     this.CustomerLogoDisplayName.Text = IO.Path.GetFileNameWithoutExtension(openFileDialog.FileName);
                     //you've added a file, check the box

@@ -28,14 +28,6 @@ namespace Jalvinor.TRM.Report.Wizard
         {
             InitializeComponent();
         }
-
-        private void SetLogoImage(System.Drawing.Image image)
-        {
-            System.Drawing.Image oldImage = PreparerLogoPictureBox.Image as System.Drawing.Image;
-            PreparerLogoPictureBox.Image = image;
-            if (oldImage != null && oldImage != image)
-                oldImage.Dispose();
-        }
         /// <summary>
         /// Replaces every entry on the page with the stored settings. It runs on each activation
         /// and after a recall, so any unsaved edits on the page are discarded.
@@ -80,13 +72,13 @@ namespace Jalvinor.TRM.Report.Wizard
             // cleared and the logo is left out, so a missing file cannot be saved back as an
             // included logo.
             logoFullFilename = SettingsBase.GetItem("PreparerLogo");
-            SetLogoImage(null);
+            SetLogoImage(PreparerLogoPictureBox, null);
             PreparerLogoDisplayName.Text = string.Empty;
             if (logoFullFilename.Length > 0)
             {
                 try
                 {
-                    SetLogoImage(new System.Drawing.Bitmap(logoFullFilename));
+                    SetLogoImage(PreparerLogoPictureBox, new System.Drawing.Bitmap(logoFullFilename));
                     PreparerLogoDisplayName.Text = Path.GetFileNameWithoutExtension(logoFullFilename);
                 }
                 catch
@@ -295,7 +287,7 @@ namespace Jalvinor.TRM.Report.Wizard
                     this.ResumeLayout();
                     return;
                 }
-                SetLogoImage(logo);
+                SetLogoImage(PreparerLogoPictureBox, logo);
                 logoFullFilename = dlg.FileName;
                 PreparerLogoDisplayName.Text = Path.GetFileNameWithoutExtension(dlg.FileName);
                 // Checking the option fires IncludePreparerLogoOpt_CheckedChanged, which enables
