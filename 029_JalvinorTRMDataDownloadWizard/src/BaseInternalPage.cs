@@ -108,6 +108,8 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 			if (Welcome.CurrentConnection != null)
 			{
 				Welcome.CurrentConnection.DeviceProgress -= new DeviceProgressEvent(InstrumentPage.CurrentConnection_DeviceProgress);
+				Welcome.CurrentConnection.DownloadComplete -= new DownloadCompleteEvent(InstrumentPage.CurrentConnection_DownloadComplete);
+				Welcome.CurrentConnection.DownloadError -= new DownloadErrorEvent(InstrumentPage.CurrentConnection_DownloadError);
 				Welcome.CurrentConnection.DeviceDisconnected -= new DeviceConnectedEvent(InstrumentPage.CurrentConnection_DeviceDisconnected);
 			}
 		}
