@@ -214,7 +214,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             // Connect is called only when the connection is not yet connected. The progress text
             // is reset before the Downloading line. The page learns the result through
             // CurrentConnection_DownloadComplete or CurrentConnection_DownloadError, not from this
-            // method returning.
+            // method returning, except for an exception thrown here, which stops the download.
             try
             {
                 // get our connection
@@ -236,19 +236,19 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             }
             catch (TimeoutException te)
             {
-                // An exception ends the thread with a resource message appended to the builder but
-                // no redraw, so the message appears only when a later SetProgress call rebuilds
-                // the text box.
+                // An exception ends the thread and, unless the download was killed meanwhile (Back,
+                // Finish), it is stopped on the UI thread with a resource message as the last line
+                // of progress text.
                 string msg = te.Message;
                 // log our error...
-                mSB.Append(Jalvinor.TRM.DataDownload.Wizard.Properties.Resources.Error_Download_Timeout);
+                this.BeginInvoke((MethodInvoker)delegate() { if (downloadThread != null) this.StopDownload(Jalvinor.TRM.DataDownload.Wizard.Properties.Resources.Error_Download_Timeout); });
             }
             catch (Exception e)
             {
                 // we have some kind of error...
                 string msg = e.Message;
                 // log our error...
-                mSB.Append(Jalvinor.TRM.DataDownload.Wizard.Properties.Resources.Error_Downloading_Data + "\r\n");
+                this.BeginInvoke((MethodInvoker)delegate() { if (downloadThread != null) this.StopDownload(Jalvinor.TRM.DataDownload.Wizard.Properties.Resources.Error_Downloading_Data + "\r\n"); });
             }
 
         }
