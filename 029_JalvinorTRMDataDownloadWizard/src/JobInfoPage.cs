@@ -391,6 +391,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 		/// </summary>
 		private bool FinalizeJobArraySettings(Dictionary<int, object> jobs)
 		{
+			jobs = new Dictionary<int, object>(jobs);
 			newJobs.Clear();
 
 			int nIndex = 0;
