@@ -82,6 +82,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 			// 
 			// lvFileSelector.ViewSettingsDetails
 			// 
+			this.lvFileSelector.ViewSettingsDetails.CheckBoxStyle = Infragistics.Win.UltraWinListView.CheckBoxStyle.CheckBox;
 			this.lvFileSelector.View = Infragistics.Win.UltraWinListView.UltraListViewStyle.Details;
 			// 
 			// lvFileSelector.ViewSettingsList
