@@ -193,9 +193,9 @@ namespace Jalvinor.TRM.DataDownload.Wizard
 		private void DisplayInstructions(bool flag)
 		{
 			lConnectToPCMsg.Visible = flag;
-			// Setting Checked also raises cbDisplayDetails_CheckedChanged, which shows or hides
-			// the instructions again.
-			cbDisplayDetails.Checked = flag;
+			// Only showing sets Checked, which also raises cbDisplayDetails_CheckedChanged to show
+			// the instructions again; hiding keeps the user's display preference.
+			if (flag) cbDisplayDetails.Checked = true;
 			gbInstructions.Visible = flag;
 			btnConnectToInstrument.Visible = flag;
 			progressOFL200.Visible = false;
