@@ -504,7 +504,8 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         /// </summary>
         private void cbDisplayDetails_CheckedChanged(object sender, EventArgs e)
         {
-            // The group box simply follows the checkbox, and the preference is not saved here.
+            // The group box simply follows the checkbox, and the preference is saved here.
+            SaveSettings();
             if (cbDisplayDetails.Checked)
             {
                 gbInstructions.Visible = true;
