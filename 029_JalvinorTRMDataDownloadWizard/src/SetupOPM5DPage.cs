@@ -268,8 +268,9 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             }
             else
             {
-                // With the budget spent, the connection is cleared and the wizard moves back a
-                // page.
+                // With the budget spent, the connection is disconnected and cleared and the wizard
+                // moves back a page.
+                CurrentConnection.Disconnect();
                 CurrentConnection = null;
                 GetWizard().PrevPage();
             }
