@@ -305,10 +305,12 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             else
             {
                 // A null result means the watcher gave up, so the connection is dropped and the
-                // wizard returns to the previous page.
+                // wizard returns to the previous page, unless the user has left this page already
+                // (Back and closing end the watcher with a port error).
                 this.Invoke(new MethodInvoker(delegate()
                 {
                     this.DataReady -= new DataReadyEventHandler(SetupT500BPage_DataReady);
+                    if (!this.Visible) return;
                     if (CurrentConnection != null)
                     {
                         CurrentConnection.Disconnect();
@@ -323,15 +325,16 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         {
             string sInfo;
             // Every path except a TimeoutException leaves the loop. A success or an empty reply
-            // breaks out, and other exceptions clear mnTryToConnect.
+            // breaks out, and other exceptions clear mnTryToConnect; an empty reply or another
+            // exception hands the handler null.
             while (mnTryToConnect > 0)
             {
                 try
                 {
                     sInfo = CurrentConnection.GetIDInfo();
-                    if (sInfo.Length > 0 && EventHandler != null)
+                    if (EventHandler != null)
                     {
-                        ((DataReadyEventHandler)EventHandler)(this, DeviceModel.T500B, "SetupT500BPage", sInfo);
+                        ((DataReadyEventHandler)EventHandler)(this, DeviceModel.T500B, "SetupT500BPage", sInfo.Length > 0 ? sInfo : null);
                     }
                     break;
                 }
@@ -357,6 +360,10 @@ namespace Jalvinor.TRM.DataDownload.Wizard
                 catch
                 {
                     mnTryToConnect = 0;
+                    if (EventHandler != null)
+                    {
+                        ((DataReadyEventHandler)EventHandler)(this, DeviceModel.T500B, "SetupT500BPage", null);
+                    }
                 }
             }
         }
