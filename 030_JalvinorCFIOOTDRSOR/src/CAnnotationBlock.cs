@@ -68,11 +68,11 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 		{
 			try
 			{
-				mMemStream = new MemoryStream(RawData);
-
 				int nIndex = 0;
 				if(IsSupported("BlockID"))
 					BlockID = SORUtil.ParseSORString(RawData, ref nIndex);
+
+				mMemStream = new MemoryStream(RawData, nIndex, RawData.Length - nIndex);
 			}
 			catch(Exception ex)
 			{
@@ -83,7 +83,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 
 		protected override void RebuildRawData()
 		{
-			int nLength = 2;
+			byte[] data = (mMemStream != null) ? mMemStream.ToArray() : new byte[0];
+			int nLength = data.Length;
 			if(IsSupported("BlockID"))
 				nLength += SORUtil.SORStringLength(BlockID);
 
@@ -94,6 +95,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			{
 				if(IsSupported("BlockID"))
 					SORUtil.BuildSORString(BlockID, buffer, ref nIndex);
+				Array.Copy(data, 0, buffer, nIndex, data.Length);
+				nIndex += data.Length;
 			}
 			catch(IndexOutOfRangeException ex)
 			{
