@@ -2,9 +2,9 @@
  * Gives typed access to one vendor block whose body is ten little-endian numbers: magic, version,
  * digital filter, averaging time, test range index, test mode, event mode, front panel offset,
  * launch cable length and receive cable length. The constructor fills defaults, and ParseRawData
- * reads the fields in that order after an optional block identifier. RebuildRawData writes only
- * the identifier into the existing raw array. The property setters store values without marking
- * the block dirty.
+ * reads the fields in that order after an optional block identifier. RebuildRawData writes the
+ * identifier and the ten fields into the existing raw array. The property setters mark the block
+ * dirty.
  */
 using System;
 using Jalvinor.CF;
@@ -86,6 +86,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mMagic = value; 
+				IsDirty = true;
 			}
 		}
 		private ushort mMagic;
@@ -103,6 +104,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mVersion = value; 
+				IsDirty = true;
 			}
 		}
 		private ushort mVersion;
@@ -120,6 +122,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mDigitalFilter = value; 
+				IsDirty = true;
 			}
 		}
 		private ushort mDigitalFilter;
@@ -137,6 +140,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mAvgTime = value; 
+				IsDirty = true;
 			}
 		}
 		private ushort mAvgTime;
@@ -154,6 +158,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mTestRangeIndex = value; 
+				IsDirty = true;
 			}
 		}
 		private short mTestRangeIndex;
@@ -171,6 +176,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mTestMode = value; 
+				IsDirty = true;
 			}
 		}
 		private short mTestMode;
@@ -188,6 +194,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mEventMode = value; 
+				IsDirty = true;
 			}
 		}
 		private short mEventMode;
@@ -205,6 +212,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mFrontPanelOffset = value; 
+				IsDirty = true;
 			}
 		}
 		private uint mFrontPanelOffset;
@@ -222,6 +230,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mLaunchCableLength = value; 
+				IsDirty = true;
 			}
 		}
 		private uint mLaunchCableLength;
@@ -239,6 +248,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			set 
 			{ 
 				mReceiveCableLength = value; 
+				IsDirty = true;
 			}
 		}
 		private uint mReceiveCableLength;
@@ -274,12 +284,32 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			
 			#region Populate the byte array
 			// The existing RawData array is written in place rather than a new one being sized,
-			// and only the identifier string is written into it.
+			// and the identifier string and the ten fields are written into it.
 			int i = 0;
 			try 
 			{
 				if (IsSupported ("BlockID"))
 					SORUtil.BuildSORString(BlockID, RawData, ref i);
+				ByteArrayUtil.NumToByteArrayLSB(mMagic, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mVersion, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mDigitalFilter, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mAvgTime, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mTestRangeIndex, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mTestMode, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mEventMode, RawData, i);
+				i += 2;
+				ByteArrayUtil.NumToByteArrayLSB(mFrontPanelOffset, RawData, i);
+				i += 4;
+				ByteArrayUtil.NumToByteArrayLSB(mLaunchCableLength, RawData, i);
+				i += 4;
+				ByteArrayUtil.NumToByteArrayLSB(mReceiveCableLength, RawData, i);
+				i += 4;
 			}
 			catch (IndexOutOfRangeException exc)
 			{
@@ -317,8 +347,9 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				// cable length 22.
 				if (IsSupported ("BlockID"))
 					BlockID  = (string)SORUtil.ParseSORString(RawData, ref nIndex);
-				// Values are assigned through the properties, whose setters do not touch IsDirty,
-				// so parsing leaves the dirty flag as it was.
+				int nFieldStart = nIndex;
+				// Values are assigned through the properties, whose setters mark the block dirty,
+				// as the RawData setter does after parsing anyway.
 				Magic = (ushort)ByteArrayUtil.ByteArrayToNumLSB(RawData, nIndex, 2, true);
 				nIndex += 2;
 				Version = (ushort)ByteArrayUtil.ByteArrayToNumLSB(RawData, nIndex, 2, true);
@@ -339,12 +370,12 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				nIndex += 4;
 				ReceiveCableLength = (uint)ByteArrayUtil.ByteArrayToNumLSB(RawData, nIndex, 4, true);
 				// This brings the index to 26 when no identifier was read: seven 2-byte fields
-				// plus three 4-byte fields, 14 + 12. The check below compares against that fixed
-				// count.
+				// plus three 4-byte fields, 14 + 12. The check below compares the bytes read after
+				// any identifier against that fixed count.
 				nIndex += 4;
 
 				// Check to make sure we read all data.
-				if (nIndex != 26) 
+				if (nIndex - nFieldStart != 26) 
 				{
 					throw new ApplicationException ("Not all data was read in " + GetType() + ".ParseRawData().");
 				}
