@@ -220,6 +220,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
                 Int16 nNumCursors = (Int16)ByteArrayUtil.ByteArrayToNumLSB(RawData, iRDIndex, 2, true);
                 iRDIndex += Marshal.SizeOf(nNumCursors);
                 // parse cursors
+                Cursors.Clear();
                 for (Int16 i = 0; i < nNumCursors; i++)
                 {
                     CSORCursor oCursor = new CSORCursor();
@@ -232,6 +233,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
                 Int16 nNumEvents = (Int16)ByteArrayUtil.ByteArrayToNumLSB(RawData, iRDIndex, 2, true);
                 iRDIndex += Marshal.SizeOf(nNumEvents);
                 // parse the events
+                Events.Clear();
                 for (Int16 nEventsIndex = 0; nEventsIndex < nNumEvents; nEventsIndex++)
                 {
                     // get event number and skip
