@@ -1188,24 +1188,34 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         	else if (bIsSupported && mSupValues202.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum3);
         		if (this.Revision == RevNum3) {
+        			AddSupport201();
         			AddSupport202();
         		}
         	}
         	else if (bIsSupported && mSupValues203.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum4);
         		if (this.Revision == RevNum4) {
+        			AddSupport201();
+        			AddSupport202();
         			AddSupport203();
         		}
         	}
         	else if (bIsSupported && mSupValues204.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum5);
         		if (this.Revision == RevNum5) {
+        			AddSupport201();
+        			AddSupport202();
+        			AddSupport203();
         			AddSupport204();
         		}
         	}
         	else if (bIsSupported && mSupValues205.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum6);
         		if (this.Revision == RevNum6) {
+        			AddSupport201();
+        			AddSupport202();
+        			AddSupport203();
+        			AddSupport204();
         			AddSupport205();
         		}
         	}
