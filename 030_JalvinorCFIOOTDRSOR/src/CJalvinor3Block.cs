@@ -644,6 +644,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End202SupportIdx)
               return;
+           // Earlier tiers go first, so the names land at their support positions.
+           AddSupport201();
            int cnt = End202SupportIdx - End201SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues202[i]);
@@ -657,6 +659,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End203SupportIdx)
               return;
+           AddSupport202();
            int cnt = End203SupportIdx - End202SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues203[i]);
@@ -670,6 +673,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End204SupportIdx)
               return;
+           AddSupport203();
            int cnt = End204SupportIdx - End203SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues204[i]);
@@ -684,6 +688,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End205SupportIdx)
               return;
+           AddSupport204();
            int cnt = End205SupportIdx - End204SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues205[i]);
@@ -698,6 +703,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End206SupportIdx)
               return;
+           AddSupport205();
            int cnt = End206SupportIdx - End205SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues206[i]);
@@ -711,6 +717,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         {
            if (mSupValues.Count >= End207SupportIdx)
               return;
+           AddSupport206();
            int cnt = End207SupportIdx - End206SupportIdx;
            for (int i=0; i<cnt; i++)
               mSupValues.Add(mSupValues207[i]);
@@ -880,6 +887,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
                  supIdx = UShort204SupportIdx + vIdx - UShort204Idx;
               else if (rev == RevNum6)
                  supIdx = UShort205SupportIdx + vIdx - UShort205Idx;
+              else if (rev == RevNum7)
+                 supIdx = UShort206SupportIdx + vIdx - UShort206Idx;
            }
            else if (val is int || val is uint)
            {
