@@ -97,6 +97,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
                 nLoc += 4;
                 BCursorLoc = (int)ByteArrayUtil.ByteArrayToNumLSB(RawData, nLoc, 4, true);
                 nLoc += 4;
+                EventLevels.Clear();
                 for(short x = 0; x < msnEventCount; x++) 
                 {
                     EventLevels.Add((ushort)ByteArrayUtil.ByteArrayToNumLSB(RawData, nLoc, 2, false));
