@@ -65,6 +65,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 
 		public void Remove(CKeyEvent oKeyEvent)
 		{
+			oKeyEvent.PropertyChanged -= new Jalvinor.CF.PropertyChangedEventHandler(this.oKeyEvent_PropertyChanged);
 			base.Remove(oKeyEvent);
 		}
 
@@ -332,6 +333,10 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				// 1 Short giving the number of KeyEvents.
 				short nNumEvents = (short)ByteArrayUtil.ByteArrayToNumLSB(RawData, nPos, 2, true);
 				nPos += 2;
+
+				// Discard any events from a previous parse.
+				while (this.moKeyEvents.Count > 0)
+					this.moKeyEvents.Remove(this.moKeyEvents[0]);
 
 				// Now loop and create that number of KeyEvents.
 				for (int i=0; i<nNumEvents; i++)
