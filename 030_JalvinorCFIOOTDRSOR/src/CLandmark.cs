@@ -164,8 +164,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 		public string LeavingUnits
 		{
 			get{ return this.msLeavingUnits; }
-			set{ if (value != "mt" && value != "ft")
-					throw new ArgumentException("LeavingUnits must be 'mt' or 'ft'.", "LeavingUnits");
+			set{ if (value == null)
+					throw new ArgumentException("LeavingUnits cannot be null.", "LeavingUnits");
 				if (value != this.msLeavingUnits)
 				{
 					this.msLeavingUnits = value;
