@@ -89,6 +89,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				short nLandmarks = (short)ByteArrayUtil.ByteArrayToNumLSB(RawData, nIndex, 2, true);
 				nIndex += 2;
 
+				moLandmarks.Clear();
+
 				for(short i = 0; i < nLandmarks; i++)
 				{
 					CLandmark Landmark = new CLandmark();
