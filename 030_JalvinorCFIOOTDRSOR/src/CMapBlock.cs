@@ -68,6 +68,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR {
             );
             Offset += 2;
 
+            moBlockInfos.Clear();
+
             for (short i = 1; i < sInfoLength; i++) {
                oInfo          = new CMapBlockInfo();
                oInfo.BlockID  = ByteArrayUtil.ByteArrayToString(RawData, Offset);
@@ -125,7 +127,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR {
             Offset += 4;
 
             // the added item is for extend block info length.
-            ByteArrayUtil.NumToByteArrayLSB((short)BlockInfos.Count + 1, RawData, Offset);
+            ByteArrayUtil.NumToByteArrayLSB((short)(BlockInfos.Count + 1), RawData, Offset);
             Offset += 2;
             foreach (CMapBlockInfo oInfo in BlockInfos) {
                ByteArrayUtil.StringToByteArray(oInfo.BlockID, RawData, Offset, true);
