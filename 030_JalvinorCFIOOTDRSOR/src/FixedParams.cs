@@ -485,6 +485,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 
                 if(IsSupported("WindowCoords")) 
                 {
+                    moWindowCoords.Clear();
                     for(int x = 0; x < 4; x++) 
                     {
                         moWindowCoords.Add((int)ByteArrayUtil.ByteArrayToNumLSB(RawData, nLoc, 4, true));
