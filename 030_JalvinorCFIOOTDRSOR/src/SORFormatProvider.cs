@@ -603,7 +603,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 							}
 							else
 							{
-								throw new ApplicationException("Jalvinor Block Event Count ("+oSORData.JalvinorBlock.EventLevels.Count.ToString()+") does not match Key Event Count (" + oSORData.KeyEvents.KeyEvents.Count.ToString() + ").");
+								trace.Events.HasLevelInfo = false;
+								loadErrors.Add(new ApplicationException("Jalvinor Block Event Count ("+oSORData.JalvinorBlock.EventLevels.Count.ToString()+") does not match Key Event Count (" + oSORData.KeyEvents.KeyEvents.Count.ToString() + ")."));
 							}
 
 						}
@@ -702,7 +703,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 								trace.FPGroupIdx = oJalvinor3Block.FPGGroupIndex;
 								trace.ETGroupIdx = 0;
 								if ((oJalvinor3Block.ETGroupIndex & 0x0001) == 0x0001) 
-									trace.ETGroupIdx = oJalvinor3Block.ETGroupIndex;
+									trace.ETGroupIdx = 1;
 
 								if ((oJalvinor3Block.ETGroupIndex & 0x0002) == 0x0002) 
 									trace.PTGroupIdx = 1;
@@ -804,7 +805,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 								}
 								try
 								{
-									trace.MarginalLinkORLThreshold = -oJalvinor3Block.MarginalLinkORL / 1000f;
+									trace.MarginalLinkORLThreshold = oJalvinor3Block.MarginalLinkORL / 1000f;
 								}
 								catch 
 								{
