@@ -116,12 +116,12 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 			switch (sPropertyName)
 			{
 				case "BlockID":
-					// Math.Max means this never lowers the revision. Passing false on a block at
-					// revision 200 leaves it at 200, so BlockID stays supported.
+					// Passing false on a block at revision 200 or above lowers it to 100, so
+					// BlockID is no longer supported.
 					if (bIsSupported)
 						this.Revision = Math.Max(this.Revision, (ushort)200);
 					else
-						this.Revision = Math.Max(this.Revision, (ushort)100);
+						this.Revision = (this.Revision >= 200) ? (ushort)100 : Math.Max(this.Revision, (ushort)100);
 					break;
 				default:
 					throw new ArgumentException("Property not handled in " + this.GetType().ToString() + ":SetIsSupported()", sPropertyName);
@@ -764,6 +764,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
 				// data sets.
 				short	snScaledDataCount = (short)ByteArrayUtil.ByteArrayToNumLSB(RawData, InPos, 2, true);
 				InPos	+= 2;
+				moScaledDatas.Clear();
 				for (int Scaled=0; Scaled<snScaledDataCount; Scaled+=1)
 				{
 					oScaledData	= new CScaledData();
