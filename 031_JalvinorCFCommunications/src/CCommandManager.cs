@@ -99,21 +99,26 @@ namespace Jalvinor.CF.Communications
                     moTimeOutThread.Start();
                 }
             }
-            StartManager();
+            lock (moLock)
+            {
+                StartManager();
+            }
         }
 
         public void Stop()
         {
-
-            if (moCommandList.Count > 0)
+            lock (moLock)
             {
-                mLastCommand = moCommandList[0];
+                if (moCommandList.Count > 0)
+                {
+                    mLastCommand = moCommandList[0];
+                }
+                moCommandList.Clear();
+                moCommunications.NewMessageReceived -= new NewMessageReceivedHandler(moCommunications_NewMessageReceived);
+                mbTimerOn = false;
+                mbCommandInProgress = false;
+                mbStarted = false;
             }
-            moCommandList.Clear();
-            moCommunications.NewMessageReceived -= new NewMessageReceivedHandler(moCommunications_NewMessageReceived);
-            mbTimerOn = false;
-            mbCommandInProgress = false;
-            mbStarted = false;
         }
 
         public void Close()
@@ -130,20 +135,26 @@ namespace Jalvinor.CF.Communications
 
         public void AddCommandToQueue(ICommand command)
         {
-            OnCommandAdding(command);
-            moCommandList.Add(command);
-            CommandAdded();
+            lock (moLock)
+            {
+                OnCommandAdding(command);
+                moCommandList.Add(command);
+                CommandAdded();
+            }
         }
 
         //Clear all commands in the queue
         public void ClearQueue()
         {
-            if (moCommandList.Count > 0)
+            lock (moLock)
             {
-                mLastCommand = moCommandList[0];
+                if (moCommandList.Count > 0)
+                {
+                    mLastCommand = moCommandList[0];
+                }
+                mbTimerOn = false;
+                moCommandList.Clear();
             }
-            mbTimerOn = false;
-            moCommandList.Clear();
         }
         #endregion
 
@@ -200,10 +211,14 @@ namespace Jalvinor.CF.Communications
             if (Command.NumberOfResends <= 0)
             {
                 OnCommandResendTimeOut(Command);
+                mbTimerOn = false;
+                RemoveCommand(Command);
+                CommandInProgress = false;
                 return;
             }
             Command.NumberOfResends--;
             moCommunications.SendCommand(Command.CommandString);
+            mnSendTick = System.Environment.TickCount;
             mbTimerOn = true;
         }
 
@@ -241,11 +256,17 @@ namespace Jalvinor.CF.Communications
         {
             while (mbTimerAlive)
             {
+                int nWait = mnTimeOut;
                 if (mbTimerOn)
                 {
-                    moTimeOutTimer_Tick(null);
+                    nWait -= System.Environment.TickCount - mnSendTick;
+                    if (nWait <= 0)
+                    {
+                        moTimeOutTimer_Tick(null);
+                        continue;
+                    }
                 }
-                Thread.Sleep(mnTimeOut);
+                Thread.Sleep(nWait);
             }
         }
 
@@ -292,28 +313,38 @@ namespace Jalvinor.CF.Communications
         private void moTimeOutTimer_Tick(object state)
         {
             moCommunications.DataPending.GetHashCode();
-            mbTimerOn = false;
-            if (moCommandList.Count > 0)
+            lock (moLock)
             {
-                OnCommandTimedOut(moCommandList[0]);
+                if (!mbTimerOn || System.Environment.TickCount - mnSendTick < mnTimeOut)
+                {
+                    return;
+                }
+                mbTimerOn = false;
+                if (moCommandList.Count > 0)
+                {
+                    OnCommandTimedOut(moCommandList[0]);
+                }
+                DetermineSendStatus();
             }
-            DetermineSendStatus();
             return;
         }
 
         //sees the current new message and determines what to do with it
         private void moCommunications_NewMessageReceived(ICommunicationsInterface Sender, string MessageReceived)
         {
-            if (moCommandList.Count == 0)
+            lock (moLock)
             {
-                OnNonCommandMessageReceived(MessageReceived);
-                return;
-            }
-            CommandStatus meCommandStatus = CommandStatus.NotFinished;
-            meCommandStatus = DetermineCommandStatus(MessageReceived);
-            if (meCommandStatus != CommandStatus.NotFinished)
-            {
-                mbTimerOn = false;
+                if (moCommandList.Count == 0)
+                {
+                    OnNonCommandMessageReceived(MessageReceived);
+                    return;
+                }
+                CommandStatus meCommandStatus = CommandStatus.NotFinished;
+                meCommandStatus = DetermineCommandStatus(MessageReceived);
+                if (meCommandStatus != CommandStatus.NotFinished && moCommandList.Count > 0 && moCommandList[0].IsCommandComplete)
+                {
+                    mbTimerOn = false;
+                }
             }
         }
         #endregion
@@ -328,6 +359,8 @@ namespace Jalvinor.CF.Communications
         private bool mbTimerOn;
         private bool mbTimerAlive;
         private ICommand mLastCommand;
+        private readonly object moLock = new object();
+        private int mnSendTick;
         #endregion
     }
 }
