@@ -20,7 +20,7 @@ namespace Jalvinor.CF.Communications
             mbIsOpen = false;
             mClearBuffer = false;
             mbBufferTimer = true;
-            mMut = new Mutex();
+            Interlocked.CompareExchange(ref mMut, new Mutex(), null);
             mDataMut = new Mutex();
         }
 
@@ -90,8 +90,13 @@ namespace Jalvinor.CF.Communications
             }
 
             moSerialPort.DataReceived += new SerialDataReceivedEventHandler(moSerialPort_DataReceived);
-            Thread bufferThread = new Thread(new ThreadStart(BufferTimer)); //Create a thread to monitor the buffer every so often
-            bufferThread.Start();
+            if (mBufferThread == null || !mBufferThread.IsAlive)
+            {
+                Thread bufferThread = new Thread(new ThreadStart(BufferTimer)); //Create a thread to monitor the buffer every so often
+                bufferThread.IsBackground = true;
+                mBufferThread = bufferThread;
+                bufferThread.Start();
+            }
         }
 
         public void ClosePort()
@@ -101,6 +106,7 @@ namespace Jalvinor.CF.Communications
                 try
                 {
                     moSerialPort.Close();
+                    mbIsOpen = false;
                     moSerialPort = null;
                 }
                 catch (Exception E)
@@ -272,7 +278,8 @@ namespace Jalvinor.CF.Communications
 
         private bool mClearBuffer; //bool whether or not to clear the buffer
         private int mnBufferTimeOut; //timeout to clear Buffer
-        private bool mbBufferTimer; //turns the thread for the buffer timer on and off
+        private volatile bool mbBufferTimer; //turns the thread for the buffer timer on and off
+        private Thread mBufferThread; //the thread that monitors the buffer
         #endregion
     }
 }
