@@ -234,7 +234,7 @@ namespace Jalvinor.CF.OPM.Logic
         {
             try
             {
-                mPowerReadings[mnIndex] = powerReading;
+                mPowerReadings[mnIndex++] = powerReading;
             }
             catch (IndexOutOfRangeException)
             {
@@ -339,12 +339,12 @@ namespace Jalvinor.CF.OPM.Logic
         {
             DisplayMeasurement retVal = new DisplayMeasurement();
             retVal.Units = OPMUnits.dBm.ToString();
-            if (CurrentUnits == OPMUnits.dBm)
+            if (CurrentUnits == OPMUnits.dB)
             {
                 double value = double.Parse(Reading);
                 double reference = Ref;
 
-                value = value + reference;
+                value = reference - value;
                 retVal.Value = value.ToString("0.00");
             }
             else
