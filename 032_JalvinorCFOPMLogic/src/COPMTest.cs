@@ -167,7 +167,7 @@ namespace Jalvinor.CF.OPM.Logic
             foreach (int w in tests.Keys)
             {
                 TempPowerReading.Wavelength = tests[w].Wavelength;
-                TempPowerReading.Direction = report.Records.CurrentDirection;
+                TempPowerReading.Direction = (report.Records.CurrentDirection.Length > 0) ? report.Records.CurrentDirection : "A to Z";
                 TempPowerReading.FiberNumber = TempRecord.FiberNumber;
                 TempExistPowerReading = GetExistingPowerReading(TempRecord.PowerDataList, TempPowerReading);
                 if (TempExistPowerReading != null)
