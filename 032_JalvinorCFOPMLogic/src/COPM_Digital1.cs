@@ -44,7 +44,7 @@ namespace Jalvinor.CF.OPM.Logic
                 Data_Fld_Opm_Report data = new Data_Fld_Opm_Report();
                 data = m_opm.OpmReport;
                 OnLiveDataReady(data);
-                timer_Check.Change(m_check_timer_interval_ms, 0);
+                if (mbLiveDataStarted) timer_Check.Change(m_check_timer_interval_ms, 0);
 
             }
             catch (System.Exception Exc)
@@ -310,6 +310,7 @@ namespace Jalvinor.CF.OPM.Logic
             catch (Exception e)
             {
                 OnOPMCriticalErrorOccured(new Exception("StartBaicCommunications reported an error: " + e.Message));
+                throw;
             }
         }
 
@@ -344,7 +345,7 @@ namespace Jalvinor.CF.OPM.Logic
            }
            catch (Exception Exc)
            {
-                OnOPMCriticalErrorOccured(Exc);
+                base.OnOPMCriticalErrorOccured(Exc);
            }
         }
         public override void StopLiveData()
@@ -366,7 +367,7 @@ namespace Jalvinor.CF.OPM.Logic
                 return;
             }
 
-            StopLiveData();
+            if (mbLiveDataStarted) StopLiveData();
             m_opm.Active = false;
         }
 
