@@ -57,7 +57,7 @@ namespace Jalvinor.CF.OPM.Logic
             msIDData = string.Empty;
             moEventReset = new AutoResetEvent(false);
             moSearchCalData = new Regex("[0-9][0-9][0-9][0-9] [0-9][0-9][0-9]*");
-            moSearchWavelength = new Regex("[0-9]");
+            moSearchWavelength = new Regex("[0-9]+");
             mCalData = new List<string>();
         }
         #endregion Construction
@@ -193,7 +193,7 @@ namespace Jalvinor.CF.OPM.Logic
                             {
                                 try
                                 {
-                                    tone = int.Parse(modulation.Replace("KHZ", ""));
+                                    tone = int.Parse(modulation.Replace("KHZ", "")) * 1000;
                                 }
                                 catch (Exception)
                                 {
@@ -521,7 +521,7 @@ namespace Jalvinor.CF.OPM.Logic
                         message = moMatch.Value;
                     }
 
-                    if (message.Length == 1)
+                    if (message.Length > 0)
                     {
                         try
                         {
@@ -592,6 +592,8 @@ namespace Jalvinor.CF.OPM.Logic
                             string msg = "Wavelength count reported: " + WavelengthCount + "List: " + moAvailableWavelengths.Count;
                             OnOPMNonCriticalErrorOccured(new IndexOutOfRangeException(msg));
                         }
+                        else
+                        {
                         try
                         {
                             if ((command.Tag != null) && ((command.Tag as string).ToUpper() == msINITIALIZE))
@@ -617,6 +619,7 @@ namespace Jalvinor.CF.OPM.Logic
                         catch
                         {
                             return;
+                        }
                         }
                     }
                     else
@@ -644,8 +647,12 @@ namespace Jalvinor.CF.OPM.Logic
                         mCalData.Add(command.MessagesReceived[i].ToString());
                     }
                     command.IsCommandComplete = true;
-                    moEventReset.Set();
-                    break;
+                    if ((moCurrentCommand != null) && (moCurrentCommand.Command.ToUpper() == REQUESTCALDATA))
+                    {
+                        moCurrentCommand = null;
+                        moEventReset.Set();
+                    }
+                    return;
                 case OPMCommands.RequestLiveData:
                     mbLiveDataStarted = true;
                     command.IsCommandComplete = true;
@@ -780,6 +787,7 @@ namespace Jalvinor.CF.OPM.Logic
                 OnOPMNonCriticalErrorOccured(new OPMCommunicationsStartException("Connection Manager Reported an error: " + e.Message));
             }
 
+            UnTieEventHandlers();
             TieEventHandlers();
         }
 
@@ -917,7 +925,7 @@ namespace Jalvinor.CF.OPM.Logic
         {
             if ((moCurrentCommand != null) && (moCurrentCommand.Command.ToUpper() == DELETEALL))
             {
-                moEventReset.Set();
+                moEventReset.Reset();
             }
             ClearCalibrationData();
             COPMCommand command = new COPMCommand(OPMCommands.DeleteAllWaves);
@@ -935,7 +943,7 @@ namespace Jalvinor.CF.OPM.Logic
 
         public void CalibrateCurrentWavelength(double power, int gainStage)
         {
-            string calstring = string.Format("{0:#.000} {1}", power, gainStage);
+            string calstring = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:#.000} {1}", power, gainStage);
             COPMCommand command = new COPMCommand(OPMCommands.Calibrate, calstring);
             command.NumberOfResends = mnNumberOfResends;
             moCommandManager.AddCommandToQueue(command);
@@ -970,21 +978,21 @@ namespace Jalvinor.CF.OPM.Logic
 
         public override void ChangeLowLimit(double limit)
         {
-            COPMCommand command = new COPMCommand(OPMCommands.SetLowLimit, limit.ToString());
+            COPMCommand command = new COPMCommand(OPMCommands.SetLowLimit, limit.ToString(System.Globalization.CultureInfo.InvariantCulture));
             command.NumberOfResends = mnNumberOfResends;
             moCommandManager.AddCommandToQueue(command);
         }
 
         public void ChangeHighLimit(double limit)
         {
-            COPMCommand command = new COPMCommand(OPMCommands.SetHighLimit, limit.ToString());
+            COPMCommand command = new COPMCommand(OPMCommands.SetHighLimit, limit.ToString(System.Globalization.CultureInfo.InvariantCulture));
             command.NumberOfResends = mnNumberOfResends;
             moCommandManager.AddCommandToQueue(command);
         }
 
         public void ChangeOpcommLimit(double limit)
         {
-            COPMCommand command = new COPMCommand(OPMCommands.SetOpcommLimit, limit.ToString());
+            COPMCommand command = new COPMCommand(OPMCommands.SetOpcommLimit, limit.ToString(System.Globalization.CultureInfo.InvariantCulture));
             command.NumberOfResends = mnNumberOfResends;
             moCommandManager.AddCommandToQueue(command);
         }
@@ -1034,8 +1042,8 @@ namespace Jalvinor.CF.OPM.Logic
                 case DELETEALL:
                     if (execute)
                     {
-                        DeleteAllWavelengths();
                         moEventReset.Reset();
+                        DeleteAllWavelengths();
                         command.Executed = moEventReset.WaitOne(5000, false);
                     }
                     found = true;
