@@ -580,9 +580,11 @@ namespace Jalvinor.CF.OPM.Logic
             }
             set
             {
-                string[] Locations = value.Split('/');
+                if (value == Location)
+                    return;
+                string[] Locations = value.Split(new char[] { '/' }, 2);
                 EndOneLocation = Locations[0];
-                EndTwoLocation = Locations[1];
+                EndTwoLocation = Locations.Length > 1 ? Locations[1] : string.Empty;
             }
         }
 
