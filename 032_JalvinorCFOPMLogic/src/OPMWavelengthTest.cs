@@ -125,9 +125,9 @@ namespace Jalvinor.CF.OPM.Logic
             get 
             {
                 mbIsNewData = false;
-                if (this.mdRef != OPMBase.InvalidReading)
+                if (this.mdRef != OPMBase.InvalidReading && this.mdPowerReading != OPMBase.InvalidReading)
                     return this.mdRef - this.mdPowerReading;
-                else return this.mdRef;
+                else return OPMBase.InvalidReading;
             }
         }
 
