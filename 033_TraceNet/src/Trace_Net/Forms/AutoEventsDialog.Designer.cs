@@ -126,7 +126,7 @@ namespace Trace_Net.Forms
             // txtBackscatter1
             // 
             this.txtBackscatter1.EditAs = Infragistics.Win.UltraWinMaskedEdit.EditAsType.Double;
-            this.txtBackscatter1.FormatString = "00.000";
+            this.txtBackscatter1.FormatString = "00.00";
             this.txtBackscatter1.InputMask = "-nn.nn dB";
             resources.ApplyResources(this.txtBackscatter1, "txtBackscatter1");
             this.txtBackscatter1.Name = "txtBackscatter1";
