@@ -69,7 +69,7 @@ namespace Trace_Net.Forms
         private int index2 = -1;
         /// <summary>
         /// Set when OK validation fails so that OnClosing cancels the close that btnOK's
-        /// DialogResult triggers; cleared at the start of OK and by Cancel.
+        /// DialogResult triggers; cleared at the start of OK, by Cancel and once a close is refused.
         /// </summary>
         private bool bDoNotClose;
 
@@ -190,6 +190,8 @@ namespace Trace_Net.Forms
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = bDoNotClose;
+            bDoNotClose = false;
+            base.OnClosing(e);
         }
 
         /// <summary>
