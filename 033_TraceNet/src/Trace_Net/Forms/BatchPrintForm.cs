@@ -84,6 +84,7 @@ namespace Trace_Net.Forms
 				Properties.Settings.Default.LastDesktopDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 			}
 
+			DirectoryView oOldDir = this.oDir;
 			try
 			{
 				oDir = new DirectoryView(Properties.Settings.Default.LastDesktopDirectory, General.TraceExtensions);
@@ -117,6 +118,10 @@ namespace Trace_Net.Forms
 			{
 				directorySelector.ActiveDirectory = oDir;
 				fileViewBindingSource.DataSource = this.oDir;
+			}
+			if (oOldDir != null && oOldDir != this.oDir)
+			{
+				oOldDir.Dispose();
 			}
 
 			// Set the report mode
@@ -398,6 +403,7 @@ namespace Trace_Net.Forms
 								catch (Exception exReport)
 								{
 									ExceptionHandler.Log(exReport);
+									oReport = null;
 								}
 							}
 
@@ -438,6 +444,11 @@ namespace Trace_Net.Forms
 									General.SaveFile(oTrace, oTrace.Filename, true);
 								}
 								catch(UnauthorizedAccessException ex)
+								{
+									ExceptionHandler.Log(ex);
+									lstErroredFileNames.Add(oTrace.Filename);
+								}
+								catch(IOException ex)
 								{
 									ExceptionHandler.Log(ex);
 									lstErroredFileNames.Add(oTrace.Filename);
