@@ -304,6 +304,10 @@ namespace Trace_Net.Forms
 		/// on the UI thread, so it only changes while Rename pumps messages.
 		/// </summary>
 		bool mbCanceled;
+		/// <summary>
+		/// Traces of groups whose backup failed; DeleteAll keeps their originals.
+		/// </summary>
+		List<CTrace> mNotBackedUp = new List<CTrace>();
 
 		public BatchRenameDialog(CTrace[] files)
 		{
@@ -349,6 +353,7 @@ namespace Trace_Net.Forms
 							Properties.Resources.Error_Generic, MessageBoxButtons.YesNo, 
 							MessageBoxIcon.Warning);
 						ExceptionHandler.Log(e);
+						mNotBackedUp.AddRange(grp);
 						if (dr == DialogResult.No) return true;
 					}
 				}
@@ -424,6 +429,7 @@ namespace Trace_Net.Forms
 		{
 			foreach (CTrace Trace in grp)
 			{
+				if (mNotBackedUp.Contains(Trace)) continue;
 				DeleteFile(Trace);
 			}
 		}
@@ -693,7 +699,7 @@ namespace Trace_Net.Forms
 				if (o.Column.Key == "Status")
 				{
 					bool? b =
-						(bool?)this.sourceFileList.Rows[o.Row.Index].GetCellValue("ConflictExists");
+						(bool?)o.Row.Cells["ConflictExists"].Value;
 					Infragistics.Win.UltraWinToolTip.UltraToolTipInfo oTip =
 						this.ultraToolTipManager1.GetUltraToolTip(this.ugRename);
 
