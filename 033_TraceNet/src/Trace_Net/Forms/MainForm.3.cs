@@ -110,9 +110,10 @@ namespace Trace_Net.Forms
 
 				if (prntStyle == PrintStyle.Preview)
 				{
-					PrintPreviewDialog dlg = new PrintPreviewDialog { ShowIcon = false, Document = ofotr.PrintPreview(prntSettings) };
-
-					dlg.ShowDialog();
+					using (PrintPreviewDialog dlg = new PrintPreviewDialog { ShowIcon = false, Document = ofotr.PrintPreview(prntSettings) })
+					{
+						dlg.ShowDialog();
+					}
 				}
 				else if (prntStyle == PrintStyle.PDF ||
 						prntStyle == PrintStyle.Debug)
@@ -133,8 +134,10 @@ namespace Trace_Net.Forms
 
 		private void DoEditTrace()
 		{
-			Form dlg = new TraceEditDialog(mTraces);
-			dlg.ShowDialog();
+			using (Form dlg = new TraceEditDialog(mTraces))
+			{
+				dlg.ShowDialog();
+			}
 			UpdateCurrentData(mTraces.ActiveTrace);
 		}
 
@@ -157,9 +160,16 @@ namespace Trace_Net.Forms
 
 		private void DoDeleteCurrentEvent()
 		{
+			List<int> removedIndices = new List<int>();
 			foreach (UltraGridRow row in tblEvents.Selected.Rows)
 			{
-				Jalvinor.CF.OTDR.Logic.CEvent oCurrentEvent = mTraces.ActiveTrace.Events[row.Index];
+				int nIndex = row.Index;
+				foreach (int nRemoved in removedIndices)
+				{
+					if (nRemoved < row.Index)
+						nIndex--;
+				}
+				Jalvinor.CF.OTDR.Logic.CEvent oCurrentEvent = mTraces.ActiveTrace.Events[nIndex];
 				DialogResult dlgresult = MessageBox.Show(
 						String.Format(Trace_Net.Properties.Resources.Warn_DeleteEvent, row.Index + 1, oCurrentEvent.Location.ToString(true, true)),
 						Trace_Net.Properties.Resources.Warn_EventDeletion,
@@ -167,10 +177,11 @@ namespace Trace_Net.Forms
 
 				if (dlgresult == DialogResult.Yes)
 				{
-					mnBackupLocation = row.Index;
+					mnBackupLocation = nIndex;
 					moBackupEvent = oCurrentEvent;
 
-					mTraces.ActiveTrace.Events.RemoveAt(row.Index);
+					mTraces.ActiveTrace.Events.RemoveAt(nIndex);
+					removedIndices.Add(row.Index);
 				}
 			}
 			UpdateCurrentData(mTraces.ActiveTrace);
