@@ -109,27 +109,33 @@ namespace Trace_Net.Forms
 
 		private void optionsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Form oSettingsDialog = new SettingsDialog();
-			if (oSettingsDialog.ShowDialog() == DialogResult.OK)
+			using (Form oSettingsDialog = new SettingsDialog())
 			{
-				this.DoInit();
-				if (mTraces.ActiveTraceIndex > -1)
+				if (oSettingsDialog.ShowDialog() == DialogResult.OK)
 				{
-					this.UpdateCurrentData(mTraces.ActiveTrace);
+					this.DoInit();
+					if (mTraces.ActiveTraceIndex > -1)
+					{
+						this.UpdateCurrentData(mTraces.ActiveTrace);
+					}
 				}
 			}
 		}
 
 		private void selectLanguageToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Form oLanguageDlg = new UpdateLanguageDialog();
-			oLanguageDlg.ShowDialog();
+			using (Form oLanguageDlg = new UpdateLanguageDialog())
+			{
+				oLanguageDlg.ShowDialog();
+			}
 		}
 
 		private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			InfoDialog oInfoDlg = new InfoDialog();
-			oInfoDlg.ShowDialog();
+			using (InfoDialog oInfoDlg = new InfoDialog())
+			{
+				oInfoDlg.ShowDialog();
+			}
 		}
 
 		private void stichTracesToolStripMenuItem_Click(object sender, EventArgs e)
