@@ -109,6 +109,7 @@ namespace Trace_Net.Forms
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = this.mbCancel;
+            this.mbCancel = false;
             base.OnClosing(e);
         }
 
