@@ -53,7 +53,7 @@ namespace Trace_Net
                 for (int i = 0; i < s.Length; i++)
                 {
                     // A digit ends the current text run and extends the digit run; a non-digit
-                    // does the reverse, so tokens alternate between strings and Int32 values.
+                    // does the reverse, so tokens alternate between strings and Int64 values.
                     if (char.IsDigit(s[i])) //This is a number
                     {
                         if (lexeme.Length > 0) xtokens.Add(lexeme);
@@ -63,13 +63,15 @@ namespace Trace_Net
                     }
                     else //This is a string
                     {
-                        if (num.Length > 0) xtokens.Add(Convert.ToInt32(num));
+                        if (num.Length > 0) xtokens.Add(NumToken(num));
                         num = "";
 
                         lexeme += s[i];
                     }
 
                 }
+                if (lexeme.Length > 0) xtokens.Add(lexeme);
+                if (num.Length > 0) xtokens.Add(NumToken(num));
             }
             {
                 // Same tokenizing as above, applied to the second name.
@@ -88,28 +90,37 @@ namespace Trace_Net
                     }
                     else //This is a string
                     {
-                        if (num.Length > 0) ytokens.Add(Convert.ToInt32(num));
+                        if (num.Length > 0) ytokens.Add(NumToken(num));
                         num = "";
 
                         lexeme += s[i];
                     }
 
                 }
+                if (lexeme.Length > 0) ytokens.Add(lexeme);
+                if (num.Length > 0) ytokens.Add(NumToken(num));
             }
 
             // Tokens are compared pairwise up to the shorter list. A pair that differs is compared
-            // as numbers when both are Int32, and otherwise as lower-cased text, so "a" against 5
+            // as numbers when both are Int64, and otherwise as lower-cased text, so "a" against 5
             // compares "a" with "5".
             int min = Math.Min(xtokens.Count, ytokens.Count);
             for (int i = 0; i < min; i++)
                 if (xtokens[i].ToString().ToLower() != ytokens[i].ToString().ToLower())
-                    if (xtokens[i].GetType() == Type.GetType("System.Int32")
-                        && ytokens[i].GetType() == Type.GetType("System.Int32"))
-                        return ((int)xtokens[i]).CompareTo((int)ytokens[i]);
+                    if (xtokens[i].GetType() == Type.GetType("System.Int64")
+                        && ytokens[i].GetType() == Type.GetType("System.Int64"))
+                        return ((long)xtokens[i]).CompareTo((long)ytokens[i]);
                     else
                         return (xtokens[i].ToString().ToLower()).CompareTo(ytokens[i].ToString().ToLower());
             // When every shared token matches, the lower-cased full names decide the order.
             return (x.Name.ToLower()).CompareTo(y.Name.ToLower());
+        }
+
+        private static object NumToken(string num)
+        {
+            long n;
+            if (long.TryParse(num, out n)) return n;
+            return num;
         }
 
         #endregion
