@@ -358,24 +358,35 @@ namespace Jalvinor.CF.IO.OTDR.M600
 			try
 			{
 				oWriter.Write(FileVersion);
-				oWriter.Write(LastChangedBy);
-				oWriter.Write(MajorVersion);
-				oWriter.Write(MinorVersion);
-				oWriter.Write(Revision);
-				oWriter.Write((byte)this.TimeStamp.Month);
-				oWriter.Write((byte)this.TimeStamp.Day);
-				oWriter.Write((byte)(this.TimeStamp.Year - 2000));
-				oWriter.Write((byte)this.TimeStamp.Hour);
-				oWriter.Write((byte)this.TimeStamp.Minute);
-				oWriter.Write((byte)this.TimeStamp.Second);
+				if(FileVersion == 168)
+				{
+					oWriter.Write((ushort)(MajorVersion*100 + MinorVersion));
+					oWriter.Write((uint)((this.TimeStamp - new System.DateTime(1970,1,1)).TotalSeconds));
+				}
+				else if(FileVersion >= 169)
+				{
+					oWriter.Write(LastChangedBy);
+					oWriter.Write(MajorVersion);
+					oWriter.Write(MinorVersion);
+					oWriter.Write(Revision);
+					oWriter.Write((byte)this.TimeStamp.Month);
+					oWriter.Write((byte)this.TimeStamp.Day);
+					oWriter.Write((byte)(this.TimeStamp.Year - 2000));
+					oWriter.Write((byte)this.TimeStamp.Hour);
+					oWriter.Write((byte)this.TimeStamp.Minute);
+					oWriter.Write((byte)this.TimeStamp.Second);
+				}
 
-				oWriter.WriteString(CableID);
-				oWriter.WriteString(CableType);
-				oWriter.Write(FiberNumber);
-				oWriter.WriteString(Comment);
-				oWriter.WriteString(TestSite);
-				oWriter.WriteString(EndTwoSite);
-				oWriter.WriteString(TestedBy);
+				if(FileVersion >= 168)
+				{
+					oWriter.WriteString(CableID);
+					oWriter.WriteString(CableType);
+					oWriter.Write(FiberNumber);
+					oWriter.WriteString(Comment);
+					oWriter.WriteString(TestSite);
+					oWriter.WriteString(EndTwoSite);
+					oWriter.WriteString(TestedBy);
+				}
 				oWriter.Write(FiberType);
 				oWriter.Write(AutoMode);
 				oWriter.Write(DistanceUnits);
@@ -433,8 +444,8 @@ namespace Jalvinor.CF.IO.OTDR.M600
 				oWriter.Write(EventORLMark1);
 				oWriter.Write(EventORLMark2);
 
-				oWriter.Write((ushort)mPoints.Length);
-				for(int i=0; i< mPoints.Length; i++)
+				oWriter.Write((ushort)(mPoints == null ? 0 : mPoints.Length));
+				for(int i=0; mPoints != null && i< mPoints.Length; i++)
 				{
 					oWriter.Write(mPoints[i]);
 				}
