@@ -177,6 +177,31 @@ namespace Jalvinor.Tests.P029
             Assert.NotEmpty(Directory.GetFiles(folder, "*.atd", SearchOption.AllDirectories));
         }
 
+        /// <summary>A meter whose report the driver cannot read: the download page says so, stops its indicator, leaves only Cancel.</summary>
+        [Fact]
+        public void Opm5dWithoutReportShowsTheDownloadError()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "opm5d.txt");
+            File.WriteAllLines(data, new[] { "IDN OPM5D,Ver 8.1,SN777X", "REPORT" });
+            using (StandInDevice dev = new StandInDevice("opm5d", data))
+            {
+                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+                SettingsBase.SetItem("DownloadPath", Path.Combine(dir, "downloads"));
+                SettingsBase.SetItem("LastInstrument", "OPM5D");
+                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                {
+                    wizard.Show();
+                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
+                    NextCheckingNoDialog(wizard);
+                    Pump(() => Texts(wizard.ActivePage).Contains("An error occurred while downloading"), 20000, "download error");
+                    Assert.False(wizard.ActivePage.Controls.Find("progressIndicator", true)[0].Visible);
+                    Assert.False(wizard.Controls.Find("nextButton", true)[0].Enabled);
+                    wizard.Close();
+                }
+            }
+        }
+
         [Fact]
         public void SilentOpm5dGivesThePagesErrorWithoutHanging()
         {
