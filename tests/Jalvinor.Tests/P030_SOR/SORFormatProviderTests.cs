@@ -64,6 +64,9 @@ namespace Jalvinor.Tests.P030
         public void SavedTraceReopensWithSameData(int fileVersion)
         {
             CTrace original = MakeTrace();
+            original.ETGroupIdx = 1;
+            original.PTGroupIdx = 1;
+            original.MarginalLinkORLThreshold = 3f;
             byte[] file = Save(original, fileVersion);
             Assert.Equal(fileVersion == 200, file[0] == 'M' && file[3] == 0);
 
@@ -84,6 +87,9 @@ namespace Jalvinor.Tests.P030
             Assert.Equal((short)1310, trace.Wavelength);
             Assert.Equal(1.4682f, trace.IOR, 4);
             Assert.Equal(4, trace.PWSections[0].DataPointSpacing);
+            Assert.Equal(new[] { 1, 1 }, new[] { trace.ETGroupIdx, trace.PTGroupIdx });
+            if (fileVersion == 0)   // v2 writes the Jalvinor3 block at revision 202, which has no marginal thresholds
+                Assert.Equal(3f, trace.MarginalLinkORLThreshold);
         }
 
         [Theory]
@@ -102,6 +108,24 @@ namespace Jalvinor.Tests.P030
 
             Assert.Equal(cursorA - shift, trace.Cursors[0].Location.Time);
             Assert.Equal(eventAt - shift, trace.Events[0].Location.Time);
+        }
+
+        [Fact]
+        public void EventLevelCountMismatchOnlyDropsLevels()
+        {
+            // An older writer's file: a Jalvinor block without a level for the key event.
+            SORFormatWrapper sor = new SORFormatWrapper();
+            sor.LoadFromFile(new MemoryStream(Save(MakeTrace(), 0)));
+            sor.DeleteJalvinor2Block();
+            sor.DeleteJalvinor3Block();
+            sor.AddJalvinorBlock(0);
+            MemoryStream file = new MemoryStream();
+            sor.SaveToFile(file);
+
+            Assert.Throws<FileWarningsException>(() => new SORFormatProvider().Load(new MemoryStream(file.ToArray()), false));
+            CTrace trace = new SORFormatProvider().Load(new MemoryStream(file.ToArray()), true);
+            Assert.Single(trace.Events);
+            Assert.False(trace.Events.HasLevelInfo);
         }
 
         [Fact]
