@@ -72,6 +72,17 @@ namespace Jalvinor.Tests.P032
             string saved = Path.Combine(mDir, "saved.atd");
             new FBXFileCreator().Save(report, saved);
             Assert.Equal(Canonical(source), Canonical(saved));
+
+            // an end name holding a slash keeps it; a location without a slash opens as end one
+            File.WriteAllText(source, Report.Replace("Room 12", "Room 12/Rack 3"));
+            report = new COPMDataReport();
+            new FBXFileCreator().Open(report, source);
+            new FBXFileCreator().Save(report, saved);
+            Assert.Equal(Canonical(source), Canonical(saved));
+            File.WriteAllText(source, Report.Replace("Building 4/Room 12", "Closet"));
+            report = new COPMDataReport();
+            new FBXFileCreator().Open(report, source);
+            Assert.Equal("Closet", report.Customer.EndOneLocation);
         }
 
         [Fact]
