@@ -308,7 +308,7 @@ namespace Trace_Net
 			}
 			string sLinkEvent = Trace_Net.Properties.Resources.Print_LinkEvent;
 			SizeF oLinkEventSize = e.Graphics.MeasureString(sLinkEvent, oPrintFont);
-			int nX = (int)((mnEventTypeWidth + mnEventLocationWidth + mnEventEventReflWidth + mnEventLossWidth) / 2 - oLinkEventSize.Width / 2);
+			int nX = (int)((mnEventSourceWidth + mnEventTypeWidth + mnEventLocationWidth + mnEventEventReflWidth + mnEventLossWidth) / 2 - oLinkEventSize.Width / 2);
 			e.Graphics.DrawString(sLinkEvent, oPrintFont, Brushes.Black, new PointF(e.MarginBounds.X + mnEventIndexColWidth + mnBeforeAttenWidth + nX, nOffsetY + ROW_HEIGHT / 2 - oLinkEventSize.Height / 2));
 			Rectangle oEventsBounds = new Rectangle(new Point(e.MarginBounds.X, nOffsetY), new Size(e.MarginBounds.Width, ROW_HEIGHT));
 			e.Graphics.DrawRectangle(Pens.Black, oEventsBounds);
