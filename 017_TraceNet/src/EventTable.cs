@@ -424,9 +424,9 @@ namespace Trace_Net {
             }//if
             string strLinkEvent = Resources.Print_LinkEvent;
             SizeF sizeLinkEvent = e.Graphics.MeasureString(strLinkEvent, oHeaderFont);
-            // The link-event label is centered over a span as wide as the type, location,
+            // The link-event label is centered over a span as wide as the source, type, location,
             // reflectance and loss columns together, measured from the end of the before column.
-            int nOffset = (int)((mnEventTypeWidth + mnEventLocationWidth + mnEventEventReflWidth + mnEventLossWidth) / 2 - sizeLinkEvent.Width / 2);
+            int nOffset = (int)((mnEventSourceWidth + mnEventTypeWidth + mnEventLocationWidth + mnEventEventReflWidth + mnEventLossWidth) / 2 - sizeLinkEvent.Width / 2);
             e.Graphics.DrawString(strLinkEvent, oHeaderFont, Brushes.Black,
                 new PointF(e.MarginBounds.X + mnEventIndexColWidth + mnBeforeAttenWidth + nOffset,
                     nOffsetY + nHeight / 2 - sizeLinkEvent.Height / 2));
