@@ -388,7 +388,7 @@ namespace Trace_Net.Forms
                         nStepDirection += nStepDirection < 0 ? -1 : 1;
                         if ((nCurrentIndex + nStepDirection) < 0)
                         {
-                            sFullNextFile = lstFiles[lstFiles.Count + nStepDirection].FullName;
+                            sFullNextFile = lstFiles[lstFiles.Count + nCurrentIndex + nStepDirection].FullName;
                         }
                         else if (nCurrentIndex + nStepDirection > (lstFiles.Count - 1))
                         {
