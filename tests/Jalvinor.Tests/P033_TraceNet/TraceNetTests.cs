@@ -105,6 +105,10 @@ namespace Jalvinor.Tests.P033
 
 				Click(form, "prevFileToolStripButton_Click");
 				Assert.Contains("_F001_", traces.ActiveTrace.Filename);
+				// From the second file, with the first one open too, Previous wraps to the folder's last file.
+				traces.ActiveTraceIndex = traces.Cast<CTrace>().ToList().FindIndex(t => t.Filename.EndsWith("_F001_s15.sor"));
+				Click(form, "prevFileToolStripButton_Click");
+				Assert.EndsWith("_F002_s15.sor", traces.ActiveTrace.Filename);
 			}
 		}
 
