@@ -755,7 +755,7 @@ namespace Trace_Net.Forms
 						nStepDirection += (nStepDirection < 0) ? -1 : 1;
 						if ((nFileIndex + nStepDirection) < 0)
 						{
-							sFilenameToLoad = fiNewList[fiNewList.Count + nStepDirection].FullName;
+							sFilenameToLoad = fiNewList[fiNewList.Count + nFileIndex + nStepDirection].FullName;
 						}
 						else if ((nFileIndex + nStepDirection) > (fiNewList.Count - 1))
 						{
