@@ -595,8 +595,10 @@ namespace Trace_Net.Forms
         /// </summary>
         private static void DoBatchEdit()
         {
-            var frmBatch = new BatchEditDialog();
-            frmBatch.ShowDialog();
+            using (var frmBatch = new BatchEditDialog())
+            {
+                frmBatch.ShowDialog();
+            }
         }
 
         /// <summary>
@@ -610,8 +612,10 @@ namespace Trace_Net.Forms
                                 MessageBoxIcon.Information);
                 return;
             }
-            var frmBatch = new BatchPrintForm();
-            frmBatch.ShowDialog();
+            using (var frmBatch = new BatchPrintForm())
+            {
+                frmBatch.ShowDialog();
+            }
         }
 
         /// <summary>
