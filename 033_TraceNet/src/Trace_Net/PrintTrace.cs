@@ -505,11 +505,11 @@ namespace Trace_Net
             /*
              * Calculating horizontal centimemters per meters, vertical decibels per pixel, and then bestFit values for them.
              */
-            float lfCPM = oBounds.Width / (moTraceToPrint.Range.InCurrentUnits / moTraceToPrint.HZoomFactor);
+            float lfCPM = oBounds.Width / (oRight - oLeft).GetInUnits(moTraceToPrint.DistanceUnits);
             double lfDPP = oBounds.Height / lfMaxPower;
             int lnInc = 20;
 
-            double lfStepMeter = MathEx.CalcStepSize(moTraceToPrint.Range.InCurrentUnits / moTraceToPrint.HZoomFactor, lnInc);
+            double lfStepMeter = MathEx.CalcStepSize((oRight - oLeft).GetInUnits(moTraceToPrint.DistanceUnits), lnInc);
             double lfStepDB = MathEx.CalcStepSize(lfMaxPower, lnInc);
 
             double lfLengthMM = lfStepMeter * lfCPM;
