@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Jalvinor.CF.IO.OTDR.SOR;
 using Jalvinor.CF.OTDR.Logic;
@@ -16,20 +18,27 @@ namespace Jalvinor.Tests.P033
 	/// <summary>The classic printout (File > Print, classic style) to the default CUPS "PDF" printer.</summary>
 	public class PrintTraceTests
 	{
-		/// <summary>A trace with events saved as a .sor under a unique cable ID and read back, in a classic one-trace printout.</summary>
-		static PrintTrace SavedTracePrint(out string marker)
+		/// <summary>A trace with events and the given range saved as a .sor under the cable ID name and read back.</summary>
+		static CDrawnTrace SavedTrace(string name, int rangeMillimeters)
 		{
-			marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			CTrace made = TraceMaker.WithEvents();
-			made.CableID = marker;
-			string file = Path.Combine(Path.GetTempPath(), marker + ".sor");
+			made.CableID = name;
+			made.Range.RawMillimeters = rangeMillimeters;
+			string file = Path.Combine(Path.GetTempPath(), name + ".sor");
 			using (FileStream fs = File.Create(file))
 				new SORFormatProvider().Save(made, fs, true);
 			CDrawnTrace trace = new CDrawnTrace();
 			using (FileStream fs = File.OpenRead(file))
 				new SORFormatProvider().Load(fs, trace, true);
 			trace.Filename = file;
-			return new PrintTrace(new[] { trace }) { PrintAsGroup = false, UseOverlay = true };
+			return trace;
+		}
+
+		/// <summary>The 8 km trace under a unique cable ID, in a classic one-trace printout.</summary>
+		static PrintTrace SavedTracePrint(out string marker)
+		{
+			marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			return new PrintTrace(new[] { SavedTrace(marker, 8000000) }) { PrintAsGroup = false, UseOverlay = true };
 		}
 
 		[Fact]
@@ -48,6 +57,20 @@ namespace Jalvinor.Tests.P033
 			int note = page.IndexOf("Launch Cable");
 			int number = page.IndexOf("Page 1");
 			Assert.True(title >= 0 && title < date && date < settings && settings < events && events < note && note < number, page);
+		}
+
+		[Fact]
+		public void GroupPrintoutLabelsTheDistanceAxisOverTheLongestTrace()
+		{
+			string marker = "CAB" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			CDrawnTrace longer = SavedTrace(marker + "L", 16000000);
+			PrintTrace print = new PrintTrace(new[] { SavedTrace(marker, 8000000), longer }) { PrintAsGroup = true };
+			string page = PdfPrinterOutput.Print(() => print.Print(new PrinterSettings()), marker)[0];
+
+			// The graph spans the longer trace, so the axis (0 ... unit) runs to its range.
+			string axis = page.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("0") && l.EndsWith(" " + longer.Range.DistanceUnitsAbbrev));
+			string[] labels = axis.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.True(Math.Round(longer.Range.InCurrentUnits) == double.Parse(labels[labels.Length - 2], NumberStyles.Number), axis);
 		}
 
 		[Fact]
