@@ -31,7 +31,7 @@ namespace Trace_Net.Forms {
         /// <summary>
         /// Set to true by any failed parse or assignment in btnOK_Click, and read by OnClosing to
         /// cancel the close that the OK button's DialogResult would otherwise cause; OK and Cancel
-        /// both reset it to false first.
+        /// both reset it to false first, and OnClosing once it has refused a close.
         /// </summary>
         bool bDoNotClose;
 
@@ -198,11 +198,13 @@ namespace Trace_Net.Forms {
         }
 
         /// <summary>
-        /// Cancels every close, including Cancel and the window's close box, while the flag is
-        /// still true from a failed OK.
+        /// Cancels the close that follows a failed OK, then clears the flag so that the next close
+        /// (Cancel or the window's close box) goes through.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e) {
             e.Cancel = this.bDoNotClose;
+            this.bDoNotClose = false;
+            base.OnClosing(e);
         }
 
         /// <summary>
