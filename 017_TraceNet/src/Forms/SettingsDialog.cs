@@ -4,7 +4,8 @@
  * the controls. UpdateSettings reads the controls back, turns choices into the stored integer
  * codes, rebuilds the wavelength color strings and saves. The mbCancel flag is set by
  * UpdateSettings on bad input and cleared by Cancel, and OnClosing reads it to keep the dialog
- * open. Reset restores the defaults and refills the controls through UpdateForm.
+ * open, clearing it once it has refused a close. Reset restores the defaults and refills the
+ * controls through UpdateForm.
  */
 using System;
 using System.ComponentModel;
@@ -27,7 +28,7 @@ namespace Trace_Net.Forms
 	{
 		/// <summary>
 		/// True only after UpdateSettings rejected the recent-file count; OnClosing copies it into
-		/// e.Cancel, so the dialog stays open until valid input is entered or Cancel clears it.
+		/// e.Cancel and clears it, so the close after the rejected OK is refused and the next one is not.
 		/// </summary>
 		private bool mbCancel;
 		/// <summary>
@@ -48,6 +49,7 @@ namespace Trace_Net.Forms
 		protected override void OnClosing(CancelEventArgs e)
 		{
 			e.Cancel = this.mbCancel;
+			this.mbCancel = false;
 			base.OnClosing(e);
 		}
 
