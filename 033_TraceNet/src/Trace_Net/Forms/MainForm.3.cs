@@ -103,6 +103,7 @@ namespace Trace_Net.Forms
 					catch (Exception ex)
 					{
 						ExceptionHandler.Log(ex);
+						oFbxInData = null;
 					}
 				}
 
