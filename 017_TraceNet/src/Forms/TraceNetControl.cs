@@ -491,20 +491,28 @@ namespace Trace_Net.Forms
 
         public void DoDeleteCurrentEvent()
         {
+            List<int> lstRemoved = new List<int>();
             foreach (UltraGridRow ugEachRow in tblEvents.Selected.Rows)
             {
                 DialogResult eRes;
-                // The grid row index is used directly as the index into the active trace's event
-                // list, so the rows must stay in the same order as Events.
-                CEvent oCurrentEvent = mTraces.ActiveTrace.Events[ugEachRow.Index];
+                // The grid keeps its rows until UpdateCurrentData, so the row index is lowered by
+                // each event already removed above it to find the event in the active trace.
+                int nIndex = ugEachRow.Index;
+                foreach (int nRemoved in lstRemoved)
+                {
+                    if (nRemoved < ugEachRow.Index)
+                        nIndex--;
+                }
+                CEvent oCurrentEvent = mTraces.ActiveTrace.Events[nIndex];
                 eRes = MessageBox.Show(String.Format(Resources.Warn_DeleteEvent, ugEachRow.Index + 1, oCurrentEvent.Location.ToString(true, true)), Resources.Warn_EventDeletion, MessageBoxButtons.YesNo);
                 if (eRes == DialogResult.Yes)
                 {
                     // The backup is overwritten on each confirmed deletion, so after several
                     // deletions only the last one is kept.
-                    mnBackupLocation = ugEachRow.Index;
+                    mnBackupLocation = nIndex;
                     moBackupEvent = oCurrentEvent;
-                    mTraces.ActiveTrace.Events.RemoveAt(ugEachRow.Index);
+                    mTraces.ActiveTrace.Events.RemoveAt(nIndex);
+                    lstRemoved.Add(ugEachRow.Index);
                 }
             }
             UpdateCurrentData(mTraces.ActiveTrace);
