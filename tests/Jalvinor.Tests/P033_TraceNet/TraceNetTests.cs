@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using Jalvinor.CF.IO.OTDR.SOR;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.CF.TestData;
@@ -150,6 +151,17 @@ namespace Jalvinor.Tests.P033
 				Click(form, "restoreEventToolStripMenuItem_Click");
 				Assert.Equal(4, trace.Events.Count);
 				Assert.Same(first, trace.Events[0]);
+
+				// Two rows chosen together: each Yes deletes the event its row shows
+				CEvent last = trace.Events[3];
+				UltraGrid grid = (UltraGrid)typeof(MainForm).GetField("tblEvents", Any).GetValue(form);
+				grid.Selected.Rows.Clear();
+				grid.Selected.Rows.Add(grid.Rows[1]);
+				grid.Selected.Rows.Add(grid.Rows[2]);
+				using (Answer(f => f.DialogResult = DialogResult.Yes, true))
+					Click(form, "deleteEventToolStripMenuItem_Click");
+				Assert.Equal(new[] { first, last }, new[] { trace.Events[0], trace.Events[1] });
+				Assert.Equal(2, trace.Events.Count);
 
 				using (Answer(f => f.DialogResult = DialogResult.Yes))
 					Click(form, "deleteAllEventsToolStripMenuItem_Click");
