@@ -71,6 +71,19 @@ namespace Jalvinor.Tests.P029
             return wizard;
         }
 
+        /// <summary>An OPM5D has no port page: Next on the welcome page goes to its setup page.</summary>
+        static DataDownloadWizardForm StartOpm5d(StandInDevice dev, string folder)
+        {
+            Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
+            SettingsBase.SetItem("DownloadPath", folder);
+            SettingsBase.SetItem("LastInstrument", "OPM5D");
+            DataDownloadWizardForm wizard = new DataDownloadWizardForm();
+            wizard.Show();
+            Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
+            NextCheckingNoDialog(wizard);
+            return wizard;
+        }
+
         /// <summary>Arriving at the file list the page ticks every file, which must enable Next; Next goes on.</summary>
         static void NextFromFileList(WizardForm wizard)
         {
@@ -159,14 +172,8 @@ namespace Jalvinor.Tests.P029
             string folder = Path.Combine(dir, "downloads");
             using (StandInDevice dev = new StandInDevice("opm5d", data))
             {
-                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
-                SettingsBase.SetItem("DownloadPath", folder);
-                SettingsBase.SetItem("LastInstrument", "OPM5D");
-                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                using (DataDownloadWizardForm wizard = StartOpm5d(dev, folder))
                 {
-                    wizard.Show();
-                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
-                    NextCheckingNoDialog(wizard);
                     Pump(() => Active(wizard) == "JobInfoPage", 30000, "download");
                     Assert.IsType<Jalvinor.Devices.Connection.OPM5D2Device>(((WelcomePage)wizard.FindPage("WelcomePage")).CurrentConnection);
                     NextCheckingNoDialog(wizard);
@@ -186,14 +193,8 @@ namespace Jalvinor.Tests.P029
             File.WriteAllLines(data, new[] { "IDN OPM5D,Ver 8.1,SN777X", "REPORT" });
             using (StandInDevice dev = new StandInDevice("opm5d", data))
             {
-                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
-                SettingsBase.SetItem("DownloadPath", Path.Combine(dir, "downloads"));
-                SettingsBase.SetItem("LastInstrument", "OPM5D");
-                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                using (DataDownloadWizardForm wizard = StartOpm5d(dev, Path.Combine(dir, "downloads")))
                 {
-                    wizard.Show();
-                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
-                    NextCheckingNoDialog(wizard);
                     Pump(() => Texts(wizard.ActivePage).Contains("An error occurred while downloading"), 20000, "download error");
                     Assert.False(wizard.ActivePage.Controls.Find("progressIndicator", true)[0].Visible);
                     Assert.False(wizard.Controls.Find("nextButton", true)[0].Enabled);
@@ -208,14 +209,8 @@ namespace Jalvinor.Tests.P029
             string dir = StandInDevice.TempDir();
             using (StandInDevice dev = new StandInDevice("silent", dir))
             {
-                Environment.SetEnvironmentVariable("FTD2XX_PTY", dev.Pty);
-                SettingsBase.SetItem("DownloadPath", Path.Combine(dir, "downloads"));
-                SettingsBase.SetItem("LastInstrument", "OPM5D");
-                using (DataDownloadWizardForm wizard = new DataDownloadWizardForm())
+                using (DataDownloadWizardForm wizard = StartOpm5d(dev, Path.Combine(dir, "downloads")))
                 {
-                    wizard.Show();
-                    Pump(() => Active(wizard) == "WelcomePage", 5000, "welcome page");
-                    NextCheckingNoDialog(wizard);
                     Assert.Equal("SetupOPM5DPage", Active(wizard));
                     // The UI keeps running (Pump) while the page reports the silent device.
                     Pump(() => Texts(wizard.ActivePage).Contains("Timed out"), 15000, "error text");
