@@ -658,6 +658,8 @@ namespace Jalvinor.CF.IO.OTDR.SOR
             if (mSupValues.Count >= End202SupportIdx)
                 return;
 
+            // Earlier tiers go first, so the names land at their support positions.
+            AddSupport201();
             for (int i = 0, cnt = End202SupportIdx - End201SupportIdx;
                     i < cnt; i++)
                 mSupValues.Add(mSupValues202[i]);
@@ -670,6 +672,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
             if (mSupValues.Count >= End203SupportIdx)
                 return;
 
+            AddSupport202();
             for (int i = 0, cnt = End203SupportIdx - End202SupportIdx;
                     i < cnt; i++)
                 mSupValues.Add(mSupValues203[i]);
@@ -682,6 +685,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
             if (mSupValues.Count >= End204SupportIdx)
                 return;
 
+            AddSupport203();
             for (int i = 0, cnt = End204SupportIdx - End203SupportIdx;
                     i < cnt; i++)
                 mSupValues.Add(mSupValues204[i]);
@@ -694,6 +698,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
             if (mSupValues.Count >= End205SupportIdx)
                 return;
 
+            AddSupport204();
             for (int i = 0, cnt = End205SupportIdx - End204SupportIdx;
                     i < cnt; i++)
                 mSupValues.Add(mSupValues205[i]);
@@ -1188,34 +1193,24 @@ namespace Jalvinor.CF.IO.OTDR.SOR
         	else if (bIsSupported && mSupValues202.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum3);
         		if (this.Revision == RevNum3) {
-        			AddSupport201();
         			AddSupport202();
         		}
         	}
         	else if (bIsSupported && mSupValues203.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum4);
         		if (this.Revision == RevNum4) {
-        			AddSupport201();
-        			AddSupport202();
         			AddSupport203();
         		}
         	}
         	else if (bIsSupported && mSupValues204.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum5);
         		if (this.Revision == RevNum5) {
-        			AddSupport201();
-        			AddSupport202();
-        			AddSupport203();
         			AddSupport204();
         		}
         	}
         	else if (bIsSupported && mSupValues205.Contains(sPropertyName)) {
         		this.Revision = Math.Max(this.Revision, RevNum6);
         		if (this.Revision == RevNum6) {
-        			AddSupport201();
-        			AddSupport202();
-        			AddSupport203();
-        			AddSupport204();
         			AddSupport205();
         		}
         	}
