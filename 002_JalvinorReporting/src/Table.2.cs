@@ -116,7 +116,6 @@ namespace Jalvinor.Reporting
         /// <param name="printPos">Upper left corner of the table</param>
         /// <param name="e">The page being printed</param>
         /// <param name="Mode">Determines whether lines are drawn around the cells</param>
-        /// <rsejira>ntxw-51</rsejira>
         public void DrawTable(PointF printPos, PrintPageEventArgs e, Modes Mode)
         {
             CreateWidths(colWidth, e.MarginBounds.Width, data, e.Graphics);
@@ -198,7 +197,6 @@ namespace Jalvinor.Reporting
         /// Returns the width of the Table as it is sized to fit its columns
         /// </summary>
         /// <param name="graphics">Used to measure the string extent required</param>
-        /// <rsejira>ntxw-50</rsejira>
         public int Width(Graphics graphics)
         {
             CreateWidths(colWidth, 0, data, graphics);
