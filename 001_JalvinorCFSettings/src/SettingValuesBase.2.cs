@@ -300,7 +300,7 @@ namespace Jalvinor.CF.Settings
           }
           else
           {
-              mCurVal = mCurVal + (GenericValue<TThis, TGen>)mAdjAmt;
+              mCurVal = mCurVal + mAdjAmt;
           }
           OnSettingChanged(this, new EventArgs());
           return true;
@@ -327,7 +327,7 @@ namespace Jalvinor.CF.Settings
           }
           else
           {
-              mCurVal = mCurVal - (GenericValue<TThis, TGen>)mAdjAmt;
+              mCurVal = mCurVal - mAdjAmt;
           }
           OnSettingChanged(this, new EventArgs());
           return true;
