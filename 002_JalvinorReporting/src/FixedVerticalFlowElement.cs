@@ -125,7 +125,7 @@ namespace Jalvinor.Reporting
 			else
 			{
 				Point p1 = new Point(location.X, start);
-				Point p2 = new Point((int)(location.X+MaxWidth), start);
+				Point p2 = new Point(location.X+MaxWidth, start);
 				if (!preRender)
 					gfx.DrawLine(Pens.Black, p1, p2);
 			}
