@@ -186,8 +186,8 @@ namespace Jalvinor.Windows.BatchEditor.AutoEvents.Editor
                 ReflThresh = Convert.ToSingle(this.txtEventReflectance.Value),
                 LaunchCableLen = Convert.ToSingle(this.txtLaunchCable.Value),
                 ReceiveCableLen = Convert.ToSingle(this.txtReceiveCable.Value),
-                LaunchCableType = (TestCableTypes)(this.comboLaunch.SelectedItem as FiberTestCableDisplayType).FiberType,
-                ReceiveCableType = (TestCableTypes)(this.comboReceive.SelectedItem as FiberTestCableDisplayType).FiberType
+                LaunchCableType = (this.comboLaunch.SelectedItem as FiberTestCableDisplayType).FiberType,
+                ReceiveCableType = (this.comboReceive.SelectedItem as FiberTestCableDisplayType).FiberType
             };
         }
 
