@@ -385,7 +385,7 @@ namespace Jalvinor.Windows.Controls
                 // Files[2].FileName as LastPath and "3" as LastItem.
                 if (e.TreeItem.HighlightedItem > 0)
                 {
-                    SettingsBase.SetItem("LastPath", e.TreeItem.Files[(int)e.TreeItem.HighlightedItem - 1].FileName);
+                    SettingsBase.SetItem("LastPath", e.TreeItem.Files[e.TreeItem.HighlightedItem - 1].FileName);
                     SettingsBase.SetItem("LastItem", e.TreeItem.HighlightedItem.ToString());
                 }
                 else
@@ -437,7 +437,7 @@ namespace Jalvinor.Windows.Controls
         {
             // Assumes at least one node is selected; GetAllFiles runs on it before the drop button
             // is rebuilt from resultsManager21.Files.
-            resultsManager21.GetAllFiles((TreeNode)resultsManager21.SelectedNodes[0], false);
+            resultsManager21.GetAllFiles(resultsManager21.SelectedNodes[0], false);
             btnOpenEdit.SetDropButton(e.TreeItem, resultsManager21.Files);
             LoadDetailsPanel();
         }
@@ -481,7 +481,7 @@ namespace Jalvinor.Windows.Controls
             #region Last Selection Saving
             // Copies the one-based highlighted position so the saving below can index this item's
             // own Files.
-            tiSelected.HighlightedItem = (int)resultsManager21.ActiveItem.HighlightedItem;
+            tiSelected.HighlightedItem = resultsManager21.ActiveItem.HighlightedItem;
             // Applies the same type-based LastPath rule as the double-click path.
             switch (tiSelected.Type)
             {
@@ -513,7 +513,7 @@ namespace Jalvinor.Windows.Controls
             // is set to -1 when nothing is highlighted.
             if (tiSelected.HighlightedItem > 0)
             {
-                SettingsBase.SetItem("LastPath", tiSelected.Files[(int)tiSelected.HighlightedItem - 1].FileName);
+                SettingsBase.SetItem("LastPath", tiSelected.Files[tiSelected.HighlightedItem - 1].FileName);
                 SettingsBase.SetItem("LastItem", tiSelected.HighlightedItem.ToString());
             }
             else
