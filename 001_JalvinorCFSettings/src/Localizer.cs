@@ -71,8 +71,7 @@ namespace Jalvinor.CF.Settings
             // found and ??? comes back; a subclass can override GetKeyname to read from a
             // different resource file.
             string sKeyname = GetKeyname();
-            string s = GetString(sKeyname, str);
-            return s;
+            return GetString(sKeyname, str);
         }
 
         /// <summary>

@@ -151,8 +151,7 @@ namespace Jalvinor.CF.Settings
                 sLoc2 = loc1;
             }
             string delimiter = (isNameRoute == true) ? DelimiterLocationName : DelimiterLocation;
-            string route = string.Format("{0}{1}{2}", sLoc1, delimiter, sLoc2);
-            return route;
+            return string.Format("{0}{1}{2}", sLoc1, delimiter, sLoc2);
         }
         public static string GetLocationFromRoute(string route, ref string loc1, ref string loc2)
         {
