@@ -28,7 +28,7 @@ namespace Jalvinor.CF.Settings
             : base(StringTypes.Filename, initVals, !useStaticList)
         {
             // Set base properties
-            this.MaxLength = 24; 
+            this.MaxLength = MaxLengthDefault; 
             this.ShowOnBlank = string.Empty; 
             this.AllowBlank = false;  
             // The default must be set before SetListToDefault runs below, because it becomes the

@@ -36,7 +36,7 @@ namespace Jalvinor.CF.Settings
         public SettingCompanyName(string[] initVals, bool useStaticList)
             : base(StringTypes.Filename, initVals, !useStaticList)
         {
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             ShowOnBlank = DefaultBlankDisplay;
             AllowBlank = false;
             msDefaultValue = Localizer.GetString("strName1");

@@ -57,7 +57,7 @@ namespace Jalvinor.CF.Settings
         public SettingDrive(string[] initVals, bool useStaticList)
             : base(StringTypes.Filename, initVals, !useStaticList)
         {
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             ShowOnBlank = string.Empty;
             AllowBlank = false;
             msDefaultValue = DefaultDriveDisplay;

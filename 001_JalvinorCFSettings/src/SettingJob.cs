@@ -43,7 +43,7 @@ namespace Jalvinor.CF.Settings
         public SettingJob(string[] initVals, bool useStaticList)
             : base(StringTypes.Filename, initVals, !useStaticList)
         {
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             ShowOnBlank = string.Empty;
             AllowBlank = false;
             msDefaultValue = Localizer.GetString("strJob1");

@@ -92,7 +92,7 @@ namespace Jalvinor.CF.Settings
 		public SettingLocationEndOne(string[] initVals, bool useStaticList)
             : base(StringTypes.Filename, initVals, !useStaticList)
 		{
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             MinSelectedValue = 0;
             ShowOnBlank = string.Empty;
             AllowBlank = false;

@@ -57,7 +57,7 @@ namespace Jalvinor.CF.Settings
         public SettingMessage(string[] initVals, bool useStaticList)
             : base(StringTypes.String, initVals, !useStaticList)
         {
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             ShowOnBlank = DefaultBlankDisplay;
             AllowBlank = false;
             mbUseStaticList = useStaticList;

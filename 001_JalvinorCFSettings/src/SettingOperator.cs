@@ -61,7 +61,7 @@ namespace Jalvinor.CF.Settings
             // Blank entries are refused, and ShowOnBlank becomes the first default entry;
             // mbUseStaticList must be set before List is read below, because the List property
             // picks the static or per-instance list from it.
-            this.MaxLength= 24;  this.ShowOnBlank = DefaultBlankDisplay; this.AllowBlank = false;  mbUseStaticList = useStaticList;
+            this.MaxLength= MaxLengthDefault;  this.ShowOnBlank = DefaultBlankDisplay; this.AllowBlank = false;  mbUseStaticList = useStaticList;
             msDefaultValue = Localizer.GetString("strOperator1");
             int ndxDef = 1;
 

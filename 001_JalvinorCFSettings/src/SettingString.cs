@@ -56,7 +56,7 @@ namespace Jalvinor.CF.Settings
         public SettingString(string[] initVals, bool useStaticList)
             : base(StringTypes.Filename, initVals, !useStaticList)
         {
-            MaxLength = 24;
+            MaxLength = MaxLengthDefault;
             ShowOnBlank = string.Empty;
             AllowBlank = false;
             msDefaultValue = Localizer.GetString("strNone");
