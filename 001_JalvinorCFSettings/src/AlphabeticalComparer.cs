@@ -43,10 +43,10 @@ namespace Jalvinor.CF.Settings
                 
 			// Example: -- against A gives -1 and A against -- gives 1; every other pair uses
 			// String.CompareTo under the current culture.
-			if ((aString == "--"))
+			if ((aString == StringSettingBase.DefaultBlankDisplay))
 				return -1;
                 
-			if ((bString == "--"))
+			if ((bString == StringSettingBase.DefaultBlankDisplay))
 				return 1;
 			
 			return aString.CompareTo(bString);

@@ -436,7 +436,7 @@ namespace Jalvinor.CF.Settings
         {
             if (drive == null || drive.Length <= 0) drive = SettingDrive.DefaultDrive;
             string path = Path.GetFullPath(drive);
-            if (folder.Length > 0 && folder != "--") path = Path.Combine(path, folder);
+            if (folder.Length > 0 && folder != SettingFolder.DefaultFolderDisplay) path = Path.Combine(path, folder);
             return path;
         }
         public static string CreateResultsPathJob(string job, string route, string cableID)
