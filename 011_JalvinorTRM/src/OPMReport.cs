@@ -819,11 +819,11 @@ namespace Jalvinor.TRM
                     this.SetDataItem(dr, sKey, item);
 
                     // Certification data gets one table row per fiber with a column per key;
-                    // otherwise FindRow2 gives one row per fiber and wavelength.
+                    // otherwise FindWavelengthTableRow gives one row per fiber and wavelength.
                     if(ContainsOLTSData)
-                        drExcel = this.FindRow3(item);
+                        drExcel = this.FindFiberTableRow(item);
                     else
-                        drExcel = this.FindRow2(item);
+                        drExcel = this.FindWavelengthTableRow(item);
                     if(!DataTable.Columns.Contains(sKey))
                         DataTable.Columns.Add(sKey);
                     if(!DataTable.Columns.Contains(sKey + " (ref)"))
@@ -929,7 +929,7 @@ namespace Jalvinor.TRM
         /// Matches on fiber number, record and the WaveLength column, which the reflection loop in
         /// LoadGrid fills after the row is created. A new row gets only ID and Fiber here.
         /// </summary>
-        private DataRow FindRow2(OPMItem item)
+        private DataRow FindWavelengthTableRow(OPMItem item)
         {
             DataRow dr = null;
             for(int i= 0; i < this.DataTable.Rows.Count; i++)
@@ -951,7 +951,7 @@ namespace Jalvinor.TRM
         /// Matches on fiber number and record, so all wavelengths and directions of one fiber share a
         /// row.
         /// </summary>
-        private DataRow FindRow3(OPMItem item)
+        private DataRow FindFiberTableRow(OPMItem item)
         {
             DataRow dr = null;
             for(int i= 0; i < this.DataTable.Rows.Count; i++)
