@@ -17,7 +17,7 @@ namespace Jalvinor.Devices.Connection
 		/// <summary>
 		/// Percentage completed
 		/// </summary>
-		public int Pecent;
+		public int Percent;
 		/// <summary>
 		/// Message
 		/// </summary>
@@ -33,7 +33,7 @@ namespace Jalvinor.Devices.Connection
 		{
 			this.Connection = connection;
 			// The value is stored as given, with no range check.
-			this.Pecent = percent;
+			this.Percent = percent;
 			this.Message = text;
 		}
 	}

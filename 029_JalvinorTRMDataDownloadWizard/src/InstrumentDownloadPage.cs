@@ -540,18 +540,18 @@ namespace Jalvinor.TRM.DataDownload.Wizard
         public override void CurrentConnection_DeviceProgress(ProgressEventArgs e)
         {
             // was there an error?
-            if (e.Pecent < 0)
+            if (e.Percent < 0)
             {
                 // report our progress
                 SetProgress(0, Jalvinor.TRM.DataDownload.Wizard.Properties.Resources.Error_Downloading_Data + "\r\n");
-                // A negative Pecent counts as an error. The text box gets the generic error line
+                // A negative Percent counts as an error. The text box gets the generic error line
                 // and the device message goes to the default log instead.
                 ExceptionLogger.AddToDefLog(new Exception(e.Message));
             }
             else
             {
                 // report our progress
-                SetProgress(e.Pecent, e.Message);
+                SetProgress(e.Percent, e.Message);
             }
 
 
