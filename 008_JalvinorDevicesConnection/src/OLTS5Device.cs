@@ -834,12 +834,12 @@ namespace Jalvinor.Devices.Connection
 				}
 				if (oWriter != null)
 				{
-					foreach (string readBuffster in mlBufferList)
+					foreach (string readBuffer in mlBufferList)
 					{
 						// Lines are written without separators, and blank lines are left out.
-						if (readBuffster.Trim().Length > 0)
+						if (readBuffer.Trim().Length > 0)
 						{
-							oWriter.Write(readBuffster);
+							oWriter.Write(readBuffer);
 						}
 					}
 					oWriter.Close();
