@@ -232,7 +232,7 @@ namespace Jalvinor.Devices.Connection
                     oTrace.SoftwareRev += ".";
                 }
             }
-            oTrace.LastChangedBy = 6;
+            oTrace.LastChangedBy = TraceSaveCode;
             Stream writer = null;
             try
             {
