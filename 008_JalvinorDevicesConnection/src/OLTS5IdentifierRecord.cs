@@ -50,12 +50,12 @@ namespace Jalvinor.Devices.Connection
             string[] fields = sbuffer.Split(delimiters);
             foreach (string field in fields)
             {
-                switch (iCount)
+                switch ((IDRecordIndex)iCount)
                 {
-                    case 0:
+                    case IDRecordIndex.OLTS5_Model:
                         msModel = field;
                         break;
-                    case 1:
+                    case IDRecordIndex.OLTS5_File:
                         msFile = field;
                         break;
                 }

@@ -42,8 +42,8 @@ namespace Jalvinor.Devices.Connection
         private DateTime mdTimeStamp;
 
         /// <summary>
-        /// Positions of the fields in a record line; the case numbers in Init follow the same
-        /// order, with day before month and year.
+        /// Positions of the fields in a record line, which Init switches on; day comes before
+        /// month and year.
         /// </summary>
         public enum OLTSRecordIndex
         {
@@ -244,60 +244,60 @@ namespace Jalvinor.Devices.Connection
                 {
                     try
                     {
-                        switch (iCount)
+                        switch ((OLTSRecordIndex)iCount)
                         {
-                            case 0:
+                            case OLTSRecordIndex.OLTS_FiberNum1:
                                 miFiberNumber1 = Convert.ToInt32(field);
                                 break;
-                            case 1:
+                            case OLTSRecordIndex.OLTS_WaveLen1:
                                 miWavelength1 = Convert.ToInt32(field);
                                 break;
-                            case 2:
+                            case OLTSRecordIndex.OLTS_FN1MR1:
                                 // Losses parse with the invariant culture, so a dot is always the
                                 // decimal mark and "0.35" reads as 0.35 on any system, while the
                                 // integer fields use the current culture.
                                 mfLoss1MR1 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 3:
+                            case OLTSRecordIndex.OLTS_FN1RM1:
                                 mfLoss1RM1 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 4:
+                            case OLTSRecordIndex.OLTS_WaveLen2:
                                 miWavelength2 = Convert.ToInt32(field);
                                 break;
-                            case 5:
+                            case OLTSRecordIndex.OLTS_FN1MR2:
                                 mfLoss1MR2 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 6:
+                            case OLTSRecordIndex.OLTS_FN1RM2:
                                 mfLoss1RM2 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 7:
+                            case OLTSRecordIndex.OLTS_FiberNum2:
                                 miFiberNumber2 = Convert.ToInt32(field);
                                 break;
-                            case 8:
+                            case OLTSRecordIndex.OLTS_FN2MR1:
                                 mfLoss2MR1 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 9:
+                            case OLTSRecordIndex.OLTS_FN2RM1:
                                 mfLoss2RM1 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 10:
+                            case OLTSRecordIndex.OLTS_FN2MR2:
                                 mfLoss2MR2 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 11:
+                            case OLTSRecordIndex.OLTS_FN2RM2:
                                 mfLoss2RM2 = Convert.ToDouble(field, CultureInfo.InvariantCulture);
                                 break;
-                            case 12:
+                            case OLTSRecordIndex.OLTS_Day:
                                 miDay = Convert.ToInt32(field);
                                 break;
-                            case 13:
+                            case OLTSRecordIndex.OLTS_Month:
                                 msMonth = field;
                                 break;
-                            case 14:
+                            case OLTSRecordIndex.OLTS_Year:
                                 msYear = field;
                                 break;
-                            case 15:
+                            case OLTSRecordIndex.OLTS_Hour:
                                 msHour = field;
                                 break;
-                            case 16:
+                            case OLTSRecordIndex.OLTS_Min:
                                 msMinutes = field;
                                 break;
                         }

@@ -82,61 +82,61 @@ namespace Jalvinor.Devices.Connection
                 {
                     try
                     {
-                        switch (index)
+                        switch ((OPMRecordIndex)index)
                         {
-                            case 0:
+                            case OPMRecordIndex.OPM_FiberNumber:
                                 // Whole numbers are read with the current culture, while the loss
                                 // and reference values below use the invariant culture, so their
                                 // decimal separator is always a dot.
                                 miFiberNumber = Convert.ToInt32(sField);
                                 break;
 
-                            case 1:
+                            case OPMRecordIndex.OPM_WaveLength1:
                                 miWavelength1 = Convert.ToInt32(sField);
                                 break;
 
-                            case 2:
+                            case OPMRecordIndex.OPM_Loss1:
                                 mfLoss1 = Convert.ToDouble(sField, System.Globalization.CultureInfo.InvariantCulture);
                                 break;
 
-                            case 3:
+                            case OPMRecordIndex.OPM_Ref1:
                                 mfRef1 = Convert.ToDouble(sField, System.Globalization.CultureInfo.InvariantCulture);
                                 break;
 
-                            case 4:
+                            case OPMRecordIndex.OPM_WaveLength2:
                                 miWavelength2 = Convert.ToInt32(sField);
                                 break;
 
-                            case 5:
+                            case OPMRecordIndex.OPM_Loss2:
                                 mfLoss2 = Convert.ToDouble(sField, System.Globalization.CultureInfo.InvariantCulture);
                                 break;
 
-                            case 6:
+                            case OPMRecordIndex.OPM_Ref2:
                                 mfRef2 = Convert.ToDouble(sField, System.Globalization.CultureInfo.InvariantCulture);
                                 break;
 
                             // The reserved field is passed over and not stored.
-                            case 7:  // reserved
+                            case OPMRecordIndex.OPM_Reserved:  // reserved
                                 
                                 break;
 
-                            case 8:
+                            case OPMRecordIndex.OPM_Day:
                                 miDay = Convert.ToInt32(sField);
                                 break;
 
-                            case 9:
+                            case OPMRecordIndex.OPM_Month:
                                 msMonth = sField;
                                 break;
 
-                            case 10:
+                            case OPMRecordIndex.OPM_Year:
                                 msYear = sField;
                                 break;
 
-                            case 11:
+                            case OPMRecordIndex.OPM_Hour:
                                 msHour = sField;
                                 break;
 
-                            case 12:
+                            case OPMRecordIndex.OPM_Min:
                                 msMinutes = sField;
                                 break;
 
