@@ -162,7 +162,7 @@ namespace Jalvinor.CF.IO.Logic
 
         internal static string GenLegacyFilename(CTrace oTrace, string sFiberName, uint nFiberNum)
         {
-            return GenLegacyFilename((int)oTrace.Wavelength, oTrace.FiberType, sFiberName, nFiberNum);
+            return GenLegacyFilename(oTrace.Wavelength, oTrace.FiberType, sFiberName, nFiberNum);
         }
 
         internal static string GenFilename(bool OTDRAtEndOne, string EndOne, string EndTwo, 

@@ -320,7 +320,7 @@ namespace Jalvinor.CF.IO.Logic
                         ld.CableID = ct.CableID;
                         // Trace names include fiber number, fiber type and wavelength, so
                         // different fibers and wavelengths of one cable get different targets.
-                        aPaste[index].To = ld.GetFileName(ct.FiberNumber, ct.FiberType, (int)ct.Wavelength);
+                        aPaste[index].To = ld.GetFileName(ct.FiberNumber, ct.FiberType, ct.Wavelength);
                         // Two sources that map to the same target stop the whole run before any
                         // file is written.
                         if (aNewFiles.Contains(aPaste[index].To)) return SUDSResult.DuplicateReorgFile;
