@@ -153,7 +153,7 @@ namespace Jalvinor.Devices.Connection {
 			// parsed JobClass at the end.
 			System.IO.Stream stream=new System.IO.MemoryStream(encoding.GetBytes(Data.ToString()));
 			FbxJobFormatProvider provider = new FbxJobFormatProvider();
-			JobClass fromInstr=(JobClass)provider.Load(stream,true);
+			JobClass fromInstr=provider.Load(stream,true);
 			stream.Close();
 			//Now we have to add the model information...
 			string[] args=msInfo.Split(",".ToCharArray());

@@ -165,7 +165,7 @@ namespace Jalvinor.Devices.Connection {
 				// Rule files are loaded from a Rules folder beside the running executable.
 				string rulePath=System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath),"Rules");
 				provider.LoadRuleMap(rulePath);
-				JobClass job=(JobClass)provider.Load(stream,true);
+				JobClass job=provider.Load(stream,true);
 				// The parsed job must have at least one model; its serial number comes from the
 				// identity reply.
 				job.Models[0].SerialNumber=msSN;
