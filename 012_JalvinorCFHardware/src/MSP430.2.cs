@@ -84,7 +84,7 @@ namespace Jalvinor.CF.Hardware
                 }
                 UInt16 Data = 0x00;
                 MSP430Access(MSP430Commands.GetVoltageLevels, ref Data);
-                return (int)Data;
+                return Data;
             }
         }
         public static bool BatteryChargerEnable
