@@ -509,11 +509,9 @@ namespace Jalvinor.CF.IO
         /// <returns></returns>
         public static string GetRootDrive(string sPath)
         {
-            string sTemp = sPath;
-            string sValue;
             // Example: \Card\Data\a.txt splits into an empty first part, Card, Data and a.txt; the
             // root \ joined with the second part gives \Card.
-            string[] sParts = sTemp.Split('\\');
+            string[] sParts = sPath.Split('\\');
             // A path with no backslash yields a single part, so an empty string is returned.
             if (sParts.Length < 2)
             {
@@ -521,8 +519,7 @@ namespace Jalvinor.CF.IO
             }
             else
             {
-                sValue = Path.Combine(Path.GetPathRoot(sPath), sParts[1]);
-                return sValue;
+                return Path.Combine(Path.GetPathRoot(sPath), sParts[1]);
             }
         }
 
