@@ -84,11 +84,11 @@ namespace Jalvinor.CF.DigitalProtocol
 				return false;
 
 			//populate field or cmd id
-			m_fld_or_cmd_id = (ushort) data[FLD_OR_CMD_H];
+			m_fld_or_cmd_id = data[FLD_OR_CMD_H];
 			// High byte first: with 0x03 at FLD_OR_CMD_H and 0xE9 at FLD_OR_CMD_L, the id becomes
 			// 0x0300 after the shift and 0x03E9, or 1001, after the OR.
 			m_fld_or_cmd_id <<= 8;
-			m_fld_or_cmd_id |= (ushort) data[FLD_OR_CMD_L];
+			m_fld_or_cmd_id |= data[FLD_OR_CMD_L];
 
 			//populate data
 			if (data.Length>4)
@@ -154,7 +154,7 @@ namespace Jalvinor.CF.DigitalProtocol
 	  	{  
 			get 
 			{ 
-				return (byte)m_device_id; 
+				return m_device_id; 
 	  		}
 	  	}
 
@@ -165,7 +165,7 @@ namespace Jalvinor.CF.DigitalProtocol
 		{
 			get
 			{
-				return (byte)m_message_id;
+				return m_message_id;
 			}
 		}
 
@@ -203,9 +203,9 @@ namespace Jalvinor.CF.DigitalProtocol
 			get 
 			{
 				if (m_message_id==MSG_ERROR)
-					return (ushort)m_fld_or_cmd_id ;
+					return m_fld_or_cmd_id ;
 				else
-					return (ushort)0 ;
+					return 0 ;
 	  		}
 	  	}
 
@@ -272,7 +272,7 @@ namespace Jalvinor.CF.DigitalProtocol
 	  	{  
 			get 
 			{ 
-				return (ushort)m_fld_or_cmd_id; 
+				return m_fld_or_cmd_id; 
 	  		}
 	  	}
 
