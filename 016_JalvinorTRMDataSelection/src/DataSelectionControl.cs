@@ -77,7 +77,7 @@ namespace Jalvinor.TRM.DataSelection
 		private void DataSelectionControl_Load(object sender, EventArgs e)
 		{
 			// Reduce the width of the results manager to allow for the resized preview/print
-			float pageWidth = (float)this.Preview.DisplayRectangle.Height * 8.5f / 11f;
+			float pageWidth = this.Preview.DisplayRectangle.Height * 8.5f / 11f;
 			// Page width for an 8.5 by 11 portrait page at the preview's height. For example,
 			// height 660 gives 510, and in a 900-wide control the tree gets 390.
 			this.resultsManager.Width = (int)(this.Width - pageWidth);
