@@ -188,7 +188,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_Enabled
     {
       get{ //bit position 0
-        if ((m_status_bit_field & 0x01) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_ENABLED) != 0 ) return true; 
         return false;
       }
     }
@@ -196,7 +196,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_High
     {
       get{ //bit position 1
-        if ((m_status_bit_field & 0x02) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_HIGH) != 0 ) return true; 
         return false;
       }
     }
@@ -204,7 +204,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_Low
     {
       get{ //bit position 2
-        if ((m_status_bit_field & 0x04) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_LOW) != 0 ) return true; 
         return false;
       }
     }
@@ -212,7 +212,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_CalBad
     {
       get{ //bit position 3
-        if ((m_status_bit_field & 0x08) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_CAL_BAD) != 0 ) return true; 
         return false;
       }
     }
@@ -220,7 +220,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_GainFound
     {
       get{ //bit position 4
-        if ((m_status_bit_field & 0x10) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_GAIN_FOUND) != 0 ) return true; 
         return false;
       }
     }
@@ -228,7 +228,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_UpdateReady
     {
       get{ //bit position 5
-        if ((m_status_bit_field & 0x20) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_UPDATE_RDY) != 0 ) return true; 
         return false;
       }
     }
@@ -236,7 +236,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_FreqFound
     {
       get{ //bit position 6
-        if ((m_status_bit_field & 0x40) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_FREQ_FOUND) != 0 ) return true; 
         return false;
       }
     }
@@ -244,7 +244,7 @@ namespace Jalvinor.CF.DigitalProtocol
     public bool Status_OpcomOff
     {
       get{ //bit position 7
-        if ((m_status_bit_field & 0x80) != 0 ) return true; 
+        if ((m_status_bit_field & ProtoDefs.IdField.OPM.OpmStatus.FLD_OPM_STATUS_OPCOMM_OFF) != 0 ) return true; 
         return false;
       }
     }
