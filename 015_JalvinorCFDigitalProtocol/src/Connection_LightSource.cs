@@ -242,7 +242,7 @@ namespace Jalvinor.CF.DigitalProtocol
             byte[] data = null;
             try
             {
-                MainOperatingMode = 3;
+                MainOperatingMode = ProtoDefs.IdField.AutoTest.MainOperatingMode.FLD_AT_MAIN_MODE_LS;
                 
                 m_connection.ReadField(TAG_LS_FIBER_TYPE, ref data);
                 m_light_source_fiber_type = data[4];

@@ -125,7 +125,7 @@ namespace Jalvinor.CF.DigitalProtocol
 
         public void CalibrateWavelength()
         {
-            RawConnection.SendCommand(22001);
+            RawConnection.SendCommand(ProtoDefs.IdCmd.OPM.CMD_OPM_CAL_WAVELENGTH);
         }
 
         public Set_OpmCalFactSingle GetCalData(byte index)
@@ -210,8 +210,8 @@ namespace Jalvinor.CF.DigitalProtocol
 
             try
             {
-                m_connection.SendCommand(22003);
-                m_connection.SendCommand(22004, 200);
+                m_connection.SendCommand(ProtoDefs.IdCmd.OPM.CMD_OPM_ERASE_FACTORY);
+                m_connection.SendCommand(ProtoDefs.IdCmd.OPM.CMD_OPM_LOAD_FACT_DFLTS, 200);
             }
             catch (Exception e)
             {
@@ -229,7 +229,7 @@ namespace Jalvinor.CF.DigitalProtocol
         {
             if (m_connection.IsOpen)
             {
-                m_connection.SendCommand(20002, 200);
+                m_connection.SendCommand(ProtoDefs.IdCmd.General.CMD_SAVE_NVM, 200);
             }
         }
 
@@ -255,14 +255,14 @@ namespace Jalvinor.CF.DigitalProtocol
 
             try
             {
-                MainOperatingMode = 2;
+                MainOperatingMode = ProtoDefs.IdField.AutoTest.MainOperatingMode.FLD_AT_MAIN_MODE_OPM;
 
-                m_connection.ReadField(2009, ref buffer);
+                m_connection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_WAVELENGTH_INDEX, ref buffer);
                 m_wavelength_index = buffer[4];
 
                 if (!m_initialized)
                 {
-                    RawConnection.ReadField(14, ref buffer);
+                    RawConnection.ReadField(ProtoDefs.IdField.General.FLD_GEN_ENDIANNESS, ref buffer);
                     if (buffer[4] == 0)
                     {
                         m_target_big_endian = true;
@@ -299,7 +299,7 @@ namespace Jalvinor.CF.DigitalProtocol
             try
             {
                 // Read the Struct Base Address
-                RawConnection.ReadField(2025, ref buffer);
+                RawConnection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_FACTORY_ADDRESS, ref buffer);
 
                 UInt32 addr_struct_base;
                 if (m_target_big_endian)
@@ -312,7 +312,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 }
 
                 // Read the Struct Size
-                RawConnection.ReadField(2026, ref buffer);
+                RawConnection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_FACTORY_SIZE, ref buffer);
                 UInt16 struct_size;
                 if (m_target_big_endian)
                 {
@@ -357,7 +357,7 @@ namespace Jalvinor.CF.DigitalProtocol
                         little_endian.CopyBytes((UInt16)bytes_to_read, m_con_write_buf, 4);
                     }
 
-                    RawConnection.ReadField(15, m_con_write_buf, 6, ref buffer);
+                    RawConnection.ReadField(ProtoDefs.IdField.General.FLD_GEN_NVM_DATA, m_con_write_buf, 6, ref buffer);
                     for (int i = 0; i < bytes_to_read; i++)
                     {
                         factory_buffer[current_offset + i] = buffer[4 + i];
@@ -394,7 +394,7 @@ namespace Jalvinor.CF.DigitalProtocol
             // Command target to erase what it has.
             try
             {
-                RawConnection.SendCommand(22003, 200);
+                RawConnection.SendCommand(ProtoDefs.IdCmd.OPM.CMD_OPM_ERASE_FACTORY, 200);
             }
             catch (Exception e)
             {
@@ -404,7 +404,7 @@ namespace Jalvinor.CF.DigitalProtocol
             try
             {
                 // Read the Struct Base Address
-                RawConnection.ReadField(2025, ref buffer);
+                RawConnection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_FACTORY_ADDRESS, ref buffer);
                 if (m_target_big_endian)
                 {
                     addr_struct_base = big_endian.ToUInt32(buffer, 4);
@@ -415,7 +415,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 }
 
                 // Read the Struct Size
-                RawConnection.ReadField(2026, ref buffer);
+                RawConnection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_FACTORY_SIZE, ref buffer);
                 if (m_target_big_endian)
                 {
                     struct_size = big_endian.ToUInt16(buffer, 4);
@@ -464,7 +464,7 @@ namespace Jalvinor.CF.DigitalProtocol
                         m_con_write_buf[6 + i] = factory_buffer[current_offset + i];
                     }
 
-                    RawConnection.WriteField(15, m_con_write_buf, 6 + bytes_to_write);
+                    RawConnection.WriteField(ProtoDefs.IdField.General.FLD_GEN_NVM_DATA, m_con_write_buf, 6 + bytes_to_write);
 
                     current_offset += bytes_to_write;
                     addr_struct_base += (UInt32)bytes_to_write;
@@ -544,7 +544,7 @@ namespace Jalvinor.CF.DigitalProtocol
             set
             {
                 m_con_write_buf[0] = value;
-                m_connection.WriteField(2009, m_con_write_buf, 1);
+                m_connection.WriteField(ProtoDefs.IdField.OPM.FLD_OPM_WAVELENGTH_INDEX, m_con_write_buf, 1);
                 m_wavelength_index = value;
             }
         }
@@ -566,7 +566,7 @@ namespace Jalvinor.CF.DigitalProtocol
                 Data_Fld_Opm_Report report = new Data_Fld_Opm_Report();
 
                 buffer = null;
-                data_length = m_connection.ReadField(2007, ref buffer);
+                data_length = m_connection.ReadField(ProtoDefs.IdField.OPM.FLD_OPM_REPORT, ref buffer);
                 if (data_length == (4 + report.MySizeInBytes))
                 {
                     report.LoadFromByteArray(4, ref buffer, m_target_big_endian);
