@@ -49,9 +49,7 @@ namespace Jalvinor.CF.DigitalProtocol
         {
             get
             {
-                int size = m_waveid_singlemode.MySizeInBytes*2;
-
-                return size;
+                return m_waveid_singlemode.MySizeInBytes*2;
             }
         }
         public Set_LsWaveIdSetOfModes Single
