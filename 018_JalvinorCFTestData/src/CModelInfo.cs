@@ -299,8 +299,7 @@ namespace Jalvinor.CF.TestData
                 keyBuilder.Append(version.ToString());
             }
             keyBuilder.Append(msSerialNumber);
-            string key = keyBuilder.ToString();
-            return key;
+            return keyBuilder.ToString();
         }
 
         /// <summary>
@@ -342,8 +341,7 @@ namespace Jalvinor.CF.TestData
             if (modelType == "M710") return JalvinorModelTypes.M700_21;
             if (modelType == "M650LR") return JalvinorModelTypes.M700_24;
             if (modelType == "M650") return JalvinorModelTypes.M700_25;
-            JalvinorModelTypes type = StringEnum.GetEnum<JalvinorModelTypes>(modelType);
-            return type;
+            return StringEnum.GetEnum<JalvinorModelTypes>(modelType);
         }
 
         /// <summary>

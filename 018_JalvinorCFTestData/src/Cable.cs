@@ -72,16 +72,14 @@ namespace Jalvinor.CF.TestData
     {
       if (mFibers == null || mFibers.Count <= 0)
         return FiberTypeActual.None;
-      FiberTypeActual ret = (mFibers.ActiveItem != null) ? mFibers.ActiveItem.FiberTypeActualInfo.FTA : mFibers[0].FiberTypeActualInfo.FTA;
-      return ret;
+      return (mFibers.ActiveItem != null) ? mFibers.ActiveItem.FiberTypeActualInfo.FTA : mFibers[0].FiberTypeActualInfo.FTA;
     }
 
     public FiberTypes GetActiveTestPort()
     {
       if (mFibers == null || mFibers.Count <= 0)
         return FiberTypes.None;
-      FiberTypes ret = (mFibers.ActiveItem != null) ? mFibers.ActiveItem.FiberType : mFibers[0].FiberType;
-      return ret;
+      return (mFibers.ActiveItem != null) ? mFibers.ActiveItem.FiberType : mFibers[0].FiberType;
     }
 
     public bool HasCertificationData

@@ -1302,8 +1302,7 @@ namespace Jalvinor.CF.TestData
       Route r = this[routeName];
       if (r.Cables.ContainsCableID(cableID))
       {
-        Cable c = r.Cables[cableID];
-        return c;
+        return r.Cables[cableID];
       }
       return null;
     }

@@ -868,8 +868,7 @@ namespace Jalvinor.CF.TestData
             // The results folder is assigned from the current drive, folder, job, route and cable
             // before the key is built from those same values.
             ResultsFolder = LocationSettings.CreateResultsPath(msDrive, msFolder, msJob, msRoute, msCableID);
-            string sFile = UpdateDataSourceKey();
-            return sFile;
+            return UpdateDataSourceKey();
         }
 
         /// <summary>

@@ -585,8 +585,7 @@ namespace Jalvinor.CF.TestData
 			LossData ldMargLimit = new LossData((fiber.MarginalMeasurement != null) ? (float)fiber.MarginalMeasurement.Power : 0f, 0f);
 			SortedList<int, LossData> list = fiber.GetLossLimits(this);
 			LossData lossLimit = list.ContainsKey(pwr.Wavelength) ? list[pwr.Wavelength] : new LossData(0f, 0f);
-			ThresholdStates result = EvaluateThreshold(pwr, ldMargLimit, lossLimit);
-			return result;
+			return EvaluateThreshold(pwr, ldMargLimit, lossLimit);
 		}
 
 		/// <summary>
