@@ -411,14 +411,14 @@ namespace Trace_Net
 					float tmpBigY						= (float)(oBounds.Height / 2 + (i * fdTileHeight));
 					String		leftLabel					= (ndBStepSize * i / (oTraces.ActiveTrace as CDrawnTrace).VZoomFactor).ToString("0.00") + " dB";
 					SizeF		measurements				= oGraphics.MeasureString(leftLabel, oFont);
-					oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF((float)oBounds.X, oBounds.Y + tmpLittleY - measurements.Height / 2));
+					oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF(oBounds.X, oBounds.Y + tmpLittleY - measurements.Height / 2));
 					if(measurements.Width > nMaxVertLabelWidth)
 						nMaxVertLabelWidth = (int)(Math.Floor(measurements.Width));
 					if(i != 0)
 					{
 						leftLabel					= "-" + leftLabel;
 						measurements				= oGraphics.MeasureString(leftLabel, oFont);
-						oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF((float)oBounds.X, oBounds.Y + tmpBigY - measurements.Height / 2));
+						oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF(oBounds.X, oBounds.Y + tmpBigY - measurements.Height / 2));
 					}
 				}
 			}
@@ -430,7 +430,7 @@ namespace Trace_Net
 					SizeF		measurements				= oGraphics.MeasureString(leftLabel, oFont);
 					if(measurements.Width > nMaxVertLabelWidth)
 						nMaxVertLabelWidth = (int)(Math.Floor(measurements.Width));
-					oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF((float)oBounds.X, oBounds.Y + (float)(i * fdTileHeight) - (measurements.Height / 2)));
+					oGraphics.DrawString(leftLabel, oFont, Brushes.Black, new PointF(oBounds.X, oBounds.Y + (float)(i * fdTileHeight) - (measurements.Height / 2)));
 				}
 			}
 			oVertDivsPen.Dispose();
