@@ -236,12 +236,12 @@ namespace Trace_Net
 				DrawVertGrid(oGraphBounds, gfx, fMetersPerPixel, oLeft, oRight, oTrace);
 				DrawHorizGrid(oGraphBounds, gfx, fMetersPerPixel, oLeft, oRight, oTrace);
 			}
-			if(((CTrace)oTrace).UserOffset.Points > 0)
+			if(oTrace.UserOffset.Points > 0)
 			{
 				if(includeTopLevelElements)
 				{
 					int			xLaunchRight			=	0;
-					xLaunchRight				=	(int)((((CTrace)oTrace).UserOffset.Points - oLeft.Points) / fPixelPerPoint);
+					xLaunchRight				=	(int)((oTrace.UserOffset.Points - oLeft.Points) / fPixelPerPoint);
 					int			xLaunchWidth			=	xLaunchRight;
 					if(xLaunchWidth > oGraphBounds.Width)
 					{
@@ -253,15 +253,15 @@ namespace Trace_Net
 					}
 				}
 			}
-			if(((CTrace)oTrace).ReceiveCableLength.InCurrentUnits > 0)
+			if(oTrace.ReceiveCableLength.InCurrentUnits > 0)
 			{
 				if(includeTopLevelElements)
 				{
 					CEvent		oLastEvent			=	null;
-					if(((CTrace)oTrace).Events.Count > 0) oLastEvent = ((CTrace)oTrace).Events[ ((CTrace)oTrace).Events.Count - 1];
+					if(oTrace.Events.Count > 0) oLastEvent = oTrace.Events[ oTrace.Events.Count - 1];
 					if(oLastEvent != null)
 					{
-						float			tmpWidth					=	(float)(((CTrace)oTrace).ReceiveCableLength.Points / fPixelPerPoint);
+						float			tmpWidth					=	(float)(oTrace.ReceiveCableLength.Points / fPixelPerPoint);
 						float			tmpLeft						=	(int)((((TraceSpan)oLastEvent.Location).Points - oLeft.Points) / fPixelPerPoint) + oGraphBounds.X;
 						if(tmpLeft < oGraphBounds.X && tmpLeft + tmpWidth > oGraphBounds.X)
 						{
