@@ -305,7 +305,7 @@ namespace Trace_Net.Forms
 
             try
             {
-                splitEventTable.SplitPosition = (int)Properties.Settings.Default.Position_SplitEventTable;
+                splitEventTable.SplitPosition = Properties.Settings.Default.Position_SplitEventTable;
             }
             catch (Exception exc)
             {
@@ -314,7 +314,7 @@ namespace Trace_Net.Forms
 
             try
             {
-                splitTraceInfo.SplitPosition = (int)Properties.Settings.Default.Position_SplitTraceInfo;
+                splitTraceInfo.SplitPosition = Properties.Settings.Default.Position_SplitTraceInfo;
             }
             catch (Exception exc)
             {

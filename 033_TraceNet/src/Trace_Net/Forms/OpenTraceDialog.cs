@@ -110,7 +110,7 @@ namespace Trace_Net.Forms
                 {
                     case OTDRFileFormat.SOR:
                     case OTDRFileFormat.M600:
-                        t = (CTrace)General.OpenFile(path, true);
+                        t = General.OpenFile(path, true);
                         mInfoPane.Traces.ActiveTraceIndex = mInfoPane.Traces.Add(t);
                         break;
                 }
