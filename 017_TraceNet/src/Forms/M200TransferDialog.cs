@@ -666,7 +666,7 @@ namespace Trace_Net.Forms
                         {
                             // Add returns the new trace's index, which is made active so that the
                             // pane shows it.
-                            previewM200.Traces.ActiveTraceIndex = previewM200.Traces.Add((CTrace)General.OpenFile(destfile, true));
+                            previewM200.Traces.ActiveTraceIndex = previewM200.Traces.Add(General.OpenFile(destfile, true));
                         }
 
                         moRapi.Disconnect();
@@ -699,7 +699,7 @@ namespace Trace_Net.Forms
                     {
                         if (System.IO.File.Exists(item.Tag as string))
                         {
-                            previewDesktop.Traces.ActiveTraceIndex = previewDesktop.Traces.Add((CTrace)General.OpenFile(item.Tag as string, true));
+                            previewDesktop.Traces.ActiveTraceIndex = previewDesktop.Traces.Add(General.OpenFile(item.Tag as string, true));
                         }
                     }
                     previewDesktop.UpdateData();
