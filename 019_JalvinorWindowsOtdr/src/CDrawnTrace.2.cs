@@ -393,7 +393,7 @@ namespace Jalvinor.Windows.Otdr
                         }
                     }
                     // Add the maximum to the points list
-                    points.Add(new Point(i, (int)maximum));
+                    points.Add(new Point(i, maximum));
                 }
             }
             else
@@ -446,11 +446,11 @@ namespace Jalvinor.Windows.Otdr
                         }
                         else
                         {
-                            points.Add(new Point(i, (int)minimum));
+                            points.Add(new Point(i, minimum));
                             return NormalizePoints(points.ToArray(), bounds, decibelsPerPixel, vertOffset);
                         }
                     }
-                    points.Add(new Point(i, (int)minimum));
+                    points.Add(new Point(i, minimum));
                 }
             }
             else

@@ -81,10 +81,10 @@ namespace Jalvinor.Windows.Otdr
         {
             if (mTraces.ActiveTrace != null)
             {
-				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.FarRight)] = ((Distance)nFarRightHandleX).RawMillimeters;
-				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.FarLeft)] = ((Distance)nFarLeftHandleX).RawMillimeters;
-				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.NearLeft)] = ((Distance)nNearLeftHandleX).RawMillimeters;
-				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.NearRight)] = ((Distance)nNearRightHandleX).RawMillimeters;
+				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.FarRight)] = nFarRightHandleX.RawMillimeters;
+				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.FarLeft)] = nFarLeftHandleX.RawMillimeters;
+				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.NearLeft)] = nNearLeftHandleX.RawMillimeters;
+				mSettings.LSAStates[CreateDictKey(mTraces.ActiveTrace.PulseWidth , LSAModes.Multiple , LSAHandles.NearRight)] = nNearRightHandleX.RawMillimeters;
             }
         }
 

@@ -35,12 +35,12 @@ namespace Jalvinor.Windows.Otdr
                 // check to see if less then zero, could only happen if loss was starting
                 // before from
                 if (mTraces.ActiveTrace.Cursors[0].Location.Points >= 0)
-                    nSmallVal = ((TraceSpan)mTraces.ActiveTrace.Cursors[0].Location).FractionalPoints;
+                    nSmallVal = mTraces.ActiveTrace.Cursors[0].Location.FractionalPoints;
 
                 // At or beyond the trace's range, the end of the range is used in place of the
                 // cursor.
                 if (mTraces.ActiveTrace.Cursors[1].Location.Points < mTraces.ActiveTrace.Range.Points)
-                    nLargeVal = ((TraceSpan)mTraces.ActiveTrace.Cursors[1].Location).FractionalPoints;
+                    nLargeVal = mTraces.ActiveTrace.Cursors[1].Location.FractionalPoints;
                 else
                     nLargeVal = mTraces.ActiveTrace.Range.FractionalPoints;
 			

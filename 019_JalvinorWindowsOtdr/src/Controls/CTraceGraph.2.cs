@@ -83,8 +83,8 @@ namespace Jalvinor.Windows.Otdr.Controls
 				&& moLeft != null
 				&& moRight != null)
 			{
-				if (((Distance)mTraces.ActiveTrace.Cursors.ActiveCursor.Location).GetInUnits(DistanceUnitTypes.Meters) > ((Distance)moRight).GetInUnits(DistanceUnitTypes.Meters)
-					|| ((Distance)mTraces.ActiveTrace.Cursors.ActiveCursor.Location).GetInUnits(DistanceUnitTypes.Meters) < ((Distance)moLeft).GetInUnits(DistanceUnitTypes.Meters))
+				if (mTraces.ActiveTrace.Cursors.ActiveCursor.Location.GetInUnits(DistanceUnitTypes.Meters) > moRight.GetInUnits(DistanceUnitTypes.Meters)
+					|| mTraces.ActiveTrace.Cursors.ActiveCursor.Location.GetInUnits(DistanceUnitTypes.Meters) < moLeft.GetInUnits(DistanceUnitTypes.Meters))
 				{
 					ResetHorizontal();
 					Reset();
@@ -96,10 +96,10 @@ namespace Jalvinor.Windows.Otdr.Controls
 		{
 			if (ActiveCursorChangedEvent != null)
 				ActiveCursorChangedEvent(new EventArgs());
-			if (((Distance)mTraces.ActiveTrace.Cursors.ActiveCursor.Location).GetInUnits(DistanceUnitTypes.Meters)
-				> ((Distance)moRight).GetInUnits(DistanceUnitTypes.Meters)
-				|| ((Distance)mTraces.ActiveTrace.Cursors.ActiveCursor.Location).GetInUnits(DistanceUnitTypes.Meters)
-				< ((Distance)moLeft).GetInUnits(DistanceUnitTypes.Meters))
+			if (mTraces.ActiveTrace.Cursors.ActiveCursor.Location.GetInUnits(DistanceUnitTypes.Meters)
+				> moRight.GetInUnits(DistanceUnitTypes.Meters)
+				|| mTraces.ActiveTrace.Cursors.ActiveCursor.Location.GetInUnits(DistanceUnitTypes.Meters)
+				< moLeft.GetInUnits(DistanceUnitTypes.Meters))
 			{
 				ResetHorizontal();
 				Reset();
@@ -366,24 +366,24 @@ namespace Jalvinor.Windows.Otdr.Controls
 					if ((DisplayMode & GraphDisplayModes.Cursors) > 0 && !bMoved && mTraces != null && mTraces.ActiveTrace != null)
 					{
 						CorrectCursor(e);
-						float xLoc = ((e.X - moGraphBounds.X) * fMetersPerPixel) + (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters);
+						float xLoc = ((e.X - moGraphBounds.X) * fMetersPerPixel) + (float)moLeft.GetInUnits(DistanceUnitTypes.Meters);
 						if (mCursorA.Moving)
 						{
 							if (e.X < moGraphBounds.X)
-								xLoc = (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters);
+								xLoc = (float)moLeft.GetInUnits(DistanceUnitTypes.Meters);
 							if (e.X - moGraphBounds.X > moGraphBounds.Width)
-								xLoc = (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters) + (moGraphBounds.Width * fMetersPerPixel);
+								xLoc = (float)moLeft.GetInUnits(DistanceUnitTypes.Meters) + (moGraphBounds.Width * fMetersPerPixel);
 							foreach (CTrace oTrace in Traces)
-								((Distance)(oTrace.Cursors[mCursorA.Index].Location)).SetInUnits(DistanceUnitTypes.Meters, xLoc);
+								oTrace.Cursors[mCursorA.Index].Location.SetInUnits(DistanceUnitTypes.Meters, xLoc);
 						}
 						if (mCursorB.Moving)
 						{
 							if (e.X < moGraphBounds.X)
-								xLoc = (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters);
+								xLoc = (float)moLeft.GetInUnits(DistanceUnitTypes.Meters);
 							if (e.X - moGraphBounds.X > moGraphBounds.Width)
-								xLoc = (float)((Distance)(moLeft)).GetInUnits(DistanceUnitTypes.Meters) + (moGraphBounds.Width * fMetersPerPixel);
+								xLoc = (float)moLeft.GetInUnits(DistanceUnitTypes.Meters) + (moGraphBounds.Width * fMetersPerPixel);
 							foreach (CTrace oTrace in Traces)
-								((Distance)(oTrace.Cursors[mCursorB.Index].Location)).SetInUnits(DistanceUnitTypes.Meters, xLoc);
+								oTrace.Cursors[mCursorB.Index].Location.SetInUnits(DistanceUnitTypes.Meters, xLoc);
 						}
 
 						AuditCursors();
@@ -604,13 +604,13 @@ namespace Jalvinor.Windows.Otdr.Controls
 				foreach (CDrawnTrace oCTrace in this.mTraces)
 					dMaxPower = Math.Max(dMaxPower, oCTrace.FindMaximumPowerLevel(oCTrace.GetDataPointArray()) / 1000);
 			float fAccuracy = ((CDrawnTrace)Traces.ActiveTrace).PointsPerPixel(mfMetersPerPixel, moGraphBounds);
-			float fHorizScaling = oBounds.Width / (((Distance)((CDrawnTrace)Traces.ActiveTrace).DisplayRange).InCurrentUnits / Traces.ActiveTrace.HZoomFactor);
+			float fHorizScaling = oBounds.Width / (((CDrawnTrace)Traces.ActiveTrace).DisplayRange.InCurrentUnits / Traces.ActiveTrace.HZoomFactor);
 			double dVertScaling = oBounds.Height / (dMaxPower / Traces.ActiveTrace.VZoomFactor);
 
 			// Calculate Step Size
 			const int HStepCount = 24;
 			const int VStepCount = 16;
-			float fHStepSize = (float)CalcStepSize(((Distance)((CDrawnTrace)Traces.ActiveTrace).DisplayRange).InCurrentUnits / Traces.ActiveTrace.HZoomFactor, HStepCount);
+			float fHStepSize = (float)CalcStepSize(((CDrawnTrace)Traces.ActiveTrace).DisplayRange.InCurrentUnits / Traces.ActiveTrace.HZoomFactor, HStepCount);
 			double dVStepSize = CalcStepSize(dMaxPower / Traces.ActiveTrace.VZoomFactor, VStepCount);
 			double dHStepSizePx = fHStepSize * fHorizScaling;
 			double dVStepSizePx = dVStepSize * dVertScaling;
@@ -623,10 +623,10 @@ namespace Jalvinor.Windows.Otdr.Controls
 			if (Traces.ActiveTrace.FrontPanelOffset.Points > 0)
 			{
 				oDispRight += Traces.ActiveTrace.FrontPanelOffset;
-				if (oStartLeft.GetInUnits(DistanceUnitTypes.Meters) < ((Distance)moLeft).GetInUnits(DistanceUnitTypes.Meters))
-					oStartLeft.SetInUnits(DistanceUnitTypes.Meters, ((Distance)moLeft).GetInUnits(DistanceUnitTypes.Meters));
-				if (oDispRight.GetInUnits(DistanceUnitTypes.Meters) > ((Distance)moRight).GetInUnits(DistanceUnitTypes.Meters))
-					oDispRight.SetInUnits(DistanceUnitTypes.Meters, ((Distance)moRight).GetInUnits(DistanceUnitTypes.Meters));
+				if (oStartLeft.GetInUnits(DistanceUnitTypes.Meters) < moLeft.GetInUnits(DistanceUnitTypes.Meters))
+					oStartLeft.SetInUnits(DistanceUnitTypes.Meters, moLeft.GetInUnits(DistanceUnitTypes.Meters));
+				if (oDispRight.GetInUnits(DistanceUnitTypes.Meters) > moRight.GetInUnits(DistanceUnitTypes.Meters))
+					oDispRight.SetInUnits(DistanceUnitTypes.Meters, moRight.GetInUnits(DistanceUnitTypes.Meters));
 
 				int nFPLeft = moGraphBounds.X + (int)((oStartLeft - moLeft).Points / fAccuracy);
 				int nFPRight = moGraphBounds.X + (int)((oDispRight - moLeft).Points / fAccuracy);
@@ -648,7 +648,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					oGraphics.FillRectangle(brushLaunch, new Rectangle(nLeft, moGraphBounds.Y, nWidth, moGraphBounds.Height));
 			}
 			// Get Receive Cable
-			if (((Distance)mTraces.ActiveTrace.ReceiveCableLength).InCurrentUnits > 0)
+			if (mTraces.ActiveTrace.ReceiveCableLength.InCurrentUnits > 0)
 			{
 				CEvent oEot = null;
 				if (mTraces.ActiveTrace.Events.Count > 0)
@@ -974,11 +974,11 @@ namespace Jalvinor.Windows.Otdr.Controls
 
 			TraceDistance oMin = new TraceDistance(this.Traces.ActiveTrace);
 			TraceDistance oMax = new TraceDistance(this.Traces.ActiveTrace);
-			oMax.RawMillimeters = ((Distance)((CDrawnTrace)Traces.ActiveTrace).DisplayRange).RawMillimeters;
+			oMax.RawMillimeters = ((CDrawnTrace)Traces.ActiveTrace).DisplayRange.RawMillimeters;
 			if (Traces.ActiveTrace.HZoomFactor > 1)
 			{
 				TraceSpan oDispRange = new TraceSpan(this.Traces.ActiveTrace);
-				oDispRange.RawMillimeters = ((Distance)((CDrawnTrace)Traces.ActiveTrace).DisplayRange).RawMillimeters / Traces.ActiveTrace.HZoomFactor;
+				oDispRange.RawMillimeters = ((CDrawnTrace)Traces.ActiveTrace).DisplayRange.RawMillimeters / Traces.ActiveTrace.HZoomFactor;
 
 				TraceSpan oDistToCursorSpan = new TraceSpan(Traces.ActiveTrace);
 				oDistToCursorSpan = Traces.ActiveTrace.Cursors[1].Location - Traces.ActiveTrace.Cursors[0].Location;
@@ -1394,11 +1394,11 @@ namespace Jalvinor.Windows.Otdr.Controls
 		public void MoveToEvent(TraceDistance oLoc)
 		{
 			int nActiveCursorIndex = mTraces.ActiveTrace.Cursors.ActiveCursorIndex;
-			((Distance)mTraces.ActiveTrace.Cursors.ActiveCursor.Location).SetInUnits(DistanceUnitTypes.Meters, ((Distance)oLoc).GetInUnits(DistanceUnitTypes.Meters));
+			mTraces.ActiveTrace.Cursors.ActiveCursor.Location.SetInUnits(DistanceUnitTypes.Meters, oLoc.GetInUnits(DistanceUnitTypes.Meters));
 			foreach (CTrace oTrace in mTraces)
 			{
-				((Distance)oTrace.Cursors[mCursorA.Index].Location).SetInUnits(DistanceUnitTypes.Meters, ((Distance)mTraces.ActiveTrace.Cursors[mCursorA.Index].Location).GetInUnits(DistanceUnitTypes.Meters));
-				((Distance)oTrace.Cursors[mCursorB.Index].Location).SetInUnits(DistanceUnitTypes.Meters, ((Distance)mTraces.ActiveTrace.Cursors[mCursorB.Index].Location).GetInUnits(DistanceUnitTypes.Meters));
+				oTrace.Cursors[mCursorA.Index].Location.SetInUnits(DistanceUnitTypes.Meters, mTraces.ActiveTrace.Cursors[mCursorA.Index].Location.GetInUnits(DistanceUnitTypes.Meters));
+				oTrace.Cursors[mCursorB.Index].Location.SetInUnits(DistanceUnitTypes.Meters, mTraces.ActiveTrace.Cursors[mCursorB.Index].Location.GetInUnits(DistanceUnitTypes.Meters));
 			}
 			mCursorA.Moving = nActiveCursorIndex == CursorA.Index;
 			mCursorB.Moving = nActiveCursorIndex == CursorB.Index;
@@ -1453,7 +1453,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 			PATINVERT = 0x005A0049, /* dest = pattern XOR dest*/
 			DSTINVERT = 0x00550009, /* dest = (NOT dest)*/
 			BLACKNESS = 0x00000042, /* dest = BLACK*/
-			WHITENESS = unchecked((uint)0x00FF0062), /* dest = WHITE*/
+			WHITENESS = 0x00FF0062, /* dest = WHITE*/
 		}
 
 		/// <summary>
