@@ -2447,7 +2447,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 // The loaded flag is cleared first and set only after a successful read; a missing
                 // or unreadable factory file leaves defaults and raises CriticalError.
                 mFactorySettingsLoaded = false;
-				((ObjectSerializer)this.mSFactory).SetDefault();
+				this.mSFactory.SetDefault();
 
 				if (File.Exists(msFactoryFilename))
 				{
@@ -2462,7 +2462,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			}
 			catch (Exception Ex)
 			{
-				((ObjectSerializer)this.mSFactory).SetDefault();
+				this.mSFactory.SetDefault();
 
 				// Serious problems... we can not run without factory settings. Shut down instrument!!
 				OnCriticalError(new Exception("AutoTest Factory settings error:  " + Ex.Message));
@@ -2478,7 +2478,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			{
 				try
 				{
-					((ObjectSerializer)mSRef).SetDefault();
+					mSRef.SetDefault();
 					if (File.Exists(this.msRefFilename))
 					{
 						mSRef.InitializeFromFile(this.msRefFilename);
@@ -2486,12 +2486,12 @@ namespace Jalvinor.CF.AutoTest.Logic
 				}
 				catch
 				{
-					((ObjectSerializer)this.mSRef).SetDefault();
+					this.mSRef.SetDefault();
 				}
 			}
 			finally
 			{
-				((ObjectSerializer)mSRefCopy).Copy(this.mSRef);
+				mSRefCopy.Copy(this.mSRef);
 			}
 			#endregion
 
@@ -2499,7 +2499,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 			try
 			{
-				((ObjectSerializer)mSStartup).SetDefault();
+				mSStartup.SetDefault();
 				if (File.Exists(this.msStartupFilename))
 				{
 					mSStartup.InitializeFromFile(this.msStartupFilename);
@@ -2507,7 +2507,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			}
 			catch
 			{
-				((ObjectSerializer)this.mSStartup).SetDefault();
+				this.mSStartup.SetDefault();
 			}
 
 			#endregion
@@ -2768,7 +2768,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 				// mbActive in all cases, so after an exception it keeps the old state.
 				try
 				{
-					((ObjectSerializer)mLastUpdateReport).SetDefault();
+					mLastUpdateReport.SetDefault();
 
 					if (value && !FactorySettingsLoaded)
 					{

@@ -45,7 +45,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 
 		} // constructor
 

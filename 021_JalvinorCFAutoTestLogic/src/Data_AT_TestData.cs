@@ -57,7 +57,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 
 		} // constructor
 
@@ -77,9 +77,9 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 
 			// embedded class members - must make sure the classes embedded are inited themselves.
-			(m_context as ObjectSerializer).SetDefault();
-			(m_fiber1 as ObjectSerializer).SetDefault();
-			(m_fiber2 as ObjectSerializer).SetDefault();
+			m_context.SetDefault();
+			m_fiber1.SetDefault();
+			m_fiber2.SetDefault();
 
 
 
@@ -104,9 +104,9 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_is_loopback_test = copyData.TestIsLoopBack;
 
 			// embedded class members - must make sure the classes embedded are copied.
-			(m_context as ObjectSerializer).Copy(copyData.Context);
-			(m_fiber1 as ObjectSerializer).Copy(copyData.Fiber1);
-			(m_fiber2 as ObjectSerializer).Copy(copyData.Fiber2);
+			m_context.Copy(copyData.Context);
+			m_fiber1.Copy(copyData.Fiber1);
+			m_fiber2.Copy(copyData.Fiber2);
 
 
 

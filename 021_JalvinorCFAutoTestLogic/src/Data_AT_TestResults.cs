@@ -81,7 +81,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 
             // Set the start default values through the IObjectSerialize interface
-            (this as ObjectSerializer).SetDefault();
+            this.SetDefault();
 
         } // constructor
 
@@ -99,10 +99,10 @@ namespace Jalvinor.CF.AutoTest.Logic
             m_error_code = 0;		// /< 8bit ENUM datatype - see enum_error_code.
 
             // embedded class members - must make sure the classes embedded are inited themselves.
-            (m_wave_comm as ObjectSerializer).SetDefault();
-            (m_wave_alt1 as ObjectSerializer).SetDefault();
-            (m_wave_alt2 as ObjectSerializer).SetDefault();
-            (m_wave_alt3 as ObjectSerializer).SetDefault();
+            m_wave_comm.SetDefault();
+            m_wave_alt1.SetDefault();
+            m_wave_alt2.SetDefault();
+            m_wave_alt3.SetDefault();
         } // method
 
 
@@ -123,10 +123,10 @@ namespace Jalvinor.CF.AutoTest.Logic
             m_error_code = copyData.m_error_code;			/// <summary>8bit ENUM datatype - see enum_error_code.</summary>
 
             // embedded class members - must make sure the classes embedded are copied.
-            (m_wave_comm as ObjectSerializer).Copy(copyData.WaveComm);
-            (m_wave_alt1 as ObjectSerializer).Copy(copyData.WaveAlt1);
-            (m_wave_alt2 as ObjectSerializer).Copy(copyData.WaveAlt2);
-            (m_wave_alt3 as ObjectSerializer).Copy(copyData.WaveAlt3);
+            m_wave_comm.Copy(copyData.WaveComm);
+            m_wave_alt1.Copy(copyData.WaveAlt1);
+            m_wave_alt2.Copy(copyData.WaveAlt2);
+            m_wave_alt3.Copy(copyData.WaveAlt3);
 
 
 

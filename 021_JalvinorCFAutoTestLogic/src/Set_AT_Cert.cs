@@ -58,7 +58,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
 
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 		}
 
 
@@ -79,8 +79,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_loss_per_splice = (uint) 0;// 4 fixed loss (in dB times 1000) allowed for a fusion splice.
 
 			// embedded class members - must make sure the classes embedded are inited themselves.
-			(m_loss as ObjectSerializer).SetDefault();
-			(m_loss_per_km as ObjectSerializer).SetDefault();
+			m_loss.SetDefault();
+			m_loss_per_km.SetDefault();
 
 
 		}
@@ -106,8 +106,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_loss_per_splice = copyData.LossPerSplice;// 4 fixed loss (in dB times 1000) allowed for a fusion splice.
 
 			// embedded class members - must make sure the classes embedded are copied.
-			(m_loss as ObjectSerializer).Copy(copyData.MinMaxLossAllowed);
-			(m_loss_per_km as ObjectSerializer).Copy(copyData.MinMaxLossPerKmAllowed);
+			m_loss.Copy(copyData.MinMaxLossAllowed);
+			m_loss_per_km.Copy(copyData.MinMaxLossPerKmAllowed);
 
 
 

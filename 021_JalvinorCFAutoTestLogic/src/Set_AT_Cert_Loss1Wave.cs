@@ -40,7 +40,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 		public Set_AT_Cert_Loss1Wave()
 		{
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 		}
 
 

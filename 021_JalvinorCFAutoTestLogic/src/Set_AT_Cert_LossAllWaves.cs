@@ -57,7 +57,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_wave3 = new Set_AT_Cert_Loss1Wave(); // init place holder member to a usable class.
 
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 		}
 
 
@@ -67,10 +67,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 		public override void SetDefault()
 		{
 			// embedded class members - must make sure the classes embedded are inited themselves.
-			(m_wave0 as ObjectSerializer).SetDefault();
-			(m_wave1 as ObjectSerializer).SetDefault();
-			(m_wave2 as ObjectSerializer).SetDefault();
-			(m_wave3 as ObjectSerializer).SetDefault();
+			m_wave0.SetDefault();
+			m_wave1.SetDefault();
+			m_wave2.SetDefault();
+			m_wave3.SetDefault();
 
 
 		}
@@ -87,10 +87,10 @@ namespace Jalvinor.CF.AutoTest.Logic
 			Set_AT_Cert_LossAllWaves copyData = sourceObj as Set_AT_Cert_LossAllWaves;
 
 			// embedded class members - must make sure the classes embedded are copied.
-			(m_wave0 as ObjectSerializer).Copy(copyData.Wave0);
-			(m_wave1 as ObjectSerializer).Copy(copyData.Wave1);
-			(m_wave2 as ObjectSerializer).Copy(copyData.Wave2);
-			(m_wave3 as ObjectSerializer).Copy(copyData.Wave3);
+			m_wave0.Copy(copyData.Wave0);
+			m_wave1.Copy(copyData.Wave1);
+			m_wave2.Copy(copyData.Wave2);
+			m_wave3.Copy(copyData.Wave3);
 
 
 

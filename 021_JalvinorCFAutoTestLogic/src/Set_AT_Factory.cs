@@ -50,7 +50,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_mm = new Set_AT_Setup(); // init place holder member to a usable class.
 
 			// Set the start default values through the IObjectSerialize interface
-			(this as ObjectSerializer).SetDefault();
+			this.SetDefault();
 		}
 
 
@@ -63,8 +63,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_retry_counter = 5; // 1 default retry attempts at a message on timeout.
 
 			// embedded class members - must make sure the classes embedded are inited themselves.
-			(m_sm as ObjectSerializer).SetDefault();
-			(m_mm as ObjectSerializer).SetDefault();
+			m_sm.SetDefault();
+			m_mm.SetDefault();
 		}
 
 
@@ -82,8 +82,8 @@ namespace Jalvinor.CF.AutoTest.Logic
 			m_retry_counter = copyData.TargetCommRetry; // 1 retry attempts at a message on timeout.
 
 			// embedded class members - must make sure the classes embedded are copied.
-			(m_sm as ObjectSerializer).Copy(copyData.SingleMode);
-			(m_mm as ObjectSerializer).Copy(copyData.MultiMode);
+			m_sm.Copy(copyData.SingleMode);
+			m_mm.Copy(copyData.MultiMode);
 		}
 
 		#endregion
