@@ -228,7 +228,7 @@ namespace Jalvinor.Windows.Forms
 				FormStateSettings f = new FormStateSettings();
 				// X and Y are captured only in the normal state and stay 0 otherwise. Width and
 				// Height are always the current size, which when maximized is the maximized size.
-				if((int) this.WindowState == (int) FormWindowState.Normal)
+				if(this.WindowState == FormWindowState.Normal)
 				{
 					f.X = this.Location.X;
 					f.Y =this.Location.Y;

@@ -208,7 +208,7 @@ namespace Jalvinor.Windows.Forms
 				this.SetSetting(this.Name, "WindowState",(int) this.WindowState );
                 // Position and size are written only in the normal state, so closing while
                 // maximized keeps the last normal bounds in the file.
-                if ((int)this.WindowState == (int)FormWindowState.Normal)
+                if (this.WindowState == FormWindowState.Normal)
 				{
 					this.SetSetting(this.Name, "Left", this.Left );
 					this.SetSetting(this.Name, "Top", this.Top );
