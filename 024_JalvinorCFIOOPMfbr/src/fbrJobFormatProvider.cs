@@ -51,7 +51,7 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 					// sType cannot be empty here because an unknown type has already returned.
 					switch (sType) {
 						case "OLTS5":
-							ReadOTLS5Line(nLine, sLine, job);
+							ReadOLTS5Line(nLine, sLine, job);
 							break;
 						case "ORL3B":
 							ReadORL3BLine(nLine, sLine, job);
@@ -217,7 +217,7 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 			return sLine.Substring(nStart, nPos - nStart).Trim();
 		}
 
-		private void ReadOTLS5Line(int nLine, string sLine, JobClass job) {
+		private void ReadOLTS5Line(int nLine, string sLine, JobClass job) {
 			string[] sParts = sLine.Split(",".ToCharArray());
 			switch (nLine) {
 				case 1:
