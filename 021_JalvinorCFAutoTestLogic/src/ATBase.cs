@@ -43,7 +43,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 		/// Key of the user message entry in the message dictionary; the message reset adds it after
 		/// the numbered version messages, always.
 		/// </summary>
-		public static readonly string KeyUserMessage = 3008.ToString();
+		public static readonly string KeyUserMessage = ((int)enumMessageIds.TextMessage).ToString();
 		/// <summary>
 		/// Static, so every instance shares it: key true holds the main unit's screen count and key
 		/// false the remote's; UpdateContext sends and receives only the main entry.

@@ -166,7 +166,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 try
                 {
                     PausePolling = true;
-                    Data_AT_TimeConnection rVal = ConnectionToAT.GetConnectionTimeReport(3028);
+                    Data_AT_TimeConnection rVal = ConnectionToAT.GetConnectionTimeReport(ProtoDefs.IdField.AutoTest.FLD_AT_TIME_CONNECTION);
                     return rVal;
                 }
                 catch (Exception e)
@@ -197,7 +197,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                         return new Data_AT_TimeConnection();
                     }
                     PausePolling = true;
-                    return m_con_at.GetConnectionTimeReport(3032);
+                    return m_con_at.GetConnectionTimeReport(ProtoDefs.IdField.AutoTest.FLD_AT_TIME_CONN_REMOTE);
                 }
                 catch (Exception e)
                 {
@@ -281,7 +281,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 try
                 { 
                     PausePolling = true;
-                    return m_con_at.GetTestTimeReport(3029); 
+                    return m_con_at.GetTestTimeReport(ProtoDefs.IdField.AutoTest.FLD_AT_TIME_TEST); 
                 }
                 catch (Exception e) 
                 {
@@ -310,7 +310,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                         return new Data_AT_TimeTest();
                     }
                     PausePolling = true;
-                    return m_con_at.GetTestTimeReport(3030); 
+                    return m_con_at.GetTestTimeReport(ProtoDefs.IdField.AutoTest.FLD_AT_TIME_TEST_REMOTE); 
                 }
                 catch (Exception e)
                 {

@@ -75,7 +75,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 System.Version minVer = new Version(STR_MIN_VER_STATS);
                 if (devVer >= minVer)
                 {
-                    ConDig.Con.SendCommand(23003);
+                    ConDig.Con.SendCommand(ProtoDefs.IdCmd.AutoTest.CMD_AT_CLR_STATS);
                 }
             }
             catch
@@ -91,7 +91,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             byte[] tbt = new byte[1];
             tbt[0] = doLength ? (byte)1 : (byte)0;
 
-            ConDig.Con.SendCommand(23002, tbt, 1);
+            ConDig.Con.SendCommand(ProtoDefs.IdCmd.AutoTest.CMD_AT_RUN_TEST, tbt, 1);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             try
             {
                 byte[] tbt = null;
-                int n = ConDig.Con.ReadField(17, ref tbt);
+                int n = ConDig.Con.ReadField(ProtoDefs.IdField.General.FLD_GEN_REPORT, ref tbt);
                 statusOK = (n == (4 + aut.MySizeInBytes));
                 if (statusOK)
                 {
@@ -170,7 +170,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             Data_AT_TestResults m = new Data_AT_TestResults();
 
             // 3027 -- Final Set of AT Results
-            int n = ConDig.Con.ReadField(3027, ref tbt, 250);
+            int n = ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_TEST_RESULTS, ref tbt, 250);
             if (n == 4 + m.MySizeInBytes)
             {
                 m.LoadFromByteArray(4, ref tbt, base.IsBigEndian);
@@ -215,7 +215,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
             if (this.ConDig.IsOpen)
             {
-                ConDig.Con.ReadField(3025, ref tba);
+                ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_CONTEXT, ref tba);
             }
 
             if (tba != null)
@@ -238,7 +238,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
             if (this.ConDig.IsOpen)
             {
-                ConDig.Con.ReadField(3050, ref tba);
+                ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_REM_CONTEXT, ref tba);
             }
 
             if (tba != null)
@@ -265,7 +265,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                 if (this.ConDig.IsOpen)
                 {
-                    ConDig.Con.WriteField(3025, tba, n);
+                    ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_CONTEXT, tba, n);
                 }
             }
         }
@@ -278,7 +278,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                 if (this.ConDig.IsOpen)
                 {
-                    ConDig.Con.WriteField(3050, tba, n);
+                    ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_REM_CONTEXT, tba, n);
                 }
             }
         }
@@ -293,7 +293,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 byte[] tbt = new byte[50];
                 int nLength = setup.LoadToByteArray(0, ref tbt, base.IsBigEndian);
-                ConDig.Con.WriteField(3024, tbt, nLength);
+                ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_SETUP, tbt, nLength);
 
                     ushort fldID = 0;
                     byte[] final_order = null;
@@ -306,37 +306,37 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                     // Each id goes two bytes after the previous one, at offsets 0 to 18, in this
                     // fixed order.
-                    fldID = 3002;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_LINK_STATUS;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 0);
 
-                    fldID = 3026;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_TEST_STATUS;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 2);
 
-                    fldID = 3031;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_MSG_RECEIVED;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 4);
 
-                    fldID = 3046;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_MSG_TXBUSY;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 6);
 
-                    fldID = 1002;
+                    fldID = ProtoDefs.IdField.LightSource.FLD_LS_OPERATING_MODE;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 8);
 
-                    fldID = 3044;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_RMT_REQUEST;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 10);
 
-                    fldID = 3045;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_RMT_ACTUAL;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 12);
 
-                    fldID = 34;
+                    fldID = ProtoDefs.IdField.General.FLD_GEN_ERR_AVAIL;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 14);
 
-                    fldID = 3048;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_CONTEXT_PENDING;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 16);
 
-                    fldID = 3047;
+                    fldID = ProtoDefs.IdField.AutoTest.FLD_AT_NEW_CONTEXT_IS_HERE;
                     ConDig.GetEndianBitConverter().CopyBytes(fldID, final_order, 18);
 
-                    ConDig.Con.WriteField(16, final_order, 20);
+                    ConDig.Con.WriteField(ProtoDefs.IdField.General.FLD_GEN_REPORT_IDS, final_order, 20);
 
 
             }
@@ -390,7 +390,7 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                     try
                     {
-                        nRead = ConDig.Con.ReadField(19, ref tba);
+                        nRead = ConDig.Con.ReadField(ProtoDefs.IdField.General.FLD_FPGA_LEN_FW_VER, ref tba);
                         if (nRead == 5)
                         {
                             mFpgaLengthVersion = tba[4];
@@ -413,7 +413,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 byte[] tba = null;
 
-                ConDig.Con.ReadField(1000, ref tba);
+                ConDig.Con.ReadField(ProtoDefs.IdField.LightSource.FLD_LS_FIBER_TYPE, ref tba);
                 // No reply yields 0; otherwise the value is the first byte after the first four.
                 if (tba == null)
                 {
@@ -427,7 +427,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 byte[] tba = new byte[1];
                 tba[0] = value;
 
-                ConDig.Con.WriteField(1000, tba, 1);
+                ConDig.Con.WriteField(ProtoDefs.IdField.LightSource.FLD_LS_FIBER_TYPE, tba, 1);
             }
         }
 
@@ -445,11 +445,11 @@ namespace Jalvinor.CF.AutoTest.Logic
 
                     try
                     {
-                        ConDig.Con.WriteField(3001, t, 1);
+                        ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_MAIN_OR_REMOTE, t, 1);
                     }
                     catch
                     {
-                        ConDig.Con.WriteField(3001, t, 1);
+                        ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_MAIN_OR_REMOTE, t, 1);
                     }
                 }
             }
@@ -487,7 +487,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             get
             {
                 byte[] tba = null;
-                ConDig.Con.ReadField(3049, ref tba);
+                ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_REM_HAS_INFO, ref tba);
                 // True only when the byte after the first four equals 1.
                 if (tba[4] != 1) return false; else return true;
             }
@@ -497,7 +497,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 byte[] tba = new byte[1];
                 tba[0] = (bool)value ? (byte)1 : (byte)0;
 
-                ConDig.Con.WriteField(3049, tba, 1);
+                ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_REM_HAS_INFO, tba, 1);
             }
         }
 
@@ -507,7 +507,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 string ser=string.Empty;
 
-                ConDig.Con.ReadField(3014, ref ser);
+                ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_REMOTE_SERIAL_NUM, ref ser);
 
                 return ser;
             }
@@ -532,7 +532,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 try
                 {
                     byte[] tbt = null;
-                    int n = ConDig.Con.ReadField(17, ref tbt);
+                    int n = ConDig.Con.ReadField(ProtoDefs.IdField.General.FLD_GEN_REPORT, ref tbt);
                     statusOK = (n == (4 + aut.MySizeInBytes));
                     if (statusOK)
                     {
@@ -565,7 +565,7 @@ namespace Jalvinor.CF.AutoTest.Logic
             {
                 string smsg = string.Empty;
 
-                ConDig.Con.ReadField((ushort)3008, ref smsg);
+                ConDig.Con.ReadField(ProtoDefs.IdField.AutoTest.FLD_AT_TEXT_MSG, ref smsg);
 
                 return smsg;
             }
@@ -574,7 +574,7 @@ namespace Jalvinor.CF.AutoTest.Logic
                 string smsg = string.Empty;
 
                 // The string that WriteField returns through smsg is discarded.
-                ConDig.Con.WriteField((ushort)3008, value, ref smsg);
+                ConDig.Con.WriteField(ProtoDefs.IdField.AutoTest.FLD_AT_TEXT_MSG, value, ref smsg);
             }
         }
         #endregion
