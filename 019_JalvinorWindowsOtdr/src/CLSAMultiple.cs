@@ -150,13 +150,13 @@ namespace Jalvinor.Windows.Otdr
 
                     // The hit rectangles use the unclamped positions, so a handle scrolled past
                     // the edge gets an off-screen rectangle, not one at the edge.
-                    recFarLeft.X = nLeftHandlePixelX - 4;
-                    recFarLeft.Y = nLeftHandlePixelY - 40;
+                    recFarLeft.X = nLeftHandlePixelX - HitWidth;
+                    recFarLeft.Y = nLeftHandlePixelY - nHandleHeight;
                     recFarLeft.Width = 8;
                     recFarLeft.Height = 80;
 
-                    recNearLeft.X = nNearLeftHandlePixelX - 4;
-                    recNearLeft.Y = nNearLeftHandlePixelY - 40;
+                    recNearLeft.X = nNearLeftHandlePixelX - HitWidth;
+                    recNearLeft.Y = nNearLeftHandlePixelY - nHandleHeight;
                     recNearLeft.Width = 8;
                     recNearLeft.Height = 80;
 
@@ -180,10 +180,10 @@ namespace Jalvinor.Windows.Otdr
                     oGraphics.DrawLine(oLSAPen, new Point(nLeftHandlePixelX, nLeftHandlePixelY), new Point(nNearLeftHandlePixelX, nNearLeftHandlePixelY));
 
                     if (bLeftNegX)
-                        oGraphics.DrawLine(Pens.Black, new Point(nLeftHandlePixelX, nLeftHandlePixelY - 40), new Point(nLeftHandlePixelX, nLeftHandlePixelY + 40));
+                        oGraphics.DrawLine(Pens.Black, new Point(nLeftHandlePixelX, nLeftHandlePixelY - nHandleHeight), new Point(nLeftHandlePixelX, nLeftHandlePixelY + nHandleHeight));
 
                     if (bLeftNegY)                      										
-                        oGraphics.DrawLine(Pens.Black, new Point(nNearLeftHandlePixelX, nNearLeftHandlePixelY - 40), new Point(nNearLeftHandlePixelX, nNearLeftHandlePixelY + 40));
+                        oGraphics.DrawLine(Pens.Black, new Point(nNearLeftHandlePixelX, nNearLeftHandlePixelY - nHandleHeight), new Point(nNearLeftHandlePixelX, nNearLeftHandlePixelY + nHandleHeight));
                 }
 
                 TraceSpan oRightHandlePosX = new TraceDistance(mTraces.ActiveTrace);
@@ -215,13 +215,13 @@ namespace Jalvinor.Windows.Otdr
                     int nRightHandlePixelY = (int)((fRightSlope * oRightHandlePosX.Points + fRightYIntercept - nVertOffset) / fdBPerPixel) + oBounds.Y;
                     int nNearRightHandlePixelY = (int)((fRightSlope * oNearRightHandlePosX.Points + fRightYIntercept - nVertOffset) / fdBPerPixel) + oBounds.Y;
 
-                    recFarRight.X = nRightHandlePixelX - 4;
-                    recFarRight.Y = nRightHandlePixelY - 40;
+                    recFarRight.X = nRightHandlePixelX - HitWidth;
+                    recFarRight.Y = nRightHandlePixelY - nHandleHeight;
                     recFarRight.Width = 8;
                     recFarRight.Height = 80;
 
-                    recNearRight.X = nNearRightHandlePixelX - 4;
-                    recNearRight.Y = nNearRightHandlePixelY - 40;
+                    recNearRight.X = nNearRightHandlePixelX - HitWidth;
+                    recNearRight.Y = nNearRightHandlePixelY - nHandleHeight;
                     recNearRight.Width = 8;
                     recNearRight.Height = 80;
 
@@ -250,9 +250,9 @@ namespace Jalvinor.Windows.Otdr
                         new Point(nNearRightHandlePixelX, nNearRightHandlePixelY));
 
                     if (bRightNegX)
-                        oGraphics.DrawLine(Pens.Black, new Point(nRightHandlePixelX, nRightHandlePixelY - 40), new Point(nRightHandlePixelX, nRightHandlePixelY + 40));
+                        oGraphics.DrawLine(Pens.Black, new Point(nRightHandlePixelX, nRightHandlePixelY - nHandleHeight), new Point(nRightHandlePixelX, nRightHandlePixelY + nHandleHeight));
                     if (bRightNegY)
-                        oGraphics.DrawLine(Pens.Black, new Point(nNearRightHandlePixelX, nNearRightHandlePixelY - 40), new Point(nNearRightHandlePixelX, nNearRightHandlePixelY + 40));
+                        oGraphics.DrawLine(Pens.Black, new Point(nNearRightHandlePixelX, nNearRightHandlePixelY - nHandleHeight), new Point(nNearRightHandlePixelX, nNearRightHandlePixelY + nHandleHeight));
                 }
 				
 				oLSAPen.Dispose();

@@ -125,15 +125,15 @@ namespace Jalvinor.Windows.Otdr
 				int Y2 = (int)(((fSlope * oNearLeft.Points + fincpt) - nVertOffset) / fdBPerPixel) + oBounds.Y;
 				
 				// Used for mouse touch over
-				recFarLeft.X = X1 - 4;
+				recFarLeft.X = X1 - HitWidth;
 				// Each rectangle is 8 by 80 pixels centred on the line end, matching the 80-pixel
 				// marker tick, and is set before clipping so it follows the true handle position.
-				recFarLeft.Y = Y1 - 40;
+				recFarLeft.Y = Y1 - nHandleHeight;
 				recFarLeft.Width = 8;
 				recFarLeft.Height = 80;
 				// Used for mouse touch over
-				recNearLeft.X = X2 - 4;
-				recNearLeft.Y = Y2 - 40;
+				recNearLeft.X = X2 - HitWidth;
+				recNearLeft.Y = Y2 - nHandleHeight;
 				recNearLeft.Width = 8;
 				recNearLeft.Height = 80;
 
@@ -156,11 +156,11 @@ namespace Jalvinor.Windows.Otdr
 
 				if (drawFarMarker)
 				{
-					oGraphics.DrawLine(Pens.Black, new Point(X1, Y1 - 40), new Point(X1, Y1 + 40));
+					oGraphics.DrawLine(Pens.Black, new Point(X1, Y1 - nHandleHeight), new Point(X1, Y1 + nHandleHeight));
 				}
 				if (drawNearMarker)
 				{
-					oGraphics.DrawLine(Pens.Black, new Point(X2, Y2 - 40), new Point(X2, Y2 + 40));
+					oGraphics.DrawLine(Pens.Black, new Point(X2, Y2 - nHandleHeight), new Point(X2, Y2 + nHandleHeight));
 				}
 			}
 
@@ -185,13 +185,13 @@ namespace Jalvinor.Windows.Otdr
 				int Y2 = (int)(((fSlope * oNearRight.Points + fincpt) - nVertOffset) / fdBPerPixel) + oBounds.Y;
 
 				// Used for mouse touch over
-				recFarRight.X = X1 - 4;
-				recFarRight.Y = Y1 - 40;
+				recFarRight.X = X1 - HitWidth;
+				recFarRight.Y = Y1 - nHandleHeight;
 				recFarRight.Width = 8;
 				recFarRight.Height = 80;
 				// Used for mouse touch over
-				recNearRight.X = X2 - 4;
-				recNearRight.Y = Y2 - 40;
+				recNearRight.X = X2 - HitWidth;
+				recNearRight.Y = Y2 - nHandleHeight;
 				recNearRight.Width = 8;
 				recNearRight.Height = 80;
 
@@ -217,11 +217,11 @@ namespace Jalvinor.Windows.Otdr
 
 				if (drawNearMarker)
 				{
-					oGraphics.DrawLine(Pens.Black, new Point(X1, Y1 - 40), new Point(X1, Y1 + 40));
+					oGraphics.DrawLine(Pens.Black, new Point(X1, Y1 - nHandleHeight), new Point(X1, Y1 + nHandleHeight));
 				}
 				if (drawFarMarker)
 				{
-					oGraphics.DrawLine(Pens.Black, new Point(X2, Y2 - 40), new Point(X2, Y2 + 40));
+					oGraphics.DrawLine(Pens.Black, new Point(X2, Y2 - nHandleHeight), new Point(X2, Y2 + nHandleHeight));
 				}
 			}
 			aPen.Dispose();
