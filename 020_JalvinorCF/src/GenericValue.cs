@@ -104,15 +104,12 @@ namespace Jalvinor.CF
         /// </summary>
         static GenericValue()
         {
-            GENERIC_HELPER genValueTmp;
             if (default(GENERIC_HELPER) != null)
             {
-                GENERIC_HELPER value = default(GENERIC_HELPER);
-                genValueTmp = value;
+                genValue = default(GENERIC_HELPER);
             }
             else
-                genValueTmp = new GENERIC_HELPER();
-            GenericValue<BASE_TYPE, GENERIC_HELPER>.genValue = genValueTmp;
+                genValue = new GENERIC_HELPER();
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ namespace Jalvinor.CF
 		{
 			get
 			{
-				bool VSHost = AppDomain.CurrentDomain != null && AppDomain.CurrentDomain.FriendlyName.IndexOf("DefaultDomain") >= 0;
-                return VSHost;
+				return AppDomain.CurrentDomain != null && AppDomain.CurrentDomain.FriendlyName.IndexOf("DefaultDomain") >= 0;
 			}
 		}
 	}
