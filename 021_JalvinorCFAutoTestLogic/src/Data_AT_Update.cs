@@ -142,13 +142,13 @@ namespace Jalvinor.CF.AutoTest.Logic
                 string str = string.Empty;
                 // A value above 4 gives an empty string here, while the enum cast in ToString
                 // prints the number instead.
-                switch (m_link_status)
+                switch ((ATFirmwareLinkStates)m_link_status)
                 {
-                    case 1: str = "Searching"; break;
-                    case 3: str = "Loopback"; break;
-                    case 4: str = "Connected"; break;
-                    case 0: str = "Idle"; break;
-                    case 2: str = "Detected"; break;
+                    case ATFirmwareLinkStates.Searching: str = "Searching"; break;
+                    case ATFirmwareLinkStates.Loopback: str = "Loopback"; break;
+                    case ATFirmwareLinkStates.Connected: str = "Connected"; break;
+                    case ATFirmwareLinkStates.Idle: str = "Idle"; break;
+                    case ATFirmwareLinkStates.Detected: str = "Detected"; break;
                 }
                 return str;
             }
