@@ -168,9 +168,9 @@ namespace Jalvinor.CF.AutoTest.Logic
             // A rule needs a non-empty name and non-zero fiber, standard and rule types; otherwise
             // it is logged and is neither added nor indexed.
             if(((newRule.Name == null) || (newRule.Name.Length <= 0))
-                || (newRule.FiberType == 0)
-                || (newRule.StandardsType == 0)
-                || (newRule.RuleType == 0))
+                || (newRule.FiberType == FiberTypes.None)
+                || (newRule.StandardsType == ATStandardsTypes.NotSet)
+                || (newRule.RuleType == ATRulesTypes.None))
             {
                 msg = string.Format("Invalid rule {0}, testPort: {1}, stdType: {2}, catType: {3}", 
                     newRule.Name, newRule.FiberType, newRule.StandardsType, newRule.RuleType);
