@@ -79,9 +79,9 @@ namespace Jalvinor.TRM.Report.Wizard
         /// </summary>
         private void RestoreSize()
         {
-            (this.GetWizard() as Form).MaximizeBox = false;
-            (this.GetWizard() as Form).WindowState = FormWindowState.Normal;
-            (this.GetWizard() as Form).Size = (this.GetWizard().FindPage("DataSelectionPage") as DataSelectionPage).InitialSize;
+            this.GetWizard().MaximizeBox = false;
+            this.GetWizard().WindowState = FormWindowState.Normal;
+            this.GetWizard().Size = (this.GetWizard().FindPage("DataSelectionPage") as DataSelectionPage).InitialSize;
         }
         /// <summary>
         /// Asks for a file name, rebuilds the preview document under the report culture and writes
@@ -349,7 +349,7 @@ namespace Jalvinor.TRM.Report.Wizard
         /// <param name="e"></param>
         private void CompletePage_SetActive(object sender, CancelEventArgs e)
         {
-            (this.GetWizard() as Form).MaximizeBox = true;
+            this.GetWizard().MaximizeBox = true;
             // Only Back and Finish are offered. The maximize ability allowed here is taken away
             // again by RestoreSize on every exit path.
             this.SetWizardButtons(WizardButtons.Back | WizardButtons.Finish);
