@@ -399,7 +399,7 @@ namespace Jalvinor.TRM.DataDownload.Wizard
             this.cmbInstrument.SuspendLayout();
             for (int i = 0; i < this.GetWizard().Pages.Count; i++)
             {
-                Jalvinor.Windows.Forms.Wizard.WizardPage page = (Jalvinor.Windows.Forms.Wizard.WizardPage)this.GetWizard().Pages[i];
+                Jalvinor.Windows.Forms.Wizard.WizardPage page = this.GetWizard().Pages[i];
                 if (page is BaseInternalPage)
                 {
                     if (((BaseInternalPage)page).Model != Jalvinor.Devices.Connection.DeviceModel.None)
