@@ -471,7 +471,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 string logFileFolder = Path.Combine(Path.GetFileNameWithoutExtension(mTrace.Filename) + DIR_SUFFIX, filename);
                 string logFilename = Path.Combine( logPath, logFileFolder );
 
-                logger = new FileLogger(logFilename, (bool)bDeleteFile);
+                logger = new FileLogger(logFilename, bDeleteFile);
 				logger.WriteLine("New File: "+DateTime.Now.ToString(),0);
 				logger.WriteLine("Using LeastSquareFilter: " + mbUseSlope.ToString(),0);
 			}

@@ -505,7 +505,7 @@ namespace Jalvinor.CF.OTDR.Logic
             List<CTrace> badTraces = new List<CTrace>();
             for (int i = 0; i < this.Count; i++)
             {
-                CTrace curTrace = (CTrace)this[i];
+                CTrace curTrace = this[i];
                 if (curTrace.FiberType != fiberType)
                 {
                     badTraces.Add(curTrace);
@@ -530,7 +530,7 @@ namespace Jalvinor.CF.OTDR.Logic
             // -1 means none matched.
             for (int i = 0; i < this.Count; i++)
             {
-                CTrace curTrace = (CTrace)this[i];
+                CTrace curTrace = this[i];
                 if (curTrace.Wavelength == wavelength && curTrace.FiberType == fiberType)
                     return i;
             }
@@ -546,7 +546,7 @@ namespace Jalvinor.CF.OTDR.Logic
             // matches.
             for (int i = 0; i < this.Count; i++)
             {
-                CTrace curTrace = (CTrace)this[i];
+                CTrace curTrace = this[i];
                 if (curTrace.Wavelength == wavelength && curTrace.FiberType == fiberType)
                     return curTrace;
             }

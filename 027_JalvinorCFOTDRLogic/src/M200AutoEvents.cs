@@ -2598,17 +2598,17 @@ namespace Jalvinor.CF.OTDR.Logic
                         }
                         CEvent evt = mTrace.Events[j];
                         mFileLogger.WriteLine("Event " + (j + 1) + " of " + mTrace.Events.Count, loop - 1);
-                        mFileLogger.WriteLine("Start Point:      " + PointStr((TraceSpan)evt.Location), loop);
-                        mFileLogger.WriteLine("End Point:        " + PointStr((TraceSpan)evt.EndLocation), loop);
-                        mFileLogger.WriteLine("Start Location:   " + LocStr((TraceSpan)evt.Location), loop);
-                        mFileLogger.WriteLine("End Location:     " + LocStr((TraceSpan)evt.EndLocation), loop);
+                        mFileLogger.WriteLine("Start Point:      " + PointStr(evt.Location), loop);
+                        mFileLogger.WriteLine("End Point:        " + PointStr(evt.EndLocation), loop);
+                        mFileLogger.WriteLine("Start Location:   " + LocStr(evt.Location), loop);
+                        mFileLogger.WriteLine("End Location:     " + LocStr(evt.EndLocation), loop);
                         mFileLogger.WriteLine();
                         CCursors markers = evt.Markers;
                         for (int itr = 0; itr < markers.Count; itr++)
                         {
                             mFileLogger.WriteLine("Marker " + (itr + 1) + " of " + markers.Count, loop);
-                            mFileLogger.WriteLine("Point:    " + PointStr((TraceSpan)markers[itr].Location), loop + 1);
-                            mFileLogger.WriteLine("Location: " + LocStr((TraceSpan)markers[itr].Location), loop + 1);
+                            mFileLogger.WriteLine("Point:    " + PointStr(markers[itr].Location), loop + 1);
+                            mFileLogger.WriteLine("Location: " + LocStr(markers[itr].Location), loop + 1);
                         }
                         mFileLogger.WriteLine("Comment: " + evt.Comment, loop);
                         mFileLogger.WriteLine();

@@ -371,7 +371,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
             // Example: a pulse width of 20 points gives a derivative span of 5; below 12 points
             // the span is 3.
-            int ndX = Math.Max((int) (mnPulseWidthInPoints / 4), 3);
+            int ndX = Math.Max(mnPulseWidthInPoints / 4, 3);
            
 			BlockDerivative( TraceData, blockDerivativeData, nStartPoint, (nArraySize - 1), ndX );
 			// The derivative before zero restoration is kept only for the CSV dump.
@@ -1273,7 +1273,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			// Example: a pulse width of 400 points with divisor 160 gives 1 + 2 = 3, so rising
 			// runs must be wider than 1 point and falling runs wider than 3. The limit is never
 			// below 2.
-			int m_nFeatureWidthLimit = 1 + (int) (mnPulseWidthInPoints / nFormRangeMax1310);
+			int m_nFeatureWidthLimit = 1 + mnPulseWidthInPoints / nFormRangeMax1310;
 
 			if( m_nFeatureWidthLimit < 2 )
 				m_nFeatureWidthLimit = 2;
@@ -1359,7 +1359,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
 				for ( i = 0; i < nArraySize; ++i )
 				{
-					filt[i] = (int) Math.Max(1, filt[i]);
+					filt[i] = Math.Max(1, filt[i]);
 
 					// Gain up
 					if( nSlopeMultiplier != 1 )

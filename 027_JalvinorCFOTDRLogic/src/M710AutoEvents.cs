@@ -910,7 +910,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 			// spacing in miles, scaled by a factor chosen from the wavelength. For example 10
 			// miles over 10000 points gives 0.001 × 4000 = 4, and at 1550 nm 4 × 0.2 = 0.8.
 			float fDataSpacing = mTrace.Range.GetInUnits( DistanceUnitTypes.Miles ) / mTrace.DataPointCount;
-            float fThresh = 1000f * fDataSpacing * (float)4;
+            float fThresh = 1000f * fDataSpacing * 4;
 			switch ( mTrace.Wavelength ) {
 				case 850: fThresh *= 3f; break;
 				case 1300: fThresh *= 0.5f; break;

@@ -719,7 +719,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			int startIdx	= mbEndOfSaturation ? mtdEOS.Points +1 : mHighDataPoints.Length; // stop after End of Saturation
 			int minIdx = 0;
 			mnSaturationLevelMin	= GenericValue<ushort, GenericUShort>.FindMin(mHighDataPoints, ushort.MaxValue, 0, startIdx, ref minIdx);
-			mnSaturationLevelAdj = (int)(mnSaturationLevelMin + SATURATION_LEVEL_TOLERANCE);
+			mnSaturationLevelAdj = mnSaturationLevelMin + SATURATION_LEVEL_TOLERANCE;
 
 			if (Logging)
 			{
