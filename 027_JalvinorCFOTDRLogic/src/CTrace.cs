@@ -1023,7 +1023,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 // Each threshold setter validates first, so an out-of-range value throws
                 // InvalidThresholdsException and leaves the old value in place. Here 0.009 to 2 is
                 // accepted.
-                CheckValidThresholds<float>(value, 0.009f, 2f, ThresholdTypes.LossThresh);
+                CheckValidThresholds<float>(value, OTDRConstants.MIN_LOSS_THRESH, OTDRConstants.MAX_LOSS_THRESH, ThresholdTypes.LossThresh);
 				this.mfLossThreshold = CheckForDirt<float>(this.mfLossThreshold, value);
 			}
 		}
@@ -1034,7 +1034,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			get { return this.mfEndThreshold; }
 			set
             {
-                CheckValidThresholds<float>(value, 1f, 25f, ThresholdTypes.EndThresh);
+                CheckValidThresholds<float>(value, OTDRConstants.MIN_END_THRESH, OTDRConstants.MAX_END_THRESH, ThresholdTypes.EndThresh);
 				this.mfEndThreshold = CheckForDirt<float>(this.mfEndThreshold, value);
 			}
 		}
@@ -1045,7 +1045,7 @@ namespace Jalvinor.CF.OTDR.Logic
 			get { return this.mfReflThreshold; }
 			set
             {
-				CheckValidThresholds<float>(value, -65.535f, -15f, ThresholdTypes.ReflectanceThresh);
+				CheckValidThresholds<float>(value, OTDRConstants.MIN_REFL_THRESH, OTDRConstants.MAX_REFL_THRESH, ThresholdTypes.ReflectanceThresh);
 				this.mfReflThreshold = CheckForDirt<float>(this.mfReflThreshold, value);
 			}
 		}
