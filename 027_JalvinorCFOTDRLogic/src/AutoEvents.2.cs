@@ -3263,11 +3263,11 @@ namespace Jalvinor.CF.OTDR.Logic
                 if(throwExc) throw new ApplicationException(PW_TOO_SHORT_MESSAGE + mTrace.Filename);
             }
 
-            int nFrTanOff = mTrace.FrontPanelOffset.Points;
-            mnLimitPoint = EstablishScanNoiseLimit(mTraceData, nFrTanOff, mnLowestData);
+            int nFrontPanelOffset = mTrace.FrontPanelOffset.Points;
+            mnLimitPoint = EstablishScanNoiseLimit(mTraceData, nFrontPanelOffset, mnLowestData);
             endDist.Points = mnLimitPoint;
 
-            if(cleanDropouts) CleanDropouts(mTraceData, nFrTanOff, mnLimitPoint, mnLowestData);
+            if(cleanDropouts) CleanDropouts(mTraceData, nFrontPanelOffset, mnLimitPoint, mnLowestData);
             return endDist;
         }
 

@@ -890,8 +890,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
 				if (this.PWSections.Count == 1)
 				{
-					CPWSection ososPWObj = this.PWSections[0];
-					return ososPWObj.PulseWidth;
+					CPWSection pwSection = this.PWSections[0];
+					return pwSection.PulseWidth;
 				}
 				else
 				{
@@ -902,8 +902,8 @@ namespace Jalvinor.CF.OTDR.Logic
 			{
 				if (this.PWSections.Count == 1)
 				{
-					CPWSection ososPWObj = this.PWSections[0];
-					ososPWObj.PulseWidth = (short)value;
+					CPWSection pwSection = this.PWSections[0];
+					pwSection.PulseWidth = (short)value;
 					IsDirty = true;
 				}
 				else

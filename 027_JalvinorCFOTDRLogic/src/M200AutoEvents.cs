@@ -1910,17 +1910,17 @@ namespace Jalvinor.CF.OTDR.Logic
                     if (preferInner || isRisingFallingOnly)
                     {
 						int leftStart = preferInner ? leftLimit : offset;
-						int callRemember = preferInner ? offset : leftLimit;
+						int leftEnd = preferInner ? offset : leftLimit;
 
                         int marginOfError = preferInner ? 0 : 50;
                         // compute the standard deviation of the first pulsewidth to determine how significant the reflective bump is.
-                        int floatie = 3 * MathEx.StandardDeviation(TraceDx, leftStart, callRemember);
-                        floatie = -(Math.Abs(floatie) + marginOfError);
-                        floatie = Math.Min(floatie, -100);
+                        int dxThreshold = 3 * MathEx.StandardDeviation(TraceDx, leftStart, leftEnd);
+                        dxThreshold = -(Math.Abs(dxThreshold) + marginOfError);
+                        dxThreshold = Math.Min(dxThreshold, -100);
 						// Look back for the noise floor.
                         for (; offset <= curFeature.Start; offset++)
                         {
-                            if (TraceDx[offset] < floatie)
+                            if (TraceDx[offset] < dxThreshold)
                             {
                                 break;
                             }

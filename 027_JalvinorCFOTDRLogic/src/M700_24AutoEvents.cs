@@ -2876,14 +2876,14 @@ namespace Jalvinor.CF.OTDR.Logic
 				if (mTrace.UserOffset.Points > 0 && mTrace.Events.Count > 0)
 				{
 					int launchSTpos = -1;
-					int nTPoled = mTrace.FrontPanelOffset.Points;
+					int nFrontPanelOffset = mTrace.FrontPanelOffset.Points;
 
 					for (int i=0; i<mTrace.Events.Count; i++)
 					{
 						if (mTrace.Events[i].IsLinkStart)
 						{
 							launchSTpos = i;
-							mTrace.UserOffset.Points = mTrace.Events[launchSTpos].Location.Points - nTPoled;
+							mTrace.UserOffset.Points = mTrace.Events[launchSTpos].Location.Points - nFrontPanelOffset;
 							break;
 						}
 					}
