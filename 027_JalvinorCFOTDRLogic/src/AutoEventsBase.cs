@@ -2149,7 +2149,7 @@ namespace Jalvinor.CF.OTDR.Logic
             int iWidthDenominator = RetrieveEntry<int>("DetermineFeatureWidthLimitDenom", Keys, 160);
 
             int nRetVal = 1 + (int)((float)pulseWidthInPoints / (float) iWidthDenominator);
-            // TFS 118 This value must be more than one to allow 
+            // This value must be more than one to allow 
             // reflective width checking to succeed.
             if (nRetVal < 2)
                 nRetVal = 2;
@@ -2181,22 +2181,22 @@ namespace Jalvinor.CF.OTDR.Logic
             return RetrieveEntry<int>("DetermineFilterOffset2ndPass", Keys, 150);
         }
 
-        protected virtual int DetermineFilterFactor(ArrayList Keys) // TFS 1493
+        protected virtual int DetermineFilterFactor(ArrayList Keys)
 		{
             return RetrieveEntry<int>("DetermineFilterFactor", Keys, 4);
 		}
 
-        protected virtual int DetermineFilterFactor2ndPass(ArrayList Keys) // TFS 1493
+        protected virtual int DetermineFilterFactor2ndPass(ArrayList Keys)
 		{
             return RetrieveEntry<int>("DetermineFilterFactor2ndPass", Keys, 6);
 		}
 
-        protected virtual double DetermineThresholdLimitMultiplier(ArrayList Keys) // TFS 1493
+        protected virtual double DetermineThresholdLimitMultiplier(ArrayList Keys)
 		{
             return RetrieveEntry<double>("DetermineThresholdLimitMultiplier", Keys, 1.0);
 		}
 
-        protected virtual double DetermineThresholdLimitMultiplier2ndPass(ArrayList Keys) // TFS 1493
+        protected virtual double DetermineThresholdLimitMultiplier2ndPass(ArrayList Keys)
 		{
             return RetrieveEntry<double>("DetermineThresholdLimitMultiplier2ndPass", Keys, 1.0);
 		}
@@ -2294,7 +2294,7 @@ namespace Jalvinor.CF.OTDR.Logic
             int iProbeMultiplier = RetrieveEntry<int>("DetermineProbeWidthInPointsMultiplier", Keys, 3);
             int iProbeMax = RetrieveEntry<int>("DetermineProbeWidthInPointsMax", Keys, 20);
 
-            return Math.Max(nPulseWidthInPoints * iProbeMultiplier, iProbeMax); // TFS 2444 changed 25 -> 20
+            return Math.Max(nPulseWidthInPoints * iProbeMultiplier, iProbeMax);
         }
 
         /// <summary>

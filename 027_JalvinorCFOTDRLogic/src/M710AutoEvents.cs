@@ -1997,8 +1997,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 						// event...if both drop events, merge together... and eliminate
 						// from drops list
                         if (features[i].FeatureType == FeatureTypes.NonReflectiveGain && mTrace.Events[eventIndex].Loss > 0) {
-                            // Bug with extremely low level losses M725V20186
-                            // Check added M725V130040-1-10-1 bug 10217
+                            // Check for extremely low level losses
                             // This is only valid if the non reflective check is done before trace dx checks below
                             // if this is removed and non reflective check is done before trace dx, we need to make sure if
                             // the event already contains a trace dx event that we do not delete it.
@@ -2714,7 +2713,7 @@ namespace Jalvinor.CF.OTDR.Logic {
 					// Limit the search to a little bit into the next event or to the max end point if no more events exist.
                     // The next event was being skipped when a steep slope between events happened and this was not
                     // a problem on M600. Headed down a bad path but had to make sure zero losses still worked between
-                    // event see bug 11700.
+                    // events.
 					int nCurEndSearchLimit = nEndPoint;
 					if ( nLastReflFeatureIndex < features.Count - 1 ) {
 						int nBufferLen = nLSAWindow;
