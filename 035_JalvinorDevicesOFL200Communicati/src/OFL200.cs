@@ -133,7 +133,7 @@ namespace Jalvinor.Devices.OFL200.Communications
                 Utilities.SendFlashReadCommand(mPort, 0x33, 0, 0);
                 byte[] rawdata = Utilities.ReadRawFlashData(mPort);
                 short nguard = Utilities.GetFromBytesShort(rawdata, 0);
-                if (nguard != 0x50A)
+                if (nguard != Constants.FLSH_GUARD)
                     throw new Exception();
                 short nNumFiles = Utilities.GetFromBytesShort(rawdata, 2);
                 short allocationsize = Utilities.GetFromBytesShort(rawdata, 4);
@@ -211,7 +211,7 @@ namespace Jalvinor.Devices.OFL200.Communications
         {
             lock (mPort)
             {
-                Utilities.SendFlashReadCommand(mPort, 0x1188, nsFilePointer, 0);
+                Utilities.SendFlashReadCommand(mPort, Constants.FLSH_FILE_SIZE, nsFilePointer, 0);
 
                 try
                 {

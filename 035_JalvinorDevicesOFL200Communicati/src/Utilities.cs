@@ -57,7 +57,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             do
             {
 
-            } while (oPort.ReadByte() != 0x01);
+            } while (oPort.ReadByte() != Constants.PROT_SOH);
 
             int nLength = oPort.ReadByte();
             int nPacketType = oPort.ReadByte();
