@@ -121,7 +121,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             if ((data[nStartOffset] & 0x80) > 0)
                 value = (short)(-value);
 
-            return (short)value;
+            return value;
 
         }
 
@@ -185,7 +185,7 @@ namespace Jalvinor.Devices.OFL200.Communications
         {
             //Tell the device where we want to read (which file)
             SendFlashReadCommand(oPort,
-                                            (short)Constants.FNAMELENGTH,
+                                            Constants.FNAMELENGTH,
                                             nsFatFileLocation,
                                             0);
 
@@ -255,11 +255,11 @@ namespace Jalvinor.Devices.OFL200.Communications
             iOffset += 2;
 
             //2 bytes -- number of samples
-            int nNumOfSamples = (int)GetFromBytesUShort(arryRawData, iOffset);
+            int nNumOfSamples = GetFromBytesUShort(arryRawData, iOffset);
             iOffset += 2;
 
             //2 bytes -- correct IOR (*10000)
-            oResults.IOR = ((float)GetFromBytesUShort(arryRawData, iOffset)) / 10000.0f;
+            oResults.IOR = GetFromBytesUShort(arryRawData, iOffset) / 10000.0f;
             iOffset += 2;
 
             // 2 bytes -- correct BSC (*10)		
@@ -268,7 +268,7 @@ namespace Jalvinor.Devices.OFL200.Communications
 
             //2 bytes -- correct sample spacing (*500,000)
             //NOTE:  sample spacing must be = to sample spacing * 10,000 to get to picoseconds
-            int nSampleSpacing = ((int)GetFromBytesUShort(arryRawData, iOffset)) * 500000;
+            int nSampleSpacing = GetFromBytesUShort(arryRawData, iOffset) * 500000;
             iOffset += 2;
 
             //2 bytes -- correct wavelength (x 10)
@@ -288,7 +288,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             iOffset += 2;
 
             // 2 bytes -- loss threshold
-            oResults.LossThreshold = (float)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
+            oResults.LossThreshold = GetFromBytesUShort(arryRawData, iOffset) / 10.0f;
             iOffset += 2;
 
             // 2 bytes -- correct reflectance threshold
@@ -296,7 +296,7 @@ namespace Jalvinor.Devices.OFL200.Communications
             iOffset += 2;
 
             // 2 bytes -- correct eof threshold
-            oResults.EndThreshold = (float)(GetFromBytesUShort(arryRawData, iOffset) / 10.0f);
+            oResults.EndThreshold = GetFromBytesUShort(arryRawData, iOffset) / 10.0f;
             iOffset += 2;
 
             // 2 bytes -- unit loss			143-144
