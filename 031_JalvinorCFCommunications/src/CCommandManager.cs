@@ -11,7 +11,7 @@ namespace Jalvinor.CF.Communications
         public CCommandManager(ICommunicationsInterface communications)
         {
             moCommandList = new List<ICommand>();
-            moCommunications = communications as ICommunicationsInterface;
+            moCommunications = communications;
             mnTimeOut = 5000;
             mbTimerAlive = false;
         }
