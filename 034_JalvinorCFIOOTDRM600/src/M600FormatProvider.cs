@@ -623,48 +623,48 @@ namespace Jalvinor.CF.IO.OTDR.M600
                     case EventTypes.Unknown:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = 2;
+                            event2.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = 3;
+                            event2.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.Single:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = 2;
+                            event2.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = 3;
+                            event2.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.Multiple:
-                        event2.EventType = 6;
+                        event2.EventType = (byte)M600EventTypes.Multiple;
                         break;
                     case EventTypes.Start:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = 2;
+                            event2.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = 3;
+                            event2.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.End:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = 7;
+                            event2.EventType = (byte)M600EventTypes.ReflectiveEnd;
                         }
                         else
                         {
-                            event2.EventType = 8;
+                            event2.EventType = (byte)M600EventTypes.NonReflectiveEnd;
                         }
                         break;
                     default:
-                        event2.EventType = 1;
+                        event2.EventType = (byte)M600EventTypes.Undefined;
                         break;
                 }
 
