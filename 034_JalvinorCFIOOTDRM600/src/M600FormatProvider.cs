@@ -131,7 +131,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 }
                 try
                 {
-                    _Trace.FiberNumber = (uint) oM600Data.FiberNumber;
+                    _Trace.FiberNumber = oM600Data.FiberNumber;
                 }
                 catch (Exception E)
                 {
@@ -173,7 +173,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 try
                 {
 
-                    _Trace.Cursors[0].Location.SetInUnits(DistanceUnitTypes.Miles, (float) oM600Data.ACursorLoc / 1000f);
+                    _Trace.Cursors[0].Location.SetInUnits(DistanceUnitTypes.Miles, oM600Data.ACursorLoc / 1000f);
                 }
                 catch (Exception E)
                 {
@@ -182,7 +182,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 try
                 {
 
-                    _Trace.Cursors[1].Location.SetInUnits(DistanceUnitTypes.Miles, (float) oM600Data.BCursorLoc / 1000f);
+                    _Trace.Cursors[1].Location.SetInUnits(DistanceUnitTypes.Miles, oM600Data.BCursorLoc / 1000f);
                 }
                 catch (Exception E)
                 {
@@ -202,7 +202,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                     CEvent CTEvent = new CEvent(_Trace);
                     CTEvent.Comment = M6Event.Comment;
                     CTEvent.EndLocation.SetInUnits(DistanceUnitTypes.Miles, M6Event.EndLocation / 1000.0F);
-                    CTEvent.Reflectance = (double) (M6Event.Reflectance / 1000.0F);
+                    CTEvent.Reflectance = M6Event.Reflectance / 1000.0F;
                     CTEvent.Loss = M6Event.Loss / 1000.0;
                     CTEvent.Level = M6Event.Level / 1000.0;
                     if (M6Event.Source == 1)
@@ -400,7 +400,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
                 }
                 try
                 {
-                    _Trace.PulseWidth = (int) oM600Data.PulseWidth;
+                    _Trace.PulseWidth = oM600Data.PulseWidth;
                 }
                 catch (Exception E)
                 {

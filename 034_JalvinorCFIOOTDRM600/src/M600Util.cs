@@ -28,16 +28,16 @@ namespace Jalvinor.CF.IO.OTDR.M600
 			switch(DistUnit)
 			{
 				case DistanceUnitTypes.Kilometers:
-					return(byte)1;
+					return 1;
 				case DistanceUnitTypes.Meters:
-					return(byte)4;
+					return 4;
 				case DistanceUnitTypes.Millimeters:
 					// Millimeters are not supported by the M600 series.
 					throw new Jalvinor.CF.OTDR.Logic.UnsupportedDistanceUnitsException();
 				case DistanceUnitTypes.Feet:
-					return(byte)3;
+					return 3;
 				case DistanceUnitTypes.Miles:
-					return(byte)2;
+					return 2;
 				default:
 					throw new Jalvinor.CF.OTDR.Logic.UnsupportedDistanceUnitsException();
 			}
@@ -47,9 +47,9 @@ namespace Jalvinor.CF.IO.OTDR.M600
 		{
 			switch(FiberType)
 			{
-				case(byte)1:
+				case 1:
 					return Jalvinor.CF.TestData.FiberTypes.Singlemode;
-				case(byte)2:	// non-zero dispersion-shifted single-mode fiber
+				case 2:	// non-zero dispersion-shifted single-mode fiber
 					return Jalvinor.CF.TestData.FiberTypes.Singlemode;
 				default:
 					throw new System.Exception("Cannot convert");
@@ -60,7 +60,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
 			switch(FiberType)
 			{
 				case Jalvinor.CF.TestData.FiberTypes.Singlemode:
-					return(byte)1;
+					return 1;
 				default:
 					throw new System.Exception("Cannot convert from Fiber Type to Byte");
 			}
@@ -226,8 +226,8 @@ namespace Jalvinor.CF.IO.OTDR.M600
 					ushort wFileVersion = oReader.ReadUInt16();
 					this.MajorVersion = (ushort)(System.Math.Floor(wFileVersion/100.0));
 					this.MinorVersion = (ushort)(wFileVersion - (MajorVersion*100));
-					this.Revision = (ushort)(0);
-					this.LastChangedBy = (byte)1;
+					this.Revision = 0;
+					this.LastChangedBy = 1;
 					System.DateTime oTimeStamp = new System.DateTime(1970,1,1);
 					this.TimeStamp = oTimeStamp.AddSeconds(oReader.ReadUInt32());
 				}
@@ -237,7 +237,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
 					if(LastChangedBy == 0x32)
 					{
 						// For File Version less than 171, Stratascope set this just to 2, but S3 sets it to 50.
-						LastChangedBy = (byte)2;
+						LastChangedBy = 2;
 					}
 					this.LastChangedBy = LastChangedBy;
 					this.MajorVersion = oReader.ReadUInt16();
@@ -248,7 +248,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
 					int iHour, iMin;
 					iMonth = oReader.ReadByte();
 					iDay = oReader.ReadByte();
-					iYear = ((int)oReader.ReadByte()) + 2000;
+					iYear = oReader.ReadByte() + 2000;
 					iHour = oReader.ReadByte();
 					iMin = oReader.ReadByte();
 					iSec = oReader.ReadByte();
@@ -432,7 +432,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
 						char[] fillBytes = new char[94-oEvent.Comment.Length];
 						for (int i=0;i<fillBytes.Length;i++)
 						{
-							fillBytes[i] = (char)' ';
+							fillBytes[i] = ' ';
 						}
 						oWriter.Write(fillBytes);
 					}
