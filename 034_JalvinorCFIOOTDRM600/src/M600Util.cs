@@ -228,8 +228,7 @@ namespace Jalvinor.CF.IO.OTDR.M600
 					this.MinorVersion = (ushort)(wFileVersion - (MajorVersion*100));
 					this.Revision = 0;
 					this.LastChangedBy = 1;
-					System.DateTime oTimeStamp = new System.DateTime(1970,1,1);
-					this.TimeStamp = oTimeStamp.AddSeconds(oReader.ReadUInt32());
+					this.TimeStamp = new System.DateTime(1970,1,1).AddSeconds(oReader.ReadUInt32());
 				}
 				else
 				{
