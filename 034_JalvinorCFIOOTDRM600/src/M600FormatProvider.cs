@@ -599,77 +599,77 @@ namespace Jalvinor.CF.IO.OTDR.M600
             short count = 1;
             foreach (CEvent CEvent in Trace.Events)
             {
-                CM600Event event2 = new CM600Event();
-                event2.Comment = CEvent.Comment;
-                event2.EndLocation = Convert.ToInt32(Math.Round((double)(CEvent.EndLocation.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
-                event2.Reflectance = Convert.ToInt32(Math.Round(CEvent.Reflectance * 1000.0, 0));
-                event2.Loss = Convert.ToInt16(Math.Round(CEvent.Loss * 1000.0, 0));
-                event2.Level = Convert.ToUInt16(Math.Round(CEvent.Level * 1000.0, 0));
-                event2.Location = Convert.ToInt32(Math.Round((double)(CEvent.Location.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
+                CM600Event M6Event = new CM600Event();
+                M6Event.Comment = CEvent.Comment;
+                M6Event.EndLocation = Convert.ToInt32(Math.Round((double)(CEvent.EndLocation.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
+                M6Event.Reflectance = Convert.ToInt32(Math.Round(CEvent.Reflectance * 1000.0, 0));
+                M6Event.Loss = Convert.ToInt16(Math.Round(CEvent.Loss * 1000.0, 0));
+                M6Event.Level = Convert.ToUInt16(Math.Round(CEvent.Level * 1000.0, 0));
+                M6Event.Location = Convert.ToInt32(Math.Round((double)(CEvent.Location.GetInUnits(DistanceUnitTypes.Miles) * 1000f), 0));
                 if (CEvent.SoftwareCreated && !CEvent.UserEdited)
                 {
-                    event2.Source = 2;
+                    M6Event.Source = 2;
                 }
                 else if (CEvent.SoftwareCreated && CEvent.UserEdited)
                 {
-                    event2.Source = 3;
+                    M6Event.Source = 3;
                 }
                 else if (CEvent.SoftwareCreated == false)
                 {
-                    event2.Source = 1;
+                    M6Event.Source = 1;
                 }
                 switch (CEvent.Type)
                 {
                     case EventTypes.Unknown:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = (byte)M600EventTypes.Reflective;
+                            M6Event.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = (byte)M600EventTypes.NonReflective;
+                            M6Event.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.Single:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = (byte)M600EventTypes.Reflective;
+                            M6Event.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = (byte)M600EventTypes.NonReflective;
+                            M6Event.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.Multiple:
-                        event2.EventType = (byte)M600EventTypes.Multiple;
+                        M6Event.EventType = (byte)M600EventTypes.Multiple;
                         break;
                     case EventTypes.Start:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = (byte)M600EventTypes.Reflective;
+                            M6Event.EventType = (byte)M600EventTypes.Reflective;
                         }
                         else
                         {
-                            event2.EventType = (byte)M600EventTypes.NonReflective;
+                            M6Event.EventType = (byte)M600EventTypes.NonReflective;
                         }
                         break;
                     case EventTypes.End:
                         if (CEvent.IsReflective)
                         {
-                            event2.EventType = (byte)M600EventTypes.ReflectiveEnd;
+                            M6Event.EventType = (byte)M600EventTypes.ReflectiveEnd;
                         }
                         else
                         {
-                            event2.EventType = (byte)M600EventTypes.NonReflectiveEnd;
+                            M6Event.EventType = (byte)M600EventTypes.NonReflectiveEnd;
                         }
                         break;
                     default:
-                        event2.EventType = (byte)M600EventTypes.Undefined;
+                        M6Event.EventType = (byte)M600EventTypes.Undefined;
                         break;
                 }
 
-                event2.Number = count++;
-                oM600Data.Events.Add(event2);
+                M6Event.Number = count++;
+                oM600Data.Events.Add(M6Event);
             }
             #region Line Fit Properties
             try
