@@ -282,7 +282,7 @@ namespace Jalvinor.CF.OPM.Logic
                 for (int i = 0; i < mnWavelengthCount; i++)
                 {
                     cal = m_opm.GetCalData(Convert.ToByte(i));
-                    wave = new Wavelength((int)cal.Wavelength, (double)cal.CalFactor);
+                    wave = new Wavelength(cal.Wavelength, cal.CalFactor);
                     moAvailableWavelengths.Add(wave);
 
                 }

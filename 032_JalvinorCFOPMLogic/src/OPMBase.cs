@@ -352,7 +352,7 @@ namespace Jalvinor.CF.OPM.Logic
             }
 
             if (Test.Modulation != ModulationType.WaveID)
-                SetWavelength((int)mnLoadedWavelength);
+                SetWavelength(mnLoadedWavelength);
         }
 
 
