@@ -456,7 +456,7 @@ namespace Jalvinor.CF.IO.OTDR.SOR
            // 201 is RevNum2. Setters store back whatever Assign returns, which is the old value
            // when the field is unsupported. TRFiberCount at short index 9 maps to support index 14
            // + 9 - 9 = 14.
-           get { return Check<short> (201, TRFiberCntIdx, mShortValues[TRFiberCntIdx]);  }
+           get { return Check<short> (RevNum2, TRFiberCntIdx, mShortValues[TRFiberCntIdx]);  }
            set { mShortValues[TRFiberCntIdx] = Assign<short>
               (RevNum2, TRFiberCntIdx, mShortValues[TRFiberCntIdx], value);  }
         }
