@@ -19,8 +19,7 @@ namespace Jalvinor.Devices.Connection
         public enum OPMRecordIndex
         {
             /// <summary>
-            /// Positions start at zero and follow the row's field order, so each value equals the
-            /// numeric case label Init uses for the same field.
+            /// Positions start at zero and follow the row's field order; Init switches on them.
             /// </summary>
             OPM_FiberNumber=0,
           OPM_WaveLength1,
