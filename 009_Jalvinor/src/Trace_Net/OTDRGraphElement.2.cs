@@ -181,7 +181,7 @@ namespace Trace_Net
 				}
 				oGraphBounds.Height			-= nLayerMargin;
 
-                List<CDrawnTrace>       lRefraactionTraces      = new List<CDrawnTrace>();
+                List<CDrawnTrace>       lPrimaryTraces      = new List<CDrawnTrace>();
 				bool					bDrawVertGrid			= true;
 
 				if(nTraces != null && nTraces.Count > 0)
@@ -201,11 +201,11 @@ namespace Trace_Net
                             DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, oTrace, bDrawVertGrid, (oTrace == nTraces.ActiveTrace));
                             bDrawVertGrid           = false;
                         }
-                        else lRefraactionTraces.Add(oTrace);
+                        else lPrimaryTraces.Add(oTrace);
 					}
-                    foreach (CDrawnTrace refTrace in lRefraactionTraces)
+                    foreach (CDrawnTrace primaryTrace in lPrimaryTraces)
                     {
-                        DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, refTrace, bDrawVertGrid, (refTrace == nTraces.ActiveTrace));
+                        DrawTrace(gfx, preRender, nGraphWidth, oGraphBounds, oLeft, oRight, fdBPerPixel, nVertOffset, fMetersPerPixel, fPixelPerPoint, primaryTrace, bDrawVertGrid, (primaryTrace == nTraces.ActiveTrace));
                         bDrawVertGrid           = false;
                     }
 		#endregion
@@ -314,12 +314,12 @@ namespace Trace_Net
 
 			int							nRightMarkerLoc			= (int)((oTrace.Cursors[1].Location - oLeft).GetInUnits(DistanceUnitTypes.Meters) / (fMetersPerPixel / oTrace.HZoomFactor) + oGraphBounds.X);
 			Point		ptRightTop					= new Point(nRightMarkerLoc, oGraphBounds.Top);
-			Point		ptRightt					= new Point(nRightMarkerLoc, oGraphBounds.Bottom);
+			Point		ptRightBottom					= new Point(nRightMarkerLoc, oGraphBounds.Bottom);
 			if(nRightMarkerLoc > oGraphBounds.Left && nRightMarkerLoc < oGraphBounds.Right)
 			{
 				if(includeTopLevelElements)
 				{
-					gfx.DrawLine(Pens.Blue, ptRightTop, ptRightt);
+					gfx.DrawLine(Pens.Blue, ptRightTop, ptRightBottom);
 				}
 			}
 
