@@ -60,14 +60,13 @@ namespace Jalvinor.CF.Settings
         { }
         /// <summary>
         /// <para> initialize the child setting with newValues.</para> 
-        /// <para> set the Help and HelpTitle to ""</para> 
         /// </summary>
         /// <param name="newValues">Must be at least one item.</param>
         /// <param name="label"></param>
         /// <param name="help"></param>
         /// <param name="helpTitle"></param>
         public IndexedSettingBase(LIST_TYPE[] newValues, string label, string help, string helpTitle)
-            : this(default(BASE_TYPE), newValues, label, string.Empty, string.Empty)
+            : this(default(BASE_TYPE), newValues, label, help, helpTitle)
         { }
         /// <summary>
         /// <para> initialize the child setting with newValues.</para> 

@@ -52,6 +52,13 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void IndexedSettingKeepsTheHelpGivenWithItsLabel()
+        {
+            var setting = new IndexedSettingBase<int, int>(new[] { 1, 2 }, "Range", "Pick a range", "Range help");
+            Assert.Equal(new[] { "Pick a range", "Range help" }, new[] { setting.Help, setting.HelpTitle });
+        }
+
+        [Fact]
         public void SettingLabelsComeFromTheLocalizationResource()
         {
             Assert.Equal("Job1", Localizer.GetString("strJob1"));
