@@ -748,7 +748,7 @@ namespace Jalvinor.CF.Settings
                 if (loc1 != value)
                 {
                     LocationEndOneSetting.SetSelected(value);
-                    msRoute = LocationSettings.GetRouteFromLocation(loc1, this.Loc2, false, true);
+                    msRoute = LocationSettings.GetRouteFromLocation(this.Loc1, this.Loc2, false, true);
                 }
             }
         }
@@ -761,7 +761,7 @@ namespace Jalvinor.CF.Settings
                 if (loc2 != value)
                 {
                     LocationEndTwoSetting.SetSelected(value);
-                    msRoute = LocationSettings.GetRouteFromLocation(this.Loc1, loc2, false, true);
+                    msRoute = LocationSettings.GetRouteFromLocation(this.Loc1, this.Loc2, false, true);
                 }
             }
         }

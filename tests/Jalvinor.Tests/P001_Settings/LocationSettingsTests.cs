@@ -59,6 +59,16 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void SettingLoc1RebuildsTheRouteFromTheNewLocation()
+        {
+            new SettingDrive(new[] { "Internal" }, true);   // fills the shared drive list, so no storage-card scan of the device root
+            var settings = new LocationSettings();
+            settings.Loc1 = "Vault";
+            Assert.Equal("Vault", settings.Loc1);
+            Assert.Equal(LocationSettings.GetRouteFromLocation("Vault", settings.Loc2), settings.Route);
+        }
+
+        [Fact]
         public void SettingLabelsComeFromTheLocalizationResource()
         {
             Assert.Equal("Job1", Localizer.GetString("strJob1"));
