@@ -175,10 +175,10 @@ namespace Jalvinor.Reporting
             {
                 if (mElements[mnCurrentElement].RenderedHeight <= marginBounds.Height)
                 {
-                    //The element doesn't fit on the rest of the page or is a page break
-                    if ((nYCoord + mElements[mnCurrentElement].TopPadding
+                    //The element doesn't fit on the rest of the page (the first one on a page is drawn there, as it fits no better on the next) or is a page break
+                    if ((!bFirstElement && (nYCoord + mElements[mnCurrentElement].TopPadding
                         + mElements[mnCurrentElement].RenderedHeight
-                        + mElements[mnCurrentElement].BottomPadding) > (marginBounds.Bottom - nFooterHeight)
+                        + mElements[mnCurrentElement].BottomPadding) > (marginBounds.Bottom - nFooterHeight))
                         || (mElements[mnCurrentElement] is PageBreakVerticalFlowElement))
                     {
                         // output for next page.

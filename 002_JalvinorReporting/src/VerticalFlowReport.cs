@@ -4,7 +4,7 @@
  * everything on a measurement graphics sized to the default page less its margins. That pass fixes
  * each element's height and shares the leftover space among the dynamic elements. Each page then
  * draws the footer at the bottom of the margin area and places elements from mnCurrentElement
- * downward until one would overlap the footer or a page break is reached. The cursor persists
+ * downward until one after the first would overlap the footer or a page break is reached. The cursor persists
  * between pages, so the next page resumes where the last one stopped.
  */
 using System;
@@ -147,10 +147,11 @@ namespace Jalvinor.Reporting
 					// The page is full when padding plus height would pass the top of the footer.
 					// For example, with the margin bottom at 1000, a footer of 40, the current
 					// position at 900 and an element of 5+70+3, the total is 978, which exceeds
-					// 960, so the element waits for the next page.
-					if ((currentHeight + mElements[mnCurrentElement].TopPadding +
+					// 960, so the element waits for the next page. The first element on a page is
+					// drawn there, as it would fit no better on the next.
+					if ((!isFirstOutput && (currentHeight + mElements[mnCurrentElement].TopPadding +
 						mElements[mnCurrentElement].RenderedHeight + mElements[mnCurrentElement].BottomPadding) >
-						(marginBounds.Bottom - FooterHeight) 
+						(marginBounds.Bottom - FooterHeight))
 						||
 						mElements[mnCurrentElement] is PageBreakVerticalFlowElement)
 					{

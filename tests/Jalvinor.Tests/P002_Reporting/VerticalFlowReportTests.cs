@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -45,6 +47,30 @@ namespace Jalvinor.Tests.P002
             {
                 File.Delete(pdf);
             }
+        }
+
+        [Fact]
+        public void AnElementThatFitsThePageButNotBesideTheFooterEndsPrintingOnOnePage()
+        {
+            VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
+            report.FooterElement = new TextBlockFlowElement("Footer", false);
+            PrintDocument doc = report.PrintPreview();
+            doc.PrintController = new PreviewPrintController();
+            PaperSize page = doc.DefaultPageSettings.PaperSize;
+            int height = page.Height - doc.DefaultPageSettings.Margins.Top - doc.DefaultPageSettings.Margins.Bottom;
+            TextBlockFlowElement line = new TextBlockFlowElement("Line", false);
+            using (Graphics g = Graphics.FromImage(new Bitmap(1, 1))) // what the report measures with under Mono
+                line.PreRender(g, page.Width, height);
+            // as many lines as the page holds: the block fits the page, but not with its padding and the footer
+            List<FixedVerticalFlowElement> lines = new List<FixedVerticalFlowElement>();
+            for (int i = 0; i < height / line.RenderedHeight; i++)
+                lines.Add(new TextBlockFlowElement("Line" + i, false));
+            report.Elements.Add(new VerticalGroupElement(lines.ToArray()));
+
+            int pages = 0;
+            doc.PrintPage += (s, e) => { if (++pages == 5) e.HasMorePages = false; };
+            doc.Print();
+            Assert.Equal(1, pages);
         }
 
         private static VerticalFlowReport Flow(string marker)
