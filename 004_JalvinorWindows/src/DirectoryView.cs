@@ -165,7 +165,7 @@ namespace Jalvinor.Windows
         /// Disposes each entry's icon, clears the list, then adds subfolders before files. The
         /// watcher is moved before reading; if reading throws, the error is logged and the watcher
         /// returns to its old path while the list stays partly filled. When the folder doesn't
-        /// exist, the list is simply left empty.
+        /// exist, the list is left empty, and that too is announced.
         /// </summary>
         private void FillStructure(string dir)
         {
@@ -213,9 +213,9 @@ namespace Jalvinor.Windows
                     Jalvinor.CF.IO.ExceptionLogger.AddToDefLog(e);
                     fsw.Path = orig;
                 }
-                Suspended = false;
-                ResetBindings();
             }
+            Suspended = false;
+            ResetBindings();
         }
 
         /// <summary>

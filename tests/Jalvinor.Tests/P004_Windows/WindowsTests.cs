@@ -120,5 +120,35 @@ namespace Jalvinor.Tests.P004
 			}
 			finally { SynchronizationContext.SetSynchronizationContext(ctx); Directory.Delete(dir, true); }
 		}
+
+		[Fact]
+		public void DirectoryViewBackToADeletedFolderAnnouncesTheEmptiedList()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p004_" + Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(dir, "A"));
+			Directory.CreateDirectory(Path.Combine(dir, "B"));
+			File.WriteAllText(Path.Combine(dir, "B", "b.sor"), "x");
+			var ctx = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
+			try
+			{
+				var view = new DirectoryView(Path.Combine(dir, "A"), new string[0]);
+				int resets = 0;
+				view.ListChanged += (s, e) => { if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset) Interlocked.Increment(ref resets); };
+				view.Fill(Path.Combine(dir, "B"));
+				for (int i = 0; i < 50 && resets == 0; i++) Thread.Sleep(100);
+				Thread.Sleep(300);                                // let the fills' notifications arrive
+				Assert.Equal(new[] { "b.sor" }, view.Select(f => f.Name));
+				Interlocked.Exchange(ref resets, 0);
+
+				Directory.Delete(Path.Combine(dir, "A"));
+				view.Back();
+				for (int i = 0; i < 50 && resets == 0; i++) Thread.Sleep(100);
+				Assert.Empty(view);
+				Assert.True(resets > 0, "the emptied list was not announced");
+				view.Dispose();
+			}
+			finally { SynchronizationContext.SetSynchronizationContext(ctx); Directory.Delete(dir, true); }
+		}
 	}
 }
