@@ -95,15 +95,18 @@ namespace Jalvinor.Windows
                 if (fi.hIcon != IntPtr.Zero)
                 {
                     Icon newIcon;
+                    IntPtr hBitmapIcon;
                     // The name is lower-cased before the checks, so Site.JOB matches too. A
                     // .sorbak name does not end with .sor, so the order of these checks does not
                     // matter.
                     if (_name.ToLower().EndsWith(".job"))
                     {
                         // The icon is cloned from the resource bitmap's handle so that this object
-                        // holds its own copy. The shell's icon is not used for this type but is
-                        // still released.
-                        newIcon = (Icon)Icon.FromHandle(Jalvinor.Windows.Properties.Resources.Job.GetHicon()).Clone();
+                        // holds its own copy, and that handle is then released. The shell's icon is
+                        // not used for this type but is still released.
+                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Job.GetHicon();
+                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
+                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -111,7 +114,9 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".rte"))
                     {
-                        newIcon = (Icon)Icon.FromHandle(Jalvinor.Windows.Properties.Resources.Route.GetHicon()).Clone();
+                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Route.GetHicon();
+                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
+                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -119,7 +124,9 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".cbl"))
                     {
-                        newIcon = (Icon)Icon.FromHandle(Jalvinor.Windows.Properties.Resources.Cables.GetHicon()).Clone();
+                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Cables.GetHicon();
+                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
+                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -127,7 +134,9 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".sor"))
                     {
-                        newIcon = (Icon)Icon.FromHandle(Jalvinor.Windows.Properties.Resources.SmallTrace.GetHicon()).Clone();
+                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.SmallTrace.GetHicon();
+                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
+                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -135,7 +144,9 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".sorbak"))
                     {
-                        newIcon = (Icon)Icon.FromHandle(Jalvinor.Windows.Properties.Resources.SmallTraceBak.GetHicon()).Clone();
+                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.SmallTraceBak.GetHicon();
+                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
+                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
