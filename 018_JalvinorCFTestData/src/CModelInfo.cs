@@ -406,15 +406,13 @@ namespace Jalvinor.CF.TestData
         public CModelInfoList() : base() { }
 
         /// <summary>
-        /// Looks the record up by its computed key and adds it only when absent. When a match
-        /// exists, the stored entry stays in place and the passed object is not inserted.
-        /// ModifiedTime is stamped on the passed instance either way, which can raise its
-        /// DataChanged but leaves its key unchanged.
+        /// Adds the record under its computed key; when a match exists, Add replaces the stored
+        /// entry in its place, so its cal date and type are updated. ModifiedTime is then stamped
+        /// on the stored instance, which can raise its DataChanged but leaves its key unchanged.
         /// </summary>
         public void AddOrUpdate(CModelInfo instrument)
         {
-            CModelInfo thisInstrument = this.GetItem(instrument.Key);
-            if (thisInstrument == null) this.Add(instrument);
+            this.Add(instrument);
             instrument.ModifiedTime = DateTime.Now;
         }
 

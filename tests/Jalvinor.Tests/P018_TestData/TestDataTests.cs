@@ -67,6 +67,19 @@ namespace Jalvinor.Tests.P018
         }
 
         [Fact]
+        public void AddOrUpdateStoresANewCalDateForAListedModel()
+        {
+            CModelInfoList models = new CModelInfoList();
+            models.Add(new CModelInfo("OPM5", "SN1", null));
+            CModelInfo recalibrated = new CModelInfo("OPM5", "SN1", null) { CalDate = new DateTime(2021, 3, 1) };
+
+            models.AddOrUpdate(recalibrated);
+
+            Assert.Equal(new DateTime(2021, 3, 1), models[recalibrated.Key].CalDate);
+            Assert.NotEqual(DateTime.MinValue, models[recalibrated.Key].ModifiedTime);
+        }
+
+        [Fact]
         public void ExportToCSVWritesJobToGivenPath()
         {
             Rule rule = MakeRule();
