@@ -337,10 +337,11 @@ namespace Jalvinor.Devices.Connection
 		{
 			try
 			{
-				// Data is read here as a dictionary of jobs keyed by an int file ID.
-				foreach (int fileID in ((Dictionary<int, object>)Data).Keys)
+				// Data is the single job DownloadData stored, or a dictionary of jobs keyed by an int file ID.
+				Dictionary<int, object> jobs = Data is JobClass ? new Dictionary<int, object> { { 0, Data } } : (Dictionary<int, object>)Data;
+				foreach (int fileID in jobs.Keys)
 				{
-					JobClass currentJob = (JobClass)((Dictionary<int, object>)Data)[fileID];
+					JobClass currentJob = (JobClass)jobs[fileID];
 					// Jobs with an empty Filename are skipped.
 					if (currentJob.Filename.Length > 0)
 					{

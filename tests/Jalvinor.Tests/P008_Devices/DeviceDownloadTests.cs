@@ -145,6 +145,30 @@ namespace Jalvinor.Tests.P008
         }
 
         [Fact]
+        public void Olts5SavesTheDownloadedJob()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "olts5.txt");
+            File.WriteAllLines(data, new OLTS5Device().CreateTestFile());
+            using (StandInDevice dev = new StandInDevice("olts5", data))
+            {
+                OLTS5Device olts = new OLTS5Device();
+                olts.CurrentDevice.PortName = dev.Pty;
+                olts.Connect();
+                olts.GetIDInfo();
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (!olts.IDReadOK && DateTime.Now < until)
+                    System.Threading.Thread.Sleep(50);
+                olts.DownloadData();
+                JobClass job = (JobClass)olts.Data;
+                job.Filename = Path.Combine(dir, "olts5.atd");
+                Assert.True(olts.SaveData());
+                olts.Disconnect();
+            }
+            Assert.Equal(2, Reopen(Path.Combine(dir, "olts5.atd")).ActiveCable.Fibers.Count);
+        }
+
+        [Fact]
         public void Opm5d2LineReportWithCrcBecomesJob()
         {
             string dir = StandInDevice.TempDir();
