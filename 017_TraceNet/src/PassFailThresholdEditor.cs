@@ -175,16 +175,9 @@ namespace Trace_Net
         public event EventHandler StateChanged;
         protected void OnStateChanged()
         {
-            // The event fires only while at least one box is still checked. Example: if pass link
-            // is the only checked box and the user unchecks it, all four are false, so no
-            // StateChanged is raised for that change.
-            bool bStateChanged = chkUseMarginalEvent.Checked ||
-                                 chkUseMarginalLink.Checked ||
-                                 chkUsePassFailEvent.Checked ||
-                                 chkUsePassFailLink.Checked;
-
+            // Raised for every box change, including the one that turns the last box off.
             // Skips raising when no handler is attached.
-            if (bStateChanged && StateChanged != null)
+            if (StateChanged != null)
                 StateChanged(this, new EventArgs());
         }
 
