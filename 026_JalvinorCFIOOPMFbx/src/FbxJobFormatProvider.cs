@@ -2538,14 +2538,14 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             string newFilename = LocationSettings.CreateFilename(ld, ld.Type);
             job.Filename = newFilename;
             job.Name = ld.Job;
-            // Route and cable are looked up by the names from the path. When the job was not
-            // found, or the route or cable is missing, empty ones named from the path are created
-            // below.
+            // Route and cable are looked up by the names from the path, in the built copy, so the
+            // source's own fiber list stays apart from the target's. When the job was not found, or
+            // the route or cable is missing, empty ones named from the path are created below.
             Route route = origJob.JobFound && origJob.Routes != null &&
-                          origJob.Routes.ContainsKey(origRoute) ? origJob.Routes[origRoute] : null;
+                          origJob.Routes.ContainsKey(origRoute) ? job.Routes[origRoute] : null;
             Cable cable = route != null && route.Cables != null &&
                           route.Cables.ContainsCableID(origCable) ? route.Cables[origCable] : null;
-            FiberList fibers = cable != null && cable.Fibers.Count > 0 ? cable.Fibers : new FiberList();
+            FiberList fibers = cable != null && cable.Fibers.Count > 0 ? origJob.Routes[origRoute].Cables[origCable].Fibers : new FiberList();
             job.Routes.Clear();
             if (route == null)
             {
@@ -2642,6 +2642,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                     }
                 }
                 formatProvider.Save(job, reader, false);
+                reader.Close();
                 // The flag is set only after the save succeeds, and it gates every change to the
                 // source file.
                 cutFibers = true;

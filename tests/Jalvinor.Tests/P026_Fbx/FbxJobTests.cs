@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Jalvinor.CF.IO;
@@ -135,6 +136,32 @@ namespace Jalvinor.Tests.P026
             Assert.Equal(-1.5, p.Reference, 3);
             Assert.Equal(TestDirections.ZToA, p.Direction);
             Assert.Equal(pm.TimeStamp, p.TimeStamp);
+        }
+
+        [Fact]
+        public void SetInstrumentFileData_MovingSelectedFibers_CopiesThemAndKeepsTheRest()
+        {
+            string cableDir = Path.Combine(mDir, "in", "North.job", "Hub_Pole7.rte", "C12.cbl");
+            Directory.CreateDirectory(cableDir);
+            string src = Path.Combine(cableDir, "Hub-Pole7-C12.atd");
+            File.WriteAllText(src,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+                "<Report Version=\"0.0.0.16\"><Job Name=\"North\"><Route End1=\"Hub\" End2=\"Pole7\"><Cable CableID=\"C12\">" +
+                "<Fiber FiberNumber=\"1\" FiberType=\"Singlemode\"><PowerData WL=\"1310\" WLUnits=\"nm\" Value=\"-3.00\" Units=\"dBm\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:06:00\" /></Fiber>" +
+                "<Fiber FiberNumber=\"2\" FiberType=\"Singlemode\"><PowerData WL=\"1310\" WLUnits=\"nm\" Value=\"-4.00\" Units=\"dBm\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:07:00\" /></Fiber>" +
+                "<Fiber FiberNumber=\"3\" FiberType=\"Singlemode\"><PowerData WL=\"1310\" WLUnits=\"nm\" Value=\"-5.00\" Units=\"dBm\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:08:00\" /></Fiber>" +
+                "</Cable></Route></Job></Report>", Encoding.UTF8);
+            string target = Path.Combine(mDir, "out", "South.job", "Hub_Pole7.rte", "C12.cbl", "Hub-Pole7-C12.atd");
+
+            FbxJobFormatProvider.SetInstrumentFileData(src, new LocationData(target), new List<int> { 1, 3 }, true);
+
+            FiberList moved = General.OpenFile(target).Routes["Hub_Pole7"].Cables["C12"].Fibers;
+            Assert.Equal(2, moved.Count);
+            Assert.Equal(-5.0, Power(moved.GetFiber(3), 1310).Power, 3);
+            Assert.True(File.Exists(src));
+            FiberList left = General.OpenFile(src).Routes["Hub_Pole7"].Cables["C12"].Fibers;
+            Assert.Equal(1, left.Count);
+            Assert.True(left.ContainsFiberNumber(2));
         }
 
         [Fact]
