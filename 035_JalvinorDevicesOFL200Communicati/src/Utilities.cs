@@ -72,7 +72,7 @@ namespace Jalvinor.Devices.OFL200.Communications
                 {
                     Thread.Sleep(5);
 
-                    if ((DateTime.Now - dtTime).TotalMilliseconds > oPort.ReadTimeout)
+                    if (oPort.ReadTimeout != SerialPort.InfiniteTimeout && (DateTime.Now - dtTime).TotalMilliseconds > oPort.ReadTimeout)
                         throw new TimeoutException("Receive Packet failed: Operation timed out.");
                 }
                 oPort.Read(arryData, 0, arryData.Length);
