@@ -1021,7 +1021,7 @@ namespace Jalvinor.CF.OTDR.Logic
 
             int[] LSD_Sort = new int[tLSDerivative.Length]; // Temporary sorted arrays
             Array.Copy (tLSDerivative, nStartPoint, LSD_Sort, 0, nEnd - nStartPoint + 1);  
-            MathEx.QuickSort(LSD_Sort, nStartPoint, nEnd);
+            MathEx.QuickSort(LSD_Sort, 0, nEnd - nStartPoint);
             int Noise_Floor = LSD_Sort[(nEnd - nStartPoint) / 3];
             for(int ii = nStartPoint; ii <= nEnd; ii++) tLSDerivative[ii] -= Noise_Floor;
 
