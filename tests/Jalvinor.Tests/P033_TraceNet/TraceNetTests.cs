@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Jalvinor.CF;
 using Jalvinor.CF.IO.OTDR.SOR;
 using Jalvinor.CF.OTDR.Logic;
 using Jalvinor.CF.TestData;
@@ -284,6 +285,19 @@ namespace Jalvinor.Tests.P033
 			using (CoverSetupDialog dialog = new CoverSetupDialog())
 				Call(dialog, "btnOK_Click", null, EventArgs.Empty);
 			Assert.Equal(saved, settings["CoverAwardDate"]);
+		}
+
+		[Fact]
+		public void EditTraceShowsTheDataPointSpacingOfAKilometerTraceInMeters()
+		{
+			CTrace trace = TraceMaker.WithEvents();
+			trace.PWSections[0].DataPointSpacing = 500;     // 0.5 m a point
+			trace.DistanceUnits = DistanceUnitTypes.Kilometers;
+			CTraces traces = new CTraces();
+			traces.Add(trace);
+			traces.ActiveTraceIndex = 0;
+			using (TraceEditDialog dialog = new TraceEditDialog(traces))
+				Assert.Equal("0.5 (m)", ((TextBox)typeof(TraceEditDialog).GetField("txtDataPoint", Any).GetValue(dialog)).Text);
 		}
 	}
 }

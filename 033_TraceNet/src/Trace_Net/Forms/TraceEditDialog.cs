@@ -55,17 +55,17 @@ namespace Trace_Net.Forms
 			this.txtBackScatter.Text = this.mTraces.ActiveTrace.BackscatterCoef.ToString("00.00");
 			this.txtCableID.Text = this.mTraces.ActiveTrace.CableID;
 			this.txtCableType.Text = this.mTraces.ActiveTrace.CableType;
-			// Data point spacing is shown in miles when the trace uses km, kilofeet or miles, and
-			// in meters for feet, meters or any other unit.
+			// Data point spacing is shown in feet when the trace uses feet, kilofeet or miles, and
+			// in meters for km, meters or any other unit.
 			Distance d = new Distance(this.mTraces.ActiveTrace.PWSections[0].DataPointSpacing);
 			switch (this.mTraces.ActiveTrace.DistanceUnits)
 			{
-				case DistanceUnitTypes.Kilometers:
+				case DistanceUnitTypes.Feet:
 				case DistanceUnitTypes.Kilofeet:
 				case DistanceUnitTypes.Miles:
-					d.DistanceUnits = DistanceUnitTypes.Miles;
+					d.DistanceUnits = DistanceUnitTypes.Feet;
 					break;
-				case DistanceUnitTypes.Feet:
+				case DistanceUnitTypes.Kilometers:
 				case DistanceUnitTypes.Meters:
 				default:
 					d.DistanceUnits = DistanceUnitTypes.Meters;
