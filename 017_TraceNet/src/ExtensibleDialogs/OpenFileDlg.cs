@@ -33,7 +33,7 @@ namespace ExtensibleDialogs
         public IntPtr ipFile;
     }
 
-    internal delegate IntPtr OfnHookProc(IntPtr hWnd, ushort msg, int wParam, int lParam);
+    internal delegate IntPtr OfnHookProc(IntPtr hWnd, ushort msg, IntPtr wParam, IntPtr lParam);
 
     /// <summary>
     /// Fields keep their declared order, so this order must match the native structure. lStructSize

@@ -3,5 +3,5 @@ using System;
 
 namespace ExtensibleDialogs
 {
-    internal delegate IntPtr OfnHookProc(IntPtr hWnd, UInt16 msg, Int32 wParam, Int32 lParam);
+    internal delegate IntPtr OfnHookProc(IntPtr hWnd, UInt16 msg, IntPtr wParam, IntPtr lParam);
 }
