@@ -95,7 +95,6 @@ namespace Jalvinor.Windows
                 if (fi.hIcon != IntPtr.Zero)
                 {
                     Icon newIcon;
-                    IntPtr hBitmapIcon;
                     // The name is lower-cased before the checks, so Site.JOB matches too. A
                     // .sorbak name does not end with .sor, so the order of these checks does not
                     // matter.
@@ -104,9 +103,7 @@ namespace Jalvinor.Windows
                         // The icon is cloned from the resource bitmap's handle so that this object
                         // holds its own copy, and that handle is then released. The shell's icon is
                         // not used for this type but is still released.
-                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Job.GetHicon();
-                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
-                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
+                        newIcon = IconFromBitmap(Jalvinor.Windows.Properties.Resources.Job);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -114,9 +111,7 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".rte"))
                     {
-                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Route.GetHicon();
-                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
-                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
+                        newIcon = IconFromBitmap(Jalvinor.Windows.Properties.Resources.Route);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -124,9 +119,7 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".cbl"))
                     {
-                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.Cables.GetHicon();
-                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
-                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
+                        newIcon = IconFromBitmap(Jalvinor.Windows.Properties.Resources.Cables);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -134,9 +127,7 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".sor"))
                     {
-                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.SmallTrace.GetHicon();
-                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
-                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
+                        newIcon = IconFromBitmap(Jalvinor.Windows.Properties.Resources.SmallTrace);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -144,9 +135,7 @@ namespace Jalvinor.Windows
                     }
                     if (_name.ToLower().EndsWith(".sorbak"))
                     {
-                        hBitmapIcon = Jalvinor.Windows.Properties.Resources.SmallTraceBak.GetHicon();
-                        newIcon = (Icon)Icon.FromHandle(hBitmapIcon).Clone();
-                        ShellGetFileInfo.DestroyIcon(hBitmapIcon);
+                        newIcon = IconFromBitmap(Jalvinor.Windows.Properties.Resources.SmallTraceBak);
                         ShellGetFileInfo.DestroyIcon(fi.iIcon);
                         ShellGetFileInfo.DestroyIcon(fi.hIcon);
                         _icon = newIcon;
@@ -162,6 +151,17 @@ namespace Jalvinor.Windows
             }
         }
 
+        /// <summary>
+        /// Clones an icon from the bitmap's icon handle, so the icon holds its own copy, then
+        /// releases that handle.
+        /// </summary>
+        private static Icon IconFromBitmap(System.Drawing.Bitmap bitmap)
+        {
+            IntPtr hIcon = bitmap.GetHicon();
+            Icon icon = (Icon)Icon.FromHandle(hIcon).Clone();
+            ShellGetFileInfo.DestroyIcon(hIcon);
+            return icon;
+        }
         #endregion
         #region Public methods
         /// <summary>
