@@ -5,8 +5,8 @@ namespace Jalvinor.CF.Settings
 {
     public class DistanceSettingBaseGen : SettingValuesBase<Distance, DistanceUnitTypes, GenericDistance>
     {
-        private readonly int UPPER_LIMIT;
-        private readonly int LOWER_LIMIT;
+        private readonly int UPPER_LIMIT = Int32.MaxValue;
+        private readonly int LOWER_LIMIT = Int32.MinValue;
         private bool mUseAdjValMethod;
 		
         

@@ -365,10 +365,10 @@ namespace Jalvinor.CF.Settings
   {
         /// <summary>
         /// Bounds for the whole-unit stepping in Inc and Dec. They are set only by the constructor
-        /// that takes them and stay zero for the other constructors.
+        /// that takes them and stay at the Int32 extremes for the other constructors.
         /// </summary>
-        private readonly int UPPER_LIMIT;
-        private readonly int LOWER_LIMIT;
+        private readonly int UPPER_LIMIT = Int32.MaxValue;
+        private readonly int LOWER_LIMIT = Int32.MinValue;
         /// <summary>
         /// When true, Inc and Dec use Inc2 and Dec2, which step by AdjVal and clamp by millimetres
         /// instead of using the integer limits.

@@ -1,4 +1,5 @@
 using System.IO;
+using Jalvinor.CF;
 using Jalvinor.CF.Settings;
 using Xunit;
 
@@ -66,6 +67,15 @@ namespace Jalvinor.Tests.P001
             settings.Loc1 = "Vault";
             Assert.Equal("Vault", settings.Loc1);
             Assert.Equal(LocationSettings.GetRouteFromLocation("Vault", settings.Loc2), settings.Route);
+        }
+
+        [Fact]
+        public void DistanceSettingWithoutStepLimitsIncsOneUnit()
+        {
+            var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, new Distance(DistanceUnitTypes.Meters, 0f),
+                                                     new Distance(DistanceUnitTypes.Meters, 100f), "Length", "", "");
+            Assert.True(setting.Inc());
+            Assert.Equal(6f, setting.RawValue.InCurrentUnits);
         }
 
         [Fact]
