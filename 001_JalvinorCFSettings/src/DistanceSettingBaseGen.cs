@@ -17,12 +17,12 @@ namespace Jalvinor.CF.Settings
         }
 
 		public DistanceSettingBaseGen(DistanceUnitTypes eDistanceUnits, float fDistance, string labelNoDots, string label, string help, string helpTitle)
-			: this(eDistanceUnits, fDistance, new Distance(eDistanceUnits, (float)Int32.MinValue), new Distance(eDistanceUnits, (float)Int32.MaxValue), labelNoDots, label, help, helpTitle)
+			: this(eDistanceUnits, fDistance, new Distance(Int32.MinValue), new Distance(Int32.MaxValue), labelNoDots, label, help, helpTitle)
 		{ 
 		}
 
         public DistanceSettingBaseGen(DistanceUnitTypes eDistanceUnits, float fDistance, int upperLimit, int lowerLimit, string labelNoDots, string label, string help, string helpTitle)
-            : this(eDistanceUnits, fDistance, new Distance(eDistanceUnits, (float)Int32.MinValue), new Distance(eDistanceUnits, (float)Int32.MaxValue), labelNoDots, label, help, helpTitle)
+            : this(eDistanceUnits, fDistance, new Distance(Int32.MinValue), new Distance(Int32.MaxValue), labelNoDots, label, help, helpTitle)
         {
             UPPER_LIMIT = upperLimit;
             LOWER_LIMIT = lowerLimit;

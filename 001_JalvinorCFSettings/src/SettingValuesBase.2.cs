@@ -381,14 +381,14 @@ namespace Jalvinor.CF.Settings
             : this(eDistanceUnits, fDistance, label, "", "") { }
         
         public DistanceSettingBaseGen(DistanceUnitTypes eDistanceUnits, float fDistance, string label, string help, string helpTitle)
-            : this(eDistanceUnits, fDistance, (new Distance(eDistanceUnits, Int32.MinValue)), (new Distance(eDistanceUnits, Int32.MaxValue)), label, help, helpTitle) { }
+            : this(eDistanceUnits, fDistance, (new Distance(Int32.MinValue)), (new Distance(Int32.MaxValue)), label, help, helpTitle) { }
         
         /// <summary>
         /// The parameter order is upperLimit, then lowerLimit; the min and max range stay at the
-        /// Int32 extremes.
+        /// Int32 extremes of millimetres.
         /// </summary>
         public DistanceSettingBaseGen(DistanceUnitTypes eDistanceUnits, float fDistance, int upperLimit, int lowerLimit, string label, string help, string helpTitle)
-            : this (eDistanceUnits, fDistance, (new Distance(eDistanceUnits, Int32.MinValue)), (new Distance(eDistanceUnits, Int32.MaxValue)), label, help, helpTitle)
+            : this (eDistanceUnits, fDistance, (new Distance(Int32.MinValue)), (new Distance(Int32.MaxValue)), label, help, helpTitle)
         {
             UPPER_LIMIT = upperLimit;
             LOWER_LIMIT = lowerLimit;

@@ -79,6 +79,15 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void DistanceSettingWithoutRangeKeepsItsValueAndSteps()
+        {
+            var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, "Length");
+            Assert.Equal(5f, setting.RawValue.InCurrentUnits);
+            Assert.True(setting.Inc());
+            Assert.Equal(6f, setting.RawValue.InCurrentUnits);
+        }
+
+        [Fact]
         public void SettingLabelsComeFromTheLocalizationResource()
         {
             Assert.Equal("Job1", Localizer.GetString("strJob1"));
