@@ -73,14 +73,15 @@ namespace Jalvinor.CF.IO.Logic
         {
             DialogResult dr = DialogResult.None;
 
-            // Every exception from the save is caught here; dr is never assigned, so the method
-            // returns DialogResult.None.
+            // Every exception from the save is caught here; the method returns DialogResult.None
+            // on success and DialogResult.Abort when the save failed.
             try
             {
                 SaveTraceFile(oTrace, sFileName, false);
             }
             catch
             {
+                dr = DialogResult.Abort;
                 if (!bIgnoreFurtherErrors)
                     bIgnoreFurtherErrors = (dr == DialogResult.Yes);
             }

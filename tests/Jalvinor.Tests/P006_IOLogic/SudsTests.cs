@@ -88,6 +88,19 @@ namespace Jalvinor.Tests.P006
         }
 
         [Fact]
+        public void FailedTraceSaveReturnsAbort()
+        {
+            CTrace trace = new CTrace();
+            trace.Wavelength = 1310;
+            trace.SetDataPointArray(new ushort[30]);
+            var save = typeof(SUDS).Assembly.GetType("Jalvinor.CF.IO.Logic.General").GetMethod("SaveFile",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Assert.Equal(System.Windows.Forms.DialogResult.None, save.Invoke(null, new object[] { trace, Path.Combine(mDir, "a.sor"), false }));
+            // The folder does not exist, so the file cannot be created.
+            Assert.Equal(System.Windows.Forms.DialogResult.Abort, save.Invoke(null, new object[] { trace, Path.Combine(mDir, "missing", "a.sor"), false }));
+        }
+
+        [Fact]
         public void UnregisteredExtensionIsRefused()
         {
             string src = Path.Combine(mDir, "Hub-Pole7-C12_003_S13.sorbak");
