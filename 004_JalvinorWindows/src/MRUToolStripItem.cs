@@ -206,6 +206,9 @@ namespace Jalvinor.Windows
                          "The 'StorageStyle' can be only set in Design Mode");
                 }
                 _storageStyle = value;
+                // Discarding the loaded list makes the next GetMRUList read the history from the
+                // new store.
+                _mru = null;
             }
         }
 
@@ -649,7 +652,8 @@ namespace Jalvinor.Windows
         {
             if (_mru == null)
             {
-                // Loading happens on first access only. StorageName clears _mru to force a reload.
+                // Loading happens on first access only. StorageName and StorageStyle clear _mru to
+                // force a reload.
                 switch (_storageStyle)
                 {
                     case StorageStyle.File:

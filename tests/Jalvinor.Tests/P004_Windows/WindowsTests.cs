@@ -58,6 +58,33 @@ namespace Jalvinor.Tests.P004
 		}
 
 		[Fact]
+		public void StorageStyleSetAfterMaxFilesReadsTheXmlFile()
+		{
+			string name = "p004_" + Path.GetRandomFileName().Replace(".", "");
+			string stored = Path.Combine(Application.UserAppDataPath, name + "_mru.xml");
+			try
+			{
+				var menu = new ToolStripMenuItem("File");
+				var sep = new ToolStripSeparator();
+				menu.DropDownItems.Add(sep);
+				var mru = NewMru(sep, name);
+				mru.AddRecentlyUsedFile("/data/a.sor");
+				mru.Dispose();
+
+				// MaxFiles, which loads the list, comes before StorageStyle here.
+				mru = new MRUToolStripItem();
+				mru.BeginInit();
+				mru.StorageName = name;
+				mru.MaxFiles = 10;
+				mru.MruItem = sep;
+				mru.StorageStyle = StorageStyle.XMLFile;
+				mru.EndInit();
+				Assert.Equal(new[] { "/data/a.sor" }, mru.MRUList.Cast<string>());
+			}
+			finally { File.Delete(stored); }
+		}
+
+		[Fact]
 		public void WeblinkMenuLoadsLinksFromXml()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "p004_" + Path.GetRandomFileName());
