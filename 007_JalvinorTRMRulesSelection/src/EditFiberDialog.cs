@@ -346,11 +346,12 @@ namespace Jalvinor.TRM.RulesSelection
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any exception, such as a count too large for Int32, ends OK without setting
-                // DialogResult. The dialog stays open, and items already changed keep their
-                // changes.
+                // Any exception, such as a count too large for Int32, is shown and ends OK without
+                // setting DialogResult. The dialog stays open, and items already changed keep
+                // their changes.
+                System.Windows.Forms.MessageBox.Show(ex.Message, Properties.Resources.Fiber_Cant_Be_Edited);
                 return;
             }
             this.DialogResult = DialogResult.OK;

@@ -132,6 +132,26 @@ namespace Jalvinor.Tests.P007
 			}
 		}
 
+		[Fact]
+		public void OkWithACountTooLargeShowsTheError()
+		{
+			using (var dlg = new EditFiberDialog())
+			{
+				((TextBox)dlg.Controls.Find("txtConnectors", true)[0]).Text = "99999999999";
+				string caption = null;
+				var close = new Timer { Interval = 50 };
+				close.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.GetType().Name.Contains("MessageBox")) { close.Stop(); caption = f.Text; f.Close(); return; }
+				};
+				close.Start();
+				typeof(EditFiberDialog).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+				close.Stop();
+				Assert.Equal("Fiber Can't Be Edited", caption);
+			}
+		}
+
 		static string Grade(object img)
 		{
 			foreach (ThresholdStates s in new[] { ThresholdStates.Pass, ThresholdStates.Fail, ThresholdStates.Marginal, ThresholdStates.NotApplicable })
