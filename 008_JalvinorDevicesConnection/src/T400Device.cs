@@ -130,8 +130,8 @@ namespace Jalvinor.Devices.Connection {
 				if(Port.BytesToRead>0) Port.ReadExisting();
 				// The file number is padded to two digits, so file 7 is requested as R07.
 				Port.WriteLine("R"+currentFile.FileNumber.ToString("00"));
-				// The start time is not reset between lines, so every wait is measured from the
-				// request and a pause that begins after ReadTimeout ms throws.
+				// The start time is reset after each line, so only a pause longer than ReadTimeout
+				// ms, from the request or from the last line, throws.
 				System.DateTime start=System.DateTime.Now;
 				while(!bStop) {
 					while(Port.BytesToRead==0) {
@@ -143,6 +143,7 @@ namespace Jalvinor.Devices.Connection {
 						}
 					}
 					string sLocal=Port.ReadLine();
+					start=System.DateTime.Now;
 					// Lines are kept with a newline each until the terminating Done line, which is
 					// not kept.
 					if(sLocal=="Done") {
@@ -283,6 +284,7 @@ namespace Jalvinor.Devices.Connection {
 						}
 					}
 					string sLocal=Port.ReadLine();
+					start=System.DateTime.Now;
 					if(sLocal=="Done") {
 						bStop=true;
 					} else {

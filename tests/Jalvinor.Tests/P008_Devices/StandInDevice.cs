@@ -46,13 +46,14 @@ namespace Jalvinor.Tests.P008
 
         private readonly string mLink;
 
-        /// <summary>link: also name the pty by this path (the wizard's port list shows /dev/ttyUSB* only; needs write access to /dev).</summary>
-        public StandInDevice(string device, string data, string link = null)
+        /// <summary>link: also name the pty by this path (the wizard's port list shows /dev/ttyUSB* only; needs write access to /dev).
+        /// script: a Python file run in place of standin_devices.py with the same arguments.</summary>
+        public StandInDevice(string device, string data, string link = null, string script = null)
         {
             mLink = link;
             EnsureNative();
             if (device != "opm5d" && device != "silent") RequireShim();
-            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(DevicesDir, "standin_devices.py") + "\" " + device + " \"" + data + "\"" + (link == null ? "" : " --link " + link));
+            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + (script ?? Path.Combine(DevicesDir, "standin_devices.py")) + "\" " + device + " \"" + data + "\"" + (link == null ? "" : " --link " + link));
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.EnvironmentVariables.Remove("LD_PRELOAD");

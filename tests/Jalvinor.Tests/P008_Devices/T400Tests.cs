@@ -50,5 +50,33 @@ namespace Jalvinor.Tests.P008
             }
             Assert.Equal(2, DeviceDownloadTests.Reopen(Path.Combine(dir, "riser2.atd")).ActiveCable.Fibers.Count);
         }
+
+        [Fact]
+        public void DownloadsFileThatTakesLongerThanTheReadTimeout()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "t400.txt");
+            List<string> lines = new List<string> { IdLine, "FILE 01,RISER1", "JOB ONE" };
+            for (int f = 1; f <= 8; f++) lines.Add(Record(f, f));
+            File.WriteAllLines(data, lines);
+            // The stand-in, sending one line each half second: the body takes 4 s, each pause is 0.5 s.
+            string script = Path.Combine(dir, "paced.py");
+            File.WriteAllText(script, "import os, sys, time\nsys.path.insert(0, r'" + StandInDevice.DevicesDir + "')\nimport standin_devices as s\n"
+                + "w = os.write\ndef paced(fd, b):\n    for l in b.splitlines(True): w(fd, l); time.sleep(0.5)\n    return len(b)\n"
+                + "os.write = paced\nsys.exit(s.main())\n");
+            using (StandInDevice dev = new StandInDevice("t400", data, null, script))
+            {
+                T400Device t400 = new T400Device();
+                t400.CurrentDevice.PortName = dev.Pty;
+                t400.Connect();
+                t400.GetIDInfo();
+                t400.GetFiles();
+                t400.SelectedKeys.Add(1);
+                t400.DownloadData();
+                Assert.NotNull(t400.Data);
+                Assert.Equal(8, ((JobClass)((Dictionary<int, object>)t400.Data)[1]).ActiveCable.Fibers.Count);
+                t400.Disconnect();
+            }
+        }
     }
 }
