@@ -329,13 +329,14 @@ namespace Jalvinor.Devices.Connection
         }
 
         /// <summary>
-        /// Saves every trace in Data; the result reflects only the last trace, so an early failure
-        /// followed by a success still returns true, and an empty list returns false. Each failure
-        /// disconnects the port, and Data of any other type falls back to the base result.
+        /// Saves every trace in Data; the result is true only when every trace was saved, so an
+        /// early failure followed by a success still returns false, and an empty list returns false.
+        /// Each failure disconnects the port, and Data of any other type falls back to the base result.
         /// </summary>
         public override bool SaveData()
         {
             bool ret = false;
+            bool failed = false;
             if (Data is List<CTrace>)
             {
                 List<CTrace> traces = (List<CTrace>)Data;
@@ -350,6 +351,7 @@ namespace Jalvinor.Devices.Connection
                     {
                         this.Disconnect();
                         ret = false;
+                        failed = true;
                     }
                 }
             }
@@ -357,7 +359,7 @@ namespace Jalvinor.Devices.Connection
             {
                 ret = base.SaveData();
             }
-            return ret;
+            return ret && !failed;
         }
 
         /// <summary>

@@ -109,6 +109,27 @@ namespace Jalvinor.Tests.P008
             using (Stream s = File.OpenRead(Path.Combine(dir, "RISER_013.sor")))
                 Assert.Equal(300, new SORFormatProvider().Load(s, true).DataPointCount);
         }
+
+        [Fact]
+        public void Ofl200SaveReportsAFailedTraceFollowedByASavedOne()
+        {
+            string dir = Ofl200Folder();
+            using (StandInDevice dev = new StandInDevice("ofl200", dir))
+            {
+                OFL200Device ofl = new OFL200Device();
+                ofl.CurrentDevice.PortName = dev.Pty;
+                ofl.Connect();
+                ofl.GetFiles();
+                ofl.SelectedKeys.AddRange(ofl.Files.Keys);
+                ofl.DownloadData();
+                List<CTrace> traces = (List<CTrace>)ofl.Data;
+                Assert.Equal(2, traces.Count);
+                traces[0].Filename = Path.Combine(dir, "missing-folder", "first.sor");
+                traces[1].Filename = Path.Combine(dir, "second.sor");
+                Assert.False(ofl.SaveData());
+                Assert.True(File.Exists(traces[1].Filename));
+            }
+        }
     
         [Fact]
         public void Opm5dOverUsbDownloadsFbxReport()
