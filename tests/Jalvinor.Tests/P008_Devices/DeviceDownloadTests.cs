@@ -46,6 +46,7 @@ namespace Jalvinor.Tests.P008
                 JobClass first = (JobClass)jobs[0];
                 Assert.Equal(2, first.ActiveCable.Fibers.Count);
                 first.Filename = Path.Combine(dir, "run1.atd");
+                File.WriteAllText(first.Filename, new string('x', 100000)); // an older, longer file of that name
                 ((JobClass)jobs[1]).Filename = Path.Combine(Path.GetTempPath(), "outside-" + Guid.NewGuid().ToString("N") + ".atd");
                 t500.FileSavePath = dir;
                 Assert.True(t500.SaveData());
