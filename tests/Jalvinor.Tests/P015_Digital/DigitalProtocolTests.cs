@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 using Jalvinor.CF.DigitalProtocol;
 using Xunit;
@@ -29,6 +30,47 @@ namespace Jalvinor.Tests.P015
             frame.ProcessBytes(wire);
             badChecksums = bad;
             return frames;
+        }
+
+        // Opens a connection on a stand-in pty. Every request is answered with a read reply carrying
+        // "S1", for field 3 the first time and then for the serial number. Mono never raises
+        // SerialPort.DataReceived, so the reply goes straight into the connection's frame parser.
+        private static CALDARO_SerialConnection ConnectWrongFieldFirst(P008.StandInDevice port, int[] sends)
+        {
+            CALDARO_SerialConnection con = new CALDARO_SerialConnection();
+            con.PortName = port.Pty;
+            Frame parser = (Frame)typeof(CALDARO_SerialConnection).GetField("m_frame", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(con);
+            con.TransmitReady += (s, d) =>
+            {
+                byte field = (byte)(sends[0]++ == 0 ? 3 : ProtoDefs.FLD_GEN_SERIAL_NUMBER);
+                parser.ProcessBytes(Encode(new Frame(), new byte[] { 16, ProtoDefs.MSG_READ, 0, field, (byte)'S', (byte)'1' }));
+            };
+            con.Open();
+            return con;
+        }
+
+        [Fact]
+        public void ByteReadRetriesAfterReplyForAnotherField()
+        {
+            int[] sends = { 0 };
+            using (P008.StandInDevice port = new P008.StandInDevice("silent", "-"))
+            {
+                CALDARO_SerialConnection con = ConnectWrongFieldFirst(port, sends);
+                try
+                {
+                    byte[] data = null;
+                    Assert.Equal(6, con.ReadField(ProtoDefs.FLD_GEN_SERIAL_NUMBER, ref data));
+                    Assert.Equal(new byte[] { 16, ProtoDefs.MSG_READ, 0, (byte)ProtoDefs.FLD_GEN_SERIAL_NUMBER, (byte)'S', (byte)'1' }, data);
+                    sends[0] = 0;
+                    data = null;
+                    Assert.Equal(6, con.ReadField(ProtoDefs.FLD_GEN_SERIAL_NUMBER, new byte[] { 1 }, 1, ref data));
+                    Assert.Equal(2, sends[0]);
+                }
+                finally
+                {
+                    con.Close();
+                }
+            }
         }
 
         [Fact]
