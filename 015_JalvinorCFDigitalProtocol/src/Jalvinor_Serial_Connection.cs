@@ -531,7 +531,7 @@ namespace Jalvinor.CF.DigitalProtocol
 						{
 							if (!blFinalTry) //not last time so no err msg
 							{
-								break;
+								continue;
 							}
 							//last time so err that reply was incorrect
 							msg = "ID Mismatch from target: decoder.FieldOrCommandId: "

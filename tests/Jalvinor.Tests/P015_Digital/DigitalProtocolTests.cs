@@ -74,6 +74,25 @@ namespace Jalvinor.Tests.P015
         }
 
         [Fact]
+        public void StringReadRetriesAfterReplyForAnotherField()
+        {
+            using (P008.StandInDevice port = new P008.StandInDevice("silent", "-"))
+            {
+                CALDARO_SerialConnection con = ConnectWrongFieldFirst(port, new int[1]);
+                try
+                {
+                    string text = "old";
+                    Assert.Equal(2, con.ReadField(ProtoDefs.FLD_GEN_SERIAL_NUMBER, ref text));
+                    Assert.Equal("S1", text);
+                }
+                finally
+                {
+                    con.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void ReadReplyIsFramedEscapedCheckSummedAndDecodedBack()
         {
             // read reply for the serial number field whose text holds the three reserved bytes
