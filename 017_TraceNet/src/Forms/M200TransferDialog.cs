@@ -525,6 +525,7 @@ namespace Trace_Net.Forms
                 foreach (FileInformation fi in rapiflsd)
                 {
                     lvItem = new ListViewItem(fi.FileName, 0, listViewM200.Groups[0]);
+                    lvItem.Name = fi.FileName;
                     listViewM200.Items.Add(lvItem);
                 }
 
@@ -607,10 +608,10 @@ namespace Trace_Net.Forms
         }
 
         /// <summary>
-        /// Renames a device file after an in-place label edit. The old name comes from the item's
-        /// Name, because the item text already holds the new label. e.Label is null when the edit
-        /// is cancelled, and then only the relist happens. The relist also gives the renamed item
-        /// its new Name and Tag.
+        /// Renames a device file or folder after an in-place label edit. The old name comes from
+        /// the item's Name, because the item text already holds the new label. e.Label is null when
+        /// the edit is cancelled, and then only the relist happens. The relist also gives the
+        /// renamed item its new Name and Tag.
         /// </summary>
         private void listViewM200_AfterLabelEdit(object sender, LabelEditEventArgs e)
         {
