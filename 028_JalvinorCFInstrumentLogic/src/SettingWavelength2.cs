@@ -98,6 +98,10 @@ namespace Jalvinor.CF.Instrument.Logic {
 
         public int RawValue {
             get {
+                // The combined entry has no wavelength of its own, so it reads as the first one.
+                if ( IsMulti ) {
+                    return mValues[DEFAULT_INDEX];
+                }
                 return mValues[SelectedIndex];
             }
             set {
