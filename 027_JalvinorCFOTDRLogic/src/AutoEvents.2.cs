@@ -3122,6 +3122,7 @@ namespace Jalvinor.CF.OTDR.Logic
                             {
                                 if (mnLogLevel > 0) mFileLogger.WriteLine("Removing event between TR events (" + i + "): " + trace.Events[i].ToString(), 2);
                                 trace.Events.RemoveAt(i);
+                                i--;
                             }
                             nFiberID = FindFiberID(trace);
                             if(nFiberID != 0)
