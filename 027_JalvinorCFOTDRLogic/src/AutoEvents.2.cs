@@ -3449,6 +3449,7 @@ namespace Jalvinor.CF.OTDR.Logic
                     CloseLogger("No Data Points to process!");
                     return 0;
                 }
+                mnPulseWidthInPoints = CalcPulseWidthInPoints(mTrace);
                 if (mTrace.UserOffset.Points > 0 && mTrace.UserOffset.Points < mnPulseWidthInPoints)
                 {
                     Errors.Add("Pulse width is greater than launch cable length. Start of fiber cannot be seen. For best results, use a launch cable > " + LocStr(mnPulseWidthInPoints * 3) + ".");
