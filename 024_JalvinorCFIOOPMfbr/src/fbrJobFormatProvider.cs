@@ -168,10 +168,10 @@ namespace Jalvinor.CF.IO.OPM.fbr {
 					// A wave value of 0 or less skips the line without error.
 					if (nWave > 0) {
 						int nLink = Convert.ToInt32(sLinks);
-						// Distance is parsed invariantly and negated, so "12.5" becomes -12.5.
-						// Attenuation uses the current culture.
+						// Distance and attenuation are parsed invariantly, and distance is
+						// negated, so "12.5" becomes -12.5.
 						double nDist = Convert.ToDouble(sDistance, CultureInfo.InvariantCulture) * -1;
-						double nAtten = Convert.ToDouble(sAtten);
+						double nAtten = Convert.ToDouble(sAtten, CultureInfo.InvariantCulture);
 						dTimeStamp = DateTime.Parse(sDate);
 						//add route
 						string sKey = this.sEnd1 + "_" + this.sEnd2;

@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using Jalvinor.CF.IO.OPM.fbr;
 using Jalvinor.CF.Settings;
 using Jalvinor.CF.TestData;
@@ -58,6 +60,25 @@ namespace Jalvinor.Tests.P024
             Cable cable = job.Routes["HQ_Lab"].Cables[0];
             Assert.Equal(2, cable.Fibers.Count);
             Assert.Equal(1310, cable.Fibers.GetFiber(2).Measurements[0].Wavelength);
+        }
+
+        [Fact]
+        public void Load_Orl3bDataLine_ReadsDottedAttenuationOnCommaCulture()
+        {
+            CultureInfo saved = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                JobClass job = Load("ORL3B", "a", "b", "c", "Customer: ACME", "Operator: DS", "OTDR at: HQ", "Cable: C2",
+                    "Route: from HQ to Lab", "", "Comment: run 2", "", "", "", "", "",
+                    "1 1310 12.5 0.0 0.35 12Mar09 10:30:00P");
+
+                Assert.Equal(0.35, ((PowerMeasurement)job.Routes["HQ_Lab"].Cables[0].Fibers.GetFiber(1).Measurements[0]).Reference, 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = saved;
+            }
         }
 
         [Fact]
