@@ -191,10 +191,12 @@ namespace Jalvinor.CF.AutoTest.Logic
             bb |= (byte)(mRemVersion.Minor & 0xf);
             buffer[nOffset + OFFSET_REM_VER_HIGH] = bb;
 
-            bb = (byte)mRemVersion.Build;
+            // A two- or three-part version has Build or Revision -1; it is written as 0, which the
+            // reader gives back as 0.
+            bb = (byte)Math.Max(mRemVersion.Build, 0);
             bb &= 0xf;
             bb = (byte)(bb << 4);
-            bb |= (byte)(mRemVersion.Revision & 0xf);
+            bb |= (byte)(Math.Max(mRemVersion.Revision, 0) & 0xf);
             buffer[nOffset + OFFSET_REM_VER_LOW] = bb;
 
             econv.CopyBytes(mCalDateTicks, buffer, nOffset + OFFSET_REM_CAL_DATE);

@@ -80,5 +80,18 @@ namespace Jalvinor.Tests.P021
             LossData limit = rule.LossThresholds.ContainsKey(wavelength) ? rule.LossThresholds[wavelength] : new LossData(0f, 0f);
             Assert.Equal(expected, rule.EvaluateThreshold(reading, new LossData(0.5f, 0f), limit));
         }
+
+        [Fact]
+        public void RemoteContextKeepsTwoPartVersionThroughByteBlock()
+        {
+            Set_AT_RemoteContext sent = new Set_AT_RemoteContext();
+            sent.RemoteVersionString = "2.3";
+            byte[] block = new byte[sent.MySizeInBytes];
+            sent.LoadToByteArray(0, ref block, false);
+
+            Set_AT_RemoteContext read = new Set_AT_RemoteContext();
+            read.LoadFromByteArray(0, ref block, false);
+            Assert.Equal(new Version(2, 3, 0, 0), read.RemoteVersion);
+        }
     }
 }
