@@ -279,9 +279,13 @@ namespace Jalvinor.CF.AutoTest.Logic
             return ret; // default to iso if none
         }
 
-        public static List<string> GetKeys(FiberTypes testPort, ATStandards stdType, ATRulesTypes catType)
+        /// <summary>
+        /// Builds the old-style key as AddRule does: a cabling category ignores the fiber type.
+        /// </summary>
+        public static List<string> GetKeys(FiberTypes testPort, ATStandardsTypes stdType, ATRulesTypes catType, FiberTypeActual specFibertype)
         {
-            string ftag = testPort.ToString() + stdType + catType.ToString();
+            string ftag = testPort.ToString() + stdType.ToString() + catType.ToString() +
+                FiberTypeActualInfo.GetKeySuffix((stdType == ATStandardsTypes.Cabling) ? FiberTypeActual.None : specFibertype);
 
             if (RuleCatKeys.ContainsKey(ftag))
             {

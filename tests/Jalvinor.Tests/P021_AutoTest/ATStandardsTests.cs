@@ -82,6 +82,22 @@ namespace Jalvinor.Tests.P021
         }
 
         [Fact]
+        public void GetKeysListsLoadedRulesOfCategory()
+        {
+            Rule rule = new Rule();
+            rule.Name = "KEY" + mTag;
+            rule.FiberType = FiberTypes.Multimode;
+            rule.StandardsType = ATStandardsTypes.Application;
+            rule.RuleType = ATRulesTypes.Ethernet;
+            rule.SpecificFiberType = FiberTypeActual.OM3_LaserOptimized_50_125um;
+            ATStandards.SetRule(rule);
+
+            List<string> keys = ATStandards.GetKeys(FiberTypes.Multimode, ATStandardsTypes.Application, ATRulesTypes.Ethernet, FiberTypeActual.OM3_LaserOptimized_50_125um);
+            Assert.NotNull(keys);
+            Assert.Contains(rule.Key, keys);
+        }
+
+        [Fact]
         public void RemoteContextKeepsTwoPartVersionThroughByteBlock()
         {
             Set_AT_RemoteContext sent = new Set_AT_RemoteContext();
