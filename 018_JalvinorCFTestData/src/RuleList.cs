@@ -1108,14 +1108,14 @@ namespace Jalvinor.CF.TestData
         /// <returns></returns>
         public static int CompareToByRuleResult(RuleInfo a, RuleInfo b)
         {
-            // Equal results, or None on the left, compare as equal.
-            if (a.RuleResult == b.RuleResult || a.RuleResult == ThresholdStates.NotApplicable)
+            // Equal results compare as equal.
+            if (a.RuleResult == b.RuleResult)
                 return 0;
 
             // Otherwise a comes first when it is Pass, when it is Fail against None, or when it is
-            // Marginal against anything but Pass; in every other case it comes last. For example,
-            // Marginal against Fail gives -1, Fail against Marginal gives 1, and Pass against Fail
-            // gives -1.
+            // Marginal against anything but Pass; in every other case, None included, it comes last.
+            // For example, Marginal against Fail gives -1, Fail against Marginal gives 1, and Pass
+            // against Fail gives -1.
             if (a.RuleResult == ThresholdStates.Pass ||
                 (a.RuleResult == ThresholdStates.Fail && b.RuleResult == ThresholdStates.NotApplicable) ||
                 (a.RuleResult == ThresholdStates.Marginal && b.RuleResult != ThresholdStates.Pass))

@@ -80,6 +80,16 @@ namespace Jalvinor.Tests.P018
         }
 
         [Fact]
+        public void CompareToByRuleResultPutsNoneAfterGradedResults()
+        {
+            RuleInfo none = new RuleInfo("N", FiberTypes.Singlemode, ThresholdStates.NotApplicable);
+            RuleInfo pass = new RuleInfo("P", FiberTypes.Singlemode, ThresholdStates.Pass);
+
+            Assert.Equal(-1, RuleList.CompareToByRuleResult(pass, none));
+            Assert.Equal(1, RuleList.CompareToByRuleResult(none, pass));
+        }
+
+        [Fact]
         public void ExportToCSVWritesJobToGivenPath()
         {
             Rule rule = MakeRule();
