@@ -68,7 +68,7 @@ namespace Jalvinor.CF {
 
         public static float CalculatePointFromRawMM(long distRawMM, long dataPointCount, long totalRawMM)
         {
-            long tmp = distRawMM * (dataPointCount - 1) + (totalRawMM / 2);
+            long tmp = distRawMM * (dataPointCount - 1);
             float val = (float)tmp / (float)totalRawMM;
             if (val < 0)
                 val = 0;

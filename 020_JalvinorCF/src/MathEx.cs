@@ -82,8 +82,8 @@ namespace Jalvinor.CF
 		public static float CalculatePointFromRawMM(long distRawMM, long dataPointCount, long totalRawMM)
 		{
 			// Scales the distance onto indexes 0..dataPointCount-1; e.g. 500 of 1000 mm with 11
-			// points gives (5000 + 500) / 1000 = 5.5.
-			long val = (distRawMM * (dataPointCount - 1)) + (totalRawMM / 2);
+			// points gives 5000 / 1000 = 5.
+			long val = distRawMM * (dataPointCount - 1);
 			float fRet = (float)val;
 			fRet /= (float)totalRawMM;
 			if(fRet < 0)

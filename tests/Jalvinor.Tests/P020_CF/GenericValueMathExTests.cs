@@ -30,6 +30,14 @@ namespace Jalvinor.Tests.P020
         }
 
         [Fact]
+        public void CalculatePointFromRawMMMapsRangeOntoFirstAndLastIndex()
+        {
+            Assert.Equal(0f, MathEx.CalculatePointFromRawMM(0, 11, 1000));
+            Assert.Equal(5f, MathEx.CalculatePointFromRawMM(500, 11, 1000));
+            Assert.Equal(10f, MathEx.CalculatePointFromRawMM(1000, 11, 1000));
+        }
+
+        [Fact]
         public void LeastSquaresFitFindsLineOfMadeData()
         {
             int[] data = new int[200];
