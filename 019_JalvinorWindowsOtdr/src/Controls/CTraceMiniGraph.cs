@@ -73,6 +73,7 @@ namespace Jalvinor.Windows.Otdr.Controls
 					mTraces = value;
 
 					mTraces.ActiveTraceChanged += new ObjectChangedEventHandler(traces_ActiveTraceChanged);
+					Reset();
 				}
 
 			}

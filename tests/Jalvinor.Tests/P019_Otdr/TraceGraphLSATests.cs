@@ -43,5 +43,21 @@ namespace Jalvinor.Tests.P019
                 Assert.Equal(type, graph.LSALine.LSAType);
             }
         }
+
+        [Fact]
+        public void MiniGraphDrawsTracesAssignedAfterSizing()
+        {
+            using (CTraceMiniGraph mini = new CTraceMiniGraph())
+            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(200, 100))
+            {
+                mini.Size = new System.Drawing.Size(200, 100);
+                mini.Traces = MakeTraces();
+                mini.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, 200, 100));
+                bool drawn = false;
+                for (int x = 0; x < 200 && !drawn; x++)
+                    drawn = bmp.GetPixel(x, 50).ToArgb() != System.Drawing.Color.White.ToArgb();
+                Assert.True(drawn);
+            }
+        }
     }
 }
