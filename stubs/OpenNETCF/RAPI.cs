@@ -122,7 +122,11 @@ namespace OpenNETCF.Desktop.Communication
 		public void MoveDeviceFile(string existingFile, string newFile)
 		{
 			CheckConnected();
-			File.Move(ToLocal(existingFile), ToLocal(newFile));
+			// The device moves a folder as well as a file.
+			if (Directory.Exists(ToLocal(existingFile)))
+				Directory.Move(ToLocal(existingFile), ToLocal(newFile));
+			else
+				File.Move(ToLocal(existingFile), ToLocal(newFile));
 		}
 
 		/// <summary>Folders matching a device search pattern such as \Dir\*.*</summary>

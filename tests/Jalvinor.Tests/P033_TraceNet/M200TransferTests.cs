@@ -34,6 +34,7 @@ namespace Jalvinor.Tests.P033
 			string desktop = Path.Combine(dir, "desktop");
 			Directory.CreateDirectory(internalDir);
 			Directory.CreateDirectory(desktop);
+			Directory.CreateDirectory(Path.Combine(internalDir, "Site1"));
 			foreach (string file in new[] { Path.Combine(desktop, "pc.sor"), Path.Combine(internalDir, "tester.sor") })
 				using (FileStream fs = File.Create(file))
 					new SORFormatProvider().Save(TraceMaker.WithEvents(), fs, true);
@@ -57,6 +58,12 @@ namespace Jalvinor.Tests.P033
 					ListView m200 = (ListView)Field(dialog, "listViewM200");
 					Assert.NotNull(m200.Items["pc.sor"]);
 					Assert.Equal(@"\File Storage\Internal\pc.sor", m200.Items["pc.sor"].Tag);
+
+					// Renaming the folder item by its label renames that folder.
+					foreach (ListViewItem item in m200.Items)
+						if (item.Text == "Site1")
+							typeof(M200TransferDialog).GetMethod("listViewM200_AfterLabelEdit", Any).Invoke(dialog, new object[] { null, new LabelEditEventArgs(item.Index, "Site2") });
+					Assert.True(Directory.Exists(Path.Combine(internalDir, "Site2")));
 				}
 			}
 			finally
