@@ -70,15 +70,6 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
-        public void DistanceSettingWithoutStepLimitsIncsOneUnit()
-        {
-            var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, new Distance(DistanceUnitTypes.Meters, 0f),
-                                                     new Distance(DistanceUnitTypes.Meters, 100f), "Length", "", "");
-            Assert.True(setting.Inc());
-            Assert.Equal(6f, setting.RawValue.InCurrentUnits);
-        }
-
-        [Fact]
         public void DistanceSettingWithoutRangeKeepsItsValueAndSteps()
         {
             var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, "Length");

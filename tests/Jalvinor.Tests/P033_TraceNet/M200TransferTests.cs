@@ -60,9 +60,7 @@ namespace Jalvinor.Tests.P033
 					Assert.Equal(@"\File Storage\Internal\pc.sor", m200.Items["pc.sor"].Tag);
 
 					// Renaming the folder item by its label renames that folder.
-					foreach (ListViewItem item in m200.Items)
-						if (item.Text == "Site1")
-							typeof(M200TransferDialog).GetMethod("listViewM200_AfterLabelEdit", Any).Invoke(dialog, new object[] { null, new LabelEditEventArgs(item.Index, "Site2") });
+					typeof(M200TransferDialog).GetMethod("listViewM200_AfterLabelEdit", Any).Invoke(dialog, new object[] { null, new LabelEditEventArgs(m200.Items["Site1"].Index, "Site2") });
 					Assert.True(Directory.Exists(Path.Combine(internalDir, "Site2")));
 				}
 			}
