@@ -392,16 +392,19 @@ namespace Jalvinor.CF.Settings
         public virtual int Add(string sSetting, SettingState state)
         {
             string expnMsg = string.Empty;
-            // Throws for a blank when blanks are disallowed, or when one more entry would exceed
-            // MaxValues, where 0 means no cap; for example, Count 99 with MaxValues 99 throws.
+            // Throws for a blank when blanks are disallowed, for text longer than a positive
+            // MaxLength, or when one more entry would exceed MaxValues, where 0 means no cap; for
+            // example, Count 99 with MaxValues 99 throws.
             if (!AllowBlank && sSetting.Length == 0)
                 expnMsg = string.Format(
                     Localizer.GetString("BlankItemNotAllowed"), Label);
-            else if (MaxLength <= 0 || sSetting.Length <= MaxLength)
-                if (Count + 1 > MaxValues && MaxValues != 0)
-                    expnMsg = string.Format(
-                        Localizer.GetString("AddingBeyondMaxPleaseDelete"),
-                        Label, sSetting, MaxValues);
+            else if (MaxLength > 0 && sSetting.Length > MaxLength)
+                expnMsg = string.Format(
+                    Localizer.GetString("MustBeLessThanChars"), Label, MaxLength);
+            else if (Count + 1 > MaxValues && MaxValues != 0)
+                expnMsg = string.Format(
+                    Localizer.GetString("AddingBeyondMaxPleaseDelete"),
+                    Label, sSetting, MaxValues);
             if (expnMsg != string.Empty)
                 throw new ArgumentException(expnMsg);
             int nIndex = List.Add(sSetting);

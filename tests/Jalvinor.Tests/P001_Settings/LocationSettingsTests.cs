@@ -79,6 +79,15 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void AddingTextLongerThanMaxLengthThrows()
+        {
+            var job = new SettingJob(false);
+            int count = job.Count;
+            Assert.Throws<System.ArgumentException>(() => job.Add(new string('J', job.MaxLength + 1)));
+            Assert.Equal(count, job.Count);
+        }
+
+        [Fact]
         public void SettingLabelsComeFromTheLocalizationResource()
         {
             Assert.Equal("Job1", Localizer.GetString("strJob1"));
