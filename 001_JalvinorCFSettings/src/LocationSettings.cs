@@ -356,7 +356,8 @@ namespace Jalvinor.CF.Settings
                 return false;
             }
 
-            //created flag not set so check failures
+            //created flag not set so check failures; a location alone has no settings to fall back on
+            if (locSettings == null) return false;
 
             string[] parts = path.Split("\\".ToCharArray());
             string str = parts.ToString();

@@ -70,6 +70,15 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void CheckingAMissingPathOfALocationAloneGivesFalse()
+        {
+            new SettingDrive(new[] { "Internal" }, true);
+            var settings = new LocationSettings();
+            settings.CableID = "Absent";
+            Assert.False(LocationSettings.CheckResultsPath((IInstrumentLocation)settings, false));
+        }
+
+        [Fact]
         public void DistanceSettingWithoutRangeKeepsItsValueAndSteps()
         {
             var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, "Length");
