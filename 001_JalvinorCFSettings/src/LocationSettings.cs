@@ -324,6 +324,7 @@ namespace Jalvinor.CF.Settings
 
             locData.Drive = sDrive;
             locData.Folder = sFolder;
+            locData.Job = sJob;
             locData.Route = sRoute;
             locData.Loc1 = sLoc1;
             locData.Loc2 = sLoc2;

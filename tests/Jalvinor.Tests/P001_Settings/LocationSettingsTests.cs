@@ -79,6 +79,16 @@ namespace Jalvinor.Tests.P001
         }
 
         [Fact]
+        public void SettingResultsFolderTakesItsJob()
+        {
+            new SettingDrive(new[] { "Internal" }, true);
+            var settings = new LocationSettings();
+            string path = LocationSettings.CreateResultsPath(Path.Combine(Path.GetTempPath(), "P001_results"), "", "South", "Hub_Pole7", "C12");
+            settings.ResultsFolder = path;
+            Assert.Equal("South", settings.Job);
+        }
+
+        [Fact]
         public void DistanceSettingWithoutRangeKeepsItsValueAndSteps()
         {
             var setting = new DistanceSettingBaseGen(DistanceUnitTypes.Meters, 5f, "Length");
