@@ -102,6 +102,7 @@ namespace Jalvinor.Reporting
         /// <param name="sPath">The full path to the file</param>
         public void ExportPDF(string sPath)
         {
+            this.mnCurrentElement = 0;
             this.InitializePDF();
 
             Report reportPDF = new Report();

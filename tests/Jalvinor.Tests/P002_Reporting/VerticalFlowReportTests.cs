@@ -73,6 +73,23 @@ namespace Jalvinor.Tests.P002
             Assert.Equal(1, pages);
         }
 
+        [Fact]
+        public void ASecondExportOfTheSameReportHoldsAllItsPages()
+        {
+            string pdf = Path.Combine(Path.GetTempPath(), "hB" + Guid.NewGuid().ToString("N") + ".pdf");
+            VerticalFlowReport report = Flow("Again");
+            try
+            {
+                report.ExportPDF(pdf);
+                report.ExportPDF(pdf);
+                Assert.True(PdfPrinterOutput.Pages(pdf).Length >= 3);
+            }
+            finally
+            {
+                File.Delete(pdf);
+            }
+        }
+
         private static VerticalFlowReport Flow(string marker)
         {
             VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
