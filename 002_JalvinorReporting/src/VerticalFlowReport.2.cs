@@ -145,6 +145,7 @@ namespace Jalvinor.Reporting
         {
             this.mnCurrentElement = 0;
             this.mnPageNumber = 1;
+            this.mbPrintCoverPage = true;
             this.InitializePrinting();
         }
         

@@ -90,6 +90,20 @@ namespace Jalvinor.Tests.P002
             }
         }
 
+        [Fact]
+        public void ASecondPrintWithACoverPagePrintsTheCoverAgain()
+        {
+            VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
+            report.Elements.Add(new TextBlockFlowElement("Line", false));
+            PrintDocument doc = report.PrintPreview();
+            doc.PrintController = new PreviewPrintController();
+            int pages = 0;
+            doc.PrintPage += (s, e) => pages++;
+            report.Print(new CoverPageInfo());
+            report.Print(new CoverPageInfo());
+            Assert.Equal(4, pages); // cover and report page, twice
+        }
+
         private static VerticalFlowReport Flow(string marker)
         {
             VerticalFlowReport report = new VerticalFlowReport(new PrinterSettings());
