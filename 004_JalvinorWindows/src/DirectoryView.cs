@@ -2,10 +2,10 @@
  * Keeps a bindable list of one folder's subfolders and extension-filtered files, and keeps it
  * current with a FileSystemWatcher pointed at that folder. Fill checks the drive and records
  * history, then FillStructure rebuilds the list and moves the watcher; Activate, Up and Back
- * navigate through these. Watcher callbacks edit the list on watcher threads. Every list-changed
- * notification is posted through an AsyncOperation captured at construction, so subscribers
- * receive it on the constructing thread's context. The shared Suspended flag holds notifications
- * back while the list is being replaced.
+ * navigate through these. Watcher callbacks and every list-changed notification are posted
+ * through an AsyncOperation captured at construction, so the list is edited, and subscribers
+ * receive notifications, on the constructing thread's context. The shared Suspended flag holds
+ * notifications back while the list is being replaced.
  */
 using System;
 using System.IO;
@@ -70,10 +70,10 @@ namespace Jalvinor.Windows
                 fsw = new FileSystemWatcher(dir);
                 fsw.IncludeSubdirectories = false;
                 fsw.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName;
-                fsw.Changed += new FileSystemEventHandler(FileSystem_Changed);
-                fsw.Created += new FileSystemEventHandler(FileSystem_Created);
-                fsw.Deleted += new FileSystemEventHandler(FileSystem_Deleted);
-                fsw.Renamed += new RenamedEventHandler(FileSystem_Renamed);
+                fsw.Changed += delegate(object s, FileSystemEventArgs e) { _oper.Post(delegate { FileSystem_Changed(s, e); }, null); };
+                fsw.Created += delegate(object s, FileSystemEventArgs e) { _oper.Post(delegate { FileSystem_Created(s, e); }, null); };
+                fsw.Deleted += delegate(object s, FileSystemEventArgs e) { _oper.Post(delegate { FileSystem_Deleted(s, e); }, null); };
+                fsw.Renamed += delegate(object s, RenamedEventArgs e) { _oper.Post(delegate { FileSystem_Renamed(s, e); }, null); };
                 Fill(dir);
                 fsw.EnableRaisingEvents = true;
             }
@@ -100,9 +100,9 @@ namespace Jalvinor.Windows
         }
 
         /// <summary>
-        /// Posts the event to the captured context instead of raising it on the calling thread,
-        /// which may be a watcher thread. While suspended the notification is dropped, and the
-        /// ResetBindings call after a rebuild announces the whole new list instead.
+        /// Posts the event to the captured context instead of raising it on the calling thread.
+        /// While suspended the notification is dropped, and the ResetBindings call after a
+        /// rebuild announces the whole new list instead.
         /// </summary>
         protected override void OnListChanged(ListChangedEventArgs e)
         {
@@ -293,9 +293,10 @@ namespace Jalvinor.Windows
 
         #region file system events
         /// <summary>
-        /// Watcher handlers run on watcher threads and swallow every exception, so a failure such
-        /// as an entry vanishing before it is read leaves the list as it was. Because
-        /// subdirectories aren't watched, e.Name is a bare entry name that Find can match.
+        /// Watcher handlers run on the captured context (the constructor posts them there) and
+        /// swallow every exception, so a failure such as an entry vanishing before it is read
+        /// leaves the list as it was. Because subdirectories aren't watched, e.Name is a bare
+        /// entry name that Find can match.
         /// </summary>
         private void FileSystem_Changed(object sender, FileSystemEventArgs e)
         {

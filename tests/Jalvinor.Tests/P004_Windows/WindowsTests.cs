@@ -177,5 +177,35 @@ namespace Jalvinor.Tests.P004
 			}
 			finally { SynchronizationContext.SetSynchronizationContext(ctx); Directory.Delete(dir, true); }
 		}
+
+		// Stands in for the UI thread's context: posts wait in a queue until the test runs them.
+		class QueueContext : SynchronizationContext
+		{
+			public readonly System.Collections.Concurrent.BlockingCollection<Action> Posts = new System.Collections.Concurrent.BlockingCollection<Action>();
+			public override void Post(SendOrPostCallback d, object state) { Posts.Add(() => d(state)); }
+		}
+
+		[Fact]
+		public void DirectoryViewChangesItsListOnlyOnItsOwnContext()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p004_" + Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			var ctx = SynchronizationContext.Current;
+			var queue = new QueueContext();
+			SynchronizationContext.SetSynchronizationContext(queue);
+			try
+			{
+				var view = new DirectoryView(dir, new string[0]);
+				Action post;
+				while (queue.Posts.TryTake(out post)) post();
+				File.WriteAllText(Path.Combine(dir, "c.sor"), "x");
+				// Between the posts run here nothing may change the list: the UI reads it then.
+				for (int i = 0; i < 50 && view.Find("c.sor") == null; )
+					if (queue.Posts.TryTake(out post, 100)) { Assert.Empty(view); post(); } else i++;
+				Assert.NotNull(view.Find("c.sor"));
+				view.Dispose();
+			}
+			finally { SynchronizationContext.SetSynchronizationContext(ctx); Directory.Delete(dir, true); }
+		}
 	}
 }
