@@ -73,15 +73,17 @@ namespace Jalvinor.TRM.RulesSelection
             set { mnCurrentFiberNumber = value; chkApplyToAll.Visible = true; chkApplyToAll.Checked = false; }
         }
         /// <summary>
-        /// Strips every character except digits, '-' and '.', then keeps only the first '.', so
-        /// "1.2.3" becomes "1.23", and restores the caret position saved beforehand.
+        /// Strips every character except digits, '-' and the current culture's decimal separator,
+        /// then keeps only the first separator, so "1.2.3" becomes "1.23", and restores the caret
+        /// position saved beforehand.
         /// </summary>
         private void CleanText(TextBox txtBox)
         {
             int i = txtBox.SelectionStart;
+            char sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator[0];
             for (int x = 0; x < txtBox.Text.Length; x++)
             {
-                if (!Char.IsDigit(txtBox.Text[x]) && txtBox.Text[x] != '-' && txtBox.Text[x] != '.')
+                if (!Char.IsDigit(txtBox.Text[x]) && txtBox.Text[x] != '-' && txtBox.Text[x] != sep)
                 {
                     if (x < txtBox.Text.Length + 1)
                     {
@@ -94,18 +96,18 @@ namespace Jalvinor.TRM.RulesSelection
                 }
             }
             int count = 0;
-            int pos = txtBox.Text.IndexOf(".");
+            int pos = txtBox.Text.IndexOf(sep);
 
             while (pos >= 0)
             {
                 count++;
                 pos++;
-                pos = txtBox.Text.IndexOf(".", pos);
+                pos = txtBox.Text.IndexOf(sep, pos);
             }
             if (count > 1)
             {
-                pos = txtBox.Text.IndexOf(".") +1;
-                txtBox.Text = txtBox.Text.Substring(0, pos) + txtBox.Text.Substring(pos).Replace(".", "");
+                pos = txtBox.Text.IndexOf(sep) +1;
+                txtBox.Text = txtBox.Text.Substring(0, pos) + txtBox.Text.Substring(pos).Replace(sep.ToString(), "");
             }
             txtBox.SelectionStart = i;
         }
@@ -357,8 +359,9 @@ namespace Jalvinor.TRM.RulesSelection
             this.DialogResult = DialogResult.OK;
         }
         /// <summary>
-        /// Shared TextChanged handler for the connection and splice boxes. It removes '-' and '.'
-        /// because counts are whole and not negative, then CleanText drops other characters.
+        /// Shared TextChanged handler for the connection and splice boxes. It removes '-' and the
+        /// decimal separator because counts are whole and not negative, then CleanText drops other
+        /// characters.
         /// </summary>
         private void txtChanged(object sender, EventArgs e)
         {
@@ -366,7 +369,7 @@ namespace Jalvinor.TRM.RulesSelection
             if (txtBox.Name == "txtConnectors" || txtBox.Name == "txtSplices")
             {
                 txtBox.Text = txtBox.Text.Replace("-", "");
-                txtBox.Text = txtBox.Text.Replace(".", "");
+                txtBox.Text = txtBox.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "");
             }
             this.CleanText(txtBox);
         }

@@ -152,6 +152,22 @@ namespace Jalvinor.Tests.P007
 			}
 		}
 
+		[Fact]
+		public void ALengthTypedWithADecimalCommaKeepsItsValue()
+		{
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				using (var dlg = new EditFiberDialog())
+				{
+					((TextBox)dlg.Controls.Find("txtLength", true)[0]).Text = "1,5";
+					Assert.Equal(1.5f, (float)typeof(EditFiberDialog).GetField("mfLength", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg));
+				}
+			}
+			finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		}
+
 		static string Grade(object img)
 		{
 			foreach (ThresholdStates s in new[] { ThresholdStates.Pass, ThresholdStates.Fail, ThresholdStates.Marginal, ThresholdStates.NotApplicable })
