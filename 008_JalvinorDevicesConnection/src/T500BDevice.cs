@@ -223,8 +223,8 @@ namespace Jalvinor.Devices.Connection
                         sLine = string.Empty;
                         Retry = 0;
                         // Polls every 5 ms instead of blocking in ReadLine and measures silence
-                        // from startTime. startTime is reset after each retry and after each D
-                        // request, not after each line.
+                        // from startTime. startTime is reset after each line, after each retry and
+                        // after each D request.
                         while (Port.BytesToRead == 0)
                         {
                             Thread.Sleep(5);
@@ -252,6 +252,7 @@ namespace Jalvinor.Devices.Connection
                         // column offsets, which start at position 0, are matched against the bare
                         // text.
                         sLine = Port.ReadLine();
+                        startTime = DateTime.Now;
                         sLine = sLine.Replace("\r", "");
                         sLine = sLine.Replace("\n", "");
                         sb.AppendLine(sLine);

@@ -56,6 +56,30 @@ namespace Jalvinor.Tests.P008
             Assert.Equal(-20.5, ((PowerMeasurement)Reopen(Path.Combine(dir, "run1.atd")).ActiveCable.Fibers.GetFiber(1).Measurements[0]).Power, 3);
         }
 
+        [Fact]
+        public void T500bDownloadAllFileLongerThanTheReadTimeoutAsksForNoExtraFile()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "t500b.txt");
+            List<string> lines = new List<string> { "###", "JALVINOR TURBOTEST 500B", "FILENAME: RUN1", "TEST TYPE: OPTICAL POWER METER", "CABLE ID: C1" };
+            for (int f = 1; f <= 6; f++) lines.Add(f + "     1310  -20.50            -10.00     01 JAN 20 10:00");
+            lines.Add("***");
+            File.WriteAllLines(data, lines);
+            // The file takes 5 s, each pause is 0.5 s.
+            using (StandInDevice dev = new StandInDevice("t500b", data, null, T400Tests.PacedScript(dir)))
+            {
+                T500BDevice t500 = new T500BDevice();
+                t500.CurrentDevice.PortName = dev.Pty;
+                t500.Connect();
+                t500.GetIDInfo();
+                t500.DownloadData();
+                Assert.Equal(6, ((JobClass)((Dictionary<int, object>)t500.Data)[0]).ActiveCable.Fibers.Count);
+                System.Threading.Thread.Sleep(1500);
+                Assert.Equal(0, t500.Port.BytesToRead); // no second "===", the answer to a file request sent mid-file
+                t500.Disconnect();
+            }
+        }
+
         /// <summary>A raw OFL200 trace image as the instrument keeps it in flash.</summary>
         internal static byte[] TraceImage(int wavelength, int samples)
         {

@@ -51,6 +51,16 @@ namespace Jalvinor.Tests.P008
             Assert.Equal(2, DeviceDownloadTests.Reopen(Path.Combine(dir, "riser2.atd")).ActiveCable.Fibers.Count);
         }
 
+        /// <summary>The stand-in, sending one line each half second.</summary>
+        internal static string PacedScript(string dir)
+        {
+            string script = Path.Combine(dir, "paced.py");
+            File.WriteAllText(script, "import os, sys, time\nsys.path.insert(0, r'" + StandInDevice.DevicesDir + "')\nimport standin_devices as s\n"
+                + "w = os.write\ndef paced(fd, b):\n    for l in b.splitlines(True): w(fd, l); time.sleep(0.5)\n    return len(b)\n"
+                + "os.write = paced\nsys.exit(s.main())\n");
+            return script;
+        }
+
         [Fact]
         public void DownloadsFileThatTakesLongerThanTheReadTimeout()
         {
@@ -59,12 +69,8 @@ namespace Jalvinor.Tests.P008
             List<string> lines = new List<string> { IdLine, "FILE 01,RISER1", "JOB ONE" };
             for (int f = 1; f <= 8; f++) lines.Add(Record(f, f));
             File.WriteAllLines(data, lines);
-            // The stand-in, sending one line each half second: the body takes 4 s, each pause is 0.5 s.
-            string script = Path.Combine(dir, "paced.py");
-            File.WriteAllText(script, "import os, sys, time\nsys.path.insert(0, r'" + StandInDevice.DevicesDir + "')\nimport standin_devices as s\n"
-                + "w = os.write\ndef paced(fd, b):\n    for l in b.splitlines(True): w(fd, l); time.sleep(0.5)\n    return len(b)\n"
-                + "os.write = paced\nsys.exit(s.main())\n");
-            using (StandInDevice dev = new StandInDevice("t400", data, null, script))
+            // The body takes 4 s, each pause is 0.5 s.
+            using (StandInDevice dev = new StandInDevice("t400", data, null, PacedScript(dir)))
             {
                 T400Device t400 = new T400Device();
                 t400.CurrentDevice.PortName = dev.Pty;
