@@ -37,8 +37,8 @@ namespace Jalvinor.Devices.Connection
         private string msSN = string.Empty;
         /// <summary>
         /// Set once the DOWNLOADALL marker arrives. While set, GetData asks for the next file with
-        /// D after each separator or timeout instead of ending the transfer. Nothing in this class
-        /// sets it back to false.
+        /// D after each separator or timeout instead of ending the transfer. Connect clears it, as
+        /// each opening of the port starts a new session.
         /// </summary>
         private bool mbDownloadAllFiles = false;
         /// <summary>
@@ -972,6 +972,17 @@ namespace Jalvinor.Devices.Connection
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Each opening of the port starts a new session, whose download-all marker (read by
+        /// GetIDInfo or GetData) sets the mode again, so the mode of an earlier session is cleared
+        /// first.
+        /// </summary>
+        public override void Connect()
+        {
+            mbDownloadAllFiles = false;
+            base.Connect();
         }
 
         /// <summary>

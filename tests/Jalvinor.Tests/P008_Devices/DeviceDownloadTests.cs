@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Jalvinor.CF.IO.OPM.Fbx;
 using Jalvinor.CF.IO.OTDR.SOR;
@@ -76,6 +77,33 @@ namespace Jalvinor.Tests.P008
                 Assert.Equal(6, ((JobClass)((Dictionary<int, object>)t500.Data)[0]).ActiveCable.Fibers.Count);
                 System.Threading.Thread.Sleep(1500);
                 Assert.Equal(0, t500.Port.BytesToRead); // no second "===", the answer to a file request sent mid-file
+                t500.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void T500bSingleReportAfterDownloadAllSessionEndsAtItsSeparator()
+        {
+            string dir = StandInDevice.TempDir();
+            string data = Path.Combine(dir, "t500b.txt");
+            List<string> report = new List<string> { "JALVINOR TURBOTEST 500B", "FILENAME: RUN1", "TEST TYPE: OPTICAL POWER METER", "CABLE ID: C1",
+                "1     1310  -20.50            -10.00     01 JAN 20 10:00", "***" };
+            File.WriteAllLines(data, new[] { "###" }.Concat(report));
+            using (StandInDevice dev = new StandInDevice("t500b", data))
+            {
+                T500BDevice t500 = new T500BDevice();
+                t500.CurrentDevice.PortName = dev.Pty;
+                t500.Connect();
+                t500.GetIDInfo();
+                t500.DownloadData();
+                t500.Disconnect();
+                File.WriteAllLines(data, report); // the next session sends a single report
+                bool done = false;
+                t500.DeviceProgress += e => done |= e.Percent == 100;
+                t500.Connect();
+                t500.GetIDInfo();
+                t500.DownloadData();
+                Assert.True(done); // ended at the separator, not after the retries ran out
                 t500.Disconnect();
             }
         }
