@@ -45,6 +45,7 @@ namespace Jalvinor.Tests.P008
                 Assert.Equal("RISER2", job.ActiveCable.CableID);
                 Assert.Equal(2, job.ActiveCable.Fibers.Count);
                 job.Filename = Path.Combine(dir, "riser2.atd");
+                File.WriteAllText(job.Filename, new string('x', 100000)); // an older, longer file of that name
                 Assert.True(t400.SaveData());
                 t400.Disconnect();
             }
