@@ -535,7 +535,7 @@ namespace Jalvinor.CF.DigitalProtocol
             set 
             {
                 if (m_light_source_operating_mode != 0)
-                    m_light_source_operating_mode = 0;
+                    LightSourceOperatingMode = 0;
                 m_con_write_buf[0] = value;
                 m_connection.WriteField(TAG_LS_FIBER_TYPE, m_con_write_buf, 1);
                 

@@ -151,6 +151,36 @@ namespace Jalvinor.Tests.P015
             Assert.Equal(1, bad);
         }
 
+        [Fact]
+        public void FiberTypeWhileOperatingSendsIdleModeFirst()
+        {
+            using (P008.StandInDevice port = new P008.StandInDevice("silent", "-"))
+            {
+                Connection_LightSource ls = new Connection_LightSource(port.Pty, 9600, "");
+                CALDARO_SerialConnection con = ls.RawConnection;
+                Frame parser = (Frame)typeof(CALDARO_SerialConnection).GetField("m_frame", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(con);
+                List<string> sent = new List<string>();
+                con.TransmitReady += (s, d) =>
+                {
+                    sent.Add(string.Join(",", d));
+                    parser.ProcessBytes(Encode(new Frame(), new byte[] { 16, ProtoDefs.MSG_WRITE, d[2], d[3] }));
+                };
+                con.Open();
+                try
+                {
+                    ls.LightSourceOperatingMode = 1;
+                    sent.Clear();
+                    ls.LightSourceFiberType = 1;
+                    // operating mode (1002) to idle, then fiber type (1000)
+                    Assert.Equal(new[] { "16,2,3,234,0", "16,2,3,232,1" }, sent);
+                }
+                finally
+                {
+                    con.Close();
+                }
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
