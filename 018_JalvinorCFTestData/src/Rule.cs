@@ -595,9 +595,14 @@ namespace Jalvinor.CF.TestData
 		/// <param name="dest"></param>
 		public virtual void CopyTo(Rule dest)
 		{
-			// Sameness is judged by ToString text through CompareTo, so a destination with the
-			// same printed fields is left as it is.
-			if (this.CompareTo(dest) == 0)
+			// Sameness is judged by ToString text through CompareTo and by the copied fields
+			// ToString leaves out, so only a destination equal in all of them is left as it is.
+			if (this.CompareTo(dest) == 0 && msShortDescription == dest.msShortDescription
+				&& mLengthThresholdType == dest.mLengthThresholdType && msRev == dest.msRev
+				&& mUseType == dest.mUseType && mEditable == dest.mEditable
+				&& mnMaxConnections == dest.mnMaxConnections && mnMaxSplices == dest.mnMaxSplices
+				&& mLossPerConnectionThreshold == dest.mLossPerConnectionThreshold
+				&& mLossPerSpliceThreshold == dest.mLossPerSpliceThreshold)
 			{
 				return;
 			}
@@ -652,9 +657,9 @@ namespace Jalvinor.CF.TestData
 		}
 
 		/// <summary>
-		/// This text drives CompareTo and CopyTo, so adding or removing fields here changes rule
-		/// ordering and sameness. Connection and splice allowances are printed only for fiber loss
-		/// rules, so they never tell total loss rules apart.
+		/// This text drives CompareTo and, with the fields it leaves out, CopyTo, so adding or
+		/// removing fields here changes rule ordering. Connection and splice allowances are
+		/// printed only for fiber loss rules, so they never tell total loss rules apart in order.
 		/// </summary>
 		public override string ToString()
 		{

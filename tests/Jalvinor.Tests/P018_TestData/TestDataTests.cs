@@ -90,6 +90,18 @@ namespace Jalvinor.Tests.P018
         }
 
         [Fact]
+        public void CopyToCopiesFieldsToStringLeavesOut()
+        {
+            Rule src = MakeRule();
+            src.Rev = "C";
+            src.MaxConnections = 4;
+            Rule dest = MakeRule();
+            src.CopyTo(dest);
+            Assert.Equal("C", dest.Rev);
+            Assert.Equal(4, dest.MaxConnections);
+        }
+
+        [Fact]
         public void ExportToCSVWritesJobToGivenPath()
         {
             Rule rule = MakeRule();
