@@ -2133,7 +2133,7 @@ namespace Jalvinor.CF.IO.OPM.Fbx
             // Make sure rule are in sync with jobs rules
             if (jobRules.ContainsKey(rule.Key))
             {
-                rule = new RuleInfo(jobRules[rule.Key]);
+                new RuleInfo(jobRules[rule.Key]).CopyTo(rule);
                 rule.RuleResult = rResult;
                 // Allow custom rule units to change
                 rule.IsEditable = rule.IsEditable || rule.RulesType == ATRulesTypes.User;

@@ -165,6 +165,22 @@ namespace Jalvinor.Tests.P026
         }
 
         [Fact]
+        public void OpenFile_RuleInfoOfAJobRule_KeepsItsResult()
+        {
+            string path = Write("rules.fbx",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Report Version=\"0.0.0.16\">" +
+                "<Rules><Rule Name=\"R1\" FiberType=\"Multimode\" Units=\"dB\" CatType=\"User\" StdType=\"Cabling\" Version=\"1.2.0\"><LossThreshold WL=\"850\" Max=\"2.5\" Min=\"0\" /></Rule></Rules>" +
+                "<Job Name=\"Campus\"><Route End1=\"HQ\" End2=\"Lab\"><Cable CableID=\"C7\">" +
+                "<Fiber FiberNumber=\"1\" FiberType=\"Multimode\"><PowerData WL=\"850\" WLUnits=\"nm\" Value=\"-12.50\" Units=\"dBm\" Direction=\"AToZ\" TimeStamp=\"2020-01-02 03:05:00\" /></Fiber>" +
+                "<RuleInfo Name=\"R1\" TestPort=\"Multimode\" CatType=\"User\" RuleResult=\"Pass\" /></Cable></Route></Job></Report>");
+
+            RuleInfo info = General.OpenFile(path).Routes[0].Cables[0].Rules[0];
+
+            Assert.Equal(ThresholdStates.Pass, info.RuleResult);
+            Assert.Equal(ATStandardsTypes.Cabling, info.StandardsType);
+        }
+
+        [Fact]
         public void OpenFile_BadInput_Throws()
         {
             string unknown = Write("job.xyz", "<Report />");
