@@ -1981,6 +1981,8 @@ namespace Jalvinor.CF.IO.OPM.Fbx
                     AddUnrecognized(length, subNode, FbxFormat.ELEM_LENGTHDATA);
                 }
             }
+            // A length measured without a remote instrument is loopback data.
+            isLoopbackData = true;
             for (int i = 0; i < length.Instruments.Count; i++)
             {
                 if (length.Instruments[i].MainOrRemote == MainOrRemote.Remote)

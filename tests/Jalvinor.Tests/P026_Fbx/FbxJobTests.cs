@@ -181,6 +181,22 @@ namespace Jalvinor.Tests.P026
         }
 
         [Fact]
+        public void OpenFile_LengthWithoutRemoteInstrument_IsLoopback()
+        {
+            string length = "<LengthData WL=\"1310\" Value=\"250\" Units=\"Meters\"><InstrumentInfo MainOrRemote=\"Main\" />";
+            string path = Write("length.fbx",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Report Version=\"0.0.0.16\"><Job Name=\"Campus\"><Route End1=\"HQ\" End2=\"Lab\"><Cable CableID=\"C7\">" +
+                "<Fiber FiberNumber=\"1\" FiberType=\"Singlemode\">" + length + "</LengthData></Fiber>" +
+                "<Fiber FiberNumber=\"2\" FiberType=\"Singlemode\">" + length + "<InstrumentInfo MainOrRemote=\"Remote\" /></LengthData></Fiber>" +
+                "</Cable></Route></Job></Report>");
+
+            FiberList fibers = General.OpenFile(path).Routes[0].Cables[0].Fibers;
+
+            Assert.True(fibers.GetFiber(1).IsLoopBack);
+            Assert.False(fibers.GetFiber(2).IsLoopBack);
+        }
+
+        [Fact]
         public void OpenFile_BadInput_Throws()
         {
             string unknown = Write("job.xyz", "<Report />");
