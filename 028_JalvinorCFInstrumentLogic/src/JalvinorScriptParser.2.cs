@@ -136,6 +136,9 @@ namespace Jalvinor.CF.Instrument.Logic
             {
                 writer.WriteStartElement("Command");
                 writer.WriteAttributeString("Arguments", command.Arguments);
+                writer.WriteAttributeString("VerboseOverride", Verbose && !command.Verbose ? "None" : command.VerboseOverride);
+                writer.WriteAttributeString("Ask", command.Ask.ToString());
+                writer.WriteAttributeString("AskMessage", command.AskMessage);
                 writer.WriteValue(command.Command);
                 writer.WriteEndElement();
             }

@@ -156,9 +156,10 @@ namespace Jalvinor.CF.Instrument.Logic
 	  /// <param name="filename">Name of the file.</param>
 	  public void SaveFile(string filename)
 	  {
-		  // The file is written as UTF-8 with four-space indentation. Each command gets only its
-		  // Arguments attribute and its text, and Verbose is written as True or False, which
-		  // OpenFile parses back.
+		  // The file is written as UTF-8 with four-space indentation. Each command gets its
+		  // Arguments, VerboseOverride (None for a command quiet in a verbose script), Ask and
+		  // AskMessage attributes and its text, and Verbose and Ask are written as True or False,
+		  // which OpenFile parses back.
 		  XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
 
 		  // use indenting for readability
@@ -176,6 +177,9 @@ namespace Jalvinor.CF.Instrument.Logic
 		  {
 			  writer.WriteStartElement("Command");
 			  writer.WriteAttributeString("Arguments", cmd.Arguments);
+			  writer.WriteAttributeString("VerboseOverride", Verbose && !cmd.Verbose ? "None" : cmd.VerboseOverride);
+			  writer.WriteAttributeString("Ask", cmd.Ask.ToString());
+			  writer.WriteAttributeString("AskMessage", cmd.AskMessage);
 			  writer.WriteValue(cmd.Command);
 			  writer.WriteEndElement();
 		  }
