@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using Jalvinor.CF.OPM.Logic;
@@ -119,6 +120,36 @@ namespace Jalvinor.Tests.P009
                 for (int f = 1; f <= 4; f++)
                     Assert.Contains(string.Format("{0}_1310{1:00}.sor", mCable, f), pages[first + f - 1]);
             }
+        }
+
+        [Fact]
+        public void FailedLinkLossIsHighlightedOnTheRightHalfWhereItIsPrinted()
+        {
+            CTrace trace = Jalvinor.Tests.P027.TraceMaker.WithEvents();
+            trace.UsePassLinkThreshold = true;
+            trace.PassLinkLossThreshold = 2f;  // link loss is 3.6 dB
+            trace.EvaluateThresholds();
+            Assert.True(trace.IsLinkLossFail);
+
+            int width = 400, leftPink = 0, rightPink = 0;
+            using (Bitmap bmp = new Bitmap(width, 200))
+            {
+                using (Graphics gfx = Graphics.FromImage(bmp))
+                {
+                    gfx.Clear(Color.White);
+                    new OTDRSummaryTable(trace).Print(gfx, 0, 0, width);
+                }
+                int pink = Color.LightPink.ToArgb();
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0; x < width; x++)
+                        if (bmp.GetPixel(x, y).ToArgb() == pink)
+                        {
+                            if (x < width / 2) leftPink++; else rightPink++;
+                        }
+            }
+
+            Assert.Equal(0, leftPink);   // pulse width side stays plain
+            Assert.True(rightPink > 0);  // link loss side is marked
         }
     }
 }

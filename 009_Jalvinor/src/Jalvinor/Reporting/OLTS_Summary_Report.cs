@@ -109,7 +109,7 @@ namespace Jalvinor.Reporting {
 			string sLinkLoss = string.Format(FiberOpticSummary.Properties.Resources.Print_LinkLoss, mTrace.LinkLoss / 1000.0f, FiberOpticSummary.Properties.Resources.Unit_dB);
 			SizeF szLinkLoss = gfx.MeasureString(sLinkLoss, fntNormal);
 			if(mTrace.UsePassLinkThreshold && mTrace.IsLinkLossFail) {
-				RectangleF rcLinkLoss = new RectangleF(X, nOffsetY, nMaxWidth / 2.0f, szLinkLoss.Height);
+				RectangleF rcLinkLoss = new RectangleF(X + nMaxWidth / 2.0f, nOffsetY, nMaxWidth / 2.0f, szLinkLoss.Height);
 				gfx.FillRectangle(Brushes.LightPink, rcLinkLoss);
 			}
 			gfx.DrawString(sLinkLoss, fntNormal, Brushes.Black, X + nMaxWidth - szLinkLoss.Width, nOffsetY);

@@ -67,7 +67,7 @@ namespace Jalvinor.Reporting
             if (mTrace.UsePassLinkThreshold && mTrace.IsLinkLossFail)
             {
                 // The highlight is drawn before the text, so the text stays visible on top of it.
-                RectangleF rect = new RectangleF(X, nOffsetY, nMaxWidth / 2F, sizeLinkLoss.Height);
+                RectangleF rect = new RectangleF(X + nMaxWidth / 2F, nOffsetY, nMaxWidth / 2F, sizeLinkLoss.Height);
                 gfx.DrawRectangle(Brushes.LightPink, rect);
             }
             gfx.DrawString(sLinkLoss, font, Brushes.Black, X + nMaxWidth - sizeLinkLoss.Width, nOffsetY);
