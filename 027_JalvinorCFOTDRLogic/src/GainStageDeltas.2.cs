@@ -54,7 +54,7 @@ namespace Jalvinor.CF.OTDR.Logic
             if (prependFullPath)
             {
                 AssemblyName asmName = Assembly.GetExecutingAssembly().GetName();
-                fName = Path.Combine(Path.GetDirectoryName(asmName.CodeBase), fName);
+                fName = Path.Combine(Path.GetDirectoryName(new Uri(asmName.CodeBase).LocalPath), fName);
             }
             CFAppSettings appSettings = new CFAppSettings(mConfigFileType, fName);
             SetDeltas(appSettings);

@@ -110,7 +110,7 @@ namespace Jalvinor.CF.OTDR.Logic
                 // CodeBase.
                 AssemblyName execAssy = Assembly.GetExecutingAssembly().GetName();
                 fName = System.IO.Path.Combine(
-                    System.IO.Path.GetDirectoryName(execAssy.CodeBase),
+                    System.IO.Path.GetDirectoryName(new Uri(execAssy.CodeBase).LocalPath),
                     fName);
             }
 
