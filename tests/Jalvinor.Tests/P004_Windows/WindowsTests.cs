@@ -13,8 +13,10 @@ namespace Jalvinor.Tests.P004
 	public class WindowsTests
 	{
 		// Set up as the trace viewer's designer does: inline after a separator, kept in an XML file.
-		static MRUToolStripItem NewMru(ToolStripItem anchor, string name)
+		static MRUToolStripItem NewMru(ToolStripMenuItem menu, string name)
 		{
+			var anchor = new ToolStripSeparator();
+			menu.DropDownItems.Add(anchor);
 			var mru = new MRUToolStripItem();
 			mru.BeginInit();
 			mru.MaxFiles = 10;
@@ -34,9 +36,7 @@ namespace Jalvinor.Tests.P004
 			try
 			{
 				var menu = new ToolStripMenuItem("File");
-				var sep = new ToolStripSeparator();
-				menu.DropDownItems.Add(sep);
-				var mru = NewMru(sep, name);
+				var mru = NewMru(menu, name);
 				mru.AddRecentlyUsedFile("/data/a.sor");
 				mru.AddRecentlyUsedFile("/data/b.sor");
 				mru.AddRecentlyUsedFile("/data/a.sor");
@@ -44,9 +44,7 @@ namespace Jalvinor.Tests.P004
 				Assert.True(File.Exists(stored));
 
 				menu = new ToolStripMenuItem("File");
-				sep = new ToolStripSeparator();
-				menu.DropDownItems.Add(sep);
-				mru = NewMru(sep, name);
+				mru = NewMru(menu, name);
 				Assert.Equal(new[] { "/data/a.sor", "/data/b.sor" }, mru.MRUList.Cast<string>());
 				Assert.Equal(3, menu.DropDownItems.Count);
 				string clicked = null;
@@ -65,9 +63,7 @@ namespace Jalvinor.Tests.P004
 			try
 			{
 				var menu = new ToolStripMenuItem("File");
-				var sep = new ToolStripSeparator();
-				menu.DropDownItems.Add(sep);
-				var mru = NewMru(sep, name);
+				var mru = NewMru(menu, name);
 				mru.AddRecentlyUsedFile("/data/a.sor");
 				mru.Dispose();
 
@@ -76,7 +72,7 @@ namespace Jalvinor.Tests.P004
 				mru.BeginInit();
 				mru.StorageName = name;
 				mru.MaxFiles = 10;
-				mru.MruItem = sep;
+				mru.MruItem = menu.DropDownItems[0];
 				mru.StorageStyle = StorageStyle.XMLFile;
 				mru.EndInit();
 				Assert.Equal(new[] { "/data/a.sor" }, mru.MRUList.Cast<string>());
